@@ -1,0 +1,9 @@
+namespace BODY
+{
+    /// <summary>
+    /// Holds no members here.
+    /// </summary>
+    public class BodyPart
+    {
+    }
+}
