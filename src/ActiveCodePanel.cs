@@ -1,10 +1,6 @@
-using U3D_Render;
 using UnityEngine;
 using Common;
-using Games.GlobeDefine;
-using GameDefine;
 using FenteDex;
-using Games.Item;
 
 /// <summary>
 /// Panel where the player types an activation code and submits it. It is attached at runtime to the

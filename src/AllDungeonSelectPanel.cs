@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System;
 using FenteDex;
 using Common;
-using AssetCollectDepEx;
-using GCGame;
 
 /// <summary>
 /// Dungeon selection window covering three group types (Normal, Elite, Seek). mDungeonType drives

@@ -1,11 +1,7 @@
 using Common;
-using Games.GlobeDefine;
-using GameDefine;
 using System;
 using System.Collections.Generic;
 using FenteDex;
-using U3D_Render;
-using U3D_Render.Common;
 using UnityEngine;
 
 /// <summary>

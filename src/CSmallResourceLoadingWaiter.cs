@@ -1,5 +1,4 @@
 using UnityEngine;
-using xyjClient;
 
 /// <summary>
 /// 主要功能是提供等待多个实体，当依赖资源第一次加载出来后，生成实体并执行回调函数的方式

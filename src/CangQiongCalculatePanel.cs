@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using FenteDex;
 using Common;
-using Messager;
 using T3MsgHandle;
  
 /// <summary>

@@ -1,12 +1,9 @@
 using System;
-using Assets.Scripts.UI;
 using UnityEngine;
-using CSProtocol;
 
 using FenteDex;
 
 using T3MsgHandle;
-using T3GameShell;
 
 using ZenraLix;
 using T3StringManager;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ZenraLix;
 
 using FenteDex;
-using SQRGame;
 
 
 public class RenewInfo

@@ -8,7 +8,6 @@ using T3Sheets;
 using INVENTORY;
 using T3MsgHandle;
 using T3StringManager;
-using xyjClient;
 using Common;
 
 class ConsignMentPanel : GameUIPanelBase

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using FenteDex;
-using AssetCollectDepEx;
-using TMClientData;
 using Common;
 using T3Sheets;
 using T3MsgHandle;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using FenteDex;
-using AssetCollectDepEx;
-using TMClientData;
 using Common;
 using T3MsgHandle;
 using T3Sheets;

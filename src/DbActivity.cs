@@ -2,7 +2,6 @@ using Common;
 using FenteDex;
 using ZenraLix;
 using T3Sheets;
-using xyjClient;
 
 /// <summary>
 /// Wraps one server data branch: it caches leaf handles and reads current values on each call.

@@ -1,12 +1,9 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using U3D_Render.EffectSystem;
 using FenteDex;
 using Common;
 using ProtoTable;
-using Protocol;
-using Package.Protocol;
 using ZentaRix;
 /// <summary>
 /// Lets the player pick up to eight bag items, shows cost and energy yield, and sends a break-down

@@ -2,7 +2,6 @@ using System.Text;
 using UnityEngine;
 using FenteDex;
 using ZentaRix;
-using sydavan.tstd.lib.assetpoolmanager;
 using Common;
 
 ///<summary>

@@ -2,7 +2,6 @@ using ZentaRix;
 using System.Collections.Generic;
 using FenteDex;
 using UnityEngine;
-using sydavan.tstd.lib.assetpoolmanager;
 
 /// <summary>
 /// 地下城通关排行榜界面

@@ -1,5 +1,4 @@
 using UnityEngine;
-using T3HelperFunction;
 using FenteDex;
 using T3StringManager;
 

@@ -2,7 +2,6 @@ using Common;
 using T3MsgHandle;
 using T3Sheets;
 using UnityEngine;
-using xyjClient;
 using FenteDex;
 
 /// <summary>

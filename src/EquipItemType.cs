@@ -1,5 +1,4 @@
 using UnityEngine;
-using LuaInterface;
 
 /// <summary>
 /// Members take implicit values 0, 1, 2; reordering changes their integers.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using T3C;
 using FenteDex;
 using Common;
 

@@ -3,7 +3,6 @@ using FenteDex;
 using T3Sheets;
 using T3StringManager;
 using UnityEngine;
-using xyjClient;
 
 /// <summary>
 /// Popup for a bonus-experience event; the sheet id arrives as the first show argument under

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using xyjClient;
 using Common;
 using ZenraLix;
 using T3MsgHandle;

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZentaRixEnum;
-using Network;
 using ProtoBuf;
 using UnityEngine;
 using Common;
-using ClientService;
-using ClientSystem;
 using T3Sheets;
 
 public class GameItemEx

@@ -1,12 +1,7 @@
 using UnityEngine;    
-using CSProtocol;
 
 using FenteDex;
-using T3GameShell;
 
-using T3Sheet;
-using Newbie;
-using Mol.Core;
 
 public enum GameStateType
 {

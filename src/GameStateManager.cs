@@ -1,13 +1,9 @@
 using UnityEngine;
-using Blade;
-using DataCenter;
 using FenteDex;
 using System.Collections.Generic;
 using System;
-using FMOD_Studio;
 using T3MsgHandle;
 using Common;
-using ScenceCameraEffectParam;
 using System.Text;
 using T3StringManager;
 

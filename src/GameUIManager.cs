@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using Common;
-using Games.GlobeDefine;
-using ClientDataModel;
 using FenteDex;
 
 #region UI

@@ -1,4 +1,3 @@
-using Games;
 using FenteDex;
 using UnityEngine;
 

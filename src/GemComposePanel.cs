@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Games;
 using T3MsgHandle;
 using T3Sheets;
 using FenteDex;

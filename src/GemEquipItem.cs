@@ -1,5 +1,4 @@
 using Common;
-using Games;
 using T3Sheets;
 using FenteDex;
 using UnityEngine;

@@ -1,12 +1,10 @@
 using System.Collections.Generic;
-using Battle;
 using Common;
 using INVENTORY;
 using FenteDex;
 using T3MsgHandle;
 using T3Sheets;
 using T3StringManager;
-using UI;
 using UIItemBase;
 using UnityEngine;
 using Object = UnityEngine.Object;

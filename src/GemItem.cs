@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ASGame;
 using Common;
 using FenteDex;
 using T3Sheets;

@@ -1,5 +1,4 @@
 using Common;
-using Logic;
 using System;
 using System.Collections.Generic;
 using FenteDex;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using sydavan.tstd.lib.ui;
 using Common;
 using FenteDex;
 using T3Sheets;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using FenteDex;
-using AssetCollectDepEx;
 
 /// <summary>
 /// Guild donation dialog. One of two currencies is chosen by the checkboxes: game money (donation

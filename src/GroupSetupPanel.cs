@@ -1,7 +1,6 @@
 using System;
 using Common;
 using UnityEngine;
-using game_lib;
 using T3MsgHandle;
 using FenteDex;
 

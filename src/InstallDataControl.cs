@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Common;
 using FenteDex;
-using AssetCollectDepEx;
 using T3StringManager;
 using LitJson;
 using System.Linq;

@@ -1,5 +1,4 @@
 using Common;
-using DalrotecData;
 using ZentaRix;
 using T3Sheets;
 using UnityEngine;

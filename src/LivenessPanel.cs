@@ -2,7 +2,6 @@ using UnityEngine;
 using Common;
 using System;
 using System.Collections.Generic;
-using GleyUser;
 
 class LivenessPanel : TempPanelBase
 {

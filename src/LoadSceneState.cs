@@ -1,4 +1,3 @@
-using G2U3DNative;
 using UnityEngine;
 using FenteDex;
 using Gm.UI;

@@ -1,4 +1,3 @@
-using G2U3DNative;
 using FenteDex;
 using UnityEngine;
 using Gm.UI;

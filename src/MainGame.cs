@@ -1,6 +1,4 @@
 using UnityEngine;
-using DataCenter;
-using GameCmd;
 using Common;
 using ZenraLix;
 

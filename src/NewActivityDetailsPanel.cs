@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Phantom;
 using FenteDex;
 using Common;
 using T3MsgHandle;

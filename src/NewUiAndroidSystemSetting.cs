@@ -2,7 +2,6 @@ using UnityEngine;
 using Common;
 using T3StringManager;
 using FenteDex;
-using xys.UI;
 
 /// <summary>
 /// 系统设置面板

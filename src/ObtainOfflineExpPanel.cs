@@ -1,8 +1,6 @@
-using GameUtils;
 using T3Sheets;
 using UnityEngine;
 using Common;
-using ClientCommon;
 using FenteDex;
 
 /// <summary>

@@ -1,11 +1,8 @@
-using DataCenter;
 using UnityEngine;
-using GameCmd;
 using FenteDex;
 using Common;
 using T3Sheets;
 using T3StringManager;
-using xyjClient;
 
 /// <summary>
 /// Lists the summon options with prices, descriptions and free-summon state, shows up to

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Common;
 using T3Sheets;
-using ClientDataModel;
 using FenteDex;
 using T3MsgHandle;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Common;
 using T3Sheets;
-using ClientDataModel;
 using FenteDex;
 using T3MsgHandle;
 using ZenraLix;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameUIComponent;
 using Common;
 using FenteDex;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Common;
-using Common.Structs;
 using T3Sheets;
 using FenteDex;
 using T3MsgHandle;

@@ -4,7 +4,6 @@ using UnityEngine;
 using LitJson;
 using FenteDex;
 using Common;
-using Assets.Scripts.Utils.MutiLanguages;
 
 public class ScriptsLoader
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using FenteDex;
 using Common;
-using Role_Range;
 
 public class ServerBranchManager : Singleton<ServerBranchManager>
 {

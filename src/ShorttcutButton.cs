@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using xyj.when.excel.rule.GameRule;
-using xyjClient;
 using ZenraLix;
 using T3Sheets;
 using ProtoTable;

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using JsonFx.Json;
 using System;
-using Read_Config_Public;
 using Common;
-using GameCmd;
 using FenteDex;
 using T3StringManager;
 using UnityEngine;

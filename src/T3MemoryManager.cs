@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using CSProtocol;
-using JsonFx.Json;
 
 using FenteDex;
 using ZenraLix;

@@ -1,7 +1,6 @@
 using Common;
 using UnityEngine;
 using FenteDex;
-using UI;
 
 /// <summary>
 /// ñÊó´ÓÀLþ╝ÜÌ£¿Í¢ÌÂ¿═Í░ÇÍÏúøñþ

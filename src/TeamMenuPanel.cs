@@ -1,7 +1,6 @@
 using Common;
 using UnityEngine;
 using FenteDex;
-using UI;
 
 /// <summary>
 /// Í¤ÌûˇøÐ────

@@ -1,5 +1,4 @@
 using UnityEngine;
-using sydavan.tstd.lib.assetsystem;
 using FenteDex;
 using Common;
 /// <summary>

@@ -4,7 +4,6 @@ using T3Sheets;
 using FenteDex;
 using T3MsgHandle;
 using Common;
-using GameStateCtrl;
 
 public class UIAndroidSelectPlayer : GameUIPanelBase
 {

@@ -1,6 +1,4 @@
-using Protocol;
 using Common;
-using GameFramework;
 using UnityEngine;
 using FenteDex;
  

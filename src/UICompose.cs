@@ -5,7 +5,6 @@ using Common;
 using FenteDex;
 using T3Sheets;
 using UnityEngine;
-using AssetCollectDepEx;
 using T3MsgHandle;
 
 public class UICompose : GameUIPanelBase

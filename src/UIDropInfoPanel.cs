@@ -2,12 +2,7 @@ using Common;
 using UnityEngine;
 using System.Collections.Generic;
 
-using TMClientData;
 using FenteDex;
-using PEMessageTable;
-using DataConfig.TMCSV;
-using CSCommon.Asset;
-using AssetCollectDepEx;
 using T3Sheets;
 
 /************************************************************************/

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Logic;
 using FenteDex;
 using T3Sheets;
 using Common;

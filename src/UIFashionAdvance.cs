@@ -5,7 +5,6 @@ using Common;
 using INVENTORY;
 using FenteDex;
 using ProtoTable;
-using T3BASE;
 
 internal class UIFashionAdvance : GameUIPanelBase
 {

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Common;
-using DalrotecMessageCommon;
-using sydavan.tstd.lib.ui;
-using network;
 using FenteDex;
 using T3Sheets;
 

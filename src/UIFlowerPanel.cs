@@ -7,7 +7,6 @@ using FenteDex;
 using ZenraLix;
 using T3Sheets;
 using T3StringManager;
-using UI_PlayerInf;
 using UnityEngine;
 
 /// <summary>

@@ -5,7 +5,6 @@ using T3StringManager;
 using T3MsgHandle;
 using FenteDex;
 
-using ExTableDataBase;
 
 using T3Sheets;
 

@@ -1,5 +1,4 @@
 using FenteDex;
-using KKSG;
 using UnityEngine;
 
 /// <summary>

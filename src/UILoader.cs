@@ -1,6 +1,5 @@
 using FenteDex;
 using UnityEngine;
-using AssetCollectDepEx;
 using Common;
 
 using T3StringManager;

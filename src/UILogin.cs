@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using FenteDex;
 using T3StringManager;
 using Common;
-using JsonFx.Json;
 
 
 public class UILogin : GameUIPanelBase

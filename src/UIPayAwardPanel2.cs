@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Common;
 using FenteDex;
 using UnityEngine;
-using xyjClient;
 
 /// <summary>
 /// Panel for the pay-rewards window: builds one tab per available offer and shows the page of the

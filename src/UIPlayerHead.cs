@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Common;
-using GameDefine;
 using FenteDex;
 using T3StringManager;
-using xyjClient;
 /// <summary>
 /// play head of person panel
 /// </summary>

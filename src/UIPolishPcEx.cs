@@ -1,12 +1,7 @@
 using System.Collections.Generic;
-using GameFramework;
-using GameFramework.CfgTable;
-using Config;
 using UnityEngine;
 using FenteDex;
 using INVENTORY;
-using UI_Define;
-using GameENUM.Polish;
 using Common;
 
 /// <summary>

@@ -6,7 +6,6 @@ using FenteDex;
 using T3Sheets;
 using T3StringManager;
 using UnityEngine;
-using xyjClient;
 
 /// <summary>
 /// 申请匹配窗口

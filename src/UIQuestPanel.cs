@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using ZentaRix;
 using T3Sheets;
-using Summer;
 using FenteDex;
 using Common;
 using T3StringManager;

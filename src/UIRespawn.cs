@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI_Common;
 using FenteDex;
 using Common;
 using T3Sheets;

@@ -1,6 +1,5 @@
 using System.Text;
 using Common;
-using GameCore;
 using FenteDex;
 using T3StringManager;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Common;
-using GameCore;
 using ProtoTable;
 using FenteDex;
 using UnityEngine;

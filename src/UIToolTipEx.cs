@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Common;
-using GameDefine;
-using TelneTro.Data.InvTrade.Define;
-using GameCmd;
-using TelneTro.Data.ReconnectHelp;
 
 /// <summary>
 /// Wraps one tooltip action button and remembers its list slot, so a click reports the slot index

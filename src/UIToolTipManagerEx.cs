@@ -1,13 +1,9 @@
 using Common;
-using GameData;
-using GameMessage;
-using JsonFx.Json;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using FenteDex;
-using T3GameResource;
 using UnityEngine;
 public class UIToolTipManagerEx : FenteDex.Singleton<UIToolTipManagerEx>
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Mecha.SecureMeasure;
-using Mecha.SecureMeasure.Framework.Window;
 using Common;
 using FenteDex;
 using T3StringManager;

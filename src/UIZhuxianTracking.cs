@@ -1,10 +1,8 @@
 using UnityEngine;
 using Common;
-using Assets.Scripts.Common;
 using ZentaRix;
 using FenteDex;
 using Type = System.Type;
-using Assets.Scripts.Logic.GameInterface;
 
 /// <summary>
 /// Heads-up panel for the tracked quest: the button text holds a clickable route tag, and the badge

@@ -1,6 +1,5 @@
 using FenteDex;
 using T3Sheets;
-using TelneTro.Data.ReconnectHelp;
 using System;
 
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using FenteDex;
 using Assets.Scripts.Logic.Utility;
 using T3StringManager;
-using ZenraLix.Data.WebData;
 using ZenraLix;
 
 /// <summary>

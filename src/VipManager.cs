@@ -5,7 +5,6 @@ using System.IO;
 using Common;
 using FenteDex;
 using ZenraLix;
-using GameDefine.Items;
 using T3Sheets;
 
 /// <summary>

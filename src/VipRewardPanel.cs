@@ -1,13 +1,10 @@
 using System;
 using UnityEngine;
-using ZentaRixPublic;
 using ZentaRix;
 using T3MsgHandle;
-using U3D_Render;
 using Common;
 using FenteDex;
 using T3Sheets;
-using xyjClient;
 
 /// <summary>
 /// Panel that shows VIP level, experience progress and total top-up, with one reward chest per page

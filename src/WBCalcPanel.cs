@@ -1,6 +1,5 @@
 using UnityEngine;
 using Common;
-using T3C;
 
 /// <summary>
 /// Result screen shown after a world boss fight: the local player's damage share and rewards, plus

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Mecha.SecureMeasure;
-using Mecha.SecureMeasure.Framework.Window;
 using Common;
 using FenteDex;
 using T3StringManager;

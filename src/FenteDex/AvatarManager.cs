@@ -1,8 +1,5 @@
 using UnityEngine;
-using Games.Item;
 using T3Sheets;
-using GameManager;
-using ArtNature;
 
 
 namespace FenteDex

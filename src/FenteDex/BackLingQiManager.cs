@@ -5,8 +5,6 @@ using ProtoTable;
 using Common;
 using System.Collections.Generic;
 using System;
-using Package.Protocol;
-using Protocol;
 
 namespace FenteDex
 {

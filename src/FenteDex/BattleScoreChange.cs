@@ -1,5 +1,4 @@
 using UnityEngine;
-using xyjClient;
 
 namespace FenteDex
 {

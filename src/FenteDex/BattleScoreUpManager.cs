@@ -4,7 +4,6 @@ using System.IO;
 using System.Xml;
 using UnityEngine;
 
-using Mst;
 using Common;
 
 namespace FenteDex

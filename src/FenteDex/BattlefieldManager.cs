@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 using ZentaRix;
 using Common;
-using Map;
 using UnityEngine;
 
 #endregion

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ASpeedGame.Data.FrameSyncData;
 
 namespace FenteDex
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using Common;
 using T3MsgHandle;
-using JsonFx.Json;
-using xyjClient;
 
 namespace FenteDex
 {

@@ -1,4 +1,3 @@
-using UnityDataTable;
 
 namespace FenteDex
 {

@@ -5,11 +5,9 @@ using T3Sheets;
 using T3MsgHandle;
 using Common;
 using INVENTORY;
-using GCGame;
 using FenteDex;
 using T3StringManager;
 using System;
-using xyjClient;
 
 namespace FenteDex
 {

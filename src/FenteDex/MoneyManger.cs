@@ -4,7 +4,6 @@ using Common;
 using ZenraLix;
 using UnityEngine;
 using ZentaRix;
-using xyjClient;
 using T3Sheets;
 
 namespace FenteDex

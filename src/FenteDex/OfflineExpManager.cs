@@ -1,5 +1,4 @@
 using Common;
-using ClientCommon;
 using System.Collections.Generic;
 
 //离线经验管理器

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ZenraLix;
 using UnityEngine;
-using xyjClient;
 
 namespace FenteDex
 {

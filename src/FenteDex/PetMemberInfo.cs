@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameUtil;
 using ZentaRix;
 
 namespace FenteDex

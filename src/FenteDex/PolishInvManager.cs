@@ -8,8 +8,6 @@ using ZentaRix;
 
 namespace FenteDex
 {
-    using sms_client;
-    using xyjClient;
 
     /// <summary>
     /// 洗炼背包管理器

@@ -1,7 +1,6 @@
 namespace FenteDex
 {
     using System.Collections.Generic;
-    using xyj.when.excel.rule.GameRule;
 
     /// <summary>
     /// Holds the rules list and a flush flag; the list starts empty and is filled from outside.

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using ZenraLix;
-using SQRGame;
-using Spleen.Agent.Core;
 
 
 namespace FenteDex {

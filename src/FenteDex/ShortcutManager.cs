@@ -6,7 +6,6 @@ using Common;
 using T3MsgHandle;
 using UnityEngine;
 using FenteDex;
-using T3Skills;
 
 namespace FenteDex
 {

@@ -4,8 +4,6 @@ using Common;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using sydavan.tstd.lib.ui;
-using xyjClient;
 
 /// <summary>
 /// Panel for opening the gold bag: it shows free and paid daily uses and lists what was gained,

@@ -1,6 +1,5 @@
 using System;
 using FenteDex;
-using T3MsgType;
 using ZenraLix;
 using Common;
 using UnityEngine;

@@ -6,7 +6,6 @@ using UnityEngine;
 using ZenraLix;
 using T3StringManager;
 using ZentaRix;
-using AssetCollectDepEx;
 
 namespace T3MsgHandle
 {

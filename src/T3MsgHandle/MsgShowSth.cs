@@ -4,7 +4,6 @@ using T3Sheets;
 using ProtoTable;
 using FenteDex;
 using ZenraLix;
-using xyj_client_protocol;
 using T3MsgHandle;
 
 
