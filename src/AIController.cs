@@ -48,8 +48,7 @@ public class AIController
 	}
 	
 	/// <summary>
-	/// Must run before any move call, since most methods dereference mUser; also throws if the
-	/// "PathGridWithObsAndHeight" object is absent from the scene.
+	/// Must run before any move call, since most methods dereference mUser.
 	/// </summary>
 	public void OnInit(UserEntity user)
 	{
@@ -57,7 +56,7 @@ public class AIController
 		PathManager.GetInstance().OnFindWay = this.FindPathSuccessedEx;
 
 		GameObject naviAgentObj = GameObject.Find("PathGridWithObsAndHeight");
-		mOgc = naviAgentObj.GetComponent<ObstacleGridComponent>();
+		mOgc = naviAgentObj == null ? null : naviAgentObj.GetComponent<ObstacleGridComponent>();
 	}
 
 	/// <summary>

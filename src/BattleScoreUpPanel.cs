@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using FenteDex;
+using Common;
 using T3StringManager;
 
 /// <summary>
@@ -135,7 +136,7 @@ class BattleScoreUpPanel : GameUIPanelBase
         SimpleIcon mIcon = null;
         ExUIRichLabel mDescriptionLabel = null;
         UILabel mFunctionNameLabel = null;
-        BattleFunctionItem mFunctionItem = null;
+        BattleFunctionItem mFunctionItem;
         ExUIButton mGoButton = null;
         public void Release()
         {

@@ -4,6 +4,8 @@ using UnityEngine;
 
 public abstract class ExUIRSBase:MonoBehaviour
 {
+	public enum RSType { RSType_Text, RSType_Image }
+
 	//图文系统的控制脚本
 	public ExUIRichLabel mRichLabel;
 	

@@ -9,6 +9,13 @@ public enum GameStateType
     ELoadGame,          //加载配置时候的状态
     EChrSelect,         //角色选择状态
     EChrGame,           //角色状态
+    ENone,
+    EGameStart,
+    EGameUpdate,
+    ELogin,
+    ELoading,
+    ELoadScene,
+    EMainGame,
 
     EMaxType        
 }

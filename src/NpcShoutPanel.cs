@@ -159,7 +159,7 @@ public class NpcShoutPanel : GameUIPanelBase
             // exists.
             UserEntity user = EntityManager.GetInstance().GetUserEntity();
             string mstrIcon = string.Empty;
-            if (user.mPlayerSex == ESex.MALE)
+            if (user.mPlayerSex == ESex.Male)
             {
                 mstrIcon = sheetMonster.mMaleHeadIcon;
             }

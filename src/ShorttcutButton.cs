@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ZenraLix;
 using T3Sheets;
-using ProtoTable;
 using FenteDex;
 using Common;
 

@@ -152,9 +152,9 @@ class UIGoods : EXUIListItemTest
             // The buy button is enabled only for mystery goods that are not sold out; any other
             // goods type stays disabled.
             bool btnDisable = true;
-            if (goods is FenteDex.CMysteryGoods)
+            if (goods is CMysteryGoods)
             {
-                CMysteryGoods mGoods = goods as FenteDex.CMysteryGoods;
+                CMysteryGoods mGoods = goods as CMysteryGoods;
                 if (mGoods != null && !mGoods._SoldOut)
                 {
                     btnDisable = false;

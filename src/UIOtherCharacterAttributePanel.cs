@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using ZentaRix;
 using UnityEngine;
+using FenteDex;
 
 public class UIOtherCharacterAttributePanel : GameUIPanelBase
 {

@@ -313,7 +313,7 @@ public class UISkillBar : GameUIPanelBase
 				// direction 1, the same pair the up and down swipes use.
 				if ( null != shortcutButtons[i] && shortcutButtons[i].mShortcut != null && shortcutButtons[i].mShortcut.Slot == 0)
                 {
-					if ( shortcutButtons[i].mShortcut.ShortcutType != ShortCutType.SCT_UnDefine )
+					if ( shortcutButtons[i].mShortcut.ShortcutType != T3Sheets.EntitySheet.SheetType.Invalid )
 					{
 						shortcutButtons[i].mShortcut.OnSpring(0,true);
 					}
@@ -328,7 +328,7 @@ public class UISkillBar : GameUIPanelBase
             {
                 if (null != shortcutButtons[i] && shortcutButtons[i].mShortcut != null && shortcutButtons[i].mShortcut.Slot == 0)
                 {
-                    if (shortcutButtons[i].mShortcut.ShortcutType != ShortCutType.SCT_UnDefine)
+                    if (shortcutButtons[i].mShortcut.ShortcutType != T3Sheets.EntitySheet.SheetType.Invalid)
                     {
                         shortcutButtons[i].mShortcut.OnSpring(1, true);
                     }

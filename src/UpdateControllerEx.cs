@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Common;
-using StringUtils = T3Common.StringUtils;
 using FenteDex;
 // 更新控制
 // 写文件、管理文件 把某些类型的文件如何存放到指定的位置，写一个函数

@@ -67,7 +67,7 @@ namespace FenteDex
         public override void OnShow(object showParam = null)
         {
             // In manual mode this small panel hides itself as soon as it is shown.
-            if (AutoBattleManager.GetInstance().AutoBattleMode == BattleMode.BattleMode_Manual)
+            if (AutoBattleManager.GetInstance().AutoBattleMode == Common.BattleType.BanBattle)
             {
                 GameUIManager.instance.ShowWindow("PGS_GuajiSetting", false);
             }
@@ -176,7 +176,7 @@ namespace FenteDex
             // one just refreshes.
             if (!gameObject.activeSelf)
             {
-                if (AutoBattleManager.GetInstance().AutoBattleMode != BattleMode.BattleMode_Manual)
+                if (AutoBattleManager.GetInstance().AutoBattleMode != Common.BattleType.BanBattle)
                 {
                     GameUIManager.instance.ShowWindow("PGS_GuajiSetting", true);
                 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Xml;
 using System.IO;
-using ProtoTable;
 using Common;
 using System.Collections.Generic;
 using System;

@@ -18,6 +18,11 @@ namespace FenteDex
     /// </summary>
     internal class BattlefieldManager : Singleton<BattlefieldManager>
     {
+        public static BattlefieldManager instance
+        {
+            get { return GetInstance(); }
+        }
+
         private THarvestStatus mHarvestStatus = THarvestStatus.enNormalStatus;
         private List<PBBattlefieldStatInfo> mAllyInfoList = new List<PBBattlefieldStatInfo>();
         private List<PBBattlefieldStatInfo> mEnemyInfoList = new List<PBBattlefieldStatInfo>();

@@ -33,6 +33,11 @@ namespace FenteDex
         
         private QuickList<byte> mVisibleEntityList = new QuickList<byte>();
 
+        public static EntityManager instance
+        {
+            get { return GetInstance(); }
+        }
+
         public EntityManager()
         {
             OnInit();

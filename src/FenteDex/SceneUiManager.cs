@@ -1,5 +1,4 @@
 using Assets.Scripts.Logic.Utility;
-using ProtoTable;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

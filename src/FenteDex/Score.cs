@@ -117,6 +117,10 @@ namespace FenteDex {
 			get {return mRegisterIsReady;}
 		}
 
+		public static ScoresManager instance {
+			get { return GetInstance(); }
+		}
+
 		public ScoresManager() {
 			
 		}

@@ -22,9 +22,9 @@ namespace ZenraLix
         protected Socket    _Socket;
         private NetState    _NetState;
 
-        ManualResetEvent	m_MResetEventConn = new ManualResetEvent(false);
-        ManualResetEvent 	m_MResetEventSend = new ManualResetEvent(false);
-        ManualResetEvent 	m_MResetEventRecv = new ManualResetEvent(false);
+        ManualResetEvent	m_MResetEventConn = new ManualResetEvent(true);
+        ManualResetEvent 	m_MResetEventSend = new ManualResetEvent(true);
+        ManualResetEvent 	m_MResetEventRecv = new ManualResetEvent(true);
 
         byte[] 				_RecvBuffer = new byte[BUF_SIZE];
         int 				_BufferPos;
@@ -86,6 +86,11 @@ namespace ZenraLix
         protected virtual void OnDisconnected(NetState state)
         { }
 
+        protected virtual int OnNewMessage(ref BitMemStream msgin)
+        {
+            return 0;
+        }
+
         protected bool UpdateConnection()
         {
             if (m_InformConnection)
@@ -94,6 +99,8 @@ namespace ZenraLix
                 m_InformConnection = false;
 
                 // try to send waiting messages
+                m_MResetEventSend.Reset();
+                m_MResetEventRecv.Reset();
                 SendWork();
                 RecvWork();
                 return true;
@@ -118,6 +125,12 @@ namespace ZenraLix
                     return false;
                 }
             }
+            BitMemStream msg;
+            while (GetOneMessage(out msg))
+            {
+                OnNewMessage(ref msg);
+                ReturnRecvMsg(msg);
+            }
             return true;
         }
 
@@ -139,8 +152,6 @@ namespace ZenraLix
         {
             _NetState = NetState.State_Initialized;
             m_MResetEventConn.Reset();
-            m_MResetEventRecv.Reset();
-            m_MResetEventSend.Reset();
             try
             {
 
@@ -151,7 +162,10 @@ namespace ZenraLix
                 _EventArgConnect.RemoteEndPoint = new IPEndPoint(IPAddress.Parse(hostname), port);
                 _EventArgConnect.UserToken = this;
 
-                _Socket.ConnectAsync(_EventArgConnect);
+                if (!_Socket.ConnectAsync(_EventArgConnect))
+                {
+                    ProcessConnect(null, _EventArgConnect);
+                }
             }
             catch (Exception e)
             {
@@ -363,7 +377,8 @@ namespace ZenraLix
 
                 if (!_Socket.SendAsync(_EventArgSend))
                 {
-                    ProcessSend(null, _EventArgSend);
+                    SocketAsyncEventArgs args = _EventArgSend;
+                    ThreadPool.QueueUserWorkItem(delegate { ProcessSend(null, args); });
                 }
 
                 _TotalSendLength += bufferLength + SIZE_HEADER * 10;	// for stat

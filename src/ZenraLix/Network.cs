@@ -4,12 +4,13 @@ using UnityEngine;
 using FenteDex;
 using T3StringManager;
 using System.Collections.Generic;
-using ZentaRix = Triton3.base_SERVER_CLIENT;
+using ZentaRix = global::ZentaRix;
 
 namespace ZenraLix
 {
-	public class NetManager: SyncConnection
+	public class NetManager: AsyncConnection
 	{
+	public enum DisconnectType { LogOut = 1, RetToUpdate, ReconnectRemoteShard }
 	public delegate void FSDisconnect();
 	public delegate void ConnectedFailed();
 	
@@ -318,7 +319,7 @@ namespace ZenraLix
 			    {
                     // Handler exceptions are logged here so that one bad message does not stop the
                     // receive loop. Action messages are not wrapped this way.
-                    Singleton<GleoMessageManager>.GetInstance().ExecuteGleoMessage(nMsgID, msgin);
+                    Singleton<DalrotecMessageManager>.GetInstance().ExecuteDalrotecMessage(nMsgID, msgin);
 			    }
 			    catch(Exception e)
 			    {
@@ -500,7 +501,7 @@ namespace ZenraLix
 
     public  void SetCheckConnection(bool check)
     {
-		_CheckNetConnection = false;
+		_CheckNetConnection = check;
     }
     public  void SendSpanningLoginMessage(LoginCookie lc)
     {

@@ -1,0 +1,6 @@
+/// <summary>Download priority: waiting Plain assets start before Low ones.</summary>
+public enum AssetPRI
+{
+    DownloadPRI_Plain,
+    DownloadPRI_Low,
+}

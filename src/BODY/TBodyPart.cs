@@ -1,0 +1,7 @@
+namespace BODY
+{
+    public enum TBodyPart
+    {
+        NbBodyParts = 0,
+    }
+}

@@ -1,0 +1,7 @@
+namespace BODY
+{
+    public enum TSide
+    {
+        Left = 0,
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common
+{
+    public enum AutoBattleType
+    {
+        HPScale = 0,
+    }
+}

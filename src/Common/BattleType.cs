@@ -1,0 +1,10 @@
+namespace Common
+{
+    public enum BattleType
+    {
+        Unknown = 0,
+        BanBattle,
+        ScopeBattle,
+        EntireMapBattle,
+    }
+}

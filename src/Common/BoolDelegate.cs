@@ -1,0 +1,4 @@
+namespace Common
+{
+    public delegate void BoolDelegate(bool value);
+}

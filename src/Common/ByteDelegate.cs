@@ -1,0 +1,4 @@
+namespace Common
+{
+    public delegate void ByteDelegate(byte value);
+}

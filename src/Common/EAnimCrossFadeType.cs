@@ -1,0 +1,8 @@
+namespace Common
+{
+    public enum EAnimCrossFadeType
+    {
+        Default = 0,
+        True,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Common
+{
+    public enum ERace
+    {
+        Human = 0,
+        Immortal,
+        Ogre,
+        Fyros,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Common
+{
+    public enum ESex
+    {
+        Male = 0,
+        Female,
+        nbSex,
+        NoSex,
+    }
+}

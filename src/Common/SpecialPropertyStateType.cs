@@ -1,0 +1,9 @@
+namespace Common
+{
+    public enum SpecialPropertyStateType
+    {
+        NB_ElementAndControl = 16,
+        Magic,
+        NB_SpecialProperty,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Common
+{
+    public enum TAnimationType
+    {
+        ACTION = 0,
+        MOVE,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common
+{
+    public enum TCharacterStaticFXType
+    {
+        CreateBoy = 0,
+        CreateGirl,
+        Dialogue,
+    }
+}

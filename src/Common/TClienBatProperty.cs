@@ -1,0 +1,8 @@
+namespace Common
+{
+    public enum TClienBatProperty
+    {
+        enPhyAtk = 0,
+        enMagAtk,
+    }
+}

@@ -1,0 +1,4 @@
+public enum EBotChatServiceType
+{
+    botsvcClickMenu = 0,
+}

@@ -1,0 +1,6 @@
+public enum EPBQuestState
+{
+    pbqsCanAccept = 0,
+    pbqsConditionMet,
+    pbqsFinished,
+}

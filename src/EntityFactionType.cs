@@ -1,0 +1,5 @@
+public enum EntityFactionType
+{
+    eEntityFactionMonster = 0,
+    eEntityFactionPlayer,
+}

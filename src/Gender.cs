@@ -1,0 +1,6 @@
+public enum Gender
+{
+    NONE = 0,
+    MALE,
+    FEMALE,
+}

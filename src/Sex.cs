@@ -1,0 +1,5 @@
+public enum Sex
+{
+    BOY = 1,
+    GIRL,
+}

@@ -1,0 +1,6 @@
+public enum SkillsType
+{
+    Unknow = 0,
+    EnabelStudy,
+    Upgrade,
+}

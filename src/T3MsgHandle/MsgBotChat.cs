@@ -1,0 +1,66 @@
+using ZenraLix;
+
+namespace T3MsgHandle
+{
+    /// <summary>
+    /// Talk with NPCs and the services they offer, named "BOTCHAT:...".
+    /// </summary>
+    public class MsgBotChat : MsgSuperFather
+    {
+        public override void RegisterMessageHandler()
+        {
+        }
+
+        private static void Send(string name)
+        {
+            BitMemStream msg = MsgClient.Begin(name);
+            if (msg != null)
+            {
+                PushToServer(msg);
+            }
+        }
+
+        /// <summary>
+        /// Uses a service of the NPC talked to: its type (32 bits) and the menu entry (8 bits).
+        /// </summary>
+        public static void SendBotChatService(int serviceType, byte index)
+        {
+            BitMemStream msg = MsgClient.Begin("BOTCHAT:SERVICE");
+            if (msg != null)
+            {
+                msg.Serial(ref serviceType);
+                msg.Serial(ref index);
+                PushToServer(msg);
+            }
+        }
+
+        public static void SendRequestNPCInfo() { Send("BOTCHAT:NPC_INFO"); }
+
+        public static void getNpcFunctionInfo(string npcName)
+        {
+            BitMemStream msg = MsgClient.Begin("BOTCHAT:NPC_FUNCTION");
+            if (msg != null)
+            {
+                msg.Serial(ref npcName);
+                PushToServer(msg);
+            }
+        }
+
+        /// <summary>
+        /// Shows (1) or hides (0) the VIP mark by the user's name.
+        /// </summary>
+        public static void sendChangeVipNameFlag(int flag)
+        {
+            BitMemStream msg = MsgClient.Begin("BOTCHAT:VIP_NAME_FLAG");
+            if (msg != null)
+            {
+                msg.Serial(ref flag);
+                PushToServer(msg);
+            }
+        }
+
+        public static void sendRepairUI() { Send("BOTCHAT:REPAIR_UI"); }
+
+        public static void sendStoryEnd() { Send("BOTCHAT:STORY_END"); }
+    }
+}

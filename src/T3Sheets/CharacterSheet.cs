@@ -1,0 +1,18 @@
+namespace T3Sheets
+{
+    /// <summary>
+    /// A playable race: its default weapon, and by sex its head and half-length icons and its
+    /// animation sheet.
+    /// </summary>
+    public class CharacterSheet : EntitySheet
+    {
+        public string WeaponName = string.Empty;
+        public string mMaleHeadIcon = string.Empty;
+        public string mFemaleHeadIcon = string.Empty;
+        public string mHalfAtlas = string.Empty;
+        public string mMaleHalfIcon = string.Empty;
+        public string mFemaleHalfIcon = string.Empty;
+        public uint MaleAnimation;
+        public uint FemaleAnimation;
+    }
+}

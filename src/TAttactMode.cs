@@ -1,0 +1,5 @@
+public enum TAttactMode
+{
+    AllKill = 0,
+    UnionExcept,
+}

@@ -1,0 +1,5 @@
+public enum TAttactTargetType
+{
+    AttactPlayers = 0,
+    AttactMonster,
+}

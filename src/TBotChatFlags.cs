@@ -1,0 +1,5 @@
+public enum TBotChatFlags
+{
+    BCF_Trade2000 = 1,
+    BCF_AbandonQuest,
+}

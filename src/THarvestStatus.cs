@@ -1,0 +1,6 @@
+public enum THarvestStatus
+{
+    enNormalStatus = 0,
+    enHarvestingStatus,
+    enMoveStatus,
+}

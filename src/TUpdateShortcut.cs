@@ -1,0 +1,5 @@
+public enum TUpdateShortcut
+{
+    USC_UPDATE = 0,
+    USC_CLEAR,
+}
