@@ -7,7 +7,10 @@ using Common;
 using T3MsgHandle;
 using T3StringManager;
 using FenteDex;
+using EShowTabType = Common.EShowOnTabType;
 
+namespace FenteDex
+{
 /// <summary>
 /// Owns the activity records built from the server data tree and fills the tab lists from them and
 /// from the activity sheets.
@@ -402,7 +405,7 @@ internal class ActivityManager : Singleton<ActivityManager>
     /// <param name="type"></param>
     /// <param name="sheetId"></param>
     /// <param name="times"></param>
-    public void BuyActivityTimes(byte type, uint sheetId, byte times)
+    public void BuyActivityTimes(byte type, uint sheetId, byte times = 1)
     {
         MsgActivity.BugActivityTimes(type, sheetId, times);
     }
@@ -468,4 +471,5 @@ internal class ActivityManager : Singleton<ActivityManager>
         }
         return 0;
     }
+}
 }

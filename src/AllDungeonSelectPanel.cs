@@ -1423,7 +1423,7 @@ internal class AllDungeonSelectPanel : GameUIPanelBase
             int mPage = 0;
             int mQueue = 0;
             int index = 0;
-            DungeonDetail detail = Singleton<DungeonManager>.GetInstance().GetLastUnlockDungeon(mDungeonType, out mPage, out mQueue, out index);
+            DungeonDetail detail = Singleton<DungeonManager>.GetInstance().GetLastUnlockDungeon(mDungeonType, ref mPage, ref mQueue, ref index);
             ShowDungeon(mDungeonType, mPage, mQueue);
         }
     }
@@ -1443,7 +1443,7 @@ internal class AllDungeonSelectPanel : GameUIPanelBase
             int mPage = 0;
             int mQueue = 0;
             int index = 0;
-            DungeonDetail detail = Singleton<DungeonManager>.GetInstance().GetLastUnlockDungeon(mDungeonType, out mPage, out mQueue, out index);
+            DungeonDetail detail = Singleton<DungeonManager>.GetInstance().GetLastUnlockDungeon(mDungeonType, ref mPage, ref mQueue, ref index);
             ShowDungeon(mDungeonType, mPage, mQueue);
         }
         

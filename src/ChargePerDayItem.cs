@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
+using T3Sheets;
+using FenteDex;
 
 /// <summary>
 /// 充值每日礼周礼月礼

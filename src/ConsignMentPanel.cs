@@ -406,7 +406,7 @@ class ConsignMentPanel : GameUIPanelBase
             // 叠加道具需要手动输入要出售的数量
             ConsignNBInputPanel.ItemNBInputParam param = new ConsignNBInputPanel.ItemNBInputParam();
             param.mEventId = GameEventID.GENBConsgin;
-            param.mMaxCount = (uint)selectedItemSlot.GetQuantity();
+            param.mMaxCount = selectedItemSlot.GetQuantity();
             param.mInvLoc = selectedItem;
             GameUIManager.instance.ShowWindow("PIN_InputNum", true, param);
         }

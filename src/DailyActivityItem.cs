@@ -52,9 +52,9 @@ class DailyActivityItem : EXUIListItemTest
     void OnClick(GameObject obj)
     {
         Singleton<DailyActivitiesManager>.GetInstance().SetDetailDailyActivities(mDailyActivities);
-        if(false == GameUIManager.instance.IsPanelVisible("VELLABEX_PlayState"))
+        if(false == GameUIManager.instance.IsPanelVisible("PPS_PlayState"))
         {
-            GameUIManager.instance.ShowWindow("VELLABEX_PlayState");
+            GameUIManager.instance.ShowWindow("PPS_PlayState");
         }
         
     }

@@ -377,7 +377,7 @@ public class EquipGuideItem : EXUIListItemTest
         int type = 3;
         List<string> list = new List<string>();
         list.Add(type.ToString());
-        GameUIManager.mInstance.ShowWindow("PEP_EquipPolish", true, list);
+        GameUIManager.instance.ShowWindow("PEP_EquipPolish", true, list);
 
     }
 

@@ -135,7 +135,7 @@ public class GameItemEx
             return false;
         }
 
-        uint timeNow = FenteDex.Singleton<CountDownManager>.GetInstance().GetTimeNow();
+        uint timeNow = FenteDex.Singleton<FenteDex.CountDownManager>.GetInstance().GetTimeNow();
         // Strictly later than the stored time means expired; equal still counts as valid.
         if (timeNow <= expiredTime)
         {
@@ -1057,7 +1057,7 @@ public class GameItemSlot
             return false;
         }
 
-        uint timeNow = FenteDex.Singleton<CountDownManager>.GetInstance().GetTimeNow();
+        uint timeNow = FenteDex.Singleton<FenteDex.CountDownManager>.GetInstance().GetTimeNow();
         if (timeNow <= expiredTime)
         {
             return false;

@@ -766,7 +766,7 @@ public class GameUIManager : MonoBehaviour
     {
         mUIPanelScripts["PDL_DownLoad"] = "UIDownLoadPanel";
         mUIPanelScripts["MainWindow"] = "UIMainWindowPanel";
-        mUIPanelScripts["PBo_Boon"] = "UINewServerActivityPanel";
+        mUIPanelScripts["PBo_Boon"] = "UINewServerActivity";
         mUIPanelScripts["PMM_MainMask"] = "UIMainMask";
         mUIPanelScripts["PDT_Dailytasks"] = "UIDailyPanel";
         mUIPanelScripts["PAw_Award"] = "AwardPanel";
@@ -869,13 +869,13 @@ public class GameUIManager : MonoBehaviour
         mUIPanelScripts["PXN_XianyunNotice"] = "UIGambleInfo";
         mUIPanelScripts["PCt_Capture"] = "UIGambleSpoils";
         mUIPanelScripts["PPM_PetMoney"] = "UIMoneyPanel";
-        mUIPanelScripts["PAC_ActivationCode"] = "UIActivationCodePanel";
+        mUIPanelScripts["PAC_ActivationCode"] = "ActiveCodePanel";
         mUIPanelScripts["PIR_InviteRule"] = "UIInviteRulePanel";
 
         mUIPanelScripts["FM_FunctionMenu"] = "UIPlayerMenu";
         mUIPanelScripts["PPH_PvpHead"] = "UIEnemyHead";
         mUIPanelScripts["PGD_OpenDungeon"] = "UIOpenPK";
-        mUIPanelScripts["PWD_WorldDungeon"] = "UIWorldBoss";
+        mUIPanelScripts["PWD_WorldDungeon"] = "WorldBossPanel";
         mUIPanelScripts["PAE_GrouppkCalculate"] = "UIIMCalculate";
         mUIPanelScripts["PRD_RewardDetails"] = "GeneralRewardPanel";
         mUIPanelScripts["PGM_GroupMessage"] = "UITeamHeadBarInfo";
@@ -973,8 +973,8 @@ public class GameUIManager : MonoBehaviour
         mUIPanelScripts["PPL_PowerList"] = "UIFriendEnergyPanel";
         mUIPanelScripts["PSI_Sell"] = "UIItemSelect";
         mUIPanelScripts["PGP_GainPower"] = "UIEnergyObtainPanel";
-        mUIPanelScripts["PVP_Vip"] = "UIVipRewardPanel";
-        mUIPanelScripts["PGe_GemSelf"] = "UIGemPanelEx";
+        mUIPanelScripts["PVP_Vip"] = "VipRewardPanel";
+        mUIPanelScripts["PGe_GemSelf"] = "UIGemPanel";
         mUIPanelScripts["PCR_CaliculateRecord"] = "DungeonRankPanel";
         mUIPanelScripts["PBa_branch"] = "UIChangeBranch";
         mUIPanelScripts["PAG_AskGM"] = "UIGMPanel";
@@ -984,7 +984,7 @@ public class GameUIManager : MonoBehaviour
         mUIPanelScripts["PSS_ShilianSweep"] = "ShilianRushPanel";
         mUIPanelScripts["POF_OffLine"] = "ObtainOfflineExpPanel";
         mUIPanelScripts["PFo_Fortune"] = "NiuerRunPanel";
-        mUIPanelScripts["PSL_ShiLian"] = "SkyShiLianPanel";
+        mUIPanelScripts["PSL_ShiLian"] = "RresPanel";
         mUIPanelScripts["PAE_WorldbossCalculate"] = "WBCalcPanel";
         mUIPanelScripts["PYS_YuyinSend"] = "UIRecordPanel";
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Common;
 using UnityEngine;
 using T3Sheets;
+using FenteDex;
 
 /// <summary>
 /// Hub window for the activity tabs; each tab owns one child page that it shows or hides through

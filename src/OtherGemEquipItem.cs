@@ -82,7 +82,7 @@ public class OtherGemEquipItem : EXUIListItemTest
             }
             mGemIcon[i].gameObject.SetActive(true);
 
-            PBGemState gem = FenteDex.Singleton<FenteDex.OtherCharManager>.Instance.GetGem(equipSlot, i);
+            PBGemState gem = FenteDex.Singleton<OtherCharManager>.Instance.GetGem(equipSlot, i);
             // With no gem state, the icon keeps whatever it showed before, since it is neither
             // cleared nor reset.
             if (gem == null)

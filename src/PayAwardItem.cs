@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
+using T3Sheets;
+using FenteDex;
 
 // 充值豪礼
 class PayAwardItem : EXUIListItemTest

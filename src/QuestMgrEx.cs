@@ -626,7 +626,7 @@ class QuestMgrEx : Singleton<QuestMgrEx>
 	/// </summary>
 	public List<PBQuest> GetQuestListByType(enQuestType questType)
 	{
-        if( enQuestType.MISSION_TYPE_ZHUXIAN == questType || enQuestType.MISSION_TYPE_ZHIXIAN == questType
+        if( enQuestType.MISSION_TYPE_ZHENGZHUAN == questType || enQuestType.MISSION_TYPE_ZHIXIAN == questType
             || enQuestType.MISSION_TYPE_JUNTUAN == questType || enQuestType.MISSION_TYPE_JUQING == questType)
 		{
             List<PBQuest> questShowInfos = new List<PBQuest>();
@@ -685,7 +685,7 @@ class QuestMgrEx : Singleton<QuestMgrEx>
 		for( int ii=0; ii<mAcceptedQuestList.Count; ++ii)
 		{
 			PBQuest quest = mAcceptedQuestList[ii]; 
-			if(quest.quest_type == (uint)enQuestType.MISSION_TYPE_ZHUXIAN)
+			if(quest.quest_type == (uint)enQuestType.MISSION_TYPE_ZHENGZHUAN)
 			{
                 return quest;
 			}
@@ -814,7 +814,7 @@ class QuestMgrEx : Singleton<QuestMgrEx>
 			for( int i=0; i<mCanAccQuestList.Count; ++i)
 			{
 				PBQuest quest = mCanAccQuestList[i]; 
-				if(quest.quest_type == (uint)enQuestType.MISSION_TYPE_ZHUXIAN)
+				if(quest.quest_type == (uint)enQuestType.MISSION_TYPE_ZHENGZHUAN)
 				{
 					return quest;
 				}
@@ -829,7 +829,7 @@ class QuestMgrEx : Singleton<QuestMgrEx>
                 {
                     continue;
                 }
-				if( quest.quest_type == (uint)enQuestType.MISSION_TYPE_ZHUXIAN)
+				if( quest.quest_type == (uint)enQuestType.MISSION_TYPE_ZHENGZHUAN)
 				{
 					return quest;
 				}
@@ -840,7 +840,7 @@ class QuestMgrEx : Singleton<QuestMgrEx>
 			for( int ii=0; ii<mAcceptedQuestList.Count; ++ii)
 			{
 				PBQuest quest = mAcceptedQuestList[ii];
-				if(quest != null && quest.quest_type != (uint)enQuestType.MISSION_TYPE_ZHUXIAN)
+				if(quest != null && quest.quest_type != (uint)enQuestType.MISSION_TYPE_ZHENGZHUAN)
 				{
 					return quest;
 				}

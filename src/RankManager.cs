@@ -7,6 +7,16 @@ using Common;
 /// RANK_END, and lists stay null until the server first sends that type.
 /// </summary>
 class RankManager : FenteDex.Singleton<RankManager> {
+    /// <summary>
+    /// A rank list; the value indexes the lists and the reward sheet names below (2 pvp, 4 shilian).
+    /// </summary>
+    public enum TRankType : byte {
+        RANK_PVP = 2,
+        LBD_PvpScore = RANK_PVP,
+        LBD_ShiLian = 4,
+        RANK_END = 9,
+    }
+
     public int mPVPRank;
     public uint[] mRanks = new uint[(int)TRankType.RANK_END];
     public List<TLeaderboardNode>[] mRankLists = new List<TLeaderboardNode>[(int)TRankType.RANK_END];

@@ -99,7 +99,7 @@ class RresItem : EXUIListItemTest
 
         // The player's own rank for this board, also cut to a byte, is compared against the row
         // rank to emphasize the player's row.
-        byte rankUser = (byte)FenteDex.Singleton<FenteDex.RankManager>.GetInstance().mRanks[(int)rankType];
+        byte rankUser = (byte)FenteDex.Singleton<RankManager>.GetInstance().mRanks[(int)rankType];
 
         // Ranks 0 to 2 take the top-three styles before the own-rank check, so a player in the top
         // three gets the top style, not the emphasized one.
@@ -273,7 +273,7 @@ class RresPanel : TempPanelBase
         FenteDex.RealSingleton<FenteDex.ClientEventManager>.GetInstance().AddProcessFunction(GameEventID.GEUIPersonalRank, OnPersonalRankChanged);
         // Leaderboard data arrives later through the personal-rank event, which starts the row
         // fill.
-        FenteDex.Singleton<FenteDex.RankManager>.GetInstance().RequireRankList(RankManager.TRankType.LBD_ShiLian);
+        FenteDex.Singleton<RankManager>.GetInstance().RequireRankList(RankManager.TRankType.LBD_ShiLian);
         T3MsgHandle.MsgShilianRush.GetShilianInfo();
     }
 
@@ -391,7 +391,7 @@ class RresPanel : TempPanelBase
     /// </summary>
     IEnumerator SkyShiLianRank()
     {
-        List<TLeaderboardNode> changeList = FenteDex.Singleton<FenteDex.RankManager>.GetInstance().mRankLists[(int)mRankType];
+        List<TLeaderboardNode> changeList = FenteDex.Singleton<RankManager>.GetInstance().mRankLists[(int)mRankType];
         if (changeList == null)
         {
             yield break;
@@ -414,7 +414,7 @@ class RresPanel : TempPanelBase
             yield return 0;
         }
 
-        List<TLeaderboardNode> peerChangeList = FenteDex.Singleton<FenteDex.RankManager>.GetInstance().mPeerRankLists[(int)mRankType];
+        List<TLeaderboardNode> peerChangeList = FenteDex.Singleton<RankManager>.GetInstance().mPeerRankLists[(int)mRankType];
         if (peerChangeList == null)
         {
             yield break;
@@ -424,7 +424,7 @@ class RresPanel : TempPanelBase
         {
             // Peer entries are offset by the peer block's starting rank, e.g. begin rank 50 and
             // index 2 give rank 52.
-            uint mm = index + (uint)FenteDex.Singleton<FenteDex.RankManager>.GetInstance().mPeerBeginRank[(int)mRankType];
+            uint mm = index + (uint)FenteDex.Singleton<RankManager>.GetInstance().mPeerBeginRank[(int)mRankType];
             // A slot already filled by the top list is kept; only ranks beyond it get new rows.
             RresItem listItem = listView.GetElmBySlot((int)mm) as RresItem;
             if (listItem == null)

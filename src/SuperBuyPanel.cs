@@ -371,7 +371,7 @@ public class SuperBuyPanel : GameUIPanelBase
     {
         if (quantity == 0)
         {
-            T3StringManager managerInstance = T3StringManager.StringManagerParser.instance();
+            T3StringManager.StringManagerParser managerInstance = T3StringManager.StringManagerParser.instance();
             AffrimManager.GetInstance().ShowAffrimWindow(managerInstance.GetStaticStringVal("No_Blue_Stone"), OnShowChargePanel);
         }
     }
@@ -399,12 +399,12 @@ public class SuperBuyPanel : GameUIPanelBase
             }
             else if (mPriceSheet.sheetID.Name == "yuanbao.sitem")
             {
-                T3StringManager managerInstance = T3StringManager.StringManagerParser.instance();
+                T3StringManager.StringManagerParser managerInstance = T3StringManager.StringManagerParser.instance();
                 AffrimManager.GetInstance().ShowAffrimWindow(managerInstance.GetStaticStringVal("No_Blue_Stone"), OnShowChargePanel);
             }
             else if (mPriceSheet.sheetID.Name == "bangdingyuanbao.sitem")
             {
-                T3StringManager managerInstance = T3StringManager.StringManagerParser.instance();
+                T3StringManager.StringManagerParser managerInstance = T3StringManager.StringManagerParser.instance();
                 AffrimManager.GetInstance().ShowAffrimWindow(managerInstance.GetStaticStringVal("No_Red_Stone"), OnShowChargePanel);
             }
             else if (mPriceSheet.sheetID.Name == "geren.sitem")

@@ -1,11 +1,7 @@
 using UnityEngine;
 
-public abstract class TempPanelBase : MonoBehaviour
+public abstract class TempPanelBase : GameUIPanelBase
 {
-    public abstract void OnShow(object showParam = null);
-    public abstract void OnRemove();
-    public abstract void OnClose();
-
     void OnDestroy()
     {
         OnRemove();

@@ -1414,8 +1414,8 @@ public class UICharacterAttributePanel : GameUIPanelBase
     /// </summary>
     void FlushFashionList()
     {
-        for (int i = (int)SLOTTYPE.TSlotEquipment.enSEquipFashionWeapon;
-            i <= (int)SLOTTYPE.TSlotEquipment.enSEquipFashionFeat;
+        for (int i = (int)SLOTTYPE.TSlotEquipment.Client_FashionBegin;
+            i <= (int)SLOTTYPE.TSlotEquipment.Client_FashionEnd;
             ++i)
         {
             FlushFashionItem((SLOTTYPE.TSlotEquipment)i);
@@ -1423,8 +1423,8 @@ public class UICharacterAttributePanel : GameUIPanelBase
     }
     void FlushEquipList()
     {
-        for (int i = (int)SLOTTYPE.TSlotEquipment.enSEquipWeapon;
-            i <= (int)SLOTTYPE.TSlotEquipment.enSEquipFeat;
+        for (int i = (int)SLOTTYPE.TSlotEquipment.Client_EquipBegin;
+            i <= (int)SLOTTYPE.TSlotEquipment.ClientEquipEnd;
             ++i)
         {
             FlushEquipItem((SLOTTYPE.TSlotEquipment)i);

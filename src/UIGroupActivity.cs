@@ -65,7 +65,7 @@ class UIGroupActivity : TempPanelBase
         uint sheetId = 0;
         eve.GetParameterUInt32(ref sheetId, 0);
 
-        ProtoTable.DbActivity dbActivity = Singleton<ActivityManager>.GetInstance().GetActivityBySheetId(sheetId);
+        DbActivity dbActivity = Singleton<ActivityManager>.GetInstance().GetActivityBySheetId(sheetId);
         // Only activities of the Multi type belong on this page. Other types are ignored.
         if (dbActivity == null || dbActivity.GetActType() != Common.EActivityType.Multi)
             return;

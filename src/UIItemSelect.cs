@@ -152,7 +152,7 @@ public class UIItemSelect : GameUIPanelBase
             if (null == item)
                 continue;
 
-            if (item.ItemClass == T3Sheets.ItemSheet.Class.White) {
+            if (item.ItemClass == Common.TItemClass.White) {
                 uiItem.SetCheck(true);
             }
            

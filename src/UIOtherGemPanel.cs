@@ -105,7 +105,7 @@ class UIOtherGemPanel : GameUIPanelBase
         {
             if (mGenItem[j] != null)
             {
-                PBGemState gemState = FenteDex.Singleton<FenteDex.OtherCharManager>.Instance.GetGem((uint)slotType, j);
+                PBGemState gemState = FenteDex.Singleton<OtherCharManager>.Instance.GetGem((uint)slotType, j);
                 if (gemState == null)
                 {
                     mGenItem[j].FillGem(slotType, j, false, true, 0);
@@ -123,7 +123,7 @@ class UIOtherGemPanel : GameUIPanelBase
     {
         if (mBattleScore != null)
         {
-            int mBattleScoreVal = FenteDex.Singleton<FenteDex.OtherCharManager>.GetInstance().GetBattleScore();
+            int mBattleScoreVal = FenteDex.Singleton<OtherCharManager>.GetInstance().GetBattleScore();
             mBattleScore.text = mBattleScoreVal.ToString();
         }
     }
@@ -145,7 +145,7 @@ class UIOtherGemPanel : GameUIPanelBase
 
             for (byte j = 0; j < GemNumber; j++)
             {
-                PBGemState gem = FenteDex.Singleton<FenteDex.OtherCharManager>.Instance.GetGem((uint)i, j);
+                PBGemState gem = FenteDex.Singleton<OtherCharManager>.Instance.GetGem((uint)i, j);
                 if (gem == null)
                 {
                     continue;

@@ -295,7 +295,7 @@ class UIPvPAskForMatch : GameUIPanelBase
         {
             return;
         }
-        Singleton<RankManager>.GetInstance().RequireRankList(TRankType.LBD_PvpScore);
+        Singleton<RankManager>.GetInstance().RequireRankList(RankManager.TRankType.LBD_PvpScore);
         // Passing null is allowed here because these handlers never read their event argument;
         // OnPvPScoreChanged reads it and must not be called this way.
         OnReceivePeerList(null);
@@ -403,7 +403,7 @@ class UIPvPAskForMatch : GameUIPanelBase
     {
         // The button toggles: it queues when the state is NONE and cancels the queue from any
         // other state.
-        if (Singleton<PvPManager>.GetInstance().mState == PvPState.NONE)
+        if (Singleton<PvPManager>.GetInstance().mState == EPVPState.EFree)
         {
             Singleton<PvPManager>.GetInstance().AskMatchPVP();
         }
@@ -483,7 +483,7 @@ class UIPvPAskForMatch : GameUIPanelBase
     /// </summary>
     private void OnPVPStateChanged(ClientEvent eve)
     {
-        if (Singleton<PvPManager>.GetInstance().mState == PvPState.NONE)
+        if (Singleton<PvPManager>.GetInstance().mState == EPVPState.EFree)
         {
             if (mOk != null)
             {

@@ -17,6 +17,8 @@ public class VipRewardInfo
     public string number;
 }
 
+namespace FenteDex
+{
 /// <summary>
 /// Holds VIP experience per level, per-level limits from vip_limit (indexed directly by VIP level)
 /// and weekly card state sent by the server.
@@ -38,7 +40,7 @@ public class VipManager : Singleton<VipManager>
         {
             // excute show award ui logic
             List<string> paramList = new List<string>();
-            paramList.Add(AwardPromptType.APT_VIP_CARD_COMPLETION.ToString());
+            paramList.Add(((int)AwardPromptType.APT_VIP_CARD_COMPLETION).ToString());
             GameUIManager.instance.ShowWindow(WindowID.WID_AWARD, true, paramList);
         }
         // send vip card event!
@@ -905,4 +907,5 @@ public class VipManager : Singleton<VipManager>
 		
 		return mTable[vipLevel].FormationCoef;
 	}
+}
 }

@@ -9,7 +9,7 @@ namespace FenteDex
     /// An entity with a body: mode (alive or dead), bars, name, guild, animations, buffs and the
     /// distance to the user.
     /// </summary>
-    public class CharacterEntity : EntityCL
+    public partial class CharacterEntity : EntityCL
     {
         public class Bars
         {
@@ -27,7 +27,6 @@ namespace FenteDex
         protected byte mTargetSlot = 255;
         protected AnimManager mAnimManager = new AnimManager();
         protected CAnimationSheet mAnimationSheet;
-        protected BuffFXList mBuffFXList = new BuffFXList();
         protected VisualPropertyInfo mVpInfo = new VisualPropertyInfo();
         protected ExCharacterStaticWeapon mWeapon;
 
@@ -64,6 +63,11 @@ namespace FenteDex
             msRaceSheets[race] = sheet;
         }
 
+        partial void UpdateEffects();
+        partial void RefreshEffects();
+        partial void ClearEffects();
+        partial void SetBuffFX(long fxIds);
+
         public EntitySheet GetEntitySheet() { return mSheet; }
         public uint GetNpcAlias() { return mNpcAlias; }
         public MBEHAV.EMode GetMode() { return mMode; }
@@ -90,11 +94,6 @@ namespace FenteDex
         public GameObject GetAvatarInstance()
         {
             return mInstance == null ? null : mInstance.InstanceObject;
-        }
-
-        public CAttack GetAttack(int id, int level)
-        {
-            return Singleton<CAttackListManager>.GetInstance().GetAttackFromID((short)id, (short)level);
         }
 
         public CAnimationNameSheet GetAnimationNameSheet(MBEHAV.EMode mode, TAnimStateStateId state)
@@ -129,24 +128,6 @@ namespace FenteDex
             mVpInfo.SetEquipment(partName, modelName, colorName);
         }
 
-        public void PlayAttachedAudio(string audio, Vector3 offset, byte slot)
-        {
-            AudioManager.AudioInof info = Singleton<AudioManager>.GetInstance().CreateAudioInfo(audio, GetPosition() + offset);
-            if (info != null)
-            {
-                if (mInstance != null && mInstance.GetTransform() != null)
-                {
-                    info.Follow(mInstance.GetTransform(), offset);
-                }
-                info.PlayAudio();
-            }
-        }
-
-        public void PlayCharacterEventFx(TCharacterStaticFXType type, float time)
-        {
-            Singleton<FxManager>.GetInstance().InstantFx(type.ToString(), GetPosition(), time);
-        }
-
         public float UpdateEntityDistance()
         {
             EntityCL user = Singleton<EntityManager>.GetInstance().GetUserEntity();
@@ -170,7 +151,7 @@ namespace FenteDex
             {
                 mInstance.InstanceObject.SetActive(true);
             }
-            mBuffFXList.RefreshAllFX(this);
+            RefreshEffects();
         }
 
         /// <summary>
@@ -189,12 +170,12 @@ namespace FenteDex
         public override void OnUpdate(float deltaTime)
         {
             mAnimManager.OnUpdate();
-            mBuffFXList.OnUpdate(this);
+            UpdateEffects();
         }
 
         public override void OnRemoveOldEntity()
         {
-            mBuffFXList.Clear();
+            ClearEffects();
             mAnimManager.Reset();
             base.OnRemoveOldEntity();
         }
@@ -227,7 +208,7 @@ namespace FenteDex
                     mTargetSlot = (byte)value;
                     break;
                 case SpeedGameRT_VProperty.RTVP_BuffFX:
-                    mBuffFXList.UpdateBuffFX(this, value);
+                    SetBuffFX(value);
                     break;
                 default:
                     base.ApplyVisualProperty(gameCycle, prop, value, strValue);

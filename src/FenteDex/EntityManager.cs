@@ -760,10 +760,10 @@ namespace FenteDex
                         {
                             // Enum.Parse throws when NpcType is not a SimpleNpcType name. The
                             // catch below turns that into a logged false.
-                            if (((SimpleNpcType)Enum.Parse(typeof(SimpleNpcType), res.NpcType) == SimpleNpcType.Gate) || 
-                                ((SimpleNpcType)Enum.Parse(typeof(SimpleNpcType), res.NpcType) == SimpleNpcType.Protected) ||
-                                ((SimpleNpcType)Enum.Parse(typeof(SimpleNpcType), res.NpcType) == SimpleNpcType.Guild) ||
-                                ((SimpleNpcType)Enum.Parse(typeof(SimpleNpcType), res.NpcType) == SimpleNpcType.Tower)
+                            if (((SimpleNpcType)Enum.Parse(typeof(SimpleNpcType), res.NpcType) == SimpleNpcType.Teleport) || 
+                                ((SimpleNpcType)Enum.Parse(typeof(SimpleNpcType), res.NpcType) == SimpleNpcType.EnterDgTp) ||
+                                ((SimpleNpcType)Enum.Parse(typeof(SimpleNpcType), res.NpcType) == SimpleNpcType.LeaveDgTp) ||
+                                ((SimpleNpcType)Enum.Parse(typeof(SimpleNpcType), res.NpcType) == SimpleNpcType.EnterWildTp)
                                 )            
                             {
                                 mEntities[slot] = Singleton<SceneObjManager>.GetInstance().CreateEntity(EntityType.SimpleNpc);

@@ -41,6 +41,11 @@ namespace FenteDex
         public override void EngineBuild()
         {
             PlayerSpawn spawn = EntitySpawn as PlayerSpawn;
+            if (spawn != null && spawn.Status == SpawnData.SpawnStatus.READY && spawn.Generate() == null)
+            {
+                // The model went with the scene that was left.
+                spawn.Destroy();
+            }
             if (spawn != null && spawn.Status == SpawnData.SpawnStatus.NONE && mPlayerSex < ESex.nbSex)
             {
                 spawn.CreateWithConfig(mPlayerSex, mPlayerRace, mVpInfo, mEntityType, LoadAllAnim);
@@ -103,16 +108,6 @@ namespace FenteDex
             }
         }
 
-        public void UpdateFX()
-        {
-            mBuffFXList.RefreshAllFX(this);
-        }
-
-        public void RemoveAllAttachedFX()
-        {
-            mBuffFXList.Clear();
-        }
-
         public void UpdateVisualPropertyVpa(uint gameCycle, long value, int pI)
         {
             mVpInfo.UpdateVPA(new VisualPropertyInfo.UnionVPA { VProperty64 = (ulong)value }, mVpInfo.VPA);
@@ -120,12 +115,19 @@ namespace FenteDex
 
         public void UpdateVisualPropertyVpb(uint gameCycle, long value, int pI)
         {
-            mVpInfo.UpdateVPB(this, (ulong)value, pI, false);
+            bool changed = mVpInfo.VPB.VProperty64 != (ulong)value;
+            mVpInfo.VPB.VProperty64 = (ulong)value;
+            if (changed)
+            {
+                OnVPBChanged(mVpInfo.VPB);
+            }
         }
 
         public void UpdateVisualPropertyVpc(uint gameCycle, long value, int pI)
         {
-            mVpInfo.UpdateVPC(this, (ulong)value, pI, false);
+            VisualPropertyInfo.UnionVPC old = mVpInfo.VPC;
+            mVpInfo.UpdateVPC(new VisualPropertyInfo.UnionVPC { VProperty64 = (ulong)value }, old, false);
+            OnVPCChanged(mVpInfo.VPC, old.VProperty64 != (ulong)value);
         }
 
         public void OnVPBChanged(VisualPropertyInfo.UnionVPB vpb)

@@ -229,11 +229,7 @@ namespace FenteDex
             public bool IsAudioOn;
             public bool IsMusicOn;
 
-            /// <summary>
-            /// The constructor is private, so only reflection-based code, such as a JSON reader,
-            /// can create entries for DisplaySet.
-            /// </summary>
-            private DisplaySetting()
+            public DisplaySetting()
             {
                 MaxPlayerNum = 10;
                 MinPlayerNum = 0;
@@ -523,8 +519,8 @@ namespace FenteDex
         public int PetAutoQuality;
         public ActivationCodeInfo ActivationCode;
         /// <summary>
-        /// Null unless the settings provide the list; the private DisplaySetting constructor sets
-        /// each entry's defaults.
+        /// Null unless the settings provide the list; the DisplaySetting constructor sets each
+        /// entry's defaults.
         /// </summary>
         public List<DisplaySetting> DisplaySet;
         public RandomRoleNameInfo RandomRoleName;

@@ -4,6 +4,7 @@ using Common;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using T3Sheets;
 
 /// <summary>
 /// Panel for opening the gold bag: it shows free and paid daily uses and lists what was gained,
@@ -416,7 +417,7 @@ namespace FenteDex
             mGoldenBagUseTimes = 0;
         }
 
-        void OnUserReady(global::ClientEvent eve)
+        void OnUserReady(ClientEvent eve)
         {
             T3MsgHandle.MsgGoldenBag.AskOpenGoldenBagTimes();
         }
@@ -474,7 +475,7 @@ namespace FenteDex
 				SetGoldenBagUseTimes(times);
 
 				//刷新个人金库界面
-				global::ClientEvent tEvt = RealSingleton<ClientEventManager>.GetInstance().AddEvent(GameEventID.GEFlushGoldenBag);
+				ClientEvent tEvt = RealSingleton<ClientEventManager>.GetInstance().AddEvent(GameEventID.GEFlushGoldenBag);
 				if (tEvt != null)
 				{
 					tEvt.AddParameter(pbMsg);

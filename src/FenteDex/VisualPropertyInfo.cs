@@ -100,25 +100,5 @@ namespace FenteDex
                 OnUpdateShowInfo();
             }
         }
-
-        public void UpdateVPB(PlayerEntity entity, ulong value, int pI, bool force)
-        {
-            UnionVPB old = VPB;
-            VPB.VProperty64 = value;
-            if (entity != null && (force || old.VProperty64 != value))
-            {
-                entity.OnVPBChanged(VPB);
-            }
-        }
-
-        public void UpdateVPC(PlayerEntity entity, ulong value, int pI, bool force)
-        {
-            UnionVPC old = VPC;
-            UpdateVPC(new UnionVPC { VProperty64 = value }, old, force);
-            if (entity != null)
-            {
-                entity.OnVPCChanged(VPC, force || old.VProperty64 != value);
-            }
-        }
     }
 }

@@ -1,3 +1,4 @@
+using Common;
 using FenteDex;
 using ZenraLix;
 

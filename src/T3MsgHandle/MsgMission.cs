@@ -3,8 +3,8 @@ using ZenraLix;
 namespace T3MsgHandle
 {
     /// <summary>
-    /// Mission requests: client events that count for missions, and quick team making for team
-    /// play.
+    /// Mission requests, named "MISSION:...": a client event for the server's missions, and the
+    /// quick team and quick join of team activities.
     /// </summary>
     public class MsgMission : MsgSuperFather
     {
@@ -12,6 +12,9 @@ namespace T3MsgHandle
         {
         }
 
+        /// <summary>
+        /// The event's id (32 bits); -1 stands for a guild chat line.
+        /// </summary>
         public static void SendClientEvent(int eventId)
         {
             BitMemStream msg = MsgClient.Begin("MISSION:CLIENT_EVENT");
@@ -23,7 +26,7 @@ namespace T3MsgHandle
         }
 
         /// <summary>
-        /// Asks for a team for the activity of that sheet.
+        /// Asks for a team for the activity of sheetId.
         /// </summary>
         public static void SendQuickTeam(uint sheetId)
         {
@@ -36,7 +39,7 @@ namespace T3MsgHandle
         }
 
         /// <summary>
-        /// Joins the team dataId formed for the activity of that sheet.
+        /// Joins the team dataId that was offered for the activity of sheetId.
         /// </summary>
         public static void SendQuickJoin(uint sheetId, int dataId)
         {

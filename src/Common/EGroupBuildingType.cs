@@ -1,0 +1,9 @@
+namespace Common
+{
+    public enum EGroupBuildingType
+    {
+        LoveTree,
+        Mall,
+        SacriAltar,
+    }
+}
