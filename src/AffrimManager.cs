@@ -49,7 +49,7 @@ class AffrimManager : Singleton<AffrimManager>
     /// The callbacks and text are stored before the window opens because AffirmPanel reads them in
     /// its OnShow.
     /// </summary>
-    public void ShowAffrimWindow(string warningWords, Common.VoidDelegate onAffirmed, Common.VoidDelegate onCanceled)
+    public void ShowAffrimWindow(string warningWords, Common.VoidDelegate onAffirmed = null, Common.VoidDelegate onCanceled = null)
 	{
         OnAffirmed = onAffirmed;
         OnCanceled = onCanceled;

@@ -1,14 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// One asset bundle of the client's data, by its path below the data folder (StreamingLoader
-/// resolves it). AssetManager starts its download; what reads it before that starts it at once.
+/// One asset: a bundle of the client's data, by its path below the data folder (StreamingLoader
+/// resolves it), or a Resources object by its path. AssetManager starts its download; what reads
+/// it before that starts it at once.
 /// </summary>
 public class AssetEx
 {
     public enum AssetType
     {
         AssetType_AssetBundle,
+        AssetType_Resources,
     }
 
     public delegate void LoadComplete(AssetEx asset);
@@ -19,14 +21,17 @@ public class AssetEx
     public bool RemoveQuickly;
 
     private string mUrl;
+    private AssetType mType;
+    private Object mResource;
     private WWW mWWW;
     private AssetBundle mBundle;
     private string mError;
     private bool mDone;
 
-    public AssetEx(string url, AssetPRI pri)
+    public AssetEx(string url, AssetType type, AssetPRI pri)
     {
         mUrl = url;
+        mType = type;
         mPRI = pri;
     }
 
@@ -35,8 +40,16 @@ public class AssetEx
 
     public void Start()
     {
-        if (!started)
+        if (started)
+            return;
+        if (mType == AssetType.AssetType_AssetBundle)
+        {
             mWWW = new WWW(StreamingLoader.GetResPath(mUrl));
+            return;
+        }
+        mResource = Resources.Load(mUrl);
+        mError = mResource == null ? mUrl + " is not in Resources" : null;
+        mDone = true;
     }
 
     public bool isDone
@@ -75,14 +88,14 @@ public class AssetEx
     public Object[] LoadAll()
     {
         AssetBundle b = Bundle();
-        return b == null ? null : b.LoadAll();
+        return b != null ? b.LoadAll() : mResource != null ? new Object[] { mResource } : null;
     }
 
-    /// <summary>A copy of the bundle's main asset, named as it.</summary>
+    /// <summary>A copy of the main asset (the bundle's, or the Resources object), named as it.</summary>
     public Object Instantiate()
     {
         AssetBundle b = Bundle();
-        Object main = b == null ? null : b.mainAsset;
+        Object main = b != null ? b.mainAsset : mResource;
         if (main == null)
             return null;
         Object copy = Object.Instantiate(main);
@@ -95,6 +108,7 @@ public class AssetEx
         if (mBundle != null)
             mBundle.Unload(unloadAllLoadedObjects);
         mBundle = null;
+        mResource = null;
         mWWW = null;
         mDone = false;
     }

@@ -57,7 +57,7 @@ public class AssetManager : MonoBehaviour
         AssetEx asset;
         if (!mAssets.TryGetValue(url, out asset))
         {
-            asset = new AssetEx(url, pri);
+            asset = new AssetEx(url, type, pri);
             mAssets.Add(url, asset);
         }
         if (fun != null)
@@ -70,9 +70,14 @@ public class AssetManager : MonoBehaviour
     /// <summary>The asset at url and the assets it needs, reported together to fun.</summary>
     public AssetCollectDepEx GetCollectDepAsset(string url, string[] deps, AssetCollectDepEx.AssetCollectDepComplete fun, AssetPRI pri)
     {
+        return GetCollectDepAsset(url, AssetEx.AssetType.AssetType_AssetBundle, deps, fun, pri);
+    }
+
+    public AssetCollectDepEx GetCollectDepAsset(string url, AssetEx.AssetType type, string[] deps, AssetCollectDepEx.AssetCollectDepComplete fun, AssetPRI pri)
+    {
         AssetCollectDepEx dep = AssetCollectDepEx.Create(fun);
         dep.url = url;
-        dep.SetAsset(GetAsset(url, null, pri));
+        dep.SetAsset(GetAsset(url, null, type, pri));
         if (deps != null)
         {
             dep.SetDepSize(deps.Length);

@@ -26,6 +26,12 @@ public static class ClientCommon
         str = string.Format("<S={0}>{1}</S>", enable ? "TextGreen" : "TextRed", str);
     }
 
+    /// <summary>The character sheet of a race: the sheet named after it ("human.race").</summary>
+    public static T3Sheets.CharacterSheet GetSheetByRace(ERace race)
+    {
+        return Singleton<SheetManager>.GetInstance().GetSheetByName(race.ToString().ToLowerInvariant() + ".race") as T3Sheets.CharacterSheet;
+    }
+
     /// <summary>Lower-case hex MD5 of the UTF-8 text.</summary>
     public static string MakeMD5(string text)
     {

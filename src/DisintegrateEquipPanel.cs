@@ -265,7 +265,7 @@ public class DisintegrateEquipPanel : GameUIPanelBase
 				{
 					continue;
 				}
-				ItemSheet sheet = item.GetSheet();
+				T3Sheets.ItemSheet sheet = item.GetSheet();
 				if(sheet == null)
 				{
 					continue;

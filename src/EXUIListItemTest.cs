@@ -4,6 +4,7 @@ using UnityEngine;
 public class EXUIListItemTest
 {
 	protected GameObject mObj;
+	protected StringBuilderEx mStrBuilder = new StringBuilderEx(32);
 
 	public virtual void Init(GameObject obj)
 	{

@@ -1718,7 +1718,7 @@ public class GameUIManager : MonoBehaviour
     /// Hides the rival exclusive window first. Arguments are stored before the show, so the panel
     /// can read them when it opens.
     /// </summary>
-    public AssetCollectDepEx ShowWindow(string name, bool active, object args = null, AssetCollectDepEx.AssetCollectDepComplete fun = null)
+    public AssetCollectDepEx ShowWindow(string name, bool active = true, object args = null, AssetCollectDepEx.AssetCollectDepComplete fun = null)
     {
         HideExclusiveWindow(name, active);
 
@@ -2547,7 +2547,7 @@ public class GameUIManager : MonoBehaviour
     /// <summary>
     /// The loading word is set before showing, so the loading window can read it when it opens.
     /// </summary>
-    public void ShowLoadingWindow(LoadingWord lw, bool show)
+    public void ShowLoadingWindow(LoadingWord lw, bool show = true)
     {
         UILoading.S_LoadingWord = lw;
         ShowWindow("PLd_Loading", show);

@@ -1,5 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Common;
+using FenteDex;
 
 /// <summary>
 /// Popup announcing a feature from GuideExManager's current entry; it hides itself after

@@ -401,6 +401,8 @@ public class LoadGameControl : MonoBehaviour
             OnLoadError("client_config");
         }
 
+        ScriptsLoader.LoadLoginConfig(mUrlConfig);
+
         //加载数据和网络微端，并且初始化数据库
         ScriptsLoader.LoadDbAndNetInfo(mUrlConfig);
 

@@ -108,7 +108,7 @@ public class NewGuidePanel : GameUIPanelBase
 
 	private void Close()
 	{
-		GameUIManager.instance.ShowWindow("PNG_NewGuide", showEx: false);
+		GameUIManager.instance.ShowWindow("PNG_NewGuide", false);
 	}
 
 	public override void OnClose()

@@ -571,7 +571,7 @@ class PetAdvancePanel : MonoBehaviour
         }
 
         TMagicWeaponState state = Singleton<MagicWeaponManager>.GetInstance().GetMagicWeaponState(mSelectPetId);
-        if(state == TMagicWeaponState.UnLevel)
+        if(state == TMagicWeaponState.CanSwallow)
         {
             RSingleton<MessageCodeMgr>.GetInstance().ShowMessage("PET_ADVANCE_NOT_LEVEL");
             return false;

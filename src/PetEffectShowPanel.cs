@@ -1,4 +1,5 @@
 using UnityEngine;
+using FenteDex;
 
 /// <summary>
 /// Reveal screen for drawn pets. Ten-perfect summons deal CARD_NUM cards one after another; any

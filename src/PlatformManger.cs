@@ -18,6 +18,12 @@ public class PlatformManger
         get { return xyjClient.mADIDConfg != null ? xyjClient.mADIDConfg.GameID : string.Empty; }
     }
 
+    /// <summary>Web and server texts as the platform words them; this build's platform keeps them.</summary>
+    public static string TranslatePlatformText(string text)
+    {
+        return text;
+    }
+
     public void SetLoginFinishDelegate(LoginFinishDelegate fun) { mLoginFinish = fun; }
     public void RemoveLoginFinishDelegate() { mLoginFinish = null; }
     public void SetLogoutDelegate(LogoutDelegate fun) { mLogout = fun; }

@@ -320,7 +320,7 @@ class RresPanel : TempPanelBase
             mActivityCount.text = mActivity.GetTimes() + "/" + mActivity.GetMaxTimes();
         }
 
-        ActivitySheet activitySheet = FenteDex.Singleton<FenteDex.SheetManager>.GetInstance().GetActivitySheet(xyjClient.Setting.SkyShilianSheet);
+        ActivitySheet activitySheet = FenteDex.Singleton<SheetManager>.GetInstance().GetActivitySheet(xyjClient.Setting.SkyShilianSheet);
         if (activitySheet == null)
         {
             return;
@@ -482,9 +482,9 @@ class RresPanel : TempPanelBase
          // The consume function ID is derived from the activity ID, e.g. activity 3 gives function
          // 40.
          Common.TConsumeFunction function = (Common.TConsumeFunction)(activityId + 37);
-         FenteDex.Singleton<FenteDex.AffrimManager>.GetInstance().mIcon = "shilian";
-         FenteDex.Singleton<FenteDex.AffrimManager>.GetInstance().mDesc1 = FenteDex.Singleton<FenteDex.VipManager>.GetInstance().GetTowerBuyTimsText();
-         FenteDex.Singleton<FenteDex.AffrimManager>.GetInstance().mDesc2 = FenteDex.Singleton<FenteDex.VipManager>.GetInstance().GetNextTowerBuyTimsText();
+         FenteDex.Singleton<AffrimManager>.GetInstance().mIcon = "shilian";
+         FenteDex.Singleton<AffrimManager>.GetInstance().mDesc1 = FenteDex.Singleton<FenteDex.VipManager>.GetInstance().GetTowerBuyTimsText();
+         FenteDex.Singleton<AffrimManager>.GetInstance().mDesc2 = FenteDex.Singleton<FenteDex.VipManager>.GetInstance().GetNextTowerBuyTimsText();
         FenteDex.Singleton<FenteDex.VItemManager>.GetInstance().WantConsume(function, (int)price, OnBuyTimes);
     }
 
@@ -493,7 +493,7 @@ class RresPanel : TempPanelBase
         if (mActivity != null)
         {
             // Joining runs only after the confirm window calls back OnRealJoin.
-            FenteDex.Singleton<FenteDex.AffrimManager>.GetInstance().OnAffirmed = OnRealJoin;
+            FenteDex.Singleton<AffrimManager>.GetInstance().OnAffirmed = OnRealJoin;
             // When the activity needs a key item, the warning names it; otherwise a generic join
             // text is used.
             if (mKeyName != string.Empty)
@@ -501,11 +501,11 @@ class RresPanel : TempPanelBase
                 mStrBuilder.Length = 0;
                 mStrBuilder.AppendFormat(T3StringManager.StringManagerParser.instance().GetStaticStringVal("activity_affirm_join"),
                                          mKeyName);
-                FenteDex.Singleton<FenteDex.AffrimManager>.GetInstance().WarningWords = mStrBuilder.ToString();
+                FenteDex.Singleton<AffrimManager>.GetInstance().WarningWords = mStrBuilder.ToString();
             }
             else
             {
-                FenteDex.Singleton<FenteDex.AffrimManager>.GetInstance().WarningWords = T3StringManager.StringManagerParser.instance().GetStaticStringVal("activity_activity_join");
+                FenteDex.Singleton<AffrimManager>.GetInstance().WarningWords = T3StringManager.StringManagerParser.instance().GetStaticStringVal("activity_activity_join");
             }
             GameUIManager.instance.ShowWindow("PAF_Affirm");
         }

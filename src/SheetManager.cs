@@ -79,6 +79,9 @@ public class SheetManager : Singleton<SheetManager>
     public MagicWeaponSheet GetMagicWeaponSheet(string name) { return GetSheetByName(name) as MagicWeaponSheet; }
     public FestActivitySheet GetFestActivitySheet(uint id) { return GetSheetByID(id) as FestActivitySheet; }
     public NpcSheet GetNpcSheet(string name) { return GetSheetByName(name) as NpcSheet; }
+    public CallPetListSheet GetCallPetListSheet(string name) { return GetSheetByName(name) as CallPetListSheet; }
+    public ItemListSheet GetItemListSheet(string name) { return GetSheetByName(name) as ItemListSheet; }
+    public ExchangeSheetList GetExchangeListSheet(string name) { return GetSheetByName(name) as ExchangeSheetList; }
 
     EntitySheet Build(XmlElement elem, uint id, string name)
     {

@@ -158,7 +158,7 @@ class TeamPlayPanel : TempPanelBase
             {
                 continue;
             }   
-            uint tmpTableId = tmpItem.getActivityId();
+            int tmpTableId = tmpItem.getActivityId();
             if (tmpTableId == activityId)
             {
                 return tmpItem;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using FenteDex;
+using T3Sheets;
 using UnityEngine;
 
 public class UIAndroidCreatePlayer : GameUIPanelBase

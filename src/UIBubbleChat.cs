@@ -5,6 +5,7 @@ using FenteDex;
 
 public enum BubbleType
 {
+    None = -1,
     MLBubble,           //主角左气泡
     PLBubble,           //队伍气泡
     MRBubble,           //主角右气泡

@@ -170,7 +170,7 @@ internal class UICharacterSummary : EXUIListItemTest
     /// redrawn. The remaining time lives on the shared CharSummary, so ticking two slots that hold
     /// the same summary would subtract twice.
     /// </summary>
-    public void UpdateCountDown(bool isCountDown, int CountDownPerTime)
+    public void UpdateCountDown(bool isCountDown, int CountDownPerTime = 1)
     {
         if (this.mCharSummary == null)
         {

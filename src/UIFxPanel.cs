@@ -95,7 +95,7 @@ public class UIFxPanel : GameUIPanelBase
                 mBattleEffectStop = false;
                 // Showing this window again runs OnShow, which hides every part and reads new show
                 // args; with none left, the window stays empty.
-                GameUIManager.instance.ShowWindow("PSE_SpecialEffects", true);
+                GameUIManager.instance.ShowWindow("PSE_SpecialEffects");
             }
         }
     }

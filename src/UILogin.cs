@@ -203,7 +203,7 @@ public class UILogin : GameUIPanelBase
             }
         }
         mSavePW = ObjectCommon.GetChildComponent<ExUICheckbox>(mLoginGroup, "rb1");
-        string SavePassWord = PlayerPrefs.GetString("TELMELIX.SavaPW");
+        string SavePassWord = PlayerPrefs.GetString("T3.SavaPW");
         if (SavePassWord == false.ToString())
         {
             mSavePW.isChecked = false;
@@ -456,13 +456,13 @@ public class UILogin : GameUIPanelBase
         if (mAccountInput != null && mLogonAccount != null)
         {
             mAccountInput.text = mLogonAccount.text;
-            PlayerPrefs.SetString("TELMELIX.USER", mAccountInput.text);
+            PlayerPrefs.SetString("T3.USER", mAccountInput.text);
         }
         if (mPasswdInput != null && mLogonPasswd1 != null)
         {
             mPasswdInput.text = mLogonPasswd1.text;
             string s = DES.EncryptDES(mLogonPasswd1.text);
-            PlayerPrefs.SetString("TELMELIX.PWD", s);
+            PlayerPrefs.SetString("T3.PWD", s);
         }
         PlayerPrefs.Save();
         ShowDlg(TLoginDlgType.LoginDlg);
@@ -582,12 +582,12 @@ public class UILogin : GameUIPanelBase
             mBackAudio.playOnAwake = true;
             mBackAudio.enabled = true;
         }
-        int serverID = PlayerPrefs.GetInt("TELMELIX.SERVERID");
+        int serverID = PlayerPrefs.GetInt("T3.SERVERID");
         ShowDlg(TLoginDlgType.QkLoginDlg, false);
         UpdateShardList(null);
         yield return 1;
-        string userName = PlayerPrefs.GetString("TELMELIX.USER");
-        string descryptPWD = PlayerPrefs.GetString("TELMELIX.PWD");
+        string userName = PlayerPrefs.GetString("T3.USER");
+        string descryptPWD = PlayerPrefs.GetString("T3.PWD");
         string pwd = DES.DecryptDES(descryptPWD);
         if (string.IsNullOrEmpty(pwd) == false)
         {
@@ -629,25 +629,25 @@ public class UILogin : GameUIPanelBase
             Debug.LogWarning("loginAddress == null");
             return;
         }
-        PlayerPrefs.SetString("TELMELIX.USER", mAccountInput.text);
+        PlayerPrefs.SetString("T3.USER", mAccountInput.text);
 
         if (mSavePW != null)
         {
             if (mSavePW.isChecked == true)
             {
-                PlayerPrefs.SetString("TELMELIX.SavaPW", true.ToString());
+                PlayerPrefs.SetString("T3.SavaPW", true.ToString());
             }
             else
             {
-                PlayerPrefs.SetString("TELMELIX.SavaPW", false.ToString());
+                PlayerPrefs.SetString("T3.SavaPW", false.ToString());
             }
         }
 
         string s = DES.EncryptDES(mPasswdInput.text);
 
-        PlayerPrefs.SetString("TELMELIX.PWD", s);
-        PlayerPrefs.SetString("TELMELIX.ADDR", loginAddress);
-        PlayerPrefs.SetInt("TELMELIX.SID", ServiceManager.GetInstance().ActiveShardID);
+        PlayerPrefs.SetString("T3.PWD", s);
+        PlayerPrefs.SetString("T3.ADDR", loginAddress);
+        PlayerPrefs.SetInt("T3.SID", ServiceManager.GetInstance().ActiveShardID);
         PlayerPrefs.Save();
         Singleton<LoginManager>.GetInstance().StartLogin();
     }
@@ -707,7 +707,7 @@ public class UILogin : GameUIPanelBase
 
     void QuickLogin(string loginAddress)
     {
-        string user = PlayerPrefs.GetString("TELMELIX.USER");
+        string user = PlayerPrefs.GetString("T3.USER");
         if (string.IsNullOrEmpty(user)) //帐号不存在
         {
             LoginManager.GetInstance().QuickLogin(loginAddress);
@@ -1023,20 +1023,20 @@ public class UILogin : GameUIPanelBase
         }
         if (mLogonAccount != null)
         {
-            mLogonAccount.text = PlayerPrefs.GetString("TELMELIX.QUICKUSER");
+            mLogonAccount.text = PlayerPrefs.GetString("T3.QUICKUSER");
         }
         if (mLogonPasswd1 != null)
         {
             if (mLogonPasswd1.label != null)
             {
-                mLogonPasswd1.text = DES.DecryptDES(PlayerPrefs.GetString("TELMELIX.QUICKPWD"));
+                mLogonPasswd1.text = DES.DecryptDES(PlayerPrefs.GetString("T3.QUICKPWD"));
             }
         }
         if (mLogonPasswd2 != null)
         {
             if (mLogonPasswd2.label != null)
             {
-                mLogonPasswd2.text = DES.DecryptDES(PlayerPrefs.GetString("TELMELIX.QUICKPWD"));
+                mLogonPasswd2.text = DES.DecryptDES(PlayerPrefs.GetString("T3.QUICKPWD"));
             }
         }
         ShowDlg(TLoginDlgType.LogonDlg);

@@ -134,7 +134,7 @@ class UIPetSelectPanel : GameUIPanelBase
             return ;
         }
 
-        if (mSelectType == TSelectPetType.enSetDeputyPet) {
+        if (mSelectType == TSelectPetType.enFormation) {
             mPrompt.text = StringManagerParser.instance().GetStaticStringVal( "SelectVicePet" );
         }
         else if (mSelectType == TSelectPetType.enActive) {
@@ -192,7 +192,7 @@ class UIPetSelectPanel : GameUIPanelBase
     /// </summary>
     private void InitPetList()
     {
-        if ( mSelectType == TSelectPetType.enSetDeputyPet ) {
+        if ( mSelectType == TSelectPetType.enFormation ) {
             mMagicWeaponList = Singleton<MagicWeaponManager>.GetInstance().GetSelectDeputyMagicWeaponList();
         }
         else if (mSelectType == TSelectPetType.enActive) {
@@ -237,7 +237,7 @@ class UIPetSelectPanel : GameUIPanelBase
         // after OnClose is restored.
         if (mPrompt.text == string.Empty)
         {
-            if (mSelectType == TSelectPetType.enSetDeputyPet)
+            if (mSelectType == TSelectPetType.enFormation)
             {
                 mPrompt.text = StringManagerParser.instance().GetStaticStringVal("SelectVicePet");
             }
@@ -555,7 +555,7 @@ class UIPetSelectPanel : GameUIPanelBase
     /// </summary>
     private bool OnSendMsgToServer()
     {
-        if ( this.mSelectType == TSelectPetType.enSetDeputyPet ) {
+        if ( this.mSelectType == TSelectPetType.enFormation ) {
             ulong petId = GetPetIdByIndex( 0 );
 
             MsgMagicWeapon.SendSetFormationMember( this.mData, petId );

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The UI's resources: window bundles (gui/&lt;window&gt;.ab, main asset the window's prefab),
-/// atlases and fonts (Resources/Atlas/&lt;name&gt;, Resources/&lt;font&gt;, counted per user) and the
-/// rich-text symbols (symbol name to atlas sprites, from the ui_symbol config).
+/// The UI's resources: windows (Resources/&lt;window&gt;, the window's prefab), atlases and fonts
+/// (Resources/Atlas/&lt;name&gt;, Resources/&lt;font&gt;; atlases counted per sprite that uses them)
+/// and the rich-text symbols (symbol name to atlas sprites, from the ui_symbol config).
 /// </summary>
 public class UIResourceManager
 {
@@ -64,25 +64,18 @@ public class UIResourceManager
         }
     }
 
-    static string WindowPath(string name)
-    {
-        return string.Format("gui/{0}.ab", name);
-    }
-
     public bool ExistPanel(string name)
     {
-        AssetEx asset = AssetManager.instance.GetAsset(WindowPath(name), null, AssetPRI.DownloadPRI_Plain);
-        asset.Start();
-        return asset.isDone && asset.error == null;
+        return Resources.Load(name) != null;
     }
 
     /// <summary>
-    /// Loads the window's bundle; then the window is made (or, resOnly, the existing window whose
+    /// Loads the window's prefab; then the window is made (or, resOnly, the existing window whose
     /// resources were released is shown again) before fun runs.
     /// </summary>
     public AssetCollectDepEx DownLoadWindow(string name, AssetCollectDepEx.AssetCollectDepComplete fun, bool resOnly)
     {
-        AssetCollectDepEx dep = AssetManager.instance.GetCollectDepAsset(WindowPath(name), null, delegate (AssetCollectDepEx d)
+        AssetCollectDepEx dep = AssetManager.instance.GetCollectDepAsset(name, AssetEx.AssetType.AssetType_Resources, null, delegate (AssetCollectDepEx d)
         {
             if (resOnly)
                 GameUIManager.instance.RefurbishWindow(name);

@@ -38,15 +38,8 @@ public partial class xyjClient : MonoBehaviour
 
     void Update()
     {
-        if (!mGameEnable)
-            return;
-        // The login urls come with the config package, which is there once the update ends.
-        if (mUpdateEnd && LoginCfg == null)
-        {
-            LoginCfg = new LoginConfig();
-            ScriptsLoader.LoadLoginConfig(ScriptsLoader.getGameURL("config", "config"));
-        }
-        Singleton<GameStateManager>.GetInstance().OnUpdate(Time.deltaTime);
+        if (mGameEnable)
+            Singleton<GameStateManager>.GetInstance().OnUpdate(Time.deltaTime);
     }
 
     void LateUpdate()

@@ -15,7 +15,7 @@ public partial class xyjClient
 {
     public static GameSetting Setting = new GameSetting();
     public static GMCommands Commands = new GMCommands();
-    public static LoginConfig LoginCfg;
+    public static LoginConfig LoginCfg = new LoginConfig();
     public static CommonLogicConfig CommonLogicCfg = new CommonLogicConfig();
     public static LoginSceneSetting mLoginSceneSetting;
     public static StaticConfigSetting mStaticConfigSetting;

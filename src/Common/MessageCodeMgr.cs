@@ -8,6 +8,8 @@ namespace Common
 {
     internal class MessageCodeMgr : FenteDex.RSingleton<MessageCodeMgr>
     {
+        public static MessageCodeMgr instance { get { return GetInstance(); } }
+
         /// <summary>
         /// Maps a module name to its template, which is the channel string from its first '['
         /// onward.

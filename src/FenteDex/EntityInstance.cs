@@ -36,6 +36,21 @@ namespace FenteDex
             }
         }
 
+        /// <summary>
+        /// The object's uniform scale.
+        /// </summary>
+        public float scale
+        {
+            get { return InstanceObject == null ? 1f : InstanceObject.transform.localScale.x; }
+            set
+            {
+                if (InstanceObject != null)
+                {
+                    InstanceObject.transform.localScale = Vector3.one * value;
+                }
+            }
+        }
+
         public Transform GetTransform()
         {
             return InstanceObject == null ? null : InstanceObject.transform;

@@ -221,7 +221,7 @@ namespace FenteDex
             this.ItemIndex = loc.Slot;
             
             //如果为提升模式
-            if (FashionMode == FashioAdvanceMode.MainShowFashion)
+            if (FashionMode == FashioAdvanceMode.MainFashion)
             {
                 // Set before the item lookup, so a main click counts as filled even if the slot
                 // turns out to be empty.

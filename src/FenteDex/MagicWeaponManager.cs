@@ -594,7 +594,7 @@ namespace FenteDex
             {
                 return;
             }
-            GameUIManager.instance.ShowWindow("PIN_InputNum", mInputParam);
+            GameUIManager.instance.ShowWindow("PIN_InputNum", true, mInputParam);
         }
     }
 }

@@ -26,8 +26,9 @@ namespace FenteDex
                 case EntityType.FX:
                 case EntityType.Weapon:
                 case EntityType.Mount:
-                case EntityType.Pet:
                     return new ObjectEntity(type);
+                case EntityType.Pet:
+                    return new PetEntity();
                 default:
                     return null;
             }

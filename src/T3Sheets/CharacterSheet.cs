@@ -1,8 +1,8 @@
 namespace T3Sheets
 {
     /// <summary>
-    /// A playable race: its default weapon, and by sex its head and half-length icons and its
-    /// animation sheet.
+    /// A playable race: its default weapon, and by sex its head and half-length icons, its
+    /// animation sheet and its looks (raceClass).
     /// </summary>
     public class CharacterSheet : EntitySheet
     {
@@ -14,5 +14,6 @@ namespace T3Sheets
         public string mFemaleHalfIcon = string.Empty;
         public uint MaleAnimation;
         public uint FemaleAnimation;
+        public RaceClass raceClass = new RaceClass();
     }
 }

@@ -34,7 +34,9 @@ namespace T3Sheets
         public int FashionComsumeLingQi;
         public int FashionComsumeMoney;
         public uint FashionQuality;
+        public List<DfnFashionComsume> FashionComsume;
         string FashionAdvanceSheet;
+        DfnItemPetBook ItemPetBook;
         string ShowType;
         string BackGroundDescription;
         ERole[] RoleReq;
@@ -46,6 +48,7 @@ namespace T3Sheets
         int UnLockCostCount;
 
         public string GetFashionAdvanceSheet { get { return FashionAdvanceSheet; } }
+        public DfnItemPetBook GetItemPetBook { get { return ItemPetBook; } }
         public int GetLockCostCount { get { return LockCostCount; } }
         public int GetUnLockCostCount { get { return UnLockCostCount; } }
 
@@ -85,6 +88,20 @@ namespace T3Sheets
         public bool IsRoleFix(ERole role)
         {
             return RoleReq == null || RoleReq.Length == 0 || System.Array.IndexOf(RoleReq, role) >= 0;
+        }
+
+        /// <summary>
+        /// The tooltip text of one item of this sheet, as GameItemEx writes it.
+        /// </summary>
+        public string GetTooltip(List<GameItemEx.ItemToolTipBlock> blockList, bool isBagTooltip = false)
+        {
+            ZentaRix.PBMsgItem pb = new ZentaRix.PBMsgItem();
+            pb.slot_info = new ZentaRix.PBMsgInvSlot();
+            pb.slot_info.sheet_id = sheetID.ID;
+            pb.slot_info.quantity = 1;
+            GameItemEx item = new GameItemEx();
+            item.LoadFromPB(pb);
+            return item.GetTooltip(blockList, isBagTooltip);
         }
     }
 }

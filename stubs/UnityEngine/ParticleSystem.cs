@@ -12,14 +12,22 @@ namespace UnityEngine
         public bool isPlaying { get { return mPlaying; } }
 
         // Play and Stop also reach the systems below this one, as in Unity; there are no particles to clear.
-        public void Play()
-        {
-            foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) p.mPlaying = true;
-        }
+        public void Play() { Play(true); }
 
-        public void Stop()
+        public void Play(bool withChildren) { SetPlaying(true, withChildren); }
+
+        public void Stop() { Stop(true); }
+
+        public void Stop(bool withChildren) { SetPlaying(false, withChildren); }
+
+        void SetPlaying(bool playing, bool withChildren)
         {
-            foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) p.mPlaying = false;
+            if (!withChildren)
+            {
+                mPlaying = playing;
+                return;
+            }
+            foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) p.mPlaying = playing;
         }
 
         public void Clear() { }

@@ -1,0 +1,15 @@
+namespace T3Sheets
+{
+    /// <summary>
+    /// The level needs, one row a cultivation level from the first.
+    /// </summary>
+    public class DfnXiuxianLevelReq
+    {
+        public class ReqDetail
+        {
+            public int RequestLeve;
+        }
+
+        public ReqDetail[] XiuxianReqDetail;
+    }
+}

@@ -1,0 +1,129 @@
+// Stands in for the game's server (login service): HTTP routes for the server list, login, register, quick register and ask GM; keeps nothing itself.
+using System;
+using System.Collections.Specialized;
+using System.IO;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json;
+using System.Threading;
+using System.Web;
+
+namespace GameServer
+{
+    /// <summary>
+    /// GET only. The data list (FileList.ab under the list's data address) is not served, so the
+    /// client checks or loads its local data.
+    /// </summary>
+    public static class Http
+    {
+        public static void Start(TcpListener listener)
+        {
+            Thread thread = new Thread(() =>
+            {
+                while (true)
+                {
+                    TcpClient client = listener.AcceptTcpClient();
+                    ThreadPool.QueueUserWorkItem(_ => Serve(client));
+                }
+            });
+            thread.IsBackground = true;
+            thread.Start();
+        }
+
+        static void Serve(TcpClient client)
+        {
+            try
+            {
+                using (client)
+                using (NetworkStream stream = client.GetStream())
+                {
+                    string[] request = ReadHead(stream).Split("\r\n")[0].Split(' ');
+                    string body = null;
+                    if (request.Length >= 2 && request[0] == "GET")
+                    {
+                        Uri uri = new Uri("http://127.0.0.1" + request[1]);
+                        lock (World.Lock)
+                            body = Route(uri.AbsolutePath, HttpUtility.ParseQueryString(uri.Query));
+                    }
+                    byte[] content = Encoding.UTF8.GetBytes(body ?? "not found");
+                    string head = (body == null ? "HTTP/1.1 404 Not Found" : "HTTP/1.1 200 OK")
+                        + "\r\nContent-Type: " + (body != null && body.StartsWith("{") ? "application/json" : body != null && body.StartsWith("<") ? "text/xml" : "text/plain")
+                        + "; charset=utf-8\r\nContent-Length: " + content.Length + "\r\nConnection: close\r\n\r\n";
+                    stream.Write(Encoding.ASCII.GetBytes(head));
+                    stream.Write(content);
+                }
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("http: " + e);
+            }
+        }
+
+        static string ReadHead(Stream stream)
+        {
+            StringBuilder head = new StringBuilder();
+            int b;
+            while (head.Length < 16384 && (b = stream.ReadByte()) >= 0)
+            {
+                head.Append((char)b);
+                if (head.Length >= 4 && head.ToString(head.Length - 4, 4) == "\r\n\r\n")
+                    break;
+            }
+            return head.ToString();
+        }
+
+        static string Route(string path, NameValueCollection query)
+        {
+            switch (path)
+            {
+                case "/serverlist":
+                    return ServerList();
+                case "/login":
+                    return Accounts.Login(query);
+                case "/passport":
+                    return query["cmd"] == "register" ? Accounts.Register(query)
+                        : query["cmd"] == "generatePassport" ? Accounts.GeneratePassport()
+                        : null;
+                case "/gm":
+                    return AskGm.Answer(query);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The one shard, recommended (srd_state 3) so that the client chooses it; result_code 3
+        /// (no upgrade). Login and data go to this service's address.
+        /// </summary>
+        static string ServerList()
+        {
+            Settings s = World.Settings;
+            return JsonSerializer.Serialize(new
+            {
+                result_code = 3,
+                list_version = s.ListVersion,
+                unified_data_addr = World.HttpAddress + "/data/",
+                unified_login_addr = World.HttpAddress,
+                data_version = s.DataVersion,
+                app_upgrade_addr = string.Empty,
+                all_closed = false,
+                control_code = 0,
+                news_addr = World.HttpAddress + "/news",
+                shards = new[]
+                {
+                    new
+                    {
+                        virtual_id = s.ShardId,
+                        gw_id = s.ShardId,
+                        srd_id = s.ShardId,
+                        srd_name = s.ShardName,
+                        srd_state = 3,
+                        srd_opened = true,
+                        data_addr = string.Empty,
+                        data_version = s.DataVersion,
+                        login_addr = World.HttpAddress,
+                    },
+                },
+            }, new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
+        }
+    }
+}

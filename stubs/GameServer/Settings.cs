@@ -1,0 +1,37 @@
+// Stands in for the game's servers (login service and game server): keeps their settings, from settings.json.
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace GameServer
+{
+    public class Settings
+    {
+        public int HttpPort { get; set; }
+        public int GamePort { get; set; }
+        public int ShardId { get; set; }
+        public string ShardName { get; set; }
+        public int ListVersion { get; set; }
+        public int DataVersion { get; set; }
+        public int MaxCharacters { get; set; }
+        public int DeleteDelaySeconds { get; set; }
+        public int StartMap { get; set; }
+        public int[] StartPosition { get; set; }
+        /// <summary>The sheet of each race (Common.ERace order), by name in sheet_index.txt.</summary>
+        public string[] RaceSheets { get; set; }
+        /// <summary>The CHARACTER_INFO leaves that a new character starts with.</summary>
+        public Dictionary<string, long> NewCharacter { get; set; }
+        public int MaxHp { get; set; }
+        public int BagSize { get; set; }
+        public int BagOpen { get; set; }
+        public string[] Surnames { get; set; }
+        public string[] MaleNames { get; set; }
+        public string[] FemaleNames { get; set; }
+        public int GmMaxQuestions { get; set; }
+
+        public static Settings Load(string path)
+        {
+            return JsonSerializer.Deserialize<Settings>(File.ReadAllText(path), new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
+        }
+    }
+}
