@@ -40,16 +40,16 @@ public class CharSummary
         stream.Serial(ref Location);
         stream.Serial(ref Level);
 
-        ulong vpInfo = 0;
+        ulong vpInfo = VisualPropA.VProperty64;
         // Each visual block arrives as a packed 64-bit value.
         stream.Serial(ref vpInfo, true);
         VisualPropA.VProperty64 = vpInfo;
 
-        ulong vpInfo2 = 0;
+        ulong vpInfo2 = VisualPropB.VProperty64;
         stream.Serial(ref vpInfo2, true);
         VisualPropB.VProperty64 = vpInfo2;
 
-        ulong vpInfo3 = 0;
+        ulong vpInfo3 = VisualPropC.VProperty64;
         stream.Serial(ref vpInfo3, true);
         VisualPropC.VProperty64 = vpInfo3;
 

@@ -5,9 +5,10 @@ using Common;
 using FenteDex;
 
 /// <summary>
-/// Small helpers shared by the client: logging, rich-text colouring and the event tag of texts.
+/// Small helpers shared by the client: logging, rich-text colouring and the event tag of texts
+/// (sheet lookups: ClientCommon.2.cs).
 /// </summary>
-public static class ClientCommon
+public static partial class ClientCommon
 {
     public static void Log(object msg)
     {
@@ -24,12 +25,6 @@ public static class ClientCommon
     public static void DrawStrWithEnable(ref string str, bool enable)
     {
         str = string.Format("<S={0}>{1}</S>", enable ? "TextGreen" : "TextRed", str);
-    }
-
-    /// <summary>The character sheet of a race: the sheet named after it ("human.race").</summary>
-    public static T3Sheets.CharacterSheet GetSheetByRace(ERace race)
-    {
-        return Singleton<SheetManager>.GetInstance().GetSheetByName(race.ToString().ToLowerInvariant() + ".race") as T3Sheets.CharacterSheet;
     }
 
     /// <summary>Lower-case hex MD5 of the UTF-8 text.</summary>

@@ -17,7 +17,7 @@ internal class ExpressionManager :FenteDex.Singleton<ExpressionManager>
     private Dictionary<string, string> mExpressionMap;
     private Dictionary<string, string> mPhraseMap;
     private List<FaceIcon> mFaceIconList = new List<FaceIcon>();
-    private FenteDex.StringBuilderEx mStrBuilder = new FenteDex.StringBuilderEx(32);
+    private System.Text.StringBuilderEx mStrBuilder = new System.Text.StringBuilderEx(32);
 
     public void Init()
     {

@@ -1,4 +1,5 @@
 using FenteDex;
+using Common;
 using T3MsgHandle;
 using ZentaRix;
 using UnityEngine;

@@ -49,7 +49,7 @@ public class FightRankPanel : TempPanelBase {
         if(mCountent != null) {
             // After the configured new-server period the text becomes an icon tag instead of the
             // localized content string.
-            if(NewServerActivityManager.GetInstance().GetServerOpenDays() > dorravelClient.Setting.NewServerOpenDyas) {
+            if(NewServerActivityManager.GetInstance().GetServerOpenDays() > xyjClient.Setting.NewServerOpenDyas) {
                 mCountent.text = "<I=1,123,25>icon_newserver</I>";
             } else {
                 mCountent.text = StringManagerParser.instance().GetStaticStringVal("fight_content");

@@ -72,7 +72,7 @@ public class MsgPanel : GameUIPanelBase
 
     public void SetMsgText(ClientEvent cEvent)
     {
-        if (FenteDex.Singleton<MsgPanelManager>.GetInstance().msgType == Common.TMsgType.TMT_STRING)
+        if (FenteDex.Singleton<MsgPanelManager>.GetInstance().msgType == Common.TMsgType.MsgString)
         {
             if (MsgLabel != null)
             {

@@ -79,9 +79,14 @@ public class SheetManager : Singleton<SheetManager>
     public MagicWeaponSheet GetMagicWeaponSheet(string name) { return GetSheetByName(name) as MagicWeaponSheet; }
     public FestActivitySheet GetFestActivitySheet(uint id) { return GetSheetByID(id) as FestActivitySheet; }
     public NpcSheet GetNpcSheet(string name) { return GetSheetByName(name) as NpcSheet; }
+    public RankRewardSheet GetRankRewardSheet(string name) { return GetSheetByName(name) as RankRewardSheet; }
     public CallPetListSheet GetCallPetListSheet(string name) { return GetSheetByName(name) as CallPetListSheet; }
     public ItemListSheet GetItemListSheet(string name) { return GetSheetByName(name) as ItemListSheet; }
     public ExchangeSheetList GetExchangeListSheet(string name) { return GetSheetByName(name) as ExchangeSheetList; }
+    public GemRuleSheet GetGemRuleSheet() { return GetSheetByName("gem.gem_rule") as GemRuleSheet; }
+    public AnimationFxSetSheet GetAnimationFxSetSheet(string name) { return GetSheetByName(name) as AnimationFxSetSheet; }
+    public PhraseSheet GetPhraseSheet(string name) { return GetSheetByName(name) as PhraseSheet; }
+    public InspireListSheet GetInspireListSheet(string name) { return GetSheetByName(name) as InspireListSheet; }
 
     EntitySheet Build(XmlElement elem, uint id, string name)
     {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using FenteDex;
 using T3Sheets;
+using Common;
 using UnityEngine;
 
 public class UIAndroidCreatePlayer : GameUIPanelBase
@@ -109,7 +110,7 @@ public class UIAndroidCreatePlayer : GameUIPanelBase
     void CBShowCharErrorInfo(ClientEvent eve)
     {
         string err = string.Empty;
-        eve.GetParameterString(ref err);
+        eve.GetParameterString(ref err, 0);
         PopupErrorInfo(err);
     }
 
@@ -1024,7 +1025,7 @@ public class UIAndroidCreatePlayer : GameUIPanelBase
     // 创角界面显示相关操作，进入界面时
     public override void OnShow(object showParam = null)
     {
-        Singleton<AutoBattleManager>.GetInstance().CheckScene();
+        Singleton<AutoBattleManager>.GetInstance().CheckScene(null);
         if (isAwake)
         {
             mCurrentSex = Common.ESex.Female;

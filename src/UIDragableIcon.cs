@@ -57,10 +57,6 @@ public class UIDragableIcon : UIIconBase
         OnSpring();
     }
 
-    public virtual void OnSpring()
-    {
-    }
-
     public virtual void OnDiscardItem()
     {
     }

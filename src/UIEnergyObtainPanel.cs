@@ -560,7 +560,7 @@ class UIEnergyObtainPanel : GameUIPanelBase
         PlayerInvManager.CItemFilterParam filterParam = PlayerInvManager.GetInstance().GetFilterParam(TItemFilterType.enSheetNameList);
         // PowerMedicineSheet is a comma-separated list of item sheet names. Filtering the bag by
         // it, and then checking each item again below, keeps the count limited to those sheets.
-        string[] sheetNames = dorravelClient.Setting.PowerMedicineSheet.Split(new char[] { ',' });
+        string[] sheetNames = xyjClient.Setting.PowerMedicineSheet.Split(new char[] { ',' });
         if (filterParam != null)
         {
             filterParam.SetParam(TItemFilterType.enSheetNameList, sheetNames);
@@ -601,7 +601,7 @@ class UIEnergyObtainPanel : GameUIPanelBase
     /// </summary>
     bool CheckPowerMedicine(string sheetName)
     {
-        string[] sheetNames = dorravelClient.Setting.PowerMedicineSheet.Split(new char[] { ',' });
+        string[] sheetNames = xyjClient.Setting.PowerMedicineSheet.Split(new char[] { ',' });
 
         if (sheetNames == null)
         {

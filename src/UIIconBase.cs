@@ -14,6 +14,10 @@ public class UIIconBase : MonoBehaviour
 	//图标上的文字（数量等），随图标显示
 	public GameObject iconTextObj;
 
+	//FlushIcon显示的图集和图标
+	public string atlasName;
+	public string iconName;
+
 	private string mIconAtlas;
 	private string mIconSprite;
 	private string mQualityAtlas;
@@ -43,6 +47,16 @@ public class UIIconBase : MonoBehaviour
 		mIconSprite = spriteName;
 		SetSprite(spirteIcon, atlasName, spriteName, OnIconLoaded);
 		if (iconTextObj != null) iconTextObj.SetActive(true);
+	}
+
+	public void FlushIcon()
+	{
+		FlushItemIcon(atlasName, iconName);
+	}
+
+	//点击图标
+	public virtual void OnSpring()
+	{
 	}
 
 	public void FlushQualityIcon(string atlasName, string spriteName, bool isDrag = false)

@@ -2,6 +2,7 @@ using Common;
 using ZentaRix;
 using FenteDex;
 using T3StringManager;
+using UIItemBase;
 using UnityEngine;
 
 /// <summary>

@@ -733,7 +733,7 @@ public class UIPlayerHead : GameUIPanelBase
 			byte vip_level = mainUser.GetVipLevelValue();
 			// The byte type can never be below 0, so only the upper bound against GetVipMaxLevel
 			// can clear the label.
-			if (vip_level < 0 || vip_level > VipManager.instance.GetVipMaxLevel())
+			if (vip_level < 0 || vip_level > VipManager.Instance.GetVipMaxLevel())
 			{
 				if (mVipLabel != null)
 				{

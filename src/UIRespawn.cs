@@ -45,8 +45,8 @@ public class UIRespawn : GameUIPanelBase
     /// Both arrays are indexed by TRespawnType; slot i is wired to the button at
     /// "lv1/respawn{i}/b_ok_{i}".
     /// </summary>
-    ExUIButton[] btnRespawn = new ExUIButton[(int)TRespawnType.Max];
-    TmUiEvent[] respawnDels = new TmUiEvent[(int)TRespawnType.Max];
+    ExUIButton[] btnRespawn = new ExUIButton[(int)TRespawnType.NB_RespawnType];
+    TmUiEvent[] respawnDels = new TmUiEvent[(int)TRespawnType.NB_RespawnType];
 
     void BtnPointRespawnClicked()
     {
@@ -196,7 +196,7 @@ public class UIRespawn : GameUIPanelBase
     {
         // Handlers are built before the buttons are looked up, so the loop below can subscribe
         // respawnDels[i] directly. Type values with no case keep a null handler.
-        for (int i = 0; i < (int)TRespawnType.Max; i++)
+        for (int i = 0; i < (int)TRespawnType.NB_RespawnType; i++)
         {
             switch ((TRespawnType)i)
             {
@@ -245,7 +245,7 @@ public class UIRespawn : GameUIPanelBase
             mBattleScoreLabel.text = string.Empty;
         }
 
-        for (int i = 0; i < (int)TRespawnType.Max; i++)
+        for (int i = 0; i < (int)TRespawnType.NB_RespawnType; i++)
         {
             if (btnRespawn != null && btnRespawn.Length > i)
             {

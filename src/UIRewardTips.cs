@@ -35,8 +35,8 @@ public class UIRewardTips : GameUIPanelBase
     {
         // Arrays are sized by the setting. The scene needs children "lv1" through "lvN", each with
         // "rl1", for N = MaxRewardTipsCount.
-        mRewardLabels = new ExUIRichLabel[dorravelClient.Setting.MaxRewardTipsCount];
-        mRewardObj = new GameObject[dorravelClient.Setting.MaxRewardTipsCount];
+        mRewardLabels = new ExUIRichLabel[xyjClient.Setting.MaxRewardTipsCount];
+        mRewardObj = new GameObject[xyjClient.Setting.MaxRewardTipsCount];
 
         mWindow = ObjectCommon.GetChild(gameObject, "Anchor/Window");
 
@@ -44,7 +44,7 @@ public class UIRewardTips : GameUIPanelBase
         mEffect = ObjectCommon.GetChildComponent<ParticleSystem>(mWindow, "effect/u_award_02");
 
 
-        for (int i = 0; i < dorravelClient.Setting.MaxRewardTipsCount; i++)
+        for (int i = 0; i < xyjClient.Setting.MaxRewardTipsCount; i++)
         {
             mStringBuilder.Length = 0;
             mStringBuilder.AppendFormat("lv{0}/rl1", i+1);
@@ -90,7 +90,7 @@ public class UIRewardTips : GameUIPanelBase
 
         // Once the replay interval has passed, the next reward change replays the effect and
         // restarts the timer, instead of only updating the labels.
-        if (mReplayEffectTime >= dorravelClient.Setting.RewardTipsReplayTime)
+        if (mReplayEffectTime >= xyjClient.Setting.RewardTipsReplayTime)
         {
             RewardTipsManager.GetInstance().SetReplayEffect(true);
         }
@@ -152,7 +152,7 @@ public class UIRewardTips : GameUIPanelBase
 
         // Each call restarts the display time and clears the replay flag, so the interval counts
         // from now.
-        mTotalTime = dorravelClient.Setting.RewardTipsShowTime;
+        mTotalTime = xyjClient.Setting.RewardTipsShowTime;
         mReplayEffectTime = 0;
         mIsPanelClose = false;
         RewardTipsManager.GetInstance().SetReplayEffect(false);
@@ -170,7 +170,7 @@ public class UIRewardTips : GameUIPanelBase
 
         int i = 0;
         int rewardListCount = rewardList.Count;
-        for (; i < dorravelClient.Setting.MaxRewardTipsCount; i++)
+        for (; i < xyjClient.Setting.MaxRewardTipsCount; i++)
         {
             if (mRewardLabels[i] == null || mRewardObj[i] == null)
             {

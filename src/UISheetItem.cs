@@ -26,6 +26,11 @@ public class UISheetItem : UIIconBase
 		SetCount(count);
 	}
 
+	public void ResetItemInfo(uint sheetId, int count)
+	{
+		ResetItemInfo(SheetManager.GetInstance().GetItemSheet(sheetId), count);
+	}
+
 	//数量大于1时显示
 	public void SetCount(int count)
 	{

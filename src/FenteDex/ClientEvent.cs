@@ -83,7 +83,7 @@ namespace FenteDex
         public bool GetParameterBool(ref bool value, int index) { return GetParameter(ref value, index); }
         public bool GetParameterByte(ref byte value, int index) { return GetParameter(ref value, index); }
         public bool GetParameterFloat(ref float value, int index) { return GetParameter(ref value, index); }
-        public bool GetParameterInt32(ref int value, int index) { return GetParameter(ref value, index); }
+        public bool GetParameterInt32(ref int value, int index = 0) { return GetParameter(ref value, index); }
         public bool GetParameterInt64(ref long value, int index) { return GetParameter(ref value, index); }
         public bool GetParameterUInt32(ref uint value, int index) { return GetParameter(ref value, index); }
         public bool GetParameterUInt64(ref ulong value, int index) { return GetParameter(ref value, index); }

@@ -512,6 +512,8 @@ namespace INVENTORY
         enBag,
         enInvCount,
         enInvNone = enInvCount,
+        SkillList,
+        ShortcutList,
     }
 }
 

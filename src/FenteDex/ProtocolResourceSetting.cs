@@ -288,7 +288,7 @@ namespace FenteDex
         public List<MsgCodeChannel> Channels;
         public List<ExcludeWindow> ExcludeWindows;
         public List<RechargeReward> RechargeRewards;
-        public int Platform;
+        public RuntimePlatform Platform;
         public int ValuableItem;
         public string ChannelCD = string.Empty;
         public bool UseVItemConsume = true;

@@ -1,12 +1,13 @@
 namespace T3MsgHandle
 {
     /// <summary>
-    /// Sends the user's skill and action requests; it registers no handlers.
+    /// Sends the user's skill and action requests; the server's PHRASE:LEARN fills the phrase book.
     /// </summary>
     public class MsgPhrase : MsgSuperFather
     {
         public override void RegisterMessageHandler()
         {
+            AddMessageHandler("PHRASE:LEARN", FenteDex.Singleton<FenteDex.PhraseManager>.GetInstance().OnLearnPhrase);
         }
 
         public static void SendCancelBuff(ushort buffId)

@@ -42,7 +42,7 @@ namespace T3MsgHandle
 
 			if (isTop) 
 			{
-				uint timeNow = FenteDex.Singleton<CountDownManager>.GetInstance().GetTimeNow();
+				uint timeNow = FenteDex.Singleton<FenteDex.CountDownManager>.GetInstance().GetTimeNow();
 				string timeStr = string.Empty;
 
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Common;
+using SLOTTYPE;
 
 namespace T3Sheets
 {
@@ -9,6 +10,11 @@ namespace T3Sheets
     /// </summary>
     public class ItemSheet : EntitySheet
     {
+        /// <summary>The effect that a weapon of this sheet shows on the model.</summary>
+        public struct S_StaticFX
+        {
+        }
+
         public string m_Name;
         public string m_Atlas;
         public string m_Icon;
@@ -19,7 +25,7 @@ namespace T3Sheets
         public string itemDescription;
         public int userMinLevel;
         public int gemLevel;
-        public int gemType;
+        public TGemType gemType;
         public int gemValue;
         public int mCallPetStarLevel;
         public string mItemColor;
@@ -46,6 +52,7 @@ namespace T3Sheets
         int DisintegrateZQ;
         int LockCostCount;
         int UnLockCostCount;
+        List<ItemStaticPropertyModifierValue> MaxStaticProp;
 
         public string GetFashionAdvanceSheet { get { return FashionAdvanceSheet; } }
         public DfnItemPetBook GetItemPetBook { get { return ItemPetBook; } }
@@ -59,6 +66,53 @@ namespace T3Sheets
         public bool TimeLimited() { return Limit > 0; }
         public int GetDisingerateCost() { return DisintegrateCost; }
         public int GetDisingerateZQProduce() { return DisintegrateZQ; }
+        public List<ItemStaticPropertyModifierValue> GetMaxStaticPropList() { return MaxStaticProp; }
+        public ItemStaticProperty.AtkValue GetPhyAtk() { return GetAtk(2); }
+        public ItemStaticProperty.AtkValue GetMagAtk() { return GetAtk(1); }
+
+        /// <summary>
+        /// The attack range of battle property typeIndex among the maxima (value to max value).
+        /// </summary>
+        ItemStaticProperty.AtkValue GetAtk(int typeIndex)
+        {
+            ItemStaticPropertyModifierValue prop = MaxStaticProp == null ? null : MaxStaticProp.Find(
+                p => p.characterPropertyType == CharacterPropertyType.BattleProperty && p.TypeIndex == typeIndex);
+            if (prop == null || prop.mModifierValue == null)
+            {
+                return ItemStaticProperty.EmptyAtkValue;
+            }
+            ItemStaticProperty.AtkValue atk = new ItemStaticProperty.AtkValue();
+            atk.Min = prop.mModifierValue.Modifier;
+            atk.Max = prop.mMaxValue;
+            return atk;
+        }
+
+        /// <summary>
+        /// The equipment slots an item of this type goes in (both hands' slots for rings and
+        /// bracelets); null for what is not worn.
+        /// </summary>
+        public List<INVENTORY.TInvLocation> GetEquipLocation()
+        {
+            TSlotEquipment[] slots;
+            if (ItemTypeSupport.IsWeapon(m_ItemType)) slots = new TSlotEquipment[] { TSlotEquipment.Handr };
+            else if (m_ItemType == TItemType.Shield || m_ItemType == TItemType.Cuff) slots = new TSlotEquipment[] { TSlotEquipment.Handl };
+            else if (m_ItemType >= TItemType.HeHel && m_ItemType <= TItemType.MiHel) slots = new TSlotEquipment[] { TSlotEquipment.Head };
+            else if (m_ItemType >= TItemType.HeArm && m_ItemType <= TItemType.MiArm) slots = new TSlotEquipment[] { TSlotEquipment.Chest };
+            else if (m_ItemType == TItemType.Glove) slots = new TSlotEquipment[] { TSlotEquipment.Arms };
+            else if (m_ItemType == TItemType.Bracelet) slots = new TSlotEquipment[] { TSlotEquipment.Wristl, TSlotEquipment.Wristr };
+            else if (m_ItemType == TItemType.Ring) slots = new TSlotEquipment[] { TSlotEquipment.Fingel, TSlotEquipment.Fingerr };
+            else if (m_ItemType == TItemType.Necklace) slots = new TSlotEquipment[] { TSlotEquipment.Necklace };
+            else if (m_ItemType == TItemType.Belt) slots = new TSlotEquipment[] { TSlotEquipment.Legs };
+            else if (m_ItemType == TItemType.Boots) slots = new TSlotEquipment[] { TSlotEquipment.Feet };
+            else if (ItemTypeSupport.isFashion(m_ItemType)) slots = new TSlotEquipment[] { TSlotEquipment.Fashion_Headgear + (m_ItemType - TItemType.Fashion_Headgear) };
+            else return null;
+            List<INVENTORY.TInvLocation> list = new List<INVENTORY.TInvLocation>();
+            foreach (TSlotEquipment slot in slots)
+            {
+                list.Add(new INVENTORY.TInvLocation(TInventory.enEquipment, (int)slot));
+            }
+            return list;
+        }
 
         public string GetNameWithColor()
         {
@@ -91,17 +145,11 @@ namespace T3Sheets
         }
 
         /// <summary>
-        /// The tooltip text of one item of this sheet, as GameItemEx writes it.
+        /// Money, yuanbao and the values kept as numbers (zhenqi, lingqi, exp, honor), not bag items.
         /// </summary>
-        public string GetTooltip(List<GameItemEx.ItemToolTipBlock> blockList, bool isBagTooltip = false)
+        public bool IsCurrency()
         {
-            ZentaRix.PBMsgItem pb = new ZentaRix.PBMsgItem();
-            pb.slot_info = new ZentaRix.PBMsgInvSlot();
-            pb.slot_info.sheet_id = sheetID.ID;
-            pb.slot_info.quantity = 1;
-            GameItemEx item = new GameItemEx();
-            item.LoadFromPB(pb);
-            return item.GetTooltip(blockList, isBagTooltip);
+            return m_ItemType <= TItemType.HonorWater;
         }
     }
 }

@@ -13,6 +13,20 @@ namespace UnityEngine
             return false;
         }
 
+        // The world-space box around the shape (at the object's position when it has none).
+        public Bounds bounds
+        {
+            get
+            {
+                Vector3 c, s;
+                if (!LocalBox(out c, out s)) return new Bounds(transform.position, Vector3.zero);
+                Bounds b = new Bounds(transform.TransformPoint(c), Vector3.zero);
+                for (int i = 0; i < 8; i++)
+                    b.Encapsulate(transform.TransformPoint(c + new Vector3(((i & 1) - 0.5f) * s.x, ((i >> 1 & 1) - 0.5f) * s.y, ((i >> 2 & 1) - 0.5f) * s.z)));
+                return b;
+            }
+        }
+
         // Distance along the ray to where it enters the box (tested in local space); a ray that
         // starts inside does not hit, as in Unity.
         internal bool Intersect(Ray ray, float maxDistance, out float distance)

@@ -45,6 +45,7 @@ namespace UnityEngine
                     RaycastHit h = new RaycastHit();
                     h.collider = c;
                     h.distance = d;
+                    h.point = ray.origin + ray.direction * d;
                     hits.Add(h);
                 }
             }

@@ -16,6 +16,7 @@ namespace UnityEngine
     {
         public Collider collider;
         public float distance;
+        public Vector3 point;
 
         public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
