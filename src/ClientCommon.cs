@@ -5,11 +5,17 @@ using Common;
 using FenteDex;
 
 /// <summary>
-/// Small helpers shared by the client: logging, rich-text colouring and the event tag of texts
-/// (sheet lookups: ClientCommon.2.cs).
+/// Small helpers shared by the client: logging, rich-text colouring, the event tag of texts
+/// and sheet lookups.
 /// </summary>
-public static partial class ClientCommon
+public static class ClientCommon
 {
+    /// <summary>The character sheet of a race: the sheet named after it ("human.race").</summary>
+    public static T3Sheets.CharacterSheet GetSheetByRace(ERace race)
+    {
+        return Singleton<SheetManager>.GetInstance().GetSheetByName(race.ToString().ToLowerInvariant() + ".race") as T3Sheets.CharacterSheet;
+    }
+
     public static void Log(object msg)
     {
         UnityEngine.Debug.Log(msg);

@@ -7,11 +7,12 @@ using UnityEngine;
 using FenteDex;
 
 /// <summary>
-/// The client's main class, on the scene object "Main" (its start and frames: xyjClient.2.cs).
-/// Here the settings that the code reads (files name them bare, as Setting, through the global
-/// using above) and their loading from the config files (JSON).
+/// The client's main class, on the scene object "Main": the settings that the code reads (files
+/// name them bare, as Setting, through the global using above) and their loading from the config
+/// files (JSON); it makes the UI manager, starts the update check (which ends in LoadGameControl
+/// and the login state) and runs the game states each frame.
 /// </summary>
-public partial class xyjClient
+public class xyjClient : MonoBehaviour
 {
     public static GameSetting Setting = new GameSetting();
     public static GMCommands Commands = new GMCommands();
@@ -91,5 +92,58 @@ public partial class xyjClient
             mDeviceLimit = 2;
         else if (limit.BanDeviceModel != null && limit.BanDeviceModel.Contains(SystemInfo.deviceModel))
             mDeviceLimit = 3;
+    }
+
+    private static xyjClient mInstance;
+
+    public static xyjClient GetInstance()
+    {
+        return mInstance;
+    }
+
+    void Awake()
+    {
+        mInstance = this;
+        DontDestroyOnLoad(gameObject);
+        mADIDConfg = ReadResource<ADIDConfig>("adid_config");
+        mPlatFormCfg = ReadResource<PlatFormConfig>("platform_config");
+        ScriptsLoader.LoadStaticConfig();
+        ScriptsLoader.LoadLoginSceneConfig();
+        ScriptsLoader.LoadSrvListUrl();
+        T3MemoryManager.CreateInstance().Init();
+        GameUIManager.CreateInstance();
+    }
+
+    void Start()
+    {
+        UpdateControllerEx.instance.BeginUpdate();
+    }
+
+    void Update()
+    {
+        if (mGameEnable)
+            Singleton<GameStateManager>.GetInstance().OnUpdate(Time.deltaTime);
+    }
+
+    void LateUpdate()
+    {
+        if (mGameEnable)
+            Singleton<GameStateManager>.GetInstance().OnLateUpdate(Time.deltaTime);
+    }
+
+    public static void LoadSrvListUrlConfig(string text)
+    {
+        LoginManager.GetInstance().DomainSettings = JsonMapper.ToObject<SrvListSetting>(text);
+    }
+
+    void OnQuitGame(string param)
+    {
+        Singleton<GameStateManager>.GetInstance().ExitGame();
+        Application.Quit();
+    }
+
+    void OnCancleGameStart(string param)
+    {
+        Application.Quit();
     }
 }

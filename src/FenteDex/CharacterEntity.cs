@@ -9,7 +9,7 @@ namespace FenteDex
     /// An entity with a body: mode (alive or dead), bars, name, guild, animations, buffs and the
     /// distance to the user.
     /// </summary>
-    public partial class CharacterEntity : EntityCL
+    public class CharacterEntity : EntityCL
     {
         public class Bars
         {
@@ -29,6 +29,7 @@ namespace FenteDex
         protected CAnimationSheet mAnimationSheet;
         protected VisualPropertyInfo mVpInfo = new VisualPropertyInfo();
         protected ExCharacterStaticWeapon mWeapon;
+        protected BuffFXList mBuffFXList = new BuffFXList();
 
         public SpawnData EntitySpawn;
         public float UserDistance;
@@ -63,10 +64,25 @@ namespace FenteDex
             msRaceSheets[race] = sheet;
         }
 
-        partial void UpdateEffects();
-        partial void RefreshEffects();
-        partial void ClearEffects();
-        partial void SetBuffFX(long fxIds);
+        private void UpdateEffects()
+        {
+            mBuffFXList.OnUpdate(this);
+        }
+
+        private void RefreshEffects()
+        {
+            mBuffFXList.RefreshAllFX(this);
+        }
+
+        private void ClearEffects()
+        {
+            mBuffFXList.Clear();
+        }
+
+        private void SetBuffFX(long fxIds)
+        {
+            mBuffFXList.UpdateBuffFX(this, fxIds);
+        }
 
         public EntitySheet GetEntitySheet() { return mSheet; }
         public uint GetNpcAlias() { return mNpcAlias; }
@@ -214,6 +230,39 @@ namespace FenteDex
                     base.ApplyVisualProperty(gameCycle, prop, value, strValue);
                     break;
             }
+        }
+
+        public CAttack GetAttack(int id, int level)
+        {
+            return Singleton<CAttackListManager>.GetInstance().GetAttackFromID((short)id, (short)level);
+        }
+
+        public void PlayAttachedAudio(string audio, Vector3 offset, byte slot)
+        {
+            AudioManager.AudioInof info = Singleton<AudioManager>.GetInstance().CreateAudioInfo(audio, GetPosition() + offset);
+            if (info != null)
+            {
+                if (mInstance != null && mInstance.GetTransform() != null)
+                {
+                    info.Follow(mInstance.GetTransform(), offset);
+                }
+                info.PlayAudio();
+            }
+        }
+
+        public void PlayCharacterEventFx(TCharacterStaticFXType type, float time)
+        {
+            Singleton<FxManager>.GetInstance().InstantFx(type.ToString(), GetPosition(), time);
+        }
+
+        public void UpdateFX()
+        {
+            RefreshEffects();
+        }
+
+        public void RemoveAllAttachedFX()
+        {
+            mBuffFXList.Clear();
         }
     }
 }

@@ -6,7 +6,7 @@ namespace FenteDex
     /// <summary>
     /// The user's choices of targets: what is selected, what is near, what to talk to or attack.
     /// </summary>
-    public partial class UserController : Singleton<UserController>
+    public class UserController : Singleton<UserController>
     {
         private const float NearDistance = 25.0f;
 
@@ -46,7 +46,10 @@ namespace FenteDex
 
         private UserEntity mReadyUser;
 
-        partial void OnNewUser(UserEntity user);
+        private void OnNewUser(UserEntity user)
+        {
+            AIController.GetInstance().OnInit(user);
+        }
 
         /// <summary>
         /// Makes a new user entity ready for the AI; drops the selection when its entity is gone.
@@ -125,6 +128,55 @@ namespace FenteDex
             {
                 mUser.Selection = entity.GetSlot();
             }
+        }
+
+        /// <summary>
+        /// Walks to the selected NPC and talks to it.
+        /// </summary>
+        public void TalkToCharacterEntity()
+        {
+            NPCEntity npc = SelectEntity;
+            if (npc != null)
+            {
+                AIController.GetInstance().MoveToTalk(Singleton<GameClient>.GetInstance().MapID, npc.GetPosition(), npc.GetNpcAlias());
+            }
+        }
+
+        /// <summary>
+        /// The user touched an entity: it is selected; an NPC is talked to, a monster attacked.
+        /// </summary>
+        public void ProcessTarget(byte slot)
+        {
+            UserEntity user = mUser;
+            EntityCL entity = Singleton<EntityManager>.GetInstance().GetEntity(slot);
+            if (user == null || entity == null || entity == user)
+            {
+                return;
+            }
+            user.Selection = slot;
+            if (entity.IsNPC())
+            {
+                TalkToCharacterEntity();
+            }
+            else if (entity.IsMonster())
+            {
+                AIController.GetInstance().AutoAttack();
+            }
+        }
+
+        /// <summary>
+        /// Whether the user may cast the phrase now; inAttackState tells whether it is fighting.
+        /// </summary>
+        public bool UserCanAttack(ref bool inAttackState, Phrase phrase)
+        {
+            UserEntity user = mUser;
+            if (user == null || user.EntityIsDead())
+            {
+                return false;
+            }
+            inAttackState = Time.time - user.mAttackTime < 10.0f;
+            CharacterEntity target = Singleton<EntityManager>.GetInstance().GetEntity(user.Selection) as CharacterEntity;
+            return target != null && target.CanBeAttack() && (phrase == null || phrase.CDTime <= 0);
         }
     }
 }

@@ -6,7 +6,7 @@ namespace FenteDex
     /// The look of a player from its three visual properties: A (equipment), B (role) and C
     /// (race, sex, hair); it tells its listeners what changed.
     /// </summary>
-    public partial class VisualPropertyInfo
+    public class VisualPropertyInfo
     {
         public struct UnionVPA
         {
@@ -49,9 +49,11 @@ namespace FenteDex
 
         public delegate void ChangeEquipmentInfo(string partName, string modelName, string[] colorName);
         public delegate void UpdateShowInfo();
+        public delegate void ChangeWeaponInfo(ItemSheet itemSheet, ItemSheet.S_StaticFX fx);
 
         public ChangeEquipmentInfo OnChangeEquipmentInfo;
         public UpdateShowInfo OnUpdateShowInfo;
+        public ChangeWeaponInfo OnChangeWeaponInfo;
 
         public UnionVPA VPA;
         public UnionVPB VPB;
@@ -98,6 +100,35 @@ namespace FenteDex
             if ((force || newVPC.VProperty64 != oldVPC.VProperty64) && OnUpdateShowInfo != null)
             {
                 OnUpdateShowInfo();
+            }
+        }
+
+        public void SetDefaultWeapon(ItemSheet weapon)
+        {
+            DefaultWeapon = weapon;
+            if (weapon != null && OnChangeWeaponInfo != null)
+            {
+                OnChangeWeaponInfo(weapon, default(ItemSheet.S_StaticFX));
+            }
+        }
+
+        public void UpdateVPB(PlayerEntity entity, ulong value, int pI, bool force)
+        {
+            UnionVPB old = VPB;
+            VPB.VProperty64 = value;
+            if (entity != null && (force || old.VProperty64 != value))
+            {
+                entity.OnVPBChanged(VPB);
+            }
+        }
+
+        public void UpdateVPC(PlayerEntity entity, ulong value, int pI, bool force)
+        {
+            UnionVPC old = VPC;
+            UpdateVPC(new UnionVPC { VProperty64 = value }, old, force);
+            if (entity != null)
+            {
+                entity.OnVPCChanged(VPC, force || old.VProperty64 != value);
             }
         }
     }

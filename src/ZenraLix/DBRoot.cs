@@ -83,11 +83,11 @@ namespace ZenraLix
         {
             foreach (Node node in _Branches)
             {
-                node.Observers.ForEach(o => o.Clear());
+                if (node != null) node.Observers.ForEach(o => o.Clear());
             }
             foreach (Node node in _Leaves)
             {
-                node.Observers.ForEach(o => o.Clear());
+                if (node != null) node.Observers.ForEach(o => o.Clear());
             }
             _Branches.Clear();
             _Leaves.Clear();
