@@ -91,8 +91,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The one shard, recommended (srd_state 3) so that the client chooses it; result_code 3
-        /// (no upgrade). Login and data go to this service's address.
+        /// The shards of the settings; result_code 3 (no upgrade). Login and data go to this
+        /// service's address.
         /// </summary>
         static string ServerList()
         {
@@ -108,21 +108,18 @@ namespace GameServer
                 all_closed = false,
                 control_code = 0,
                 news_addr = World.HttpAddress + "/news",
-                shards = new[]
+                shards = Array.ConvertAll(s.Shards, shard => new
                 {
-                    new
-                    {
-                        virtual_id = s.ShardId,
-                        gw_id = s.ShardId,
-                        srd_id = s.ShardId,
-                        srd_name = s.ShardName,
-                        srd_state = 3,
-                        srd_opened = true,
-                        data_addr = string.Empty,
-                        data_version = s.DataVersion,
-                        login_addr = World.HttpAddress,
-                    },
-                },
+                    virtual_id = shard.Id,
+                    gw_id = shard.Id,
+                    srd_id = shard.Id,
+                    srd_name = shard.Name,
+                    srd_state = shard.State,
+                    srd_opened = true,
+                    data_addr = string.Empty,
+                    data_version = s.DataVersion,
+                    login_addr = World.HttpAddress,
+                }),
             }, new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
         }
     }

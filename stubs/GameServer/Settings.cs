@@ -5,12 +5,20 @@ using System.Text.Json;
 
 namespace GameServer
 {
+    /// <summary>State: 0 normal, 1 hot, 2 new, 3 recommended (the client's ServiceManager.EShardState).</summary>
+    public class Shard
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public int State { get; set; }
+    }
+
     public class Settings
     {
         public int HttpPort { get; set; }
         public int GamePort { get; set; }
-        public int ShardId { get; set; }
-        public string ShardName { get; set; }
+        /// <summary>The shards of the server list; all of them are this one game server.</summary>
+        public Shard[] Shards { get; set; }
         public int ListVersion { get; set; }
         public int DataVersion { get; set; }
         public int MaxCharacters { get; set; }

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Runtime.CompilerServices;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -102,9 +103,10 @@ namespace Client.Tests
             foreach (string d in Directory.GetDirectories(from)) Copy(d, Path.Combine(to, Path.GetFileName(d)));
         }
 
-        static string FindRoot()
+        // The checkout that these tests were built from (their build output may lie elsewhere).
+        static string FindRoot([CallerFilePath] string source = null)
         {
-            for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+            for (DirectoryInfo d = new DirectoryInfo(Path.GetDirectoryName(source)); d != null; d = d.Parent)
             {
                 if (File.Exists(Path.Combine(d.FullName, "Client.sln"))) return d.FullName;
             }
