@@ -41,12 +41,13 @@ public static class CI18N
     }
 
     /// <summary>
-    /// Reads a label of letters, digits and '_' into label; false when none is there.
+    /// Reads a label of letters, digits, '_' and parentheses ("money_text_sil(fixed)") into label;
+    /// false when none is there.
     /// </summary>
     public static bool parseLabel(ref StringBuilderEx str, ref int idx, ref int length, ref StringBuilderEx label)
     {
         label.Length = 0;
-        while (idx < length && (char.IsLetterOrDigit(str[idx]) || str[idx] == '_'))
+        while (idx < length && (char.IsLetterOrDigit(str[idx]) || str[idx] == '_' || str[idx] == '(' || str[idx] == ')'))
         {
             label.Append(str[idx]);
             idx++;

@@ -1,6 +1,6 @@
 public enum Gender
 {
-    NONE = 0,
-    MALE,
+    MALE = 0,
     FEMALE,
+    NONE,
 }

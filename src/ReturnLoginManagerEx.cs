@@ -11,12 +11,13 @@ public class ReturnLoginManagerEx : Singleton<ReturnLoginManagerEx>
     public bool IsReLoginInScence;
 
     /// <summary>
-    /// Closes the connection, lets the windows and managers drop the session, and enters the login
-    /// state, which shows the login window.
+    /// Closes the connection, hides the session's windows, lets the windows and managers drop the
+    /// session, and enters the login state, which shows the login window.
     /// </summary>
     public void RequestReturn2Login()
     {
         RemoveLoadingTimeOutEvent();
+        GameUIManager.instance.HideAllActivePanel();
         Singleton<GameClient>.GetInstance().GetNetManager().DisconnectServer((int)ZenraLix.NetManager.DisconnectType.LogOut);
         RealSingleton<ClientEventManager>.GetInstance().AddEvent(GameEventID.GEReturnLogin);
         Singleton<MainGame>.GetInstance().ReturnLogin();

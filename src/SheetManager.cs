@@ -12,7 +12,7 @@ using T3Sheets;
 /// from the sheet index, its class and values from its &lt;sheet&gt; element: each attribute sets
 /// the member of that name (lists comma separated, a SheetID member takes a sheet name), each
 /// child element fills one object of the member named by its tag (one element per list entry).
-/// Unknown ids and names give null.
+/// Unknown ids and names, and rows with a value that does not parse, give null.
 /// </summary>
 public class SheetManager : Singleton<SheetManager>
 {
@@ -97,7 +97,15 @@ public class SheetManager : Singleton<SheetManager>
             return null;
         }
         EntitySheet sheet = (EntitySheet)Activator.CreateInstance(type);
-        Fill(sheet, elem);
+        try
+        {
+            Fill(sheet, elem);
+        }
+        catch (Exception ex)
+        {
+            UnityEngine.Debug.LogError("sheet " + name + ": " + (ex.InnerException ?? ex).Message);
+            return null;
+        }
         SetMember(sheet, "sheetID", MakeSheetID(FindMemberType(type, "sheetID"), name, id));
         return sheet;
     }

@@ -42,9 +42,11 @@ public class SmoothCameraAdvanced : MonoBehaviour
     {
         get
         {
-            if (msInstance == null && Camera.main != null)
+            if (msInstance == null)
             {
-                msInstance = Camera.main.gameObject.GetComponent<SmoothCameraAdvanced>() ?? Camera.main.gameObject.AddComponent<SmoothCameraAdvanced>();
+                // A scene without a camera of its own gets the following camera.
+                Camera cam = Camera.main ?? new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+                msInstance = cam.gameObject.GetComponent<SmoothCameraAdvanced>() ?? cam.gameObject.AddComponent<SmoothCameraAdvanced>();
             }
             return msInstance;
         }

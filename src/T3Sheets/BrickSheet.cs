@@ -16,7 +16,7 @@ namespace T3Sheets
         public bool AutoSkill;
         public bool IsDrag;
         public float CDTime;
-        public int[] CostType;
+        public int[] CostType = new int[0];
         public int LevelLimit;
         public int ReqMoney;
         public int ReqZhenQi;

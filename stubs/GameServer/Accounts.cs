@@ -16,6 +16,8 @@ namespace GameServer
         public string PasswordHash;
         /// <summary>The key of the last login's token; 0 before the first login.</summary>
         public uint TokenKey;
+        /// <summary>The shard (server of the list) of the last login; its characters are the ones played.</summary>
+        public int Shard;
         public readonly List<Character> Characters = new List<Character>();
     }
 
@@ -63,7 +65,7 @@ namespace GameServer
             return "1";
         }
 
-        /// <summary>cmd=generatePassport: a new account with a made-up name and password.</summary>
+        /// <summary>cmd=generatePassport: a free made-up name and a password, which the client then registers.</summary>
         public static string GeneratePassport()
         {
             string name;
@@ -73,7 +75,6 @@ namespace GameServer
             }
             while (Find(name) != null);
             string password = sRandom.Next(100000, 1000000).ToString();
-            Add(name, Hash(name, password));
             return JsonSerializer.Serialize(new { UserName = name, Password = password, ResultCode = 0, IsSuccess = 1, Pad = string.Empty });
         }
 
@@ -93,6 +94,7 @@ namespace GameServer
             if (query["lv"] != World.Settings.ListVersion.ToString())
                 return JsonSerializer.Serialize(new { ret_code = 1, ctl_code = 2 });
             a.TokenKey = (uint)sRandom.Next(1, int.MaxValue);
+            int.TryParse(query["shardid"], out a.Shard);
             return JsonSerializer.Serialize(new
             {
                 ret_code = 1,

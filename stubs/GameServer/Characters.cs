@@ -13,6 +13,8 @@ namespace GameServer
     public class Character
     {
         public uint Id;
+        /// <summary>The shard it was created on.</summary>
+        public int Shard;
         public byte Slot;
         public string Name;
         /// <summary>The visual properties as the client packs them: role in VPB's low byte; race, sex, hair in VPC's bytes 0, 1, 2.</summary>
@@ -55,11 +57,17 @@ namespace GameServer
             return Accounts.All.SelectMany(a => a.Characters).FirstOrDefault(ch => string.Equals(ch.Name, name, StringComparison.OrdinalIgnoreCase));
         }
 
-        /// <summary>The account's characters (those whose deletion ended are gone): a count (8 bits), then each summary.</summary>
+        /// <summary>The account's characters on the shard of its login.</summary>
+        static List<Character> Played(GameConnection c)
+        {
+            return c.Account.Characters.Where(ch => ch.Shard == c.Account.Shard).ToList();
+        }
+
+        /// <summary>The account's characters on its shard (those whose deletion ended are gone): a count (8 bits), then each summary.</summary>
         public static void SendUserChars(GameConnection c)
         {
-            List<Character> list = c.Account.Characters;
-            list.RemoveAll(ch => ch.DeleteAt <= DateTime.UtcNow);
+            c.Account.Characters.RemoveAll(ch => ch.DeleteAt <= DateTime.UtcNow);
+            List<Character> list = Played(c);
             c.SendGeneric("CONNECTION:USER_CHARS", w =>
             {
                 w.U8((byte)list.Count);
@@ -111,7 +119,7 @@ namespace GameServer
             r.U32();
 
             Settings s = World.Settings;
-            List<Character> list = c.Account.Characters;
+            List<Character> list = Played(c);
             string error = name.Length == 0 ? "CREATE_NAME_EMPTY"
                 : FindByName(name) != null ? "CREATE_NAME_USED"
                 : list.Count >= s.MaxCharacters ? "CREATE_CHAR_FULL"
@@ -124,6 +132,7 @@ namespace GameServer
             }
             ch.Id = sNextId++;
             ch.Name = name;
+            ch.Shard = c.Account.Shard;
             ch.Slot = 0;
             while (list.Any(other => other.Slot == ch.Slot))
                 ++ch.Slot;
@@ -134,13 +143,13 @@ namespace GameServer
             ch.Hp = ch.MaxHp = s.MaxHp;
             ch.BagOpen = s.BagOpen;
             ch.Info = new Dictionary<string, long>(s.NewCharacter);
-            list.Add(ch);
+            c.Account.Characters.Add(ch);
             SendUserChars(c);
         }
 
         static void SetDeletion(GameConnection c, byte slot, bool delete)
         {
-            Character ch = c.Account.Characters.FirstOrDefault(other => other.Slot == slot);
+            Character ch = Played(c).FirstOrDefault(other => other.Slot == slot);
             if (ch != null)
                 ch.DeleteAt = delete ? DateTime.UtcNow.AddSeconds(World.Settings.DeleteDelaySeconds) : (DateTime?)null;
             SendUserChars(c);
@@ -178,7 +187,7 @@ namespace GameServer
         static void StartPlay(GameConnection c, MemoryStream pb)
         {
             uint slot = ProtoBuf.Serializer.Deserialize<PBStartPlayRequest>(pb).char_slot;
-            Character ch = c.Account.Characters.FirstOrDefault(other => other.Slot == slot && other.DeleteAt == null);
+            Character ch = Played(c).FirstOrDefault(other => other.Slot == slot && other.DeleteAt == null);
             if (ch == null)
             {
                 c.SendMsgKey("ENTER_GAME_FAIL");

@@ -51,14 +51,16 @@ namespace GameServer
             sGeneric.Add(name, handler);
         }
 
+        /// <summary>Handlers of one id run in the order they were registered.</summary>
         public static void OnProto(EDalrotecMessageId id, ProtoHandler handler)
         {
-            sProto.Add((uint)id, handler);
+            sProto[(uint)id] = sProto.TryGetValue((uint)id, out ProtoHandler first) ? first + handler : handler;
         }
 
         public static void Start(TcpListener listener)
         {
             Characters.Register();
+            Phrases.Register();
             Thread thread = new Thread(() =>
             {
                 while (true)

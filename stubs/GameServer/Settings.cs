@@ -36,6 +36,8 @@ namespace GameServer
         public string[] MaleNames { get; set; }
         public string[] FemaleNames { get; set; }
         public int GmMaxQuestions { get; set; }
+        /// <summary>Each role's skills (Common.ERole name), by phrase slot: 0 the xp skill, 1 the common attack.</summary>
+        public Dictionary<string, int[]> RoleSkills { get; set; }
 
         public static Settings Load(string path)
         {

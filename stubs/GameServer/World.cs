@@ -10,6 +10,8 @@ namespace GameServer
         public static readonly object Lock = new object();
         public static Settings Settings;
         public static MsgNames Names;
+        /// <summary>The client's StreamingAssets/DataAndroid folder.</summary>
+        public static string DataDir;
         /// <summary>"http://127.0.0.1:port" of the login service.</summary>
         public static string HttpAddress;
         /// <summary>"127.0.0.1:port" of the game server.</summary>
@@ -24,7 +26,7 @@ namespace GameServer
         public static void Load(Settings settings, string assets)
         {
             Settings = settings;
-            string data = Path.Combine(assets, "StreamingAssets", "DataAndroid");
+            string data = DataDir = Path.Combine(assets, "StreamingAssets", "DataAndroid");
             Names = new MsgNames(Path.Combine(data, "config.ab", "data", "msg.xml"));
             foreach (string line in File.ReadAllLines(Path.Combine(data, "sheet.ab", "data", "sheet_index.txt")))
             {

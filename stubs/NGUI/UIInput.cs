@@ -11,7 +11,7 @@ public class UIInput : MonoBehaviour
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
     public bool selected;
 
-    UILabel mLabel;
+    [SerializeField] UILabel mLabel;
     string mValue = "";
 
     /// <summary>The label that shows the value; the first label below the input unless one is set.</summary>

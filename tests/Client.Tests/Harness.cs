@@ -5,6 +5,9 @@ using System.IO;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
+// In-process tests share the engine stand-in's static world, so tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Client.Tests
 {
     /// <summary>

@@ -1,0 +1,149 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Client.Tests
+{
+    public class LoginTests
+    {
+        const string W = "PLo_Login/Anchor_Login/Window/";
+        const string Create = "PCP_CharCreate/Anchor_right/Window/";
+        const string Name = "PCP_CharCreate/Anchor/Window/lv_name/";
+        const string List = "PCP_CharSelect/Anchor_right/Window/sv/ExUIGrid/ExUIDragPanelContents/list_acc/";
+
+        // Quick register (a guest passport) with the account and passwords typed over it.
+        static string[] Register(string account, string password, string again)
+        {
+            return new[]
+            {
+                "wait 3", "click " + W + "choose/b2", "wait 1",
+                "type " + W + "zhuce/AccountInput/ss2 " + account,
+                "type " + W + "zhuce/PasswdInput/ss2 " + password,
+                "type " + W + "zhuce/PasswdInput1/ss2 " + again,
+                "click " + W + "zhuce/b1", "wait 1",
+            };
+        }
+
+        static readonly string[] Login = { "click " + W + "denglu/b3", "wait 3" };
+
+        // Role XianYi, male, then the name page.
+        static readonly string[] ChooseXianYi = { "click " + Create + "lv1/zhiye/t_xy", "click " + Create + "lv1/lv1/b_boy", "click " + Create + "lv1/$b_ok" };
+
+        static string[] Named(string name)
+        {
+            return new[] { "type " + Name + "Nameinput/ss1 " + name, "click " + Create + "lv_name/$b_enter", "wait 2" };
+        }
+
+        static string[] Screens(string output)
+        {
+            return output.Split("> screen").Skip(1).Select(s => "> screen" + s).ToArray();
+        }
+
+        static string[] Join(params string[][] parts)
+        {
+            return parts.SelectMany(p => p).ToArray();
+        }
+
+        // L1: registering fills the login form with the new account and its password.
+        [Fact]
+        public void RegisterFillsTheLoginForm()
+        {
+            using Harness h = new Harness().StartServer();
+            string login = Harness.Window(h.Play(Join(Register("alice01", "abc123", "abc123"), new[] { "screen" })), "PLo_Login");
+            Assert.Contains("denglu/AccountInput/ss2  input  \"alice01\"", login);
+            Assert.Contains("denglu/PasswdInput/ss2  input  \"abc123\"", login);
+        }
+
+        // L1, L2 refused: two passwords that differ are not registered; a wrong password does not log in.
+        [Fact]
+        public void DifferentPasswordsAndAWrongPasswordAreRefused()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] screens = Screens(h.Play(Join(
+                Register("bob001", "abc123", "abc124"), new[] { "screen" },
+                new[] { "type " + W + "zhuce/PasswdInput1/ss2 abc123", "click " + W + "zhuce/b1", "wait 1" },
+                new[] { "type " + W + "denglu/PasswdInput/ss2 abc999", "click " + W + "denglu/b3", "wait 1", "screen" })));
+            Assert.Contains("两次输入的密码不一致", Harness.Window(screens[0], "PBB_BulletinBoard"));
+            Assert.Contains("zhuce/b1", Harness.Window(screens[0], "PLo_Login"));
+            Assert.Contains("密码错误", Harness.Window(screens[1], "PBB_BulletinBoard"));
+            Assert.Null(Harness.Window(screens[1], "PCP_CharCreate"));
+        }
+
+        // L2: a login reaches the game server; the password is kept DES-encoded and fills the form
+        // of quick login after a restart.
+        [Fact]
+        public void LoginRemembersTheEncodedPassword()
+        {
+            using Harness h = new Harness().StartServer();
+            Assert.NotNull(Harness.Window(h.Play(Join(Register("carol01", "abc123", "abc123"), Login, new[] { "screen" })), "PCP_CharCreate"));
+            string kept = Regex.Match(File.ReadAllText(Path.Combine(h.Persistent, "PlayerPrefs.txt")), @"T3\.PWD\t(\S+)").Groups[1].Value;
+            Assert.NotEqual("abc123", kept);
+            Assert.Equal("abc123", DES.DecryptDES(kept));
+
+            string login = Harness.Window(h.Play("wait 3", "click " + W + "choose/b2", "screen"), "PLo_Login");
+            Assert.Contains("denglu/AccountInput/ss2  input  \"carol01\"", login);
+            Assert.Contains("denglu/PasswdInput/ss2  input  \"abc123\"", login);
+        }
+
+        // L3: the characters are those of the server chosen in the list.
+        [Fact]
+        public void TheChosenServerHasItsOwnCharacters()
+        {
+            using Harness h = new Harness().StartServer();
+            h.Play(Join(Register("dave01", "abc123", "abc123"), Login, ChooseXianYi, Named("大卫")));
+            string[] screens = Screens(h.Play("wait 3", "click " + W + "choose/b1", "click PZo_Zone/Anchor/Window/servers/srv(Clone)",
+                "click " + W + "choose/b2", "click " + W + "denglu/b3", "wait 3", "screen"));
+            Assert.NotNull(Harness.Window(screens[0], "PCP_CharCreate"));
+            Assert.Null(Harness.Window(screens[0], "PCP_CharSelect"));
+        }
+
+        // L4: role, sex and the server's random name make a character, which the list shows.
+        [Fact]
+        public void CreatedCharacterAppearsInTheList()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] screens = Screens(h.Play(Join(Register("erin01", "abc123", "abc123"), Login, ChooseXianYi,
+                new[] { "click " + Name + "brd", "wait 1", "screen", "click " + Create + "lv_name/$b_enter", "wait 2", "screen" })));
+            string name = Regex.Match(Harness.Window(screens[0], "PCP_CharCreate"), "Nameinput/ss1  input  \"(.+)\"").Groups[1].Value;
+            Assert.NotEmpty(name);
+            string list = Harness.Window(screens[1], "PCP_CharSelect");
+            Assert.Contains("it1/nomal/$rcname/rt0  label  " + name, list);
+            Assert.Contains("it1/nomal/$rczhiye/rt0  label  仙医", list);
+            Assert.Contains("it1/nomal/$rclevel/rt0  label  等级: 1", list);
+        }
+
+        // L4 refused: an empty name is not sent; a name that another character has is refused by
+        // the server.
+        [Fact]
+        public void EmptyAndTakenNamesAreRefused()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] screens = Screens(h.Play(Join(Register("fred01", "abc123", "abc123"), Login, ChooseXianYi, Named("重名"),
+                new[] { "click " + List + "it2", "wait 1" }, ChooseXianYi,
+                new[] { "type " + Name + "Nameinput/ss1 ", "click " + Create + "lv_name/$b_enter", "wait 2", "screen", "wait 1" },
+                Named("重名"), new[] { "screen" })));
+            Assert.NotNull(Harness.Window(screens[0], "PCP_CharCreate"));
+            Assert.Null(Harness.Window(screens[0], "PCP_CharSelect"));
+            Assert.Contains("该名字已被使用", Harness.Window(screens[1], "PBB_BulletinBoard"));
+            Assert.NotNull(Harness.Window(screens[1], "PCP_CharCreate"));
+        }
+
+        // L5: the selected character enters the world (the scene loads, the main game state starts);
+        // after a restart the remembered account logs in and finds it in the list.
+        [Fact]
+        public void SelectedCharacterEntersTheWorldAndIsThereAfterARestart()
+        {
+            using Harness h = new Harness().StartServer();
+            string world = h.Play(Join(Register("gina01", "abc123", "abc123"), Login, ChooseXianYi, Named("吉娜"),
+                new[] { "click PCP_CharSelect/Anchor_right/Window/$b_ok", "wait 3", "screen" }));
+            Assert.Null(Harness.Window(world, "PCP_CharSelect"));
+            Assert.Null(Harness.Window(world, "PLo_Login"));
+            Assert.DoesNotContain("MainGame Init", h.Log);
+            Assert.DoesNotContain("Exception", h.Log);
+
+            string list = Harness.Window(h.Play("wait 3", "click " + W + "choose/b2", "click " + W + "denglu/b3", "wait 3", "screen"), "PCP_CharSelect");
+            Assert.Contains("it1/nomal/$rcname/rt0  label  吉娜", list);
+        }
+    }
+}
