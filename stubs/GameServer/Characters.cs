@@ -20,6 +20,8 @@ namespace GameServer
         /// <summary>The visual properties as the client packs them: role in VPB's low byte; race, sex, hair in VPC's bytes 0, 1, 2.</summary>
         public ulong VPA, VPB, VPC;
         public int Map;
+        /// <summary>The line (branch) of the world it is on.</summary>
+        public byte Line = 1;
         /// <summary>Millimetres: x, y on the ground, z up.</summary>
         public int X, Y, Z;
         public float Heading;
@@ -50,6 +52,7 @@ namespace GameServer
             GameConnection.OnGeneric("CONNECTION:RANDOM_NAME", RandomNames);
             GameConnection.OnProto(EDalrotecMessageId.MSG_StartPlay_Request, StartPlay);
             GameConnection.OnProto(EDalrotecMessageId.MSG_SceneReady_Request, SceneReady);
+            GameConnection.OnProto(EDalrotecMessageId.MSG_ChangeJob_Request, ChangeJob);
         }
 
         static Character FindByName(string name)
@@ -176,6 +179,25 @@ namespace GameServer
                 foreach (string name in names)
                     w.String(name);
             });
+        }
+
+        /// <summary>
+        /// The character in the world takes another role and sex (its race is the role's); the
+        /// same role and sex, or an unknown one, is refused.
+        /// </summary>
+        static void ChangeJob(GameConnection c, MemoryStream pb)
+        {
+            PBChangeJobRequest request = ProtoBuf.Serializer.Deserialize<PBChangeJobRequest>(pb);
+            Character ch = c.Character;
+            bool ok = ch != null && request.role > (int)ERole.unknown && request.role < (int)ERole.NB_ROLES
+                && request.gender >= 0 && request.gender < (int)ESex.nbSex && request.role - 1 < World.Settings.RaceSheets.Length
+                && (request.role != ch.Role || request.gender != ch.Sex);
+            if (ok)
+            {
+                ch.VPB = (ch.VPB & ~0xFFUL) | (byte)request.role;
+                ch.VPC = (ch.VPC & ~0xFFFFUL) | ((ulong)request.gender << 8) | (byte)(request.role - 1);
+            }
+            c.SendProto(EDalrotecMessageId.MSG_ChangeJob_Response, new PBChangeJobResponse { result = ok });
         }
 
         static PBCharPosition Position(Character ch)

@@ -60,6 +60,8 @@ namespace GameServer
         public static void Start(TcpListener listener)
         {
             Characters.Register();
+            Announcements.Register();
+            Lines.Register();
             Phrases.Register();
             Thread thread = new Thread(() =>
             {

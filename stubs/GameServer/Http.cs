@@ -86,6 +86,8 @@ namespace GameServer
                         : null;
                 case "/gm":
                     return AskGm.Answer(query);
+                case "/activation":
+                    return ActivationCodes.Take(query);
             }
             return null;
         }

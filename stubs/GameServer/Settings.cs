@@ -36,6 +36,12 @@ namespace GameServer
         public string[] MaleNames { get; set; }
         public string[] FemaleNames { get; set; }
         public int GmMaxQuestions { get; set; }
+        /// <summary>The activation codes that each account may take once.</summary>
+        public string[] ActivationCodes { get; set; }
+        /// <summary>How many lines (branches) the world has.</summary>
+        public int Lines { get; set; }
+        /// <summary>The announcements sent to a character entering the world.</summary>
+        public string[] Announcements { get; set; }
         /// <summary>Each role's skills (Common.ERole name), by phrase slot: 0 the xp skill, 1 the common attack.</summary>
         public Dictionary<string, int[]> RoleSkills { get; set; }
 

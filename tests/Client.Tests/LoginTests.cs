@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -144,6 +146,18 @@ namespace Client.Tests
 
             string list = Harness.Window(h.Play("wait 3", "click " + W + "choose/b2", "click " + W + "denglu/b3", "wait 3", "screen"), "PCP_CharSelect");
             Assert.Contains("it1/nomal/$rcname/rt0  label  吉娜", list);
+        }
+
+        // L6: the server's announcements scroll by in PGI_GMInformation when the character enters.
+        [Fact]
+        public void AnnouncementsShowOnEnteringTheWorld()
+        {
+            using Harness h = new Harness().StartServer();
+            string text = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "settings.json")))
+                .RootElement.GetProperty("announcements")[0].GetString();
+            string world = h.Play(Join(Register("hank01", "abc123", "abc123"), Login, ChooseXianYi, Named("汉克"),
+                new[] { "click PCP_CharSelect/Anchor_right/Window/$b_ok", "wait 3", "screen" }));
+            Assert.Contains("rl1/rt0  label  " + text, Harness.Window(world, "PGI_GMInformation"));
         }
     }
 }
