@@ -411,8 +411,8 @@ public class ExUIRichLabel : ExUIWidget
 		ExUIRSText rs;
 		if (mTextPool.Count > 0)
 		{
-			rs = mTextPool[mTextPool.Count - 1];
-			mTextPool.RemoveAt(mTextPool.Count - 1);
+			rs = mTextPool[0];
+			mTextPool.RemoveAt(0);
 		}
 		else
 		{
@@ -440,8 +440,8 @@ public class ExUIRichLabel : ExUIWidget
 		ExUIRSImage rs;
 		if (mImagePool.Count > 0)
 		{
-			rs = mImagePool[mImagePool.Count - 1];
-			mImagePool.RemoveAt(mImagePool.Count - 1);
+			rs = mImagePool[0];
+			mImagePool.RemoveAt(0);
 		}
 		else
 		{

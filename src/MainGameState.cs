@@ -18,8 +18,10 @@ public class MainGameState : GameState
         return true;
     }
 
+    /// <summary>The load is done: the waiting window (opened while the scene loaded) closes.</summary>
     public override void EnterState(GameState preState)
     {
+        GameUIManager.instance.ShowWindow("PLd_Loading", false);
         Singleton<MainGame>.GetInstance().OnInit(!GameStateManager.mIsEnter);
         GameStateManager.mIsEnter = true;
     }

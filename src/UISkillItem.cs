@@ -27,7 +27,18 @@ public class UISkillItem : MonoBehaviour
         mUp = ObjectCommon.GetChild(gameObject, "up", false);
         mMention = ObjectCommon.GetChild(gameObject, "mention", false);
         mEffect = ObjectCommon.GetChild(gameObject, "effect", false);
+        ExUITab tab = GetComponent<ExUITab>();
+        if (tab != null)
+        {
+            tab.OnClickHandler = OnClicked;
+        }
         ClearItem();
+    }
+
+    // Chosen: the skill window shows this skill.
+    private void OnClicked()
+    {
+        RealSingleton<ClientEventManager>.GetInstance().AddEvent(Common.GameEventID.GESkillItemRefurbish).AddParameter(mIndex);
     }
 
     public void SetSkillInfo(Phrase phrase, int index)

@@ -159,6 +159,7 @@ namespace FenteDex
                         if (value > db.GetOldValue64(leaf))
                         {
                             PostEvent(GameEventID.GEOnLevelUp, value.ToString());
+                            if (db.GetOldValue64(leaf) > 0) GameUIManager.instance.ShowWindow("PLU_LevelUP", true);
                         }
                         break;
                     case "EXP": PostEvent(GameEventID.GEExpChanged, value); break;

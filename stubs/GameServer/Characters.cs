@@ -264,6 +264,7 @@ namespace GameServer
                 }
             });
             PBMsgInvInfoInform inventory = new PBMsgInvInfoInform { bag_gird = new PBMsgInvGrid { total = World.Settings.BagSize, open = ch.BagOpen } };
+            inventory.bag.AddRange(Items.Bag(ch));
             c.SendProto(EDalrotecMessageId.MSG_Inv_Response, inventory);
         }
     }

@@ -63,6 +63,8 @@ namespace GameServer
             Announcements.Register();
             Lines.Register();
             Phrases.Register();
+            Gm.Register();
+            Items.Register();
             Thread thread = new Thread(() =>
             {
                 while (true)

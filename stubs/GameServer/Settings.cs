@@ -13,6 +13,14 @@ namespace GameServer
         public int State { get; set; }
     }
 
+    /// <summary>An item that a new character finds in its bag (Sheet: its name in sheet_index.txt).</summary>
+    public class StartingItem
+    {
+        public string Sheet { get; set; }
+        public int Quantity { get; set; }
+        public bool Bind { get; set; }
+    }
+
     public class Settings
     {
         public int HttpPort { get; set; }
@@ -44,6 +52,10 @@ namespace GameServer
         public string[] Announcements { get; set; }
         /// <summary>Each role's skills (Common.ERole name), by phrase slot: 0 the xp skill, 1 the common attack.</summary>
         public Dictionary<string, int[]> RoleSkills { get; set; }
+        /// <summary>The items of a new character's bag, one a slot from slot 0.</summary>
+        public StartingItem[] StartingItems { get; set; }
+        /// <summary>What the shops pay for one of an item (by sheet name).</summary>
+        public Dictionary<string, int> SellPrices { get; set; }
 
         public static Settings Load(string path)
         {

@@ -37,14 +37,27 @@ namespace Client.Tests
             return new[] { "type " + Name + "Nameinput/ss1 " + name, "click " + Create + "lv_name/$b_enter", "wait 2" };
         }
 
-        static string[] Screens(string output)
+        internal static string[] Screens(string output)
         {
             return output.Split("> screen").Skip(1).Select(s => "> screen" + s).ToArray();
         }
 
-        static string[] Join(params string[][] parts)
+        internal static string[] Join(params string[][] parts)
         {
             return parts.SelectMany(p => p).ToArray();
+        }
+
+        // A new account's new XianYi named name enters the world.
+        internal static string[] EnterWorld(string account, string name)
+        {
+            return Join(Register(account, "abc123", "abc123"), Login, ChooseXianYi, Named(name),
+                new[] { "click PCP_CharSelect/Anchor_right/Window/$b_ok", "wait 3" });
+        }
+
+        // A line typed in the chat window (opened from the HUD's chat strip) and sent.
+        internal static string[] Chat(string line)
+        {
+            return new[] { "type PC2_Chat/Anchor/Window/Input/ss1 " + line, "click PC2_Chat/Anchor/Window/lv0/b_send", "wait 1" };
         }
 
         // L1: registering fills the login form with the new account and its password.
@@ -148,16 +161,32 @@ namespace Client.Tests
             Assert.Contains("it1/nomal/$rcname/rt0  label  吉娜", list);
         }
 
-        // L6: the server's announcements scroll by in PGI_GMInformation when the character enters.
+        // L6: the server's announcements scroll by in PGI_GMInformation when the character enters;
+        // from the HUD's chat, the server's GM command "line" opens the line window on the lines it
+        // has, and the line chosen there is the ticked one when `shwin` opens it again; an
+        // activation code is taken once; a change of job needs its card.
         [Fact]
-        public void AnnouncementsShowOnEnteringTheWorld()
+        public void AnnouncementsLineActivationCodeAndChangeJobFromTheWorld()
         {
             using Harness h = new Harness().StartServer();
+            string config = Path.Combine(h.Assets, "StreamingAssets", "DataAndroid", "config.ab", "data", "client_config.json");
+            File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), @"127\.0\.0\.1:\d+", "127.0.0.1:" + h.HttpPort));
             string text = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "settings.json")))
                 .RootElement.GetProperty("announcements")[0].GetString();
-            string world = h.Play(Join(Register("hank01", "abc123", "abc123"), Login, ChooseXianYi, Named("汉克"),
-                new[] { "click PCP_CharSelect/Anchor_right/Window/$b_ok", "wait 3", "screen" }));
-            Assert.Contains("rl1/rt0  label  " + text, Harness.Window(world, "PGI_GMInformation"));
+            const string B = "PBa_branch/Anchor/Window/";
+            string[] screens = Screens(h.Play(Join(EnterWorld("hank01", "汉克"), new[] { "screen", "click PCh_Chat/Anchor/Window/b1" },
+                Chat("/sys line"), new[] { "screen", "click " + B + "lv2/sv1/ExUIGrid/fenxian(Clone)#2/Background", "click " + B + "lv1/b1", "wait 1" },
+                Chat("/sys shwin PBa_branch on"), new[] { "screen", "click " + B + "lv1/b2" },
+                Chat("/sys shwin PAC_ActivationCode on"), new[] { "type PAC_ActivationCode/Nameinput/ss1 XYJ2015A", "click PAC_ActivationCode/b_make", "wait 1", "screen",
+                    "click PAC_ActivationCode/b_make", "wait 1", "screen" },
+                Chat("/sys shwin PCJ_ChangeJob on"), new[] { "click PCJ_ChangeJob/Anchor/Window/lv4/b2", "click PCJ_ChangeJob/Anchor/Window/lv0/b1", "wait 0.5",
+                    "click PCM_ChangeJobMessage/Anchor/Window/b1", "wait 0.5", "screen" })));
+            Assert.Contains("rl1/rt0  label  " + text, Harness.Window(screens[0], "PGI_GMInformation"));
+            Assert.Matches(@"\[x\] \n[^\n]*label  1线\n[^\n]*\[ \] \n[^\n]*label  2线\n[^\n]*\[ \] \n[^\n]*label  3线", Harness.Window(screens[1], "PBa_branch"));
+            Assert.Matches(@"\[x\] \n[^\n]*label  2线", Harness.Window(screens[2], "PBa_branch"));
+            Assert.Contains("激活成功", Harness.Window(screens[3], "PBB_BulletinBoard"));
+            Assert.Contains("该激活码已使用过", Harness.Window(screens[4], "PBB_BulletinBoard"));
+            Assert.Contains("缺少转职道具", Harness.Window(screens[5], "PBB_BulletinBoard"));
         }
     }
 }

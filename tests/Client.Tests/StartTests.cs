@@ -30,5 +30,24 @@ namespace Client.Tests
             Assert.NotNull(affirm);
             Assert.Contains("加载失败：mask_config", affirm);
         }
+
+        // S4: in the world (the waiting window closed, the HUD shown), lines typed in the chat that
+        // the HUD's chat strip opens are GM commands when they start with "/sys": shwin (local)
+        // shows a window; level goes to the server, whose answer shows in the player head, or its
+        // refusal in the bulletin board. A line without "/sys" runs nothing.
+        [Fact]
+        public void GmCommandsTypedInChatRunLocallyOrOnTheServer()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] screens = LoginTests.Screens(h.Play(LoginTests.Join(LoginTests.EnterWorld("ivan01", "伊万"),
+                new[] { "screen", "click PCh_Chat/Anchor/Window/b1" }, LoginTests.Chat("/sys shwin PRe_Rename on"),
+                LoginTests.Chat("shwin PRe_Rename off"), LoginTests.Chat("/sys level 12"), LoginTests.Chat("/sys level abc"), new[] { "screen" })));
+            Assert.Null(Harness.Window(screens[0], "PLd_Loading"));
+            Assert.Contains("l3  label  1级", Harness.Window(screens[0], "PPH_PlayerHead"));
+            Assert.NotNull(Harness.Window(screens[0], "MainWindow"));
+            Assert.NotNull(Harness.Window(screens[1], "PRe_Rename"));
+            Assert.Contains("l3  label  12级", Harness.Window(screens[1], "PPH_PlayerHead"));
+            Assert.Contains("GM命令无法执行：setLevel abc", Harness.Window(screens[1], "PBB_BulletinBoard"));
+        }
     }
 }
