@@ -48,9 +48,10 @@ namespace Client.Tests
             Singleton<PhraseManager>.GetInstance().OnLearnPhrase(ref msg);
         }
 
-        // D0: every indexed sheet builds under its id, every skill level of brick2phrase is a phrase
-        // of that skill and level, each role's skills on the server have their rows, a phrase book
-        // sent as the server sends it shows real names, and every key that the code names is there.
+        // D0: every indexed sheet builds under its id, every sheet that a row names is indexed, every
+        // skill level of brick2phrase is a phrase of that skill and level, each role's skills on the
+        // server have their rows, a phrase book sent as the server sends it shows real names, and
+        // every key that the code names is there.
         [Fact]
         public void TheShippedDataIsFoundByTheIdsThatItsReadersUse()
         {
@@ -58,6 +59,7 @@ namespace Client.Tests
             SheetIndexManager index = Singleton<SheetIndexManager>.GetInstance();
             foreach (string name in index.Names.ToList())
                 Assert.True(SheetManager.GetInstance().GetSheetByName(name)?.sheetID.ID == index.GetID(name), name);
+            Assert.All(Regex.Matches(File.ReadAllText(Path.Combine(Data, "sheet.ab/data/sheet.xml")), @"\w+\.(sitem|dungeon|activity|dgactivity|magic_weapon|item_list|animation_fx_set)\b"), m => Assert.NotEqual(0u, index.GetID(m.Value)));
 
             foreach (string line in File.ReadAllLines(Path.Combine(Data, "sheet.ab/data/brick2phrase.txt")))
             {
