@@ -265,6 +265,7 @@ namespace GameServer
             });
             PBMsgInvInfoInform inventory = new PBMsgInvInfoInform { bag_gird = new PBMsgInvGrid { total = World.Settings.BagSize, open = ch.BagOpen } };
             inventory.bag.AddRange(Items.Bag(ch));
+            inventory.equip.AddRange(Items.Equipment(ch));
             c.SendProto(EDalrotecMessageId.MSG_Inv_Response, inventory);
         }
     }

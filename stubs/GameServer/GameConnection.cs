@@ -30,6 +30,8 @@ namespace GameServer
         static readonly Dictionary<string, GenericHandler> sGeneric = new Dictionary<string, GenericHandler>();
         static readonly Dictionary<uint, ProtoHandler> sProto = new Dictionary<uint, ProtoHandler>();
         static readonly List<GameConnection> sSessions = new List<GameConnection>();
+        /// <summary>The logged-in connections.</summary>
+        public static IReadOnlyList<GameConnection> Sessions { get { return sSessions; } }
 
         readonly TcpClient mClient;
         readonly NetworkStream mStream;
@@ -65,6 +67,9 @@ namespace GameServer
             Phrases.Register();
             Gm.Register();
             Items.Register();
+            Chat.Register();
+            Mail.Register();
+            Pets.Register();
             Thread thread = new Thread(() =>
             {
                 while (true)
@@ -150,6 +155,11 @@ namespace GameServer
                 else if (type == ActionCode)
                 {
                     uint code = r.Bool() ? (uint)r.Bits(2) : r.U8();
+                    if (code == ZenraLix.Action.ACTION_TARGET_POS)
+                    {
+                        Movement.TargetPos(this, r);
+                        return;
+                    }
                     if (code != GenericAction)
                     {
                         Console.Error.WriteLine("game: no handler for action " + code);

@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): keeps each character's bag (first filled from settings startingItems) and answers item info.
+// Stands in for the game's server (game server): keeps each character's bag, equipment (first filled from settings startingItems) and money; answers item info, use, sell, equip and unequip.
 using System.Collections.Generic;
 using System.Linq;
 using ZentaRix;
@@ -9,10 +9,19 @@ namespace GameServer
     {
         /// <summary>Bag slots of each character (by id).</summary>
         static readonly Dictionary<uint, List<PBMsgInvSlot>> sBags = new Dictionary<uint, List<PBMsgInvSlot>>();
+        /// <summary>Worn items of each character (by id), slot = SLOTTYPE.TSlotEquipment.</summary>
+        static readonly Dictionary<uint, List<PBMsgInvSlot>> sEquips = new Dictionary<uint, List<PBMsgInvSlot>>();
+        /// <summary>Unbound money of each character (by id).</summary>
+        internal static readonly Dictionary<uint, int> sMoney = new Dictionary<uint, int>();
+        const int BagInv = (int)INVENTORY.TInventory.enBag, EquipInv = (int)INVENTORY.TInventory.enEquipment;
 
         public static void Register()
         {
             GameConnection.OnGeneric("ITEM:ITEM_INFO", ItemInfo);
+            GameConnection.OnGeneric("ITEM:USE", Use);
+            GameConnection.OnGeneric("ITEM:SELL", Sell);
+            GameConnection.OnGeneric("ITEM:EQUIP", Equip);
+            GameConnection.OnGeneric("ITEM:UNEQUIP", Unequip);
         }
 
         static PBMsgInvSlot NewSlot(int slot, StartingItem item)
@@ -27,15 +36,135 @@ namespace GameServer
             };
         }
 
-        /// <summary>The character's bag; a new character's holds the starting items, one a slot.</summary>
+        /// <summary>The character's bag; a new character's holds the starting items of its role that it does not wear, one a slot.</summary>
         public static List<PBMsgInvSlot> Bag(Character ch)
         {
             if (!sBags.TryGetValue(ch.Id, out List<PBMsgInvSlot> bag))
             {
-                bag = World.Settings.StartingItems.Select((item, i) => NewSlot(i, item)).ToList();
+                bag = Starting(ch).Where(item => !item.Equip).Select((item, i) => NewSlot(i, item)).ToList();
                 sBags[ch.Id] = bag;
             }
             return bag;
+        }
+
+        /// <summary>The character's worn items; a new character's are the starting items of its role marked equip.</summary>
+        public static List<PBMsgInvSlot> Equipment(Character ch)
+        {
+            if (!sEquips.TryGetValue(ch.Id, out List<PBMsgInvSlot> equip))
+            {
+                equip = Starting(ch).Where(item => item.Equip).Select(item => NewSlot(World.Settings.EquipSlots[item.Sheet], item)).ToList();
+                sEquips[ch.Id] = equip;
+            }
+            return equip;
+        }
+
+        static IEnumerable<StartingItem> Starting(Character ch)
+        {
+            return World.Settings.StartingItems.Where(item => item.Role == null || item.Role == ((Common.ERole)ch.Role).ToString());
+        }
+
+        static List<PBMsgInvSlot> Inventory(Character ch, int inv)
+        {
+            return inv == BagInv ? Bag(ch) : inv == EquipInv ? Equipment(ch) : null;
+        }
+
+        /// <summary>The equipment slot of an item, -1 when it is no equipment.</summary>
+        static int EquipSlot(PBMsgInvSlot item)
+        {
+            return World.Settings.EquipSlots.Where(e => World.SheetId(e.Key) == item.sheet_id).Select(e => e.Value).DefaultIfEmpty(-1).First();
+        }
+
+        /// <summary>Takes count of the item at slot of the bag; the slot's new state, null when there are fewer.</summary>
+        static PBMsgInvSlot Take(Character ch, int slot, int count)
+        {
+            PBMsgInvSlot item = Bag(ch).FirstOrDefault(s => s.slot == slot);
+            if (item == null || count <= 0 || count > item.quantity)
+                return null;
+            item.quantity -= count;
+            if (item.quantity > 0)
+                return item;
+            Bag(ch).Remove(item);
+            return new PBMsgInvSlot { slot = slot };
+        }
+
+        /// <summary>s32 bag slot, s32 count: that many are used up (the bag slot's new state goes back).</summary>
+        static void Use(GameConnection c, BitReader r)
+        {
+            PBMsgInvSlot left = Take(c.Character, r.S32(), r.S32());
+            if (left != null)
+                c.SendProto(EDalrotecMessageId.MSG_ItemRm_Response, new PBMsgItemRemoveInform { inv_type = BagInv, item_list = { left } });
+        }
+
+        /// <summary>
+        /// u32 count, then each place (s32 inventory, s32 slot) and s32 quantity: bag items are sold
+        /// at their price for unbound money; the slots' new states and the money go back.
+        /// </summary>
+        static void Sell(GameConnection c, BitReader r)
+        {
+            PBMsgItemRemoveInform removed = new PBMsgItemRemoveInform { inv_type = BagInv };
+            sMoney.TryGetValue(c.Character.Id, out int money);
+            for (uint n = r.U32(); n > 0; --n)
+            {
+                int inv = r.S32(), slot = r.S32(), count = r.S32();
+                int price = Bag(c.Character).FirstOrDefault(s => s.slot == slot)?.price ?? 0;
+                PBMsgInvSlot left = inv == BagInv ? Take(c.Character, slot, count) : null;
+                if (left == null)
+                    continue;
+                money += price * count;
+                removed.item_list.Add(left);
+            }
+            if (removed.item_list.Count == 0)
+                return;
+            sMoney[c.Character.Id] = money;
+            c.SendProto(EDalrotecMessageId.MSG_ItemRm_Response, removed);
+            c.SendProto(EDalrotecMessageId.MSG_Money_Inform, new PBMsgMoneyInform { money_list = { new PBMoneyInfo { money_type = (int)FenteDex.T3MoneyType.UNBOUND_MONEY, count = money } } });
+        }
+
+        /// <summary>s32 bag slot: the item goes to its equipment slot, what was worn there to that bag slot.</summary>
+        static void Equip(GameConnection c, BitReader r)
+        {
+            int slot = r.S32();
+            List<PBMsgInvSlot> bag = Bag(c.Character), equip = Equipment(c.Character);
+            PBMsgInvSlot item = bag.FirstOrDefault(s => s.slot == slot);
+            int to = item == null ? -1 : EquipSlot(item);
+            if (to < 0)
+                return;
+            PBMsgInvSlot worn = equip.FirstOrDefault(s => s.slot == to);
+            bag.Remove(item);
+            equip.Remove(worn);
+            item.slot = to;
+            equip.Add(item);
+            if (worn != null)
+            {
+                worn.slot = slot;
+                bag.Add(worn);
+            }
+            Move(c, BagInv, worn ?? new PBMsgInvSlot { slot = slot }, EquipInv, item);
+        }
+
+        /// <summary>s32 equipment slot: the item goes to the first free bag slot (BAG_FULL when there is none).</summary>
+        static void Unequip(GameConnection c, BitReader r)
+        {
+            int slot = r.S32();
+            List<PBMsgInvSlot> bag = Bag(c.Character), equip = Equipment(c.Character);
+            PBMsgInvSlot item = equip.FirstOrDefault(s => s.slot == slot);
+            if (item == null)
+                return;
+            int free = Enumerable.Range(0, c.Character.BagOpen).Where(s => bag.All(i => i.slot != s)).DefaultIfEmpty(-1).First();
+            if (free < 0)
+            {
+                c.SendMsgKey("BAG_FULL");
+                return;
+            }
+            equip.Remove(item);
+            item.slot = free;
+            bag.Add(item);
+            Move(c, EquipInv, new PBMsgInvSlot { slot = slot }, BagInv, item);
+        }
+
+        static void Move(GameConnection c, int from, PBMsgInvSlot fromState, int to, PBMsgInvSlot toState)
+        {
+            c.SendProto(EDalrotecMessageId.MSG_ItemMove_Response, new PBMsgItemMoveInform { src_inv_type = from, src_item = fromState, dst_inv_type = to, dsc_item = toState });
         }
 
         /// <summary>
@@ -52,7 +181,7 @@ namespace GameServer
             for (uint i = 0; i < count; ++i)
             {
                 int inv = r.S32(), slot = r.S32();
-                PBMsgInvSlot found = ch != null && inv == (int)INVENTORY.TInventory.enBag ? Bag(ch).FirstOrDefault(s => s.slot == slot) : null;
+                PBMsgInvSlot found = ch == null ? null : Inventory(ch, inv)?.FirstOrDefault(s => s.slot == slot);
                 if (found != null)
                     answer.item_list.Add(new PBMsgItem { inv_id = (uint)inv, slot_info = found });
             }

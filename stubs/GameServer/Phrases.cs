@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): keeps each character's phrase book (its skills' levels), sends it at enter-world and raises a skill on PHRASE:LEARN.
+// Stands in for the game's server (game server): keeps each character's phrase book (its skills' levels) and skill bar (SHORTCUT), sends them at enter-world, raises a skill on PHRASE:LEARN and sets the bar on SHORTCUT:OPT.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,18 +10,20 @@ namespace GameServer
 {
     /// <summary>
     /// A role's skills (settings roleSkills, by slot) start at their lowest level in brick2phrase.txt;
-    /// a skill's level goes up when the character has the next level's LevelLimit and ReqZhenQi.
+    /// a skill's level goes up when the character has the next level's LevelLimit, ReqZhenQi and ReqMoney (unbound).
     /// </summary>
     public static class Phrases
     {
         class Brick
         {
             public uint Phrase;
-            public int LevelLimit, ZhenQi;
+            public int LevelLimit, ZhenQi, Money;
         }
 
         static readonly Dictionary<(int Skill, int Level), Brick> sBricks = new Dictionary<(int, int), Brick>();
         static readonly Dictionary<uint, int[]> sLevels = new Dictionary<uint, int[]>();
+        /// <summary>Each character's shortcuts (DBNodeCount.SHORTCUT__COUNT): phrase sheet and phrase slot.</summary>
+        static readonly Dictionary<uint, (uint Sheet, int Param)[]> sBars = new Dictionary<uint, (uint, int)[]>();
 
         public static void Register()
         {
@@ -39,10 +41,12 @@ namespace GameServer
                     Phrase = World.SheetId(cols[2]),
                     LevelLimit = (int?)brick.Attribute("LevelLimit") ?? 0,
                     ZhenQi = (int?)brick.Attribute("ReqZhenQi") ?? 0,
+                    Money = (int?)brick.Attribute("ReqMoney") ?? 0,
                 };
             }
             GameConnection.OnProto(ZentaRix.EDalrotecMessageId.MSG_SceneReady_Request, (c, pb) => SendBook(c));
             GameConnection.OnGeneric("PHRASE:LEARN", Learn);
+            GameConnection.OnGeneric("SHORTCUT:OPT", SetShortcut);
         }
 
         static int[] Skills(Character ch)
@@ -79,9 +83,64 @@ namespace GameServer
                 if (levels[slot] >= 0)
                     SendPhrase(c, slot, skills[slot], levels[slot]);
             }
+            (uint Sheet, int Param)[] bar = Bar(c.Character);
+            for (int i = 0; i < bar.Length; ++i)
+            {
+                if (bar[i].Sheet != 0)
+                    SendShortcut(c, i, bar[i]);
+            }
         }
 
-        /// <summary>u16 skill id: its next level, if the character has the level and the zhenqi it asks.</summary>
+        static void SendDb(GameConnection c, params (string Path, long Value)[] leaves)
+        {
+            c.SendGeneric("DB:UPDATE", w =>
+            {
+                w.U16((ushort)leaves.Length);
+                foreach (var leaf in leaves)
+                {
+                    w.String(leaf.Path);
+                    w.S64(leaf.Value);
+                }
+            });
+        }
+
+        static (uint Sheet, int Param)[] Bar(Character ch)
+        {
+            if (!sBars.TryGetValue(ch.Id, out var bar))
+                sBars[ch.Id] = bar = new (uint, int)[ZenraLix.DBNodeCount.SHORTCUT__COUNT];
+            return bar;
+        }
+
+        static void SendShortcut(GameConnection c, int index, (uint Sheet, int Param) s)
+        {
+            SendDb(c, ("SHORTCUT:" + index + ":SHEET", s.Sheet), ("SHORTCUT:" + index + ":SLOT_PARAM", s.Param));
+        }
+
+        /// <summary>
+        /// u8 opt, u8 shortcut, u8 second shortcut (unused), u32 phrase sheet, u16 phrase slot: an update puts a
+        /// phrase of the book on the shortcut, a clear empties it.
+        /// </summary>
+        static void SetShortcut(GameConnection c, BitReader r)
+        {
+            TUpdateShortcut opt = (TUpdateShortcut)r.U8();
+            int index = r.U8();
+            r.U8();
+            uint sheet = r.U32();
+            int param = r.U16();
+            Character ch = c.Character;
+            if (ch == null || index >= ZenraLix.DBNodeCount.SHORTCUT__COUNT)
+                return;
+            int[] levels = Levels(ch);
+            int[] skills = Skills(ch);
+            if (opt == TUpdateShortcut.USC_CLEAR)
+                (sheet, param) = (0, 0);
+            else if (param >= skills.Length || levels[param] <= 0 || sBricks[(skills[param], levels[param])].Phrase != sheet)
+                return;
+            Bar(ch)[index] = (sheet, param);
+            SendShortcut(c, index, Bar(ch)[index]);
+        }
+
+        /// <summary>u16 skill id: its next level, if the character has the level, zhenqi and money it asks.</summary>
         static void Learn(GameConnection c, BitReader r)
         {
             int skill = r.U16();
@@ -91,21 +150,22 @@ namespace GameServer
                 return;
             int[] levels = Levels(ch);
             long zhenqi = ch.Info.GetValueOrDefault("ZHENQI");
-            if (!sBricks.TryGetValue((skill, levels[slot] + 1), out Brick next) || ch.Level < next.LevelLimit || zhenqi < next.ZhenQi)
+            int money = Items.sMoney.GetValueOrDefault(ch.Id);
+            if (!sBricks.TryGetValue((skill, levels[slot] + 1), out Brick next) || ch.Level < next.LevelLimit || zhenqi < next.ZhenQi || money < next.Money)
             {
                 c.SendMsgKey("SKILL_LEARN_FAIL");
                 return;
             }
             ++levels[slot];
+            if (next.Money > 0)
+            {
+                Items.sMoney[ch.Id] = money - next.Money;
+                c.SendProto(ZentaRix.EDalrotecMessageId.MSG_Money_Inform, new ZentaRix.PBMsgMoneyInform { money_list = { new ZentaRix.PBMoneyInfo { money_type = (int)FenteDex.T3MoneyType.UNBOUND_MONEY, count = money - next.Money } } });
+            }
             if (next.ZhenQi > 0)
             {
                 ch.Info["ZHENQI"] = zhenqi - next.ZhenQi;
-                c.SendGeneric("DB:UPDATE", w =>
-                {
-                    w.U16(1);
-                    w.String("CHARACTER_INFO:ZHENQI");
-                    w.S64(ch.Info["ZHENQI"]);
-                });
+                SendDb(c, ("CHARACTER_INFO:ZHENQI", ch.Info["ZHENQI"]));
             }
             SendPhrase(c, slot, skill, levels[slot]);
         }

@@ -19,6 +19,27 @@ namespace GameServer
         public string Sheet { get; set; }
         public int Quantity { get; set; }
         public bool Bind { get; set; }
+        /// <summary>Worn from the start, in its slot of EquipSlots.</summary>
+        public bool Equip { get; set; }
+        /// <summary>Only for characters of this role (Common.ERole name); null for all.</summary>
+        public string Role { get; set; }
+    }
+
+    /// <summary>A pet that a new character has (Sheet: its name in sheet_index.txt).</summary>
+    public class StartingPet
+    {
+        public string Sheet { get; set; }
+        public int Level { get; set; }
+        public long MaxExp { get; set; }
+    }
+
+    /// <summary>A mail that each new character finds in its mailbox, with its attachments.</summary>
+    public class WelcomeMail
+    {
+        public string Sender { get; set; }
+        public string Title { get; set; }
+        public string Body { get; set; }
+        public StartingItem[] Attachments { get; set; }
     }
 
     public class Settings
@@ -52,10 +73,15 @@ namespace GameServer
         public string[] Announcements { get; set; }
         /// <summary>Each role's skills (Common.ERole name), by phrase slot: 0 the xp skill, 1 the common attack.</summary>
         public Dictionary<string, int[]> RoleSkills { get; set; }
-        /// <summary>The items of a new character's bag, one a slot from slot 0.</summary>
+        /// <summary>The items of a new character's bag, one a slot from slot 0 (those marked Equip are worn).</summary>
         public StartingItem[] StartingItems { get; set; }
+        public WelcomeMail WelcomeMail { get; set; }
+        /// <summary>The pets of a new character, one a slot from slot 0.</summary>
+        public StartingPet[] StartingPets { get; set; }
         /// <summary>What the shops pay for one of an item (by sheet name).</summary>
         public Dictionary<string, int> SellPrices { get; set; }
+        /// <summary>The equipment slot (SLOTTYPE.TSlotEquipment) of each equipment (by sheet name).</summary>
+        public Dictionary<string, int> EquipSlots { get; set; }
 
         public static Settings Load(string path)
         {

@@ -1,4 +1,4 @@
-// Stand-in for the EasyJoystick plug-in: a joystick whose axis a driver sets; each frame it reports its area and knob to On_JoystickGUI.
+// Stand-in for the EasyJoystick plug-in: a joystick whose axis a driver sets, or its key simulation (the arrow keys); each frame it reports its area and knob to On_JoystickGUI.
 using UnityEngine;
 
 public class EasyJoystick : MonoBehaviour
@@ -15,8 +15,17 @@ public class EasyJoystick : MonoBehaviour
     /// <summary>The knob's deflection, -1..1 on each axis (set by the driver, as a finger would).</summary>
     public Vector2 JoystickAxis;
 
+    bool mKeyed;
+
     void Update()
     {
+        float x = (Input.GetKey(KeyCode.RightArrow) ? 1f : 0f) - (Input.GetKey(KeyCode.LeftArrow) ? 1f : 0f);
+        float y = (Input.GetKey(KeyCode.UpArrow) ? 1f : 0f) - (Input.GetKey(KeyCode.DownArrow) ? 1f : 0f);
+        if (x != 0f || y != 0f || mKeyed)
+        {
+            JoystickAxis = new Vector2(x, y);
+        }
+        mKeyed = x != 0f || y != 0f;
         if (On_JoystickGUI != null)
         {
             Rect zone = new Rect(joystickPosition.x - zoneRadius, joystickPosition.y - zoneRadius, zoneRadius * 2f, zoneRadius * 2f);

@@ -20,6 +20,7 @@ namespace UnityEngine
             get { return sKeyDown.ContainsValue(Time.frameCount) || sButtonDown.ContainsValue(Time.frameCount); }
         }
 
+        public static bool GetKey(KeyCode key) { return sKeyHeld.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return At(sButtonDown, button); }
         public static bool GetMouseButtonUp(int button) { return At(sButtonUp, button); }
 

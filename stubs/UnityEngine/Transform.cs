@@ -63,10 +63,11 @@ namespace UnityEngine
             return false;
         }
 
+        /// <summary>A path of child names by "/"; a trailing "/" is ignored.</summary>
         public Transform Find(string name)
         {
             Transform t = this;
-            foreach (string part in name.Split('/'))
+            foreach (string part in name.TrimEnd('/').Split('/'))
             {
                 Transform next = null;
                 foreach (Transform c in t.m_Children)

@@ -81,7 +81,7 @@ namespace UnityEngine
         public AudioClip GetAudioClip(bool threeD, bool stream)
         {
             Finish();
-            return new AudioClip { name = Path.GetFileNameWithoutExtension(m_Url) };
+            return new AudioClip { name = Path.GetFileNameWithoutExtension(m_Url), mReady = m_Error == null };
         }
 
         public void Dispose() { m_Request = null; }

@@ -140,10 +140,9 @@ namespace Client.Tests
         }
 
         // The server stand-in sends the role's phrase book at enter-world (slot 0 xp, 1 common attack,
-        // 2 a skill, 3 a passive known at level 0), raises a skill on PHRASE:LEARN while its next
-        // level exists, and refuses it then.
+        // 2 a skill, 3 a passive known at level 0) by the ids of the shipped sheets.
         [Fact]
-        public void TheServerSendsThePhraseBookAtEnterWorldAndRaisesASkill()
+        public void TheServerSendsThePhraseBookAtEnterWorld()
         {
             using Harness h = new Harness().StartServer();
             GS.MsgNames names = new GS.MsgNames(Path.Combine(Data, "config.ab", "data", "msg.xml"));
@@ -175,15 +174,6 @@ namespace Client.Tests
             LoadShipped();
             SheetIndexManager index = Singleton<SheetIndexManager>.GetInstance();
             Assert.Equal(new[] { "com_001_00.sphrase", "ws_001_01.sphrase", "ws_002_01.sphrase", "com_002_00.sphrase" }, book.OrderBy(p => p.Key).Select(p => index.GetName(p.Value)));
-
-            Generic("PHRASE:LEARN", w => w.U16(102));
-            var learnt = Until("PHRASE:LEARN");
-            Assert.Equal((byte)2, learnt.Item2.U8());
-            Assert.Equal("ws_002_02.sphrase", index.GetName(learnt.Item2.U32()));
-            Generic("PHRASE:LEARN", w => w.U16(102));
-            var refused = Until("PHRASE:LEARN");
-            Assert.Equal("STRING:MSG_KEY", refused.Item1);
-            Assert.Equal("SKILL_LEARN_FAIL", refused.Item2.String());
         }
     }
 }

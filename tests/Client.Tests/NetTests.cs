@@ -254,12 +254,12 @@ namespace Client.Tests
             Assert.Equal((NetManager.SYSTEM_PROTO_CODE, (uint)EDalrotecMessageId.MSG_StartPlay_Request), (type, id));
             Assert.Equal(2u, sent.ReadPB<PBStartPlayRequest>().char_slot);
 
+            // An id that no handler of the client has taken (the first one registered for an id wins).
             uint mapId = 0;
-            Singleton<DalrotecMessageManager>.GetInstance().AddDalrotecMessageHandler((uint)EDalrotecMessageId.MSG_StartPlay_Response,
-                (ref BitMemStream m) => mapId = m.ReadPB<PBCharPosition>().map_id);
+            id = 0xFFFF0001;
+            Singleton<DalrotecMessageManager>.GetInstance().AddDalrotecMessageHandler(id, (ref BitMemStream m) => mapId = m.ReadPB<PBCharPosition>().map_id);
             BitMemStream reply = new BitMemStream();
             type = NetManager.SYSTEM_PROTO_CODE;
-            id = (uint)EDalrotecMessageId.MSG_StartPlay_Response;
             reply.Serial(ref type);
             reply.Serial(ref id);
             reply.WirtePB(new PBCharPosition { map_id = 7 });

@@ -1,0 +1,39 @@
+// Stands in for the game's server (game server): relays chat lines to the characters of their channel.
+using System.IO;
+using System.Linq;
+using Common;
+using ZentaRix;
+
+namespace GameServer
+{
+    public static class Chat
+    {
+        public static void Register()
+        {
+            GameConnection.OnProto(EDalrotecMessageId.MSG_Chat_Require, Say);
+        }
+
+        /// <summary>
+        /// A world line goes to every character in the world; a line of another speakable channel
+        /// goes back to its sender alone (this server keeps no teams or groups). The sender's id is
+        /// its role id in the high bits, as the client reads it.
+        /// </summary>
+        static void Say(GameConnection c, MemoryStream pb)
+        {
+            PBChatRequire request = ProtoBuf.Serializer.Deserialize<PBChatRequire>(pb);
+            Character ch = c.Character;
+            if (ch == null || string.IsNullOrEmpty(request.chat_content) || request.chat_channel >= (uint)TChatChannel.speackChannelCount)
+                return;
+            PBChatContent line = new PBChatContent
+            {
+                chat_channel = request.chat_channel,
+                sender_id = (ulong)ch.Id << 24,
+                sender_name = ch.Name,
+                chat_content = new PBStr { original_str = request.chat_content },
+            };
+            bool world = request.chat_channel == (uint)TChatChannel.universe;
+            foreach (GameConnection other in GameConnection.Sessions.Where(s => s == c || world && s.Character != null).ToList())
+                other.SendProto(EDalrotecMessageId.MSG_Chat_Response, line);
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System.Linq;
+using Xunit;
+
+namespace Client.Tests
+{
+    /// <summary>The items part: the bag and the equipment in PEQ_Equip (opened by `shwin` from chat).</summary>
+    public class ItemTests
+    {
+        const string W = "PEQ_Equip/Anchor/Window/";
+        const string Bag = W + "lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/";
+        const string Slot = W + "lv1/equip/t1/it1/";
+        const string Tip = "PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/";
+
+        // A new character of the role tab t_xx (t_ws WuSheng...) enters the world and opens the bag.
+        static string[] Play(Harness h, string role, params string[] commands)
+        {
+            return LoginTests.Screens(h.Play(LoginTests.Join(LoginTests.EnterWorld("item01", "物品").Select(c => c.Replace("t_xy", role)).ToArray(),
+                new[] { "click PCh_Chat/Anchor/Window/b1" }, LoginTests.Chat("/sys shwin PEQ_Equip on"), commands)));
+        }
+
+        // I1: the starting medicine's tooltip offers use and sell; use takes one, the equipment tab
+        // leaves it out, and PSI_Sell (the bag's sell button) sells the ticked stack at its price.
+        [Fact]
+        public void BagItemIsUsedSortedAndSold()
+        {
+            using Harness h = new Harness().StartServer();
+            const string Sell = "PSI_Sell/Anchor/Window/";
+            string[] s = Play(h, "t_xy", "click " + Bag + "it1/b1", "wait 1", "screen", "click " + Tip + "it1", "wait 1", "screen",
+                "click " + W + "lv0/tabs/t_equip", "wait 1", "screen", "click " + W + "lv0/tabs/t_all", "click " + W + "lv1/pack/b_sell", "wait 1",
+                "click " + Sell + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it1/ch_select", "wait 1", "screen", "click " + Sell + "b2", "wait 1", "screen");
+            Assert.Contains(Tip + "it1  button  使用\n  " + Tip + "it2  button  出售", Harness.Window(s[0], "PTi_Tips"));
+            Assert.Contains(Bag + "it1/l_num  label  ×4", s[1]);
+            Assert.Contains(W + "lv1/pack/$l1  label  0/90", s[2]);
+            Assert.Contains(Sell + "rl1/rt0  label  40", Harness.Window(s[3], "PSI_Sell"));
+            Assert.Contains(W + "lv1/pack/$l1  label  0/90", s[4]);
+            Assert.DoesNotContain("回春丹", s[4]);
+            Assert.Null(Harness.Window(s[4], "PSI_Sell"));
+        }
+
+        // I2: a WuSheng's starting sword is worn in the weapon slot; its tooltip's take-off puts it in the
+        // bag, and the bag tooltip's equip wears it again.
+        [Fact]
+        public void EquipmentIsTakenOffAndPutOn()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Play(h, "t_ws", "screen", "click " + Slot + "b1", "wait 1", "click " + Tip + "it1", "wait 1", "screen",
+                "click " + Bag + "it1/b1", "wait 1", "screen", "click " + Tip + "it1", "wait 1", "screen");
+            Assert.Contains(Slot + "l_name/rt0  label  青锋剑", s[0]);
+            Assert.DoesNotContain(Slot + "l_name", s[1]);
+            Assert.Contains(Bag + "it1/l_name/rt0  label  青锋剑", s[1]);
+            Assert.Contains(Tip + "it1  button  装备", s[2]);
+            Assert.Contains(Slot + "l_name/rt0  label  青锋剑", s[3]);
+            Assert.Contains(W + "lv1/pack/$l1  label  1/90", s[3]);
+        }
+    }
+}

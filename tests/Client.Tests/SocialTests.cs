@@ -1,0 +1,80 @@
+using System.Linq;
+using Xunit;
+
+namespace Client.Tests
+{
+    /// <summary>The social part: chat (C1) and mail (C5) through the Player against the server stand-in.</summary>
+    public class SocialTests
+    {
+        const string C = "PC2_Chat/Anchor/Window/";
+        const string M = "PMa_Mail/Anchor/Window/";
+        const string Row = M + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/";
+
+        // A new character in the world with the chat window open (from the HUD's chat strip).
+        static string[] InChat(string account, params string[][] then)
+        {
+            return LoginTests.Join(new[] { LoginTests.EnterWorld(account, "社交" + account.Substring(3)), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" } }.Concat(then).ToArray());
+        }
+
+        // C1: a world line with a face from the expression window goes to the server and comes back
+        // as the user's own bubble, the face turned into an icon; the HUD strip shows it too.
+        [Fact]
+        public void WorldLineWithAFaceComesBackAsOwnBubble()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = LoginTests.Screens(h.Play(InChat("soc01", new[]
+            {
+                "type " + C + "Input/ss1 大家好", "click " + C + "lv0/xiaolian", "wait 1",
+                "click PEx_Expression/Anchor/Window/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1",
+                "click PEx_Expression/Anchor/Window/bquit", "screen", "click " + C + "lv0/b_send", "wait 1", "screen",
+            })));
+            Assert.Contains("Input/ss1  input  \"大家好#01#\"", Harness.Window(s[0], "PC2_Chat"));
+            string chat = Harness.Window(s[1], "PC2_Chat");
+            Assert.Contains("tabs/t_2  sprite  tab_p", chat);
+            Assert.Contains("ziji(Clone)/l1/rt1  label  社交01", chat);
+            Assert.Contains("ziji(Clone)/rl1/rt0  label  大家好", chat);
+            Assert.DoesNotContain("#01#", chat);
+            Assert.Contains("rl1/rt2  label  : 大家好", Harness.Window(s[1], "PCh_Chat"));
+        }
+
+        // C5: the welcome mail of settings.json is listed and read; its attachment goes into the
+        // bag; the emptied mail is deleted after the confirm window.
+        [Fact]
+        public void WelcomeMailIsReadTakenAndDeleted()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = LoginTests.Screens(h.Play(InChat("soc02", LoginTests.Chat("/sys shwin PMa_Mail on"), new[]
+            {
+                "screen", "click " + M + "lv2/b1", "wait 1", "click " + Row + "b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1",
+            }, LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" })));
+            string mail = Harness.Window(s[0], "PMa_Mail");
+            Assert.Contains(Row + "l3/rt0  label  欢迎来到仙界", mail);
+            Assert.Contains(Row + "l1  label  仙界使者", mail);
+            Assert.Contains("lv2/rl1/rt0  label  初入仙界，送上宝石一份，请查收附件。", mail);
+            Assert.Contains("list_acc/it1/it0/l_name/rt0  label  1级攻击宝石", mail);
+            Assert.Contains("list_acc/it1/it0/l_num  label  ×2", mail);
+            Assert.Contains("lv1/rl1/rt0  label  0", mail);
+            mail = Harness.Window(s[1], "PMa_Mail");
+            Assert.DoesNotContain("list_acc/it1", mail);
+            Assert.Contains("lv1/rl2/rt0  label  0/100", mail);
+            Assert.Contains("l_name/rt0  label  1级攻击宝石", Harness.Window(s[1], "PEQ_Equip"));
+        }
+
+        // Refusals: a second world line within the speaking interval, a line on the team channel
+        // with no team, the deletion of a mail that still holds its attachment.
+        [Fact]
+        public void TooFastNoTeamAndUntakenAttachmentAreRefused()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = LoginTests.Screens(h.Play(InChat("soc03", LoginTests.Chat("一"), LoginTests.Chat("二"), new[] { "screen" },
+                new[] { "click " + C + "tabs/t_4" }, LoginTests.Chat("三"), new[] { "screen" },
+                new[] { "click " + C + "tabs/t_2" }, LoginTests.Chat("/sys shwin PMa_Mail on"), new[] { "click " + Row + "b1", "wait 1", "screen" })));
+            Assert.Contains("发言太快了，请稍后再说", Harness.Window(s[0], "PBB_BulletinBoard"));
+            Assert.Single(Harness.Window(s[0], "PC2_Chat").Split('\n').Where(l => l.Contains("ziji(Clone)/rl1/rt0")));
+            Assert.Contains("你还没有加入队伍", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.DoesNotContain("ziji(Clone)", Harness.Window(s[1], "PC2_Chat"));
+            Assert.Contains("请先领取附件", Harness.Window(s[2], "PBB_BulletinBoard"));
+            Assert.Contains(Row + "l3/rt0  label  欢迎来到仙界", Harness.Window(s[2], "PMa_Mail"));
+        }
+    }
+}

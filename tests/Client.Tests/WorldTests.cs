@@ -1,0 +1,100 @@
+using System;
+using System.Buffers.Binary;
+using System.IO;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using Xunit;
+using static Client.Tests.LoginTests;
+using GS = GameServer;
+
+namespace Client.Tests
+{
+    /// <summary>The world part's jobs through the Player: a new XianYi in the world, windows opened from chat.</summary>
+    public class WorldTests
+    {
+        const string K = "PSi_Skill/Anchor/Window/";
+        const string Sell = "PSI_Sell/Anchor/Window/lv1/sv/ExUIGrid/ExUIDragPanelContents/list/";
+
+        // W5: selling the medicines pays the 50 money, the starting zhenqi the 50 that 回春术's next
+        // level asks, and the server raises it. The skill put on the bar goes to the server when the
+        // window closes, and is on the bar when it opens again.
+        [Fact]
+        public void SkillIsRaisedAndPutOnTheSkillBar()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(EnterWorld("wld001", "世界"), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" },
+                Chat("/sys shwin PEQ_Equip on"), new[] { "click PEQ_Equip/Anchor/Window/lv1/pack/b_sell", "wait 1", "click " + Sell + "it1/ch_select", "click PSI_Sell/Anchor/Window/b2", "wait 1" },
+                Chat("/sys shwin PSi_Skill on"), new[] { "click " + K + "lv1/zhudong/it2", "wait 1", "screen", "click " + K + "lv2/lv2/b1", "wait 1",
+                    "click " + K + "lv1/zd/it5/b1", "click " + K + "lv0/back1/b1", "wait 1" },
+                Chat("/sys shwin PSi_Skill on"), new[] { "screen" })));
+            string before = Harness.Window(s[0], "PSi_Skill"), after = Harness.Window(s[1], "PSi_Skill");
+            Assert.Contains("lv1/t1/l1  label  1", before);
+            Assert.Contains("lv2/lv2/rl1/rt0  label  50", before);
+            Assert.Contains("lv2/lv2/rl2/rt0  label  50", before);
+            Assert.Contains("lv1/zhudong/it2/lv  label  2", after);
+            Assert.Contains("lv1/zd/it5/ss3  sprite  xy_skill_02", after);
+            Assert.DoesNotContain("lv1/zd/it6/ss3", after);
+        }
+
+        // W5 refused: with no money nothing can be raised (the tab counts none) and the raise button
+        // sends nothing: 回春术 stays at level 1.
+        [Fact]
+        public void NoMoneyRaisesNothing()
+        {
+            using Harness h = new Harness().StartServer();
+            string skill = Harness.Window(h.Play(Join(EnterWorld("wld002", "穷人"), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" },
+                Chat("/sys shwin PSi_Skill on"), new[] { "click " + K + "lv1/zhudong/it2", "wait 1", "click " + K + "lv2/lv2/b1", "wait 1", "screen" })), "PSi_Skill");
+            Assert.Contains("lv1/zhudong/it2/lv  label  1", skill);
+            Assert.DoesNotContain("lv1/t1/l1", skill);
+        }
+
+        // W1: the joystick (its arrow keys) runs the user right (+x) for a moment; the position goes
+        // to the server, whose character list has it at the next login.
+        [Fact]
+        public void JoystickMoveReachesTheServer()
+        {
+            using Harness h = new Harness().StartServer();
+            h.Play(Join(EnterWorld("wld003", "行者"), new[] { "key RightArrow", "wait 1" }));
+            GS.BitReader ch = UserChars(h, "wld003");
+            Assert.Equal((byte)1, ch.U8());
+            ch.U32();
+            ch.Unicode();
+            ch.Bytes(4 + 4 + 4 + 8 * 3 + 4 + 4 + 1);
+            ch.Bits(3);
+            Assert.True(ch.S32() > 0);
+            Assert.Equal(0, ch.S32());
+        }
+
+        // The fields of CONNECTION:USER_CHARS that the game server sends to a new login of account (on the server that the client chose).
+        static GS.BitReader UserChars(Harness h, string account)
+        {
+            string http = "http://127.0.0.1:" + h.HttpPort;
+            string shard = Regex.Match(File.ReadAllText(Path.Combine(h.Persistent, "PlayerPrefs.txt")), @"T3\.SID\t(\d+)").Groups[1].Value;
+            using HttpClient web = new HttpClient();
+            string[] token = JsonDocument.Parse(web.GetStringAsync(http + "/login?lv=1&shardid=" + shard + "&user=" + account + "&pwd=" + GS.Accounts.Hash(account, "abc123")).Result)
+                .RootElement.GetProperty("values")[0].GetString().Split('|');
+            using TcpClient tcp = new TcpClient("127.0.0.1", h.GamePort) { ReceiveTimeout = 5000 };
+            NetworkStream net = tcp.GetStream();
+            GS.BitWriter w = new GS.BitWriter();
+            w.U8(2);
+            foreach (string t in token) w.U32(Convert.ToUInt32(t, 16));
+            w.String(account); w.String("cn"); w.U32(0); w.U16(1);
+            byte[] p = w.ToArray(), n = new byte[4];
+            BinaryPrimitives.WriteInt32BigEndian(n, p.Length);
+            net.Write(n); net.Write(p);
+            GS.MsgNames names = new GS.MsgNames(Path.Combine(Harness.RepoRoot, "Assets/StreamingAssets/DataAndroid/config.ab/data/msg.xml"));
+            for (;;)
+            {
+                net.ReadExactly(n);
+                net.ReadExactly(p = new byte[BinaryPrimitives.ReadInt32BigEndian(n)]);
+                GS.BitReader r = new GS.BitReader(p);
+                if (r.U8() != 6) continue;
+                r.Bool(); r.Bits(2);
+                GS.BitReader inner = new GS.BitReader(r.Buffer());
+                if (names.Read(inner) == "CONNECTION:USER_CHARS") return inner;
+            }
+        }
+    }
+}
