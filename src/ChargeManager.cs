@@ -6,7 +6,7 @@ using Assets.Scripts.Logic.Utility;
 
 /// <summary>
 /// The top-up offers of the channel's charge config, the top-up window (PCZ_ChongZhi) and the
-/// store behind it. The store here is a stand-in that never takes a payment.
+/// store behind it.
 /// </summary>
 public class ChargeManager : Singleton<ChargeManager>
 {
@@ -42,11 +42,14 @@ public class ChargeManager : Singleton<ChargeManager>
     }
 
     /// <summary>
-    /// Asks the store to pay for an offer; the stand-in answers unpaid, so nothing is bought.
+    /// Asks the store to pay for an offer; unpaid, the user is told that nothing was bought.
     /// </summary>
     public void BuyCharge(int douDou, string biCode, string code, string feename)
     {
-        Debug.Log(string.Format("charge {0} ({1} {2} {3}): unpaid", feename, douDou, biCode, code));
-        RSingleton<MessageCodeMgr>.GetInstance().ShowMessage("CHARGE_UNPAID");
+        StoreSdk.Pay(code, douDou, paid =>
+        {
+            if (!paid)
+                RSingleton<MessageCodeMgr>.GetInstance().ShowMessage("CHARGE_UNPAID");
+        });
     }
 }

@@ -163,7 +163,7 @@ internal class SuperTradeManager : Singleton<SuperTradeManager>
 
     public CSuperGoods GetGoods(TShopType type, GoodsSubTab goodsSubTab, int id)
     {
-        if (type < TShopType.NewShop || type > TShopType.Mystery)
+        if (type < TShopType.ShopBegin || type > TShopType.Mystery)
         {
             return null;
         }
@@ -208,7 +208,7 @@ internal class SuperTradeManager : Singleton<SuperTradeManager>
         // This instance is always replaced before use; every path either returns early or
         // reassigns shop.
         CSuperShop shop = new CSuperShop();
-        if (shopType < TShopType.NewShop || shopType > TShopType.Mystery)
+        if (shopType < TShopType.ShopBegin || shopType > TShopType.Mystery)
         {
             return showGoods;
         }
@@ -326,7 +326,7 @@ internal class SuperTradeManager : Singleton<SuperTradeManager>
     public CSuperShop GetShop(TShopType type)
     {
         // The same Count bound applies to Mystery here as in the sub-tab overload.
-        if (type < TShopType.NewShop || (int)type>=mShopList.Count)
+        if (type < TShopType.ShopBegin || (int)type>=mShopList.Count)
         {
             return null;
         }

@@ -115,6 +115,10 @@ namespace FenteDex
             mPvPHonor = (uint)GetValue("PVP_HONOR");
             mPvPScore = (int)GetValue("PVP_SCORE");
             ReadRespawnInfo();
+            // the attribute managers' changes raise the events that the attribute windows hear
+            Singleton<CharacteristicsManager>.GetInstance().RegisterCallback(c => PostEvent(GameEventID.GECharacteristicChanged, null));
+            Singleton<BattlePropertyManager>.GetInstance().RegisterCallback(p => PostEvent(GameEventID.GEBattlePropertyChanged, null));
+            Singleton<SpecialPropertyManager>.GetInstance().RegisterCallback(() => PostEvent(GameEventID.GESpecialPropertistChanged, null));
         }
 
         private long GetValue(string name)

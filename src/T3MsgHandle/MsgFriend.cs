@@ -9,6 +9,7 @@ namespace T3MsgHandle
     {
         public override void RegisterMessageHandler()
         {
+            AddMessageHandler("FRIEND:UPDATE", FenteDex.Singleton<FenteDex.FriendManager>.GetInstance().OnImpulseFriend);
         }
 
         private static void Send(string name, ulong id)

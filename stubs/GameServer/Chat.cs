@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): relays chat lines to the characters of their channel.
+// Stands in for the game's server (game server): relays chat lines to the characters of their channel, private lines to their addressee.
 using System.IO;
 using System.Linq;
 using Common;
@@ -11,6 +11,7 @@ namespace GameServer
         public static void Register()
         {
             GameConnection.OnProto(EDalrotecMessageId.MSG_Chat_Require, Say);
+            GameConnection.OnProto(EDalrotecMessageId.MSG_Chat_Private_Require, Whisper);
         }
 
         /// <summary>
@@ -34,6 +35,22 @@ namespace GameServer
             bool world = request.chat_channel == (uint)TChatChannel.universe;
             foreach (GameConnection other in GameConnection.Sessions.Where(s => s == c || world && s.Character != null).ToList())
                 other.SendProto(EDalrotecMessageId.MSG_Chat_Response, line);
+        }
+
+        /// <summary>A private line goes on the friend channel to the character of role_id's short id, when it is online.</summary>
+        static void Whisper(GameConnection c, MemoryStream pb)
+        {
+            PBPrivateChat request = ProtoBuf.Serializer.Deserialize<PBPrivateChat>(pb);
+            GameConnection to = GameConnection.Sessions.FirstOrDefault(s => s.Character != null && s.Character.Id == request.role_id >> 24);
+            if (c.Character == null || to == null || string.IsNullOrEmpty(request.chat_content))
+                return;
+            to.SendProto(EDalrotecMessageId.MSG_Chat_Response, new PBChatContent
+            {
+                chat_channel = (uint)TChatChannel.friend,
+                sender_id = (ulong)c.Character.Id << 24,
+                sender_name = c.Character.Name,
+                chat_content = new PBStr { original_str = request.chat_content },
+            });
         }
     }
 }

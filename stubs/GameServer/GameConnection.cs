@@ -67,9 +67,14 @@ namespace GameServer
             Phrases.Register();
             Gm.Register();
             Items.Register();
+            Shops.Register();
             Chat.Register();
             Mail.Register();
             Pets.Register();
+            Attributes.Register();
+            Friends.Register();
+            Ranks.Register();
+            Activities.Register();
             Thread thread = new Thread(() =>
             {
                 while (true)

@@ -11,6 +11,7 @@ namespace GameServer
         {
             { "setLevel", SetLevel },
             { "addExp", AddExp },
+            { "addMoney", AddMoney },
             { "lineNum", (c, args) => { c.SendGeneric("BRANCH:LINE_NUM", w => w.U32((uint)World.Settings.Lines)); return true; } },
         };
 
@@ -63,8 +64,18 @@ namespace GameServer
             return true;
         }
 
+        /// <summary>"type count": count added to the character's money of that T3MoneyType.</summary>
+        static bool AddMoney(GameConnection c, string args)
+        {
+            string[] a = args.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (a.Length != 2 || !int.TryParse(a[0], out int type) || type < 0 || type >= (int)FenteDex.T3MoneyType.NB_MoneyType || !int.TryParse(a[1], out int count) || count <= 0)
+                return false;
+            Items.SetMoney(c, type, Items.Money(c.Character, type) + count);
+            return true;
+        }
+
         /// <summary>Changes CHARACTER_INFO leaves and sends them (DB:UPDATE).</summary>
-        static void Set(GameConnection c, params (string Leaf, long Value)[] leaves)
+        public static void Set(GameConnection c, params (string Leaf, long Value)[] leaves)
         {
             foreach (var leaf in leaves)
                 c.Character.Info[leaf.Leaf] = leaf.Value;
@@ -77,6 +88,7 @@ namespace GameServer
                     w.S64(leaf.Value);
                 }
             });
+            Attributes.Update(c);
         }
     }
 }

@@ -13,6 +13,8 @@ namespace GameServer
         static readonly Dictionary<uint, List<PBMsgInvSlot>> sEquips = new Dictionary<uint, List<PBMsgInvSlot>>();
         /// <summary>Unbound money of each character (by id).</summary>
         internal static readonly Dictionary<uint, int> sMoney = new Dictionary<uint, int>();
+        /// <summary>The other money (yuanbao...) of each character, by (id, T3MoneyType).</summary>
+        static readonly Dictionary<(uint, int), int> sPurses = new Dictionary<(uint, int), int>();
         const int BagInv = (int)INVENTORY.TInventory.enBag, EquipInv = (int)INVENTORY.TInventory.enEquipment;
 
         public static void Register()
@@ -22,6 +24,35 @@ namespace GameServer
             GameConnection.OnGeneric("ITEM:SELL", Sell);
             GameConnection.OnGeneric("ITEM:EQUIP", Equip);
             GameConnection.OnGeneric("ITEM:UNEQUIP", Unequip);
+        }
+
+        /// <summary>The character's money of a type (T3MoneyType).</summary>
+        internal static int Money(Character ch, int type)
+        {
+            return type == (int)FenteDex.T3MoneyType.UNBOUND_MONEY ? sMoney.GetValueOrDefault(ch.Id) : sPurses.GetValueOrDefault((ch.Id, type));
+        }
+
+        /// <summary>Sets the character's money of a type and sends it.</summary>
+        internal static void SetMoney(GameConnection c, int type, int count)
+        {
+            if (type == (int)FenteDex.T3MoneyType.UNBOUND_MONEY)
+                sMoney[c.Character.Id] = count;
+            else
+                sPurses[(c.Character.Id, type)] = count;
+            c.SendProto(EDalrotecMessageId.MSG_Money_Inform, new PBMsgMoneyInform { money_list = { new PBMoneyInfo { money_type = type, count = count } } });
+        }
+
+        /// <summary>count of an item into the first free bag slot (sent); false when the bag is full.</summary>
+        internal static bool Give(GameConnection c, uint sheet, int count)
+        {
+            List<PBMsgInvSlot> bag = Bag(c.Character);
+            int free = Enumerable.Range(0, c.Character.BagOpen).Where(s => bag.All(i => i.slot != s)).DefaultIfEmpty(-1).First();
+            if (free < 0)
+                return false;
+            PBMsgInvSlot item = new PBMsgInvSlot { slot = free, sheet_id = sheet, quantity = count };
+            bag.Add(item);
+            c.SendProto(EDalrotecMessageId.MSG_ItemAdd_Response, new PBMsgItemAddInform { inv_type = BagInv, item_list = { item } });
+            return true;
         }
 
         static PBMsgInvSlot NewSlot(int slot, StartingItem item)

@@ -42,6 +42,28 @@ namespace GameServer
         public StartingItem[] Attachments { get; set; }
     }
 
+    /// <summary>Goods of a shop: the item (Sheet), its price and the money sheet it is paid in.</summary>
+    public class Goods
+    {
+        public string Sheet { get; set; }
+        public int Price { get; set; }
+        public string PriceType { get; set; }
+    }
+
+    /// <summary>A named list of goods: the NPC shop, or a mall shop's shelf (Name: a string key).</summary>
+    public class Shelf
+    {
+        public string Name { get; set; }
+        public Goods[] Goods { get; set; }
+    }
+
+    /// <summary>A shop of the mall (Name: a string key) and its shelves.</summary>
+    public class MallShop
+    {
+        public string Name { get; set; }
+        public Shelf[] Shelves { get; set; }
+    }
+
     public class Settings
     {
         public int HttpPort { get; set; }
@@ -82,6 +104,15 @@ namespace GameServer
         public Dictionary<string, int> SellPrices { get; set; }
         /// <summary>The equipment slot (SLOTTYPE.TSlotEquipment) of each equipment (by sheet name).</summary>
         public Dictionary<string, int> EquipSlots { get; set; }
+        /// <summary>Each attribute leaf below CHARACTER_INFO: its value at level 0 and its growth a level.</summary>
+        public Dictionary<string, int[]> Attributes { get; set; }
+        /// <summary>The most friends a character may have.</summary>
+        public int FriendLimit { get; set; }
+        /// <summary>The energy that a friend's gift brings.</summary>
+        public int FriendEnergy { get; set; }
+
+        public Shelf NpcShop { get; set; }
+        public MallShop[] Mall { get; set; }
 
         public static Settings Load(string path)
         {

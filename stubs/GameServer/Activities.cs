@@ -1,0 +1,84 @@
+// Stands in for the game's server (game server): the activities of the ActivitySheet rows, with each character's times joined today, sent as the Activity leaves of the database; joining (ACTIVITY:JOIN_ACTIVITY) counts a time.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using ZentaRix;
+
+namespace GameServer
+{
+    public static class Activities
+    {
+        class Activity
+        {
+            public uint Sheet;
+            public int Id, OpenLevel, MaxTimes;
+        }
+
+        static readonly List<Activity> sActivities = new List<Activity>();
+        /// <summary>Each character's times joined, by activity slot.</summary>
+        static readonly Dictionary<uint, int[]> sTimes = new Dictionary<uint, int[]>();
+
+        public static void Register()
+        {
+            foreach (XElement e in XDocument.Load(Path.Combine(World.DataDir, "sheet.ab", "data", "sheet.xml")).Root.Elements("sheet").Where(e => (string)e.Attribute("class") == "ActivitySheet"))
+                sActivities.Add(new Activity { Sheet = World.SheetId((string)e.Attribute("name")), Id = (int?)e.Attribute("ActivityId") ?? 0, OpenLevel = (int?)e.Attribute("OpenLevel") ?? 0, MaxTimes = (int?)e.Attribute("MaxTimes") ?? 0 });
+            GameConnection.OnProto(EDalrotecMessageId.MSG_SceneReady_Request, SceneReady);
+            GameConnection.OnGeneric("ACTIVITY:JOIN_ACTIVITY", Join);
+        }
+
+        static int[] Times(Character ch)
+        {
+            if (!sTimes.TryGetValue(ch.Id, out int[] times))
+                sTimes[ch.Id] = times = new int[sActivities.Count];
+            return times;
+        }
+
+        static void SendLeaves(GameConnection c, IEnumerable<int> slots)
+        {
+            int[] times = Times(c.Character);
+            List<(string Path, long Value)> leaves = new List<(string, long)>();
+            foreach (int i in slots)
+            {
+                leaves.Add(("Activity:" + i + ":SHEET", sActivities[i].Sheet));
+                leaves.Add(("Activity:" + i + ":CURTIMES", times[i]));
+                leaves.Add(("Activity:" + i + ":MAXTIMES", sActivities[i].MaxTimes));
+                leaves.Add(("Activity:" + i + ":ID", sActivities[i].Id));
+            }
+            c.SendGeneric("DB:UPDATE", w =>
+            {
+                w.U16((ushort)leaves.Count);
+                foreach (var leaf in leaves)
+                {
+                    w.String(leaf.Path);
+                    w.S64(leaf.Value);
+                }
+            });
+        }
+
+        static void SceneReady(GameConnection c, MemoryStream pb)
+        {
+            if (c.Character != null)
+                SendLeaves(c, Enumerable.Range(0, sActivities.Count));
+        }
+
+        /// <summary>u32 activity sheet id; refused below its open level (ACTIVITY_LEVEL_LIMIT) or with no times left (ACTIVITY_TIMES_OUT).</summary>
+        static void Join(GameConnection c, BitReader r)
+        {
+            uint sheet = r.U32();
+            int i = sActivities.FindIndex(a => a.Sheet == sheet);
+            if (c.Character == null || i < 0)
+                return;
+            int[] times = Times(c.Character);
+            if (c.Character.Level < sActivities[i].OpenLevel)
+                c.SendMsgKey("ACTIVITY_LEVEL_LIMIT");
+            else if (times[i] >= sActivities[i].MaxTimes)
+                c.SendMsgKey("ACTIVITY_TIMES_OUT");
+            else
+            {
+                ++times[i];
+                SendLeaves(c, new[] { i });
+            }
+        }
+    }
+}

@@ -1,0 +1,94 @@
+// Stands in for the game's server (game server): a character's attributes (CHARACTER_INFO leaves), its battle score, and another character's information (MSG_CharInfo_Request).
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using ZentaRix;
+
+namespace GameServer
+{
+    public static class Attributes
+    {
+        public static void Register()
+        {
+            // after Characters' handler: the leaves go out with the others at scene ready
+            GameConnection.OnProto(EDalrotecMessageId.MSG_StartPlay_Request, (c, pb) => { if (c.Character != null) Compute(c.Character); });
+            GameConnection.OnProto(EDalrotecMessageId.MSG_CharInfo_Request, CharInfo);
+        }
+
+        /// <summary>
+        /// Sets each attribute leaf of settings' Attributes to its base plus its growth a level,
+        /// and BATTLE_SCORE to their sum; gives the leaves that changed.
+        /// </summary>
+        static Dictionary<string, long> Compute(Character ch)
+        {
+            Dictionary<string, long> changed = new Dictionary<string, long>();
+            long score = 0;
+            foreach (KeyValuePair<string, int[]> a in World.Settings.Attributes)
+            {
+                long value = a.Value[0] + a.Value[1] * (long)ch.Level;
+                score += value;
+                if (!ch.Info.TryGetValue(a.Key, out long old) || old != value)
+                    changed[a.Key] = ch.Info[a.Key] = value;
+            }
+            if (ch.Info.GetValueOrDefault("BATTLE_SCORE") != score)
+                changed["BATTLE_SCORE"] = ch.Info["BATTLE_SCORE"] = score;
+            return changed;
+        }
+
+        /// <summary>Recomputes the user's attributes (after its level changed) and sends those that changed (DB:UPDATE).</summary>
+        public static void Update(GameConnection c)
+        {
+            Dictionary<string, long> changed = Compute(c.Character);
+            c.SendGeneric("DB:UPDATE", w =>
+            {
+                w.U16((ushort)changed.Count);
+                foreach (KeyValuePair<string, long> leaf in changed)
+                {
+                    w.String("CHARACTER_INFO:" + leaf.Key);
+                    w.S64(leaf.Value);
+                }
+            });
+        }
+
+        /// <summary>A character's level, looks and attributes by its full id; an unknown id gets ret_code 1 and no information.</summary>
+        static void CharInfo(GameConnection c, MemoryStream pb)
+        {
+            // the client's full id: the role id above bit 24
+            ulong id = ProtoBuf.Serializer.Deserialize<PBMsgCharInfoResquest>(pb).char_id >> 24;
+            Character ch = Accounts.All.SelectMany(a => a.Characters).FirstOrDefault(other => other.Id == id && other.Info != null);
+            if (ch == null)
+            {
+                c.SendProto(EDalrotecMessageId.MSG_CharInfo_Response, new PBMsgCharInfoResponse { ret_code = 1 });
+                return;
+            }
+            Compute(ch);
+            PBMsgCharProperty prop = new PBMsgCharProperty();
+            prop.character_attribute.AddRange(Values(ch, "CHARACTERISTICS{0}:VALUE", 5));
+            prop.character_scores.AddRange(Values(ch, "SCORES{0}:OriginMax", 3));
+            prop.character_battle_pro.AddRange(Values(ch, "BATTLEPROPERTY{0}:VALUE", 15));
+            prop.character_special_froce.AddRange(Values(ch, "SPECIALPROPERTY:FORCE{0}:VALUE", 16));
+            prop.character_special_fend.AddRange(Values(ch, "SPECIALPROPERTY:FENDFORCE{0}:VALUE", 18));
+            c.SendProto(EDalrotecMessageId.MSG_CharInfo_Response, new PBMsgCharInfoResponse
+            {
+                char_info = new PBMsgCharInfo
+                {
+                    char_base = new PBMsgCharBase
+                    {
+                        char_id = ch.Id,
+                        char_sheet_id = ch.Sheet,
+                        char_name = ch.Name,
+                        level = (int)ch.Level,
+                        battle_score = (int)ch.Info["BATTLE_SCORE"],
+                        visual_prop = new PBMsgVPInfo { vpa_value = ch.VPA, vpb_value = ch.VPB, vpc_value = ch.VPC },
+                    },
+                    prop_info = prop,
+                },
+            });
+        }
+
+        static IEnumerable<int> Values(Character ch, string leaf, int count)
+        {
+            return Enumerable.Range(0, count).Select(i => (int)ch.Info.GetValueOrDefault(string.Format(leaf, i)));
+        }
+    }
+}

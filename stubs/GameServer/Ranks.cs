@@ -1,0 +1,62 @@
+// Stands in for the game's server (game server): the rank lists (RANK:*), made from the characters of the asker's shard.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+    public static class Ranks
+    {
+        /// <summary>The CHARACTER_INFO leaf that each rank type ranks by; other types are empty lists.</summary>
+        static readonly Dictionary<byte, string> sLeaves = new Dictionary<byte, string> { { 0, "LEVEL" }, { 1, "BATTLE_SCORE" }, { 2, "PVP_SCORE" } };
+        const int Top = 50, Peers = 2;
+
+        public static void Register()
+        {
+            GameConnection.OnGeneric("RANK:REQUIRE", Require);
+        }
+
+        /// <summary>
+        /// A type byte: RANK:LIST (type, time to the next refresh (0: live), count, the top nodes),
+        /// then RANK:PEER_LIST (type, the asker's 0-based rank, the first rank of the nodes around it, count, nodes).
+        /// </summary>
+        static void Require(GameConnection c, BitReader r)
+        {
+            byte type = r.U8();
+            if (c.Character == null || type >= 9)
+                return;
+            List<Character> list = new List<Character>();
+            if (sLeaves.TryGetValue(type, out string leaf))
+                list = Accounts.All.SelectMany(a => a.Characters).Where(ch => ch.Shard == c.Character.Shard)
+                    .OrderByDescending(ch => ch.Info.GetValueOrDefault(leaf)).ThenBy(ch => ch.Id).ToList();
+            int mine = list.IndexOf(c.Character), begin = System.Math.Max(0, mine - Peers);
+            List<Character> top = list.Take(Top).ToList(), peers = mine < 0 ? new List<Character>() : list.Skip(begin).Take(2 * Peers + 1).ToList();
+            c.SendGeneric("RANK:LIST", w =>
+            {
+                w.U8(type);
+                w.U32(0);
+                Nodes(w, top, leaf);
+            });
+            c.SendGeneric("RANK:PEER_LIST", w =>
+            {
+                w.U8(type);
+                w.U32((uint)System.Math.Max(0, mine));
+                w.U32((uint)begin);
+                Nodes(w, peers, leaf);
+            });
+        }
+
+        static void Nodes(BitWriter w, List<Character> list, string leaf)
+        {
+            w.S32(list.Count);
+            foreach (Character ch in list)
+            {
+                w.U64(ch.Id);
+                w.String(ch.Name);
+                w.U8(ch.Role);
+                w.U8(ch.Sex);
+                w.S32((int)ch.Level);
+                w.S32((int)ch.Info.GetValueOrDefault(leaf));
+            }
+        }
+    }
+}

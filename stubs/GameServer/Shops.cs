@@ -1,0 +1,97 @@
+// Stands in for the game's server (game server): the NPC shop (its goods in the database's TRADING:SHOP0 branch) and the mall, both from settings; a purchase pays the price from the character's money and puts the items into the bag.
+using System.Collections.Generic;
+using System.Linq;
+using ZentaRix;
+
+namespace GameServer
+{
+    public static class Shops
+    {
+        /// <summary>The money (T3MoneyType) of each price sheet.</summary>
+        static readonly Dictionary<string, FenteDex.T3MoneyType> sMoneyTypes = new Dictionary<string, FenteDex.T3MoneyType>
+        {
+            { "money.sitem", FenteDex.T3MoneyType.UNBOUND_MONEY },
+            { "bangdingyuanbao.sitem", FenteDex.T3MoneyType.BOUND_YUANBAO },
+            { "yuanbao.sitem", FenteDex.T3MoneyType.UNBOUND_YUANBAO },
+        };
+
+        public static void Register()
+        {
+            GameConnection.OnProto(EDalrotecMessageId.MSG_SceneReady_Request, (c, pb) => { if (c.Character != null) SendNpcShop(c); });
+            GameConnection.OnGeneric("BOTCHAT:REQUIRE_SHOP_EX", (c, r) => c.SendProto(EDalrotecMessageId.MSG_ShopList_Response, Mall()));
+            GameConnection.OnGeneric("BOTCHAT:BUY", (c, r) =>
+            {
+                ulong id = r.U64();
+                Goods[] goods = World.Settings.NpcShop.Goods;
+                Buy(c, id > 0 && id <= (ulong)goods.Length ? goods[id - 1] : null, r.U32());
+            });
+            GameConnection.OnGeneric("BOTCHAT:SUPER_BUY", (c, r) =>
+            {
+                r.S32();
+                int id = r.S32();
+                Buy(c, MallGoods().ElementAtOrDefault(id - 1), r.U32());
+            });
+        }
+
+        /// <summary>The NPC shop's name and its goods: goods i at TRADING:SHOP0:i, goods id i + 1.</summary>
+        static void SendNpcShop(GameConnection c)
+        {
+            Shelf shop = World.Settings.NpcShop;
+            c.SendGeneric("BOTCHAT:SHOP_NAME", w => { w.U8(0); w.String(shop.Name); });
+            c.SendGeneric("DB:UPDATE", w =>
+            {
+                w.U16((ushort)(shop.Goods.Length * 4));
+                for (int i = 0; i < shop.Goods.Length; ++i)
+                {
+                    Goods g = shop.Goods[i];
+                    foreach (var (leaf, value) in new[] { ("ITEMID", i + 1L), ("SHEET", World.SheetId(g.Sheet)), ("PRICETYPE", World.SheetId(g.PriceType)), ("PRICE", (long)g.Price) })
+                    {
+                        w.String("TRADING:SHOP0:" + i + ":" + leaf);
+                        w.S64(value);
+                    }
+                }
+            });
+        }
+
+        /// <summary>The mall's goods in order, over all shops and shelves; goods id = place + 1.</summary>
+        static IEnumerable<Goods> MallGoods()
+        {
+            return World.Settings.Mall.SelectMany(shop => shop.Shelves).SelectMany(shelf => shelf.Goods);
+        }
+
+        static PBGoodsShopAll Mall()
+        {
+            PBGoodsShopAll all = new PBGoodsShopAll();
+            uint id = 0;
+            foreach (MallShop shop in World.Settings.Mall)
+            {
+                PBGoodsShopType type = new PBGoodsShopType { type_name = shop.Name };
+                foreach (Shelf shelf in shop.Shelves)
+                {
+                    PBGoodsShelfTmpl tmpl = new PBGoodsShelfTmpl { shelf_name = shelf.Name };
+                    tmpl.goods_list.AddRange(shelf.Goods.Select(g => new PBGoodsTmpl { goods_id = ++id, item_sheet_id = World.SheetId(g.Sheet), price_type = World.SheetId(g.PriceType), price = g.Price, pack_unit_num = 1, active = true }));
+                    type.shelf_list.Add(tmpl);
+                }
+                all.shop_list.Add(type);
+            }
+            return all;
+        }
+
+        /// <summary>count of the goods, when the character has the money and a free bag slot.</summary>
+        static void Buy(GameConnection c, Goods goods, uint count)
+        {
+            if (goods == null || count == 0 || !sMoneyTypes.TryGetValue(goods.PriceType, out FenteDex.T3MoneyType type))
+                return;
+            int money = Items.Money(c.Character, (int)type);
+            long price = (long)goods.Price * count;
+            if (price > money)
+                return;
+            if (!Items.Give(c, World.SheetId(goods.Sheet), (int)count))
+            {
+                c.SendMsgKey("BAG_FULL");
+                return;
+            }
+            Items.SetMoney(c, (int)type, money - (int)price);
+        }
+    }
+}

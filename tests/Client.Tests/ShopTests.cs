@@ -1,0 +1,74 @@
+using System.Linq;
+using Xunit;
+
+namespace Client.Tests
+{
+    /// <summary>The shops (I5): the NPC shop's buy box and the mall, through the Player against the server stand-in.</summary>
+    public class ShopTests
+    {
+        const string Npc = "PNS_NPCShop/Anchor/Window/lv1/";
+        const string Buy = "PBu_Buy/Anchor/Window/";
+        const string Mall = "PMl_Mall/Anchor/Window/";
+        const string MallBuy = "PMB_MallBuy/Anchor/Window/";
+        const string Goods = Mall + "sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/";
+        const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/";
+
+        // A new character in the world, then GM lines typed in chat and the commands after them.
+        static string[] InWorld(string account, string[] gm, params string[] then)
+        {
+            return LoginTests.Join(LoginTests.EnterWorld(account, "商" + account.Substring(4)), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" },
+                LoginTests.Join(gm.Select(LoginTests.Chat).ToArray()), then);
+        }
+
+        // I5 NPC shop: with 100 money two 回春丹 at 20 are bought; they come into the bag, and the buy
+        // box then offers at most the 3 that the 60 left pay for.
+        [Fact]
+        public void NpcShopSellsForMoney()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = LoginTests.Screens(h.Play(LoginTests.Join(InWorld("shop01", new[] { "/sys money 1 100", "/sys shwin PNS_NPCShop on" }, "screen",
+                "click " + Npc + "it0/b1", "wait 1", "click " + Buy + "lv2/b+", "click " + Buy + "lv1/b1", "wait 1",
+                "click " + Npc + "it0/b1", "wait 1", "click " + Buy + "lv1/b3", "screen", "click " + Buy + "lv1/b2"),
+                LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" })));
+            Assert.Contains(Npc + "l1  label  杂货铺", s[0]);
+            Assert.Contains(Npc + "it1/l_name/rt0  label  1级生命宝石", s[0]);
+            Assert.Contains(Buy + "lv2/Input/ss1  input  \"3\"", s[1]);
+            Assert.Contains(Buy + "lv2/rl3/rt1  label  60", s[1]);
+            Assert.Contains(Bag + "it1/l_num  label  ×2\n  " + Bag + "it1/l_name/rt0  label  回春丹", s[2]);
+        }
+
+        // I5 mall: a 2级攻击宝石 at 30 yuanbao is bought with 100; the yuanbao shown go down to 70 and
+        // the gem comes into the bag.
+        [Fact]
+        public void MallSellsForYuanbao()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = LoginTests.Screens(h.Play(LoginTests.Join(InWorld("shop02", new[] { "/sys money 3 100", "/sys shwin PMl_Mall on" },
+                "click " + Goods + "b_buy", "wait 1", "screen", "click " + MallBuy + "lv1/b1", "wait 1", "screen"),
+                LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" })));
+            Assert.Contains(MallBuy + "lv2/rl1/rt0  label  2级攻击宝石", s[0]);
+            Assert.Contains(Mall + "lv1/rl1/rt0  label  100", s[0]);
+            Assert.Contains(Mall + "lv1/rl1/rt0  label  70", s[1]);
+            Assert.Null(Harness.Window(s[1], "PMB_MallBuy"));
+            Assert.Contains(Bag + "it1/l_name/rt0  label  2级攻击宝石", s[2]);
+        }
+
+        // I5 refused: without money the NPC buy box offers 0 and buying says 铜钱不足; in the mall, goods
+        // priced in bound yuanbao are refused with the charge question. Nothing comes into the bag.
+        [Fact]
+        public void PurchaseWithoutMoneyIsRefused()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = LoginTests.Screens(h.Play(LoginTests.Join(InWorld("shop03", new[] { "/sys shwin PNS_NPCShop on" },
+                "click " + Npc + "it0/b1", "wait 1", "screen", "click " + Buy + "lv1/b1", "wait 1", "screen"),
+                LoginTests.Chat("/sys shwin PMl_Mall on"), new[] { "click " + Mall + "lv2/t2", "click " + Goods + "b_buy", "wait 1", "click " + MallBuy + "lv1/b1", "wait 1", "screen" },
+                LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" })));
+            Assert.Contains(Buy + "lv2/Input/ss1  input  \"0\"", s[0]);
+            Assert.Contains("铜钱不足", s[1]);
+            Assert.Contains("PAF_Affirm/Anchor/Window/rl1/rt0  label  元宝不足，是否前往充值？", s[2]);
+            Assert.Contains(Goods + "name/rt0  label  灵兽经验丹", s[2]);
+            Assert.DoesNotContain("灵兽经验丹", Harness.Window(s[3], "PEQ_Equip"));
+            Assert.Contains("PEQ_Equip/Anchor/Window/lv1/pack/$l1  label  1/90", s[3]);
+        }
+    }
+}
