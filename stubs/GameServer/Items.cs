@@ -11,9 +11,7 @@ namespace GameServer
         static readonly Dictionary<uint, List<PBMsgInvSlot>> sBags = new Dictionary<uint, List<PBMsgInvSlot>>();
         /// <summary>Worn items of each character (by id), slot = SLOTTYPE.TSlotEquipment.</summary>
         static readonly Dictionary<uint, List<PBMsgInvSlot>> sEquips = new Dictionary<uint, List<PBMsgInvSlot>>();
-        /// <summary>Unbound money of each character (by id).</summary>
-        internal static readonly Dictionary<uint, int> sMoney = new Dictionary<uint, int>();
-        /// <summary>The other money (yuanbao...) of each character, by (id, T3MoneyType).</summary>
+        /// <summary>The money (unbound, yuanbao...) of each character, by (id, T3MoneyType).</summary>
         static readonly Dictionary<(uint, int), int> sPurses = new Dictionary<(uint, int), int>();
         const int BagInv = (int)INVENTORY.TInventory.enBag, EquipInv = (int)INVENTORY.TInventory.enEquipment;
 
@@ -29,16 +27,13 @@ namespace GameServer
         /// <summary>The character's money of a type (T3MoneyType).</summary>
         internal static int Money(Character ch, int type)
         {
-            return type == (int)FenteDex.T3MoneyType.UNBOUND_MONEY ? sMoney.GetValueOrDefault(ch.Id) : sPurses.GetValueOrDefault((ch.Id, type));
+            return sPurses.GetValueOrDefault((ch.Id, type));
         }
 
         /// <summary>Sets the character's money of a type and sends it.</summary>
         internal static void SetMoney(GameConnection c, int type, int count)
         {
-            if (type == (int)FenteDex.T3MoneyType.UNBOUND_MONEY)
-                sMoney[c.Character.Id] = count;
-            else
-                sPurses[(c.Character.Id, type)] = count;
+            sPurses[(c.Character.Id, type)] = count;
             c.SendProto(EDalrotecMessageId.MSG_Money_Inform, new PBMsgMoneyInform { money_list = { new PBMoneyInfo { money_type = type, count = count } } });
         }
 
@@ -133,7 +128,7 @@ namespace GameServer
         static void Sell(GameConnection c, BitReader r)
         {
             PBMsgItemRemoveInform removed = new PBMsgItemRemoveInform { inv_type = BagInv };
-            sMoney.TryGetValue(c.Character.Id, out int money);
+            int money = Money(c.Character, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
             for (uint n = r.U32(); n > 0; --n)
             {
                 int inv = r.S32(), slot = r.S32(), count = r.S32();
@@ -146,9 +141,8 @@ namespace GameServer
             }
             if (removed.item_list.Count == 0)
                 return;
-            sMoney[c.Character.Id] = money;
             c.SendProto(EDalrotecMessageId.MSG_ItemRm_Response, removed);
-            c.SendProto(EDalrotecMessageId.MSG_Money_Inform, new PBMsgMoneyInform { money_list = { new PBMoneyInfo { money_type = (int)FenteDex.T3MoneyType.UNBOUND_MONEY, count = money } } });
+            SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money);
         }
 
         /// <summary>s32 bag slot: the item goes to its equipment slot, what was worn there to that bag slot.</summary>

@@ -150,7 +150,7 @@ namespace GameServer
                 return;
             int[] levels = Levels(ch);
             long zhenqi = ch.Info.GetValueOrDefault("ZHENQI");
-            int money = Items.sMoney.GetValueOrDefault(ch.Id);
+            int money = Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
             if (!sBricks.TryGetValue((skill, levels[slot] + 1), out Brick next) || ch.Level < next.LevelLimit || zhenqi < next.ZhenQi || money < next.Money)
             {
                 c.SendMsgKey("SKILL_LEARN_FAIL");
@@ -159,8 +159,7 @@ namespace GameServer
             ++levels[slot];
             if (next.Money > 0)
             {
-                Items.sMoney[ch.Id] = money - next.Money;
-                c.SendProto(ZentaRix.EDalrotecMessageId.MSG_Money_Inform, new ZentaRix.PBMsgMoneyInform { money_list = { new ZentaRix.PBMoneyInfo { money_type = (int)FenteDex.T3MoneyType.UNBOUND_MONEY, count = money - next.Money } } });
+                Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - next.Money);
             }
             if (next.ZhenQi > 0)
             {

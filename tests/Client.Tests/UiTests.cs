@@ -13,11 +13,6 @@ namespace Client.Tests
     {
         const string W = "PLo_Login/Anchor_Login/Window/";
 
-        static string[] Screens(string output)
-        {
-            return output.Split("> screen").Skip(1).Select(s => "> screen" + s).ToArray();
-        }
-
         // U1 through the login path's windows: a list (the server list) whose entry's click chooses
         // that server, a rich label (the bulletin), a checkbox that toggles and is read again after a
         // restart, tabs of which the clicked one is pressed and the others not.
@@ -25,7 +20,7 @@ namespace Client.Tests
         public void LoginPathWidgetsShowWhatTheirCodeSets()
         {
             using Harness h = new Harness().StartServer();
-            string[] s = Screens(h.Play("wait 3", "click " + W + "choose/b1", "wait 1", "screen",
+            string[] s = LoginTests.Screens(h.Play("wait 3", "click " + W + "choose/b1", "wait 1", "screen",
                 "click PZo_Zone/Anchor/Window/servers/srv(Clone)", "wait 1", "click " + W + "choose/b2", "wait 1",
                 "type " + W + "zhuce/AccountInput/ss2 uiw001", "click " + W + "zhuce/b1", "wait 1", "screen",
                 "click " + W + "denglu/rb1", "click " + W + "denglu/b3", "wait 3",
@@ -54,11 +49,6 @@ namespace Client.Tests
             }.Concat(commands).ToArray();
         }
 
-        static string[] Gm(string line)
-        {
-            return new[] { "type PC2_Chat/Anchor/Window/Input/ss1 /sys " + line, "click PC2_Chat/Anchor/Window/lv0/b_send", "wait 1" };
-        }
-
         // U2 through the bag and the skill window (opened by `shwin` from chat): the starting item
         // that the server gives shows in the bag; a click on an empty cell opens no tooltip, a click
         // on the item opens PTi_Tips with the item's sheet and slot data; a skill of the phrase book
@@ -70,12 +60,12 @@ namespace Client.Tests
             using Harness h = new Harness().StartServer();
             const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/";
             const string Skill = "PSi_Skill/Anchor/Window/";
-            string[] s = Screens(h.Play(EnterAnd(Gm("shwin PEQ_Equip on").Concat(new[]
+            string[] s = LoginTests.Screens(h.Play(EnterAnd(LoginTests.Chat("/sys shwin PEQ_Equip on").Concat(new[]
             {
                 "click " + Bag + "it2/b1", "wait 1", "screen", "click " + Bag + "it1/b1", "wait 1", "screen",
                 "click PTi_Tips/Anchor/Window/it0/b1",
-            }).Concat(Gm("shwin PSi_Skill on")).Concat(new[] { "click " + Skill + "lv1/zhudong/it2", "wait 1", "screen" })
-                .Concat(Gm("exp 150")).Concat(new[] { "screen", "wait 1.5", "screen" }).ToArray())));
+            }).Concat(LoginTests.Chat("/sys shwin PSi_Skill on")).Concat(new[] { "click " + Skill + "lv1/zhudong/it2", "wait 1", "screen" })
+                .Concat(LoginTests.Chat("/sys exp 150")).Concat(new[] { "screen", "wait 1.5", "screen" }).ToArray())));
             Assert.Contains(Bag + "it1/l_name/rt0  label  回春丹", s[0]);
             Assert.Contains(Bag + "it1/l_num  label  ×5", s[0]);
             Assert.Null(Harness.Window(s[0], "PTi_Tips"));
