@@ -24,6 +24,7 @@ namespace Client.Tests
         public int GamePort { get; private set; }
         readonly string mWork;
         Process mServer;
+        int mOthers;
 
         public Harness()
         {
@@ -58,7 +59,25 @@ namespace Client.Tests
         /// <summary>Runs the Player with these commands (one a line) and returns what it printed.</summary>
         public string Play(params string[] commands)
         {
-            Process p = Start("Player.dll", "--assets \"" + Assets + "\" --persistent \"" + Persistent + "\"");
+            (string output, string log) = Run(Persistent, commands);
+            Log = log;
+            return output;
+        }
+
+        /// <summary>
+        /// A second user: a Player with its own PlayerPrefs that runs beside the next Play, against
+        /// the same server; what it printed when it stops.
+        /// </summary>
+        public Task<string> PlayBeside(params string[] commands)
+        {
+            string persistent = Persistent + "-" + ++mOthers;
+            Directory.CreateDirectory(persistent);
+            return Task.Run(() => Run(persistent, commands).Output);
+        }
+
+        (string Output, string Log) Run(string persistent, string[] commands)
+        {
+            Process p = Start("Player.dll", "--assets \"" + Assets + "\" --persistent \"" + persistent + "\"");
             Task<string> output = p.StandardOutput.ReadToEndAsync();
             Task<string> log = p.StandardError.ReadToEndAsync();
             p.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
@@ -68,8 +87,7 @@ namespace Client.Tests
                 p.Kill(true);
                 throw new TimeoutException("the Player did not stop:\n" + output.Result);
             }
-            Log = log.Result;
-            return output.Result;
+            return (output.Result, log.Result);
         }
 
         /// <summary>What the engine logged during the last Play.</summary>
