@@ -22,6 +22,42 @@ namespace T3MsgHandle
             AddMessageHandler("PET:CALL_SUCCESS", Singleton<CallPetManager>.GetInstance().GetCallPetSuccess);
             AddMessageHandler("PET:EXCHANGE_SUCCESS", Singleton<PetBagManager>.GetInstance().ExchangeSuccess);
             AddMessageHandler("PET:RESOLVE_RESULT", Singleton<MagicWeaponManager>.GetInstance().ResolveReuslt);
+            AddMessageHandler("PET:FORMATION_INFO", Singleton<FormationManager>.GetInstance().GetFormationInfo);
+            AddMessageHandler("PET:SWALLOW_PREVIEW", SwallowPreview);
+            AddMessageHandler("PET:ADVANCE_SUCCESS", AdvanceSuccess);
+        }
+
+        /// <summary>
+        /// What swallowing the foods would make of the pet: level (8 bits), experience and its
+        /// maximum (64), the money it costs (32) and the five properties (32 each); raises
+        /// GEMWSwallowPreview.
+        /// </summary>
+        static void SwallowPreview(ref BitMemStream impulse)
+        {
+            MagicWeaponManager manager = Singleton<MagicWeaponManager>.GetInstance();
+            impulse.Serial(ref manager.mLevelPreview);
+            impulse.Serial(ref manager.mPreViewExp);
+            impulse.Serial(ref manager.mPreViewMaxExp);
+            impulse.Serial(ref manager.mPreViewMoneyNeed);
+            for (int i = 0; i < manager.mPropertyPrevie.Length; ++i)
+            {
+                impulse.Serial(ref manager.mPropertyPrevie[i]);
+            }
+            RealSingleton<ClientEventManager>.GetInstance().AddEvent(GameEventID.GEMWSwallowPreview);
+        }
+
+        /// <summary>
+        /// The pet (64 bits) that advanced; raises GEPetAdvanceFx with its id.
+        /// </summary>
+        static void AdvanceSuccess(ref BitMemStream impulse)
+        {
+            ulong petId = 0;
+            impulse.SerialUInt64(ref petId);
+            ClientEvent e = RealSingleton<ClientEventManager>.GetInstance().AddEvent(GameEventID.GEPetAdvanceFx);
+            if (e != null)
+            {
+                e.AddParameter(petId);
+            }
         }
 
         private static void Send(string name, ulong id = 0, bool withId = false, ulong[] list = null, uint value = 0, bool withValue = false)

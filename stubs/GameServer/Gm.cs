@@ -12,6 +12,7 @@ namespace GameServer
             { "setLevel", SetLevel },
             { "addExp", AddExp },
             { "addMoney", AddMoney },
+            { "addPet", Pets.Add },
             { "lineNum", (c, args) => { c.SendGeneric("BRANCH:LINE_NUM", w => w.U32((uint)World.Settings.Lines)); return true; } },
         };
 

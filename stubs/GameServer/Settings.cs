@@ -33,6 +33,28 @@ namespace GameServer
         public long MaxExp { get; set; }
     }
 
+    /// <summary>What a formation's next level asks: the character's level (Grade), money and zhenqi.</summary>
+    public class PetFormationLevel
+    {
+        public int Grade { get; set; }
+        public int Money { get; set; }
+        public int ZhenQi { get; set; }
+    }
+
+    /// <summary>A pet formation: its texts, the level its skill works from, its score a level, each place's factor (1/10000), what each level from 2 asks.</summary>
+    public class PetFormationSetting
+    {
+        public uint Id { get; set; }
+        public string Name { get; set; }
+        public string TypeDesc { get; set; }
+        public string SkillDesc { get; set; }
+        public string Desc { get; set; }
+        public int SkillLevel { get; set; }
+        public int ScorePerLevel { get; set; }
+        public int[] Coefs { get; set; }
+        public PetFormationLevel[] Levels { get; set; }
+    }
+
     /// <summary>A mail that each new character finds in its mailbox, with its attachments.</summary>
     public class WelcomeMail
     {
@@ -100,6 +122,15 @@ namespace GameServer
         public WelcomeMail WelcomeMail { get; set; }
         /// <summary>The pets of a new character, one a slot from slot 0.</summary>
         public StartingPet[] StartingPets { get; set; }
+        /// <summary>The lingqi that a new character has.</summary>
+        public long StartingLingQi { get; set; }
+        /// <summary>A pet's MAX_EXP is its level times this.</summary>
+        public long PetExpPerLevel { get; set; }
+        /// <summary>The experience that a pet eaten gives besides its own total experience.</summary>
+        public long PetFoodExp { get; set; }
+        /// <summary>The experience pill (sheet name) that a resolved pet's experience turns into.</summary>
+        public string PetExpItem { get; set; }
+        public PetFormationSetting[] PetFormations { get; set; }
         /// <summary>What the shops pay for one of an item (by sheet name).</summary>
         public Dictionary<string, int> SellPrices { get; set; }
         /// <summary>The equipment slot (SLOTTYPE.TSlotEquipment) of each equipment (by sheet name).</summary>

@@ -8,11 +8,21 @@ namespace Client.Tests
         const string P = "PPe_Pet/Anchor/Window/";
         const string S = "PPS_PetSelect/Anchor/Window/";
         const string Pick = "click " + S + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it1/fuxuankuang";
+        const string Affirm = "click PAF_Affirm/Anchor/Window/b2";
 
         // A new character in the world with the pet window open (GM shwin from chat).
         static string[] PetWindow(string account, string name)
         {
             return Join(EnterWorld(account, name), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" }, Chat("/sys shwin PPe_Pet on"));
+        }
+
+        // A new character with unbound money and a GM pet of that level beside its first one (both in
+        // chat), the pet window open and the pet of slot `out` (1 the first) called out.
+        static string[] PetsOut(string account, int money, int level, int @out)
+        {
+            return Join(EnterWorld(account, account), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" }, Chat("/sys money 1 " + money),
+                Chat("/sys pet pet_xh_001.magic_weapon " + level), Chat("/sys shwin PPe_Pet on"),
+                new[] { "click " + P + "zhuchong/lv1/b1", "wait 1", "click " + S + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it" + @out + "/fuxuankuang", "click " + S + "b1", "wait 1" });
         }
 
         // P1: the new character's pet is listed in the picker; picked, its details show; called out,
@@ -53,6 +63,68 @@ namespace Client.Tests
             string out1 = h.Play(Join(PetWindow("pet002", "空选"), new[] { "click " + P + "zhuchong/lv1/b1", "wait 1", "click " + S + "b1", "wait 1", "screen" }));
             Assert.Contains("lv1/l2  label  0/1", Harness.Window(out1, "PPS_PetSelect"));
             Assert.DoesNotContain("lv1/l3", Harness.Window(out1, "PPe_Pet"));
+        }
+    
+
+        // P2 upgrade: the first pet (out) eats the GM pet picked in a food slot; the server's preview
+        // shows the level, experience, properties and cost after, and eating them makes it so: the
+        // food leaves the pet list and the cost leaves the money.
+        [Fact]
+        public void UpgradeEatsTheFoodPet()
+        {
+            using Harness h = new Harness().StartServer();
+            string G = P + "shengji/";
+            string[] s = Screens(h.Play(Join(PetsOut("petup01", 1000, 3, 1), new[]
+            {
+                "click " + P + "lv1/t_shengji", "wait 1", "click " + G + "sucai/it1/b1", "wait 1", Pick, "click " + S + "b1", "wait 1", "screen",
+                "click " + G + "b2", "wait 1", Affirm, "wait 1", "screen", "click " + P + "lv1/t_zhuchong", "click " + P + "zhuchong/lv1/b1", "wait 1", "screen",
+            })));
+            string before = Harness.Window(s[0], "PPe_Pet");
+            Assert.Contains(G + "sucai/it1/rl1/rt0  label  小狐", before);
+            Assert.Contains(G + "xiangqing/l2/rt0  label  Lv.2/30", before);
+            Assert.Contains(G + "xiangqing/p1/l1  label  50/200", before);
+            Assert.Contains(G + "xiangqing/shuxing2/l1  label  11\n", before);
+            Assert.Contains(G + "xiangqing/shuxing2/l2  label  12", before);
+            Assert.Contains(G + "rl2/rt0  label  100", before);
+            string after = Harness.Window(s[1], "PPe_Pet");
+            Assert.Contains(G + "xiangqing/shuxing1/l1  label  2", after);
+            Assert.Contains(G + "xiangqing/p1/l1  label  50/200", after);
+            Assert.DoesNotContain("sucai/it1/rl1", after);
+            Assert.Contains("lv1/l2  label  0/0", Harness.Window(s[2], "PPS_PetSelect"));
+            Assert.Contains("lv1/l3  label  2/30", Harness.Window(s[2], "PPe_Pet"));
+        }
+
+        // P2 advance and resolve, too few materials: the pet at its top level (30) cannot advance
+        // without two essences (the server refuses, the pet stays 小狐); the first pet resolved gives
+        // them, for its resolve cost; then the advance takes them, its money and lingqi, the effect
+        // window shows and the pet out is 灵狐.
+        [Fact]
+        public void AdvanceNeedsTheEssencesThatResolveGives()
+        {
+            using Harness h = new Harness().StartServer();
+            string J = P + "jinjie/", F = P + "fenjie/";
+            string[] s = Screens(h.Play(Join(PetsOut("petadv01", 1500, 30, 2), new[]
+            {
+                "click " + P + "lv1/t_jinjie", "wait 1", "screen", "click " + J + "b1", "wait 1", Affirm, "wait 1", "screen",
+                "click " + P + "lv1/t_fenjie", "wait 1", "click " + F + "zb/it0/b1", "wait 1", Pick, "click " + S + "b1", "wait 1", "screen",
+                "click " + F + "b_fenjie", "wait 1", Affirm, "wait 1", "click " + P + "lv1/t_jinjie", "wait 1", "screen",
+                "click " + J + "b1", "wait 1", Affirm, "wait 0.5", "screen", "wait 2", "click " + P + "lv1/t_zhuchong", "wait 1", "screen",
+            })));
+            string ready = Harness.Window(s[0], "PPe_Pet");
+            Assert.Contains(J + "xiangqing/rl1/rt0  label  小狐", ready);
+            Assert.Contains(J + "xiangqing/rl2/rt0  label  灵狐", ready);
+            Assert.Contains(J + "sucai/it4/rl1/rt0  label  灵兽精华", ready);
+            Assert.Contains(J + "sucai/it4/l1/rt0  label  0/2", ready);
+            Assert.Contains(J + "xiangqing/shuxing2/l2  label  69", ready);
+            Assert.Contains("材料一不足", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.Contains(J + "xiangqing/rl1/rt0  label  小狐", Harness.Window(s[1], "PPe_Pet"));
+            string resolve = Harness.Window(s[2], "PPe_Pet");
+            Assert.Contains(F + "rl1/rt0  label  500", resolve);
+            Assert.Contains(F + "hj/it0/l_psh  label  2", resolve);
+            Assert.Contains(J + "sucai/it4/l1/rt0  label  2/2", Harness.Window(s[3], "PPe_Pet"));
+            Assert.NotNull(Harness.Window(s[4], "PPE_PetEffect"));
+            Assert.Null(Harness.Window(s[5], "PPE_PetEffect"));
+            Assert.Contains("zhuchong/lv1/lr1/rt0  label  灵狐", Harness.Window(s[5], "PPe_Pet"));
         }
     }
 }
