@@ -126,5 +126,59 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[5], "PPE_PetEffect"));
             Assert.Contains("zhuchong/lv1/lr1/rt0  label  灵狐", Harness.Window(s[5], "PPe_Pet"));
         }
+    
+
+        // P2 formation: the formations window (GM shwin) uses 天地阵 and raises it (its skill works
+        // from level 2, for 1000 money and 50 zhenqi); at its top level a raise is refused; the level
+        // reset window shows what comes back and resets it. In the pet window's deputy tab a pet set
+        // at a place taken by another takes it, and the one there before is offered again; the
+        // attributes window adds up the pets set.
+        [Fact]
+        public void FormationLevelsAndPlaces()
+        {
+            using Harness h = new Harness().StartServer();
+            const string Z = "PZF_ZhenFa/Anchor/Window/zhenfa/lv1/";
+            const string Formations = "PZF_ZhenFa/Anchor/Window/lv1/sv/ExUIGrid/ExUIDragPanelContents/list/";
+            const string Places = P + "fuchong/lv1/sv/ExUIGrid/ExUIDragPanelContents/lv1/";
+            string[] s = Screens(h.Play(Join(EnterWorld("petform01", "阵法"), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" }, Chat("/sys money 1 1500"),
+                Chat("/sys pet pet_xh_002.magic_weapon 2"), Chat("/sys shwin PZF_ZhenFa on"), new[]
+                {
+                    "screen", "click " + Z + "b4", "wait 1", "click " + Z + "b2", "wait 1", "screen", "click " + Z + "b2", "wait 1", "screen",
+                    "click " + Z + "b3", "wait 1", "screen", "click PZD_ZhenfaDemotion/Anchor/Window/expend/b1", "wait 1", "screen",
+                    "click PZF_ZhenFa/Anchor/Window/lv0/back1/b_close",
+                },
+                Chat("/sys shwin PPe_Pet on"), new[]
+                {
+                    "click " + P + "lv1/t_fuchong", "wait 1", "click " + Places + "it1/it1/b1", "wait 1", Pick, "click " + S + "b1", "wait 1", "screen",
+                    "click " + Places + "it1/it1/b1", "wait 1", Pick, "click " + S + "b1", "wait 1", "click " + Places + "it2/it1/b1", "wait 1", "screen",
+                    "click " + S + "b_close", "click " + P + "fuchong/lv1/b3", "wait 1", "screen",
+                })));
+            string first = Harness.Window(s[0], "PZF_ZhenFa");
+            Assert.Contains(Formations + "it1/rl1/rt0  label  天地阵", first);
+            Assert.Contains(Formations + "it1/l2  label  未启用", first);
+            Assert.Contains(Z + "rl3/rt0  label  1000", first);
+            Assert.Contains(Z + "rl2/rt0  label  50", first);
+            Assert.Contains(Z + "sv/ExUIGrid/ExUIDragPanelContents/list/it1/l2  label  阵法加成：15", first);
+            Assert.DoesNotContain(Z + "l4", first);
+            string raised = Harness.Window(s[1], "PZF_ZhenFa");
+            Assert.Contains(Formations + "it1/l1  label  Lv. 2", raised);
+            Assert.Contains(Formations + "it1/l2  label  已启用", raised);
+            Assert.Contains(Z + "l4  label  出战灵兽攻击提升5%", raised);
+            Assert.Contains("阵法已达最高等级", Harness.Window(s[2], "PBB_BulletinBoard"));
+            Assert.Contains(Formations + "it1/l1  label  Lv. 2", Harness.Window(s[2], "PZF_ZhenFa"));
+            string reset = Harness.Window(s[3], "PZD_ZhenfaDemotion");
+            Assert.Contains("expend/rl1/rt0  label  50", reset);
+            Assert.Contains("expend/rl2/rt0  label  1000", reset);
+            Assert.Contains(Formations + "it1/l1  label  Lv. 1", Harness.Window(s[4], "PZF_ZhenFa"));
+            Assert.Null(Harness.Window(s[4], "PZD_ZhenfaDemotion"));
+            string set = Harness.Window(s[5], "PPe_Pet");
+            Assert.Contains(Places + "it1/l1/rt0  label  小狐", set);
+            Assert.Contains(Places + "it1/l2  label  Lv:1", set);
+            Assert.Contains(Places + "it1/l5  label  天枢位", set);
+            Assert.Contains(Places + "it1/l1/rt0  label  灵狐", Harness.Window(s[6], "PPe_Pet"));
+            Assert.Contains("lv1/l2  label  0/1", Harness.Window(s[6], "PPS_PetSelect"));
+            Assert.Contains("/l_num  label  Lv.1", Harness.Window(s[6], "PPS_PetSelect"));
+            Assert.Contains("it1/p1/rl1/rt0  label  灵兽加成4.2，VIP加成0.0", Harness.Window(s[7], "PPA_PetAttribute"));
+        }
     }
 }
