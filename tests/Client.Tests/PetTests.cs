@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 using static Client.Tests.LoginTests;
 
@@ -94,8 +95,10 @@ namespace Client.Tests
             Assert.Contains("lv1/l3  label  2/30", Harness.Window(s[2], "PPe_Pet"));
         }
 
-        // P2 advance and resolve, too few materials: the pet at its top level (30) cannot advance
-        // without two essences (the server refuses, the pet stays 小狐); the first pet resolved gives
+        // P2 advance and resolve, the top level and too few materials: the pet at its top level (30)
+        // cannot eat (the server refuses, it needs an advance) nor advance without two essences (the
+        // server refuses, the pet stays 小狐); the first pet, still there (the picker's row keeps the
+        // name it2 that the list gave it before), resolved gives
         // them, for its resolve cost; then the advance takes them, its money and lingqi, the effect
         // window shows and the pet out is 灵狐.
         [Fact]
@@ -105,11 +108,15 @@ namespace Client.Tests
             string J = P + "jinjie/", F = P + "fenjie/";
             string[] s = Screens(h.Play(Join(PetsOut("petadv01", 1500, 30, 2), new[]
             {
+                "click " + P + "lv1/t_shengji", "wait 1", "click " + P + "shengji/sucai/it1/b1", "wait 1", Pick, "click " + S + "b1", "wait 1",
+                "click " + P + "shengji/b2", "wait 1", Affirm, "wait 1", "screen",
                 "click " + P + "lv1/t_jinjie", "wait 1", "screen", "click " + J + "b1", "wait 1", Affirm, "wait 1", "screen",
-                "click " + P + "lv1/t_fenjie", "wait 1", "click " + F + "zb/it0/b1", "wait 1", Pick, "click " + S + "b1", "wait 1", "screen",
+                "click " + P + "lv1/t_fenjie", "wait 1", "click " + F + "zb/it0/b1", "wait 1", "click " + S + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it2/fuxuankuang", "click " + S + "b1", "wait 1", "screen",
                 "click " + F + "b_fenjie", "wait 1", Affirm, "wait 1", "click " + P + "lv1/t_jinjie", "wait 1", "screen",
                 "click " + J + "b1", "wait 1", Affirm, "wait 0.5", "screen", "wait 2", "click " + P + "lv1/t_zhuchong", "wait 1", "screen",
             })));
+            Assert.Contains("灵兽需要进阶", Harness.Window(s[0], "PBB_BulletinBoard"));
+            s = s.Skip(1).ToArray();
             string ready = Harness.Window(s[0], "PPe_Pet");
             Assert.Contains(J + "xiangqing/rl1/rt0  label  小狐", ready);
             Assert.Contains(J + "xiangqing/rl2/rt0  label  灵狐", ready);
