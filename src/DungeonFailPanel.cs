@@ -386,7 +386,7 @@ class DungeonFailPanel : GameUIPanelBase
                 if (firstEntity == null)
                 {
                     Singleton<DungeonManager>.GetInstance().LeaveDungeon();
-                    GameUIManager.instance.ShowWindow("PCF_CalculateFail");
+                    GameUIManager.instance.ShowWindow("PCF_CalculateFail", false);
                 }
                 else
                 {
@@ -651,7 +651,7 @@ class DungeonFailPanel : GameUIPanelBase
     void OnLeaveButtonClick()
     {
         Singleton<DungeonManager>.GetInstance().LeaveDungeon();
-        GameUIManager.instance.ShowWindow("PCF_CalculateFail");
+        GameUIManager.instance.ShowWindow("PCF_CalculateFail", false);
     }
 
     /// <summary>

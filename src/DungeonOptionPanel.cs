@@ -132,7 +132,7 @@ class DungeonOptionPanel : GameUIPanelBase
     void OnBtnLeaveClicked()
     {
         Singleton<DungeonManager>.GetInstance().LeaveDungeon();
-        GameUIManager.instance.ShowWindow("POp_Option");
+        GameUIManager.instance.ShowWindow("POp_Option", false);
     }
 
     /// <summary>
@@ -148,7 +148,7 @@ class DungeonOptionPanel : GameUIPanelBase
     void OnceMore()
     {
         Singleton<DungeonManager>.GetInstance().OnceMore();
-        GameUIManager.instance.ShowWindow("POp_Option");
+        GameUIManager.instance.ShowWindow("POp_Option", false);
     }
 
     /// <summary>
@@ -157,6 +157,6 @@ class DungeonOptionPanel : GameUIPanelBase
     void OnBtnNextDungeonClicked()
     {
         Singleton<DungeonManager>.GetInstance().NextDungeon();
-        GameUIManager.instance.ShowWindow("POp_Option");
+        GameUIManager.instance.ShowWindow("POp_Option", false);
     }
 }

@@ -22,6 +22,49 @@ namespace T3MsgHandle
             AddMessageHandler("DUNGN:CQ_DEATH_NUMBER", Singleton<CangQiongPKManager>.GetInstance().OnDeathNumber);
             AddMessageHandler("DUNGN:SKY_FIGHT_NUMBER", Singleton<SkyFightManager>.GetInstance().OnReportSkyFightNumber);
             AddMessageHandler("DUNGN:MULTI_ACTIVITY_OPEN", Singleton<TeamPvEManager>.GetInstance().OnMultiPveOpen);
+            AddMessageHandler("DUNGN:RECORDS", Singleton<DungeonManager>.GetInstance().SerialAllDungeonRecords);
+            AddMessageHandler("DUNGN:START", OnDungeonStart);
+            AddMessageHandler("DUNGN:FAIL", OnDungeonFail);
+            AddMessageHandler("DUNGN:EXIT", OnDungeonExit);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_DungeonState_Response, OnDungeonState);
+        }
+
+        /// <summary>
+        /// A run starts: sheet id (32 bits), Common.TDungeonType (32 bits), its seconds (32 bits).
+        /// </summary>
+        public static void OnDungeonStart(ref BitMemStream msg)
+        {
+            uint sheetId = 0, type = 0;
+            int seconds = 0;
+            msg.Serial(ref sheetId);
+            msg.Serial(ref type);
+            msg.Serial(ref seconds);
+            DungeonManager mgr = Singleton<DungeonManager>.GetInstance();
+            mgr.ResetStatistics(sheetId);
+            mgr.GetStatistics().SetTimeRemaining(seconds);
+            mgr.SetDunType((Common.TDungeonType)type);
+            mgr.SetPlaying(true);
+            RealSingleton<ClientEventManager>.GetInstance().AddEvent(Common.GameEventID.GEUIDungeonRunChanged);
+        }
+
+        /// <summary>The run failed (its time is out, or it was left): the fail window.</summary>
+        public static void OnDungeonFail(ref BitMemStream msg)
+        {
+            Singleton<DungeonManager>.GetInstance().SetDunFailed(true);
+            GameUIManager.instance.ShowWindow("PCF_CalculateFail", true, null);
+        }
+
+        /// <summary>The character is out of the dungeon.</summary>
+        public static void OnDungeonExit(ref BitMemStream msg)
+        {
+            Singleton<DungeonManager>.GetInstance().SetPlaying(false);
+            RealSingleton<ClientEventManager>.GetInstance().AddEvent(Common.GameEventID.GEUIDungeonRunChanged);
+        }
+
+        public static void OnDungeonState(ref BitMemStream msg)
+        {
+            PBDungeonState state = msg.ReadPB<PBDungeonState>();
+            Singleton<DungeonManager>.GetInstance().UpdateDungeonRecord2(state.sheet_id, state.clear_times, state.best_star, state.reward_got);
         }
 
         private static void Send(string name)

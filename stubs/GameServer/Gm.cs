@@ -13,6 +13,7 @@ namespace GameServer
             { "addExp", AddExp },
             { "addMoney", AddMoney },
             { "lineNum", (c, args) => { c.SendGeneric("BRANCH:LINE_NUM", w => w.U32((uint)World.Settings.Lines)); return true; } },
+            { "setEnergy", (c, args) => { if (!int.TryParse(args, out int energy) || energy < 0) return false; Set(c, ("ENERGY", energy)); return true; } },
         };
 
         public static void Register()
@@ -49,7 +50,7 @@ namespace GameServer
         }
 
         /// <summary>Experience added; each MAX_EXP of it is a level (up to 255).</summary>
-        static bool AddExp(GameConnection c, string args)
+        internal static bool AddExp(GameConnection c, string args)
         {
             Dictionary<string, long> info = c.Character.Info;
             if (!long.TryParse(args, out long exp) || exp <= 0)

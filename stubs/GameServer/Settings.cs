@@ -113,6 +113,8 @@ namespace GameServer
 
         public Shelf NpcShop { get; set; }
         public MallShop[] Mall { get; set; }
+        /// <summary>The seconds a run of each dungeon (by sheet name) lasts before it fails.</summary>
+        public Dictionary<string, int> DungeonSeconds { get; set; }
 
         public static Settings Load(string path)
         {

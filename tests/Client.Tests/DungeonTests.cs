@@ -1,0 +1,73 @@
+using Xunit;
+using static Client.Tests.LoginTests;
+
+namespace Client.Tests
+{
+    public class DungeonTests
+    {
+        const string P = "PDS_DungeonInformation/Anchor/Window/";
+        const string Fail = "PCF_CalculateFail/Anchor/Window/jiesuan2/lv1/b1";
+
+        internal static string[] InWorld(string account, string name, params string[] lines)
+        {
+            string[][] parts = new string[lines.Length + 2][];
+            parts[0] = EnterWorld(account, name);
+            parts[1] = new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" };
+            for (int i = 0; i < lines.Length; ++i)
+                parts[i + 2] = Chat(lines[i]);
+            return Join(parts);
+        }
+
+        // The dungeons window on the story tab, its first group, the n-th dungeon chosen.
+        static string[] Choose(int n)
+        {
+            return Join(Chat("/sys shwin PDS_DungeonInformation on"), new[]
+            {
+                "click " + P + "lv1/t_juqing", "wait 1", "click " + P + "lv2/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1", "wait 1",
+                "click " + P + "lv3/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it" + n, "wait 1",
+            });
+        }
+
+        static readonly string[] Enter = { "click " + P + "lv4/b2", "wait 1" };
+
+        // G1: the chapter's dungeons are listed with their levels; entering one above the
+        // character's level is refused by the server (no energy taken); at its level the run
+        // starts and takes the energy; the options window leaves it, which fails the run: the
+        // fail window, whose leave button takes the character out, and no window stays open.
+        [Fact]
+        public void DungeonIsChosenEnteredLeftAndFailed()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(InWorld("dgn001", "副本一"), Choose(2), new[] { "screen" }, Enter,
+                Chat("/sys level 20"), Choose(2), Enter, Choose(2), new[] { "screen" },
+                Chat("/sys shwin POp_Option on"), new[] { "screen", "click POp_Option/Anchor/Window/lv2/b2", "wait 6", "screen", "click " + Fail, "wait 1", "screen" })));
+            string list = Harness.Window(s[0], "PDS_DungeonInformation");
+            const string L = P + "lv3/sv/ExUIGrid/ExUIDragPanelContents/list_acc/";
+            Assert.Contains(P + "lv2/l1  label  第一章 初入仙境", list);
+            Assert.Contains(L + "it1/rl1/rt0  label  初入仙境", list);
+            Assert.Contains(L + "it2/rl1/rt0  label  仙女的馈赠", list);
+            Assert.Contains(L + "it2/rl2/rt0  label  20级", list);
+            Assert.Contains(P + "lv4/rl2/rt0  label  5/100", list);
+            Assert.Contains(P + "lv4/rl2/rt0  label  5/95", Harness.Window(s[1], "PDS_DungeonInformation"));
+            Assert.Contains("POp_Option/Anchor/Window/lv2/b2  button", Harness.Window(s[2], "POp_Option"));
+            Assert.Contains(Fail + "  button", Harness.Window(s[3], "PCF_CalculateFail"));
+            Assert.Null(Harness.Window(s[3], "POp_Option"));
+            Assert.Null(Harness.Window(s[4], "PCF_CalculateFail"));
+            Assert.Null(Harness.Window(s[4], "POp_Option"));
+        }
+
+        // G1 rules: without the energy that the dungeon costs the client asks to get energy and
+        // enters nothing; a run whose time is out fails without being left.
+        [Fact]
+        public void NoEnergyIsRefusedAndARunFailsWhenItsTimeIsOut()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(InWorld("dgn002", "副本二", "/sys level 20", "/sys energy 3"), Choose(2), Enter, new[] { "screen", "click PAF_Affirm/Anchor/Window/b3" },
+                Choose(2), new[] { "screen" }, Choose(1), Enter, new[] { "wait 4", "screen", "wait 9", "screen" })));
+            Assert.Contains("体力不足，是否补充体力？", Harness.Window(s[0], "PAF_Affirm"));
+            Assert.Contains(P + "lv4/rl2/rt0  label  5/3", Harness.Window(s[1], "PDS_DungeonInformation"));
+            Assert.Null(Harness.Window(s[2], "PCF_CalculateFail"));
+            Assert.NotNull(Harness.Window(s[3], "PCF_CalculateFail"));
+        }
+    }
+}
