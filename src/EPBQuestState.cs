@@ -1,6 +1,6 @@
 public enum EPBQuestState
 {
-    pbqsCanAccept = 0,
+    pbqsCanAccept = 1,
     pbqsConditionMet,
     pbqsFinished,
 }

@@ -76,6 +76,7 @@ namespace GameServer
             Ranks.Register();
             Activities.Register();
             Dungeons.Register();
+            Quests.Register();
             Thread thread = new Thread(() =>
             {
                 while (true)

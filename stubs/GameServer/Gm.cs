@@ -90,6 +90,7 @@ namespace GameServer
                 }
             });
             Attributes.Update(c);
+            Quests.Update(c);
         }
     }
 }

@@ -64,6 +64,26 @@ namespace GameServer
         public Shelf[] Shelves { get; set; }
     }
 
+    /// <summary>
+    /// A quest: its id, type (Common.enQuestType), the string keys of its title, description and
+    /// goal, its goal (the level to reach), the quest that must be handed in first (0: none), the
+    /// NPC aliases that give and take it, its rewards and whether it may be given up.
+    /// </summary>
+    public class QuestDef
+    {
+        public uint Id { get; set; }
+        public uint Type { get; set; }
+        public string Title { get; set; }
+        public string Desc { get; set; }
+        public string Goal { get; set; }
+        public int Level { get; set; }
+        public uint After { get; set; }
+        public uint NpcAccept { get; set; }
+        public uint NpcCommit { get; set; }
+        public StartingItem[] Rewards { get; set; }
+        public bool MayGiveup { get; set; }
+    }
+
     public class Settings
     {
         public int HttpPort { get; set; }
@@ -113,6 +133,7 @@ namespace GameServer
 
         public Shelf NpcShop { get; set; }
         public MallShop[] Mall { get; set; }
+        public QuestDef[] Quests { get; set; }
         /// <summary>The seconds a run of each dungeon (by sheet name) lasts before it fails.</summary>
         public Dictionary<string, int> DungeonSeconds { get; set; }
 

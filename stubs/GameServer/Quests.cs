@@ -1,0 +1,162 @@
+// Stands in for the game's server (game server): the quests of the settings, each character's quest states (can accept, accepted, can hand in, handed in), sent as the can-accept, accepted and daily lists; accepting, handing in (refused while the goal is not reached), giving up, and the states that follow the character's level.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Common;
+using ZentaRix;
+
+namespace GameServer
+{
+    public static class Quests
+    {
+        /// <summary>The quest states as enQuestState numbers them.</summary>
+        const uint CanAccept = (uint)enQuestState.enCanAcc, Running = (uint)enQuestState.enCannotCommit, Done = (uint)enQuestState.enCanCommit;
+        const uint HandedIn = 100;
+
+        /// <summary>Each character's quest states by quest id (a quest not there has not been offered).</summary>
+        static readonly Dictionary<uint, Dictionary<uint, uint>> sStates = new Dictionary<uint, Dictionary<uint, uint>>();
+
+        static IEnumerable<QuestDef> All { get { return World.Settings.Quests ?? new QuestDef[0]; } }
+
+        public static void Register()
+        {
+            GameConnection.OnProto(EDalrotecMessageId.MSG_SceneReady_Request, (c, pb) => SendAll(c));
+            GameConnection.OnProto(EDalrotecMessageId.MSG_QuestAccept_Request, (c, pb) => Accept(c, Id(pb)));
+            GameConnection.OnProto(EDalrotecMessageId.MSG_QuestCommit_Request, (c, pb) => HandIn(c, Id(pb), false));
+            GameConnection.OnProto(EDalrotecMessageId.MSG_DailyCommit_Request, (c, pb) => HandIn(c, Id(pb), true));
+            GameConnection.OnProto(EDalrotecMessageId.MSG_QuestAbandon_Request, (c, pb) => GiveUp(c, Id(pb)));
+        }
+
+        static uint Id(MemoryStream pb)
+        {
+            return ProtoBuf.Serializer.Deserialize<PBQuest>(pb).quest_id;
+        }
+
+        static bool Daily(QuestDef q)
+        {
+            return q.Type == (uint)enQuestType.MISSION_TYPE_DAILY;
+        }
+
+        /// <summary>
+        /// The character's states, brought up to date: a quest whose first quest is handed in is
+        /// offered (a daily one runs at once), and a running quest whose level is reached is done
+        /// (and a done one below it runs again).
+        /// </summary>
+        static Dictionary<uint, uint> States(Character ch)
+        {
+            if (!sStates.TryGetValue(ch.Id, out Dictionary<uint, uint> states))
+                sStates[ch.Id] = states = new Dictionary<uint, uint>();
+            foreach (QuestDef q in All)
+            {
+                if (!states.ContainsKey(q.Id) && (q.After == 0 || states.GetValueOrDefault(q.After) == HandedIn))
+                    states[q.Id] = Daily(q) ? Running : CanAccept;
+                if (states.TryGetValue(q.Id, out uint state) && (state == Running || state == Done))
+                    states[q.Id] = ch.Level >= q.Level ? Done : Running;
+            }
+            return states;
+        }
+
+        static PBQuest Pb(QuestDef q, uint state, Character ch)
+        {
+            PBQuest pb = new PBQuest
+            {
+                quest_id = q.Id, quest_state = state, quest_type = q.Type, quest_title = q.Title, quest_desc = q.Desc,
+                npc_accept = q.NpcAccept, npc_commit = q.NpcCommit, may_giveup = q.MayGiveup,
+                goal = new PBGoal { dyn_str = new PBDynStr { str_name = q.Goal }, process_str = System.Math.Min(ch.Level, (uint)q.Level) + "/" + q.Level },
+            };
+            foreach (StartingItem reward in q.Rewards ?? new StartingItem[0])
+                pb.rewards.Add(new PBReward { sheet_id = World.SheetId(reward.Sheet), quantity = reward.Quantity });
+            return pb;
+        }
+
+        static void Send(GameConnection c, EDalrotecMessageId id, enOpType op, IEnumerable<QuestDef> quests)
+        {
+            Dictionary<uint, uint> states = States(c.Character);
+            PBQuestChangeResponse answer = new PBQuestChangeResponse { op_type = (uint)op };
+            answer.quest_list.AddRange(quests.Select(q => Pb(q, states.GetValueOrDefault(q.Id), c.Character)));
+            c.SendProto(id, answer);
+        }
+
+        /// <summary>The can-accept, accepted and daily lists (INIT).</summary>
+        static void SendAll(GameConnection c)
+        {
+            if (c.Character == null)
+                return;
+            Dictionary<uint, uint> states = States(c.Character);
+            Send(c, EDalrotecMessageId.MSG_QuestCanAcc_Response, enOpType.enINIT, All.Where(q => !Daily(q) && states.GetValueOrDefault(q.Id) == CanAccept));
+            Send(c, EDalrotecMessageId.MSG_QuestAccepted_Response, enOpType.enINIT, All.Where(q => !Daily(q) && (states.GetValueOrDefault(q.Id) == Running || states.GetValueOrDefault(q.Id) == Done)));
+            Send(c, EDalrotecMessageId.MSG_Daily_RESPONSE, enOpType.enINIT, All.Where(q => Daily(q) && (states.GetValueOrDefault(q.Id) == Running || states.GetValueOrDefault(q.Id) == Done)));
+        }
+
+        /// <summary>
+        /// After a level change: the running or done quests whose state changed (MODIFY), and the
+        /// can-accept list again when it changed.
+        /// </summary>
+        public static void Update(GameConnection c)
+        {
+            if (c.Character == null)
+                return;
+            Dictionary<uint, uint> before = new Dictionary<uint, uint>(sStates.GetValueOrDefault(c.Character.Id) ?? new Dictionary<uint, uint>());
+            Dictionary<uint, uint> after = States(c.Character);
+            List<QuestDef> changed = All.Where(q => before.GetValueOrDefault(q.Id) != after.GetValueOrDefault(q.Id)).ToList();
+            if (changed.Count == 0)
+                return;
+            Send(c, EDalrotecMessageId.MSG_QuestAccepted_Response, enOpType.enMODIFY, changed.Where(q => !Daily(q)));
+            Send(c, EDalrotecMessageId.MSG_Daily_RESPONSE, enOpType.enMODIFY, changed.Where(Daily));
+        }
+
+        static void Accept(GameConnection c, uint id)
+        {
+            QuestDef q = All.FirstOrDefault(d => d.Id == id);
+            if (c.Character == null || q == null || Daily(q) || States(c.Character).GetValueOrDefault(id) != CanAccept)
+                return;
+            States(c.Character)[id] = Running;
+            Send(c, EDalrotecMessageId.MSG_QuestCanAcc_Response, enOpType.enDELETE, new[] { q });
+            Send(c, EDalrotecMessageId.MSG_QuestAccepted_Response, enOpType.enAPPEND, new[] { q });
+        }
+
+        /// <summary>
+        /// Handing in a quest whose goal is reached: its rewards, the quest gone from its list and
+        /// the quests that it opens offered. One not done is refused (QUEST_NOT_DONE).
+        /// </summary>
+        static void HandIn(GameConnection c, uint id, bool daily)
+        {
+            QuestDef q = All.FirstOrDefault(d => d.Id == id);
+            if (c.Character == null || q == null || Daily(q) != daily)
+                return;
+            Dictionary<uint, uint> states = States(c.Character);
+            if (states.GetValueOrDefault(id) != Done)
+            {
+                c.SendMsgKey("QUEST_NOT_DONE");
+                return;
+            }
+            states[id] = HandedIn;
+            const int Money = (int)FenteDex.T3MoneyType.UNBOUND_MONEY;
+            foreach (StartingItem reward in q.Rewards ?? new StartingItem[0])
+            {
+                if (reward.Sheet == "money.sitem")
+                    Items.SetMoney(c, Money, Items.Money(c.Character, Money) + reward.Quantity);
+                else
+                    Items.Give(c, World.SheetId(reward.Sheet), reward.Quantity);
+            }
+            Send(c, daily ? EDalrotecMessageId.MSG_Daily_RESPONSE : EDalrotecMessageId.MSG_QuestAccepted_Response, enOpType.enDELETE, new[] { q });
+            List<QuestDef> opened = All.Where(d => d.After == id && !Daily(d)).ToList();
+            if (opened.Count > 0)
+            {
+                Send(c, EDalrotecMessageId.MSG_QuestCanAcc_Response, enOpType.enINIT, All.Where(d => !Daily(d) && states.GetValueOrDefault(d.Id) == CanAccept));
+            }
+        }
+
+        /// <summary>An accepted quest that may be given up is offered again.</summary>
+        static void GiveUp(GameConnection c, uint id)
+        {
+            QuestDef q = All.FirstOrDefault(d => d.Id == id);
+            Dictionary<uint, uint> states = c.Character == null ? null : States(c.Character);
+            if (q == null || states == null || !q.MayGiveup || (states.GetValueOrDefault(id) != Running && states.GetValueOrDefault(id) != Done))
+                return;
+            states[id] = CanAccept;
+            Send(c, EDalrotecMessageId.MSG_QuestAccepted_Response, enOpType.enDELETE, new[] { q });
+            Send(c, EDalrotecMessageId.MSG_QuestCanAcc_Response, enOpType.enINIT, All.Where(d => !Daily(d) && states.GetValueOrDefault(d.Id) == CanAccept));
+        }
+    }
+}
