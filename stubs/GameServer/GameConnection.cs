@@ -77,6 +77,7 @@ namespace GameServer
             Activities.Register();
             Dungeons.Register();
             Quests.Register();
+            Pvp.Register();
             Thread thread = new Thread(() =>
             {
                 while (true)
