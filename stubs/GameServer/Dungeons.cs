@@ -195,6 +195,16 @@ namespace GameServer
             Clear(c, run.Dungeon, used * 3 <= all ? 3 : used * 3 <= all * 2 ? 2 : 1);
         }
 
+        /// <summary>The character's run is over without a fail (what is left is leaving it).</summary>
+        public static void Finish(GameConnection c)
+        {
+            if (c.Character != null && sRuns.TryGetValue(c.Character.Id, out Run run) && !run.Over)
+            {
+                run.Over = true;
+                run.Timer.Dispose();
+            }
+        }
+
         /// <summary>Counts a clear of the dungeon with that star, gives its exp and sends the record.</summary>
         public static void Clear(GameConnection c, Dungeon d, int star)
         {

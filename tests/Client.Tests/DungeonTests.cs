@@ -56,6 +56,19 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[4], "POp_Option"));
         }
 
+        // G3: the world boss window lists the world boss activity of the server's activities with
+        // its level and the times joined today.
+        [Fact]
+        public void WorldBossActivityIsListed()
+        {
+            using Harness h = new Harness().StartServer();
+            string boss = Harness.Window(h.Play(Join(InWorld("wbs001", "首领一", "/sys shwin PWD_WorldDungeon on"), new[] { "wait 1", "screen" })), "PWD_WorldDungeon");
+            const string L = "PWD_WorldDungeon/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/";
+            Assert.Contains(L + "l1  label  世界首领", boss);
+            Assert.Contains(L + "l2  label  30级", boss);
+            Assert.Contains(L + "rl1/rt0  label  0/1", boss);
+        }
+
         // G1 rules: without the energy that the dungeon costs the client asks to get energy and
         // enters nothing; a run whose time is out fails without being left.
         [Fact]
