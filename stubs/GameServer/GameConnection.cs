@@ -75,6 +75,9 @@ namespace GameServer
             Friends.Register();
             Ranks.Register();
             Activities.Register();
+            Dungeons.Register();
+            Quests.Register();
+            Pvp.Register();
             Thread thread = new Thread(() =>
             {
                 while (true)
