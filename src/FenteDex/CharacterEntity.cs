@@ -206,8 +206,13 @@ namespace FenteDex
                 case SpeedGameRT_VProperty.RTVP_Bars:
                     UnionBars bars = new UnionBars();
                     bars.BarsValue = value;
+                    int lost = mBars.HpCurrent - bars.ValueCurrent;
                     mBars.HpMax = bars.ValueMax;
                     mBars.HpCurrent = bars.ValueCurrent;
+                    if (lost > 0)
+                    {
+                        OnHurt(lost);
+                    }
                     break;
                 case SpeedGameRT_VProperty.RTVP_Name:
                     mName = strValue ?? string.Empty;
@@ -229,6 +234,26 @@ namespace FenteDex
                 default:
                     base.ApplyVisualProperty(gameCycle, prop, value, strValue);
                     break;
+            }
+        }
+
+        /// <summary>
+        /// The damage floats over the entity; a blow on the user's target counts in its hits in a
+        /// row.
+        /// </summary>
+        private void OnHurt(int damage)
+        {
+            ClientEvent e = RealSingleton<ClientEventManager>.GetInstance().AddEvent(GameEventID.GEUIAddHeadDynamicPanel);
+            if (e != null)
+            {
+                e.AddParameter(mSlot);
+                e.AddParameter(damage.ToString());
+                e.AddParameter("AttackDamage");
+            }
+            UserEntity user = Singleton<EntityManager>.GetInstance().GetUserEntity();
+            if (user != null && user != this && user.Selection == mSlot)
+            {
+                user.AddCombatHit();
             }
         }
 

@@ -52,7 +52,8 @@ namespace FenteDex
         }
 
         /// <summary>
-        /// Makes a new user entity ready for the AI; drops the selection when its entity is gone.
+        /// Makes a new user entity ready for the AI; drops the selection when its entity is gone;
+        /// lets the auto battle act.
         /// </summary>
         public void OnUpdate(float deltaTime)
         {
@@ -66,6 +67,7 @@ namespace FenteDex
             {
                 user.Selection = 255;
             }
+            Singleton<AutoBattleManager>.GetInstance().OnUpdate();
         }
 
         public float GetDistanceProx(CharacterEntity entity)

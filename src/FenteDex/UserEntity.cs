@@ -32,6 +32,7 @@ namespace FenteDex
         }
 
         private const float RunSpeed = 6.0f;
+        private const float CombatHitsInterval = 3.0f;
 
         public static string UserName = string.Empty;
         public static RespawnInfo UserRespawnInfo = new RespawnInfo();
@@ -50,6 +51,8 @@ namespace FenteDex
         private Vector3 mMoveDir;
         private bool mFollowDir;
         private float mSpeedModifier = 1.0f;
+        private int mCombatHits;
+        private float mLastHitTime = -CombatHitsInterval;
 
         public UserEntity()
         {
@@ -291,8 +294,20 @@ namespace FenteDex
             ShowAttributeChanged((battleScore - oldValue).ToString(), "BattleScoreChange");
         }
 
+        /// <summary>
+        /// A blow of the user on its target: within CombatHitsInterval of the last one it adds to
+        /// the hits in a row, else they start again at 1.
+        /// </summary>
+        public void AddCombatHit()
+        {
+            mCombatHits = Time.time - mLastHitTime <= CombatHitsInterval ? mCombatHits + 1 : 1;
+            mLastHitTime = Time.time;
+            PostEvent(GameEventID.CECombatHitsChanged, mCombatHits);
+        }
+
         public void clearMaxCombatHits()
         {
+            mCombatHits = 0;
             PostEvent(GameEventID.CECombatHitsChanged, 0);
         }
         #endregion
@@ -310,6 +325,7 @@ namespace FenteDex
             {
                 Stop();
                 GameUIManager.instance.ShowWindow("PRI_Resurrection", true);
+                Singleton<AutoBattleManager>.GetInstance().OnUserDeath();
             }
             else if (wasDead && !EntityIsDead())
             {
@@ -476,22 +492,37 @@ namespace FenteDex
 
         #region fight
         /// <summary>
-        /// Casts the skill of that phrase slot (the default attack when none) on the selection.
+        /// Casts the skill of that phrase slot (the default attack when none) on the selection; a
+        /// selection that cannot be attacked gives way to the nearest monster. Without a target,
+        /// or while the skill cools down, nothing is cast; a cast starts the skill's cooldown.
         /// </summary>
         public void AttackImpl(int phraseSlot = 0, int level = 0, bool xpSkill = false)
         {
-            if (EntityIsDead())
+            UserController controller = Singleton<UserController>.GetInstance();
+            CharacterEntity target = Singleton<EntityManager>.GetInstance().GetEntity(Selection) as CharacterEntity;
+            if (target == null || target == this || !target.CanBeAttack())
+            {
+                target = controller.GetNearAuthenticMonsterEntity();
+                if (target != null)
+                {
+                    Selection = target.GetSlot();
+                }
+            }
+            Phrase phrase = Singleton<PhraseManager>.GetInstance().GetPhraseBySlot(phraseSlot);
+            bool inAttackState = false;
+            if (!controller.UserCanAttack(ref inAttackState, phrase))
             {
                 return;
             }
-            EntityCL target = Singleton<EntityManager>.GetInstance().GetEntity(Selection);
-            if (target != null && target != this)
-            {
-                Dir(target.GetPosition() - GetPosition());
-            }
+            Dir(target.GetPosition() - GetPosition());
             Stop();
             mAttackTime = Time.time;
             MsgPhrase.SendExecutePhrase((byte)phraseSlot, Selection, (byte)level, xpSkill);
+            if (phrase != null)
+            {
+                phrase.CDTime = phrase.MaxCDTime;
+                Singleton<ShortcutManager>.GetInstance().SetPhraseCDTime((short)phraseSlot);
+            }
             SetAnimation(TAnimStateStateId.Attack1);
         }
 

@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): keeps each character's phrase book (its skills' levels) and skill bar (SHORTCUT), sends them at enter-world, raises a skill on PHRASE:LEARN and sets the bar on SHORTCUT:OPT.
+// Stands in for the game's server (game server): keeps each character's phrase book (its skills' levels) and skill bar (SHORTCUT), sends them at enter-world (a new bar holds the common attack), raises a skill on PHRASE:LEARN and sets the bar on SHORTCUT:OPT.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -104,11 +104,23 @@ namespace GameServer
             });
         }
 
+        /// <summary>A new bar holds the common attack (phrase slot 1) on shortcut 1.</summary>
         static (uint Sheet, int Param)[] Bar(Character ch)
         {
             if (!sBars.TryGetValue(ch.Id, out var bar))
+            {
                 sBars[ch.Id] = bar = new (uint, int)[ZenraLix.DBNodeCount.SHORTCUT__COUNT];
+                if (Learnt(ch, 1))
+                    bar[1] = (sBricks[(Skills(ch)[1], Levels(ch)[1])].Phrase, 1);
+            }
             return bar;
+        }
+
+        /// <summary>Whether the skill of that phrase slot is learnt (its level above 0).</summary>
+        public static bool Learnt(Character ch, int slot)
+        {
+            int[] levels = Levels(ch);
+            return slot >= 0 && slot < levels.Length && levels[slot] > 0;
         }
 
         static void SendShortcut(GameConnection c, int index, (uint Sheet, int Param) s)

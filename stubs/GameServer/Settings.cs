@@ -64,6 +64,18 @@ namespace GameServer
         public Shelf[] Shelves { get; set; }
     }
 
+    /// <summary>A monster of a scene: its sheet, where it stands (millimetres), its hit points, attack and respawn time.</summary>
+    public class MonsterSpawn
+    {
+        public int Map { get; set; }
+        public string Sheet { get; set; }
+        public int X { get; set; }
+        public int Y { get; set; }
+        public int Hp { get; set; }
+        public int Attack { get; set; }
+        public int RespawnSeconds { get; set; }
+    }
+
     public class Settings
     {
         public int HttpPort { get; set; }
@@ -113,6 +125,8 @@ namespace GameServer
 
         public Shelf NpcShop { get; set; }
         public MallShop[] Mall { get; set; }
+        /// <summary>The monsters of the scenes.</summary>
+        public MonsterSpawn[] Monsters { get; set; }
 
         public static Settings Load(string path)
         {

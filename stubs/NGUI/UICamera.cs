@@ -63,6 +63,7 @@ public class UICamera : MonoBehaviour
             currentCamera = mainCamera;
             lastTouchPosition = currentCamera.WorldToScreenPoint(go.transform.position);
         }
+        Input.ClickMouseButton(0);
         MouseOrTouch touch = new MouseOrTouch();
         touch.pos = lastTouchPosition;
         touch.current = go;

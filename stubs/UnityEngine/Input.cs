@@ -40,6 +40,12 @@ namespace UnityEngine
             (down ? sButtonDown : sButtonUp)[button] = Time.frameCount + 1;
         }
 
+        // A click that the UI camera delivers at once: the button went down and up in this frame.
+        public static void ClickMouseButton(int button)
+        {
+            sButtonDown[button] = sButtonUp[button] = Time.frameCount;
+        }
+
         public static void SetKey(KeyCode key, bool down)
         {
             if (down ? !sKeyHeld.Add(key) : !sKeyHeld.Remove(key)) return;
