@@ -188,8 +188,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The character's hit points (0 to its most); at 0 it dies, and its free respawn at the
-        /// respawn point is offered (CHARACTER_INFO:RESPAWN:POINT).
+        /// The character's hit points (0 to its most); at 0 it dies (its free respawn at the
+        /// respawn point, CHARACTER_INFO:RESPAWN:POINT, is offered from the start).
         /// </summary>
         public static void SetHp(GameConnection c, int hp)
         {
@@ -200,7 +200,6 @@ namespace GameServer
                 Send(c, ch.Map, 0, (SpeedGameRT_VProperty.RTVP_Bars, Bars(ch.Hp, ch.MaxHp)));
                 return;
             }
-            Gm.Set(c, ("RESPAWN:POINT", 1));
             Send(c, ch.Map, 0, (SpeedGameRT_VProperty.RTVP_Bars, Bars(0, ch.MaxHp)), (SpeedGameRT_VProperty.RTVP_Mode, (long)MBEHAV.EMode.DEATH));
         }
 
@@ -214,7 +213,6 @@ namespace GameServer
             ch.Hp = ch.MaxHp;
             ch.X = s.StartPosition[0];
             ch.Y = s.StartPosition[1];
-            Gm.Set(c, ("RESPAWN:POINT", 0));
             Send(c, ch.Map, 0, (SpeedGameRT_VProperty.RTVP_PositionX, ((long)(ch.Y / 10) << 32) | (uint)(ch.X / 10)),
                 (SpeedGameRT_VProperty.RTVP_Bars, Bars(ch.Hp, ch.MaxHp)), (SpeedGameRT_VProperty.RTVP_Mode, (long)MBEHAV.EMode.NORMAL));
         }

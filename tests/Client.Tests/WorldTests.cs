@@ -67,6 +67,32 @@ namespace Client.Tests
             Assert.Equal(0, ch.S32());
         }
 
+        const string Attack = "click PSB_SkillBar/Anchor/Window/dungeon/it0/b1";
+
+        // W2: the skill bar's common attack (its button opened by GM openfunc, as the new-function
+        // guide does) takes the 48 of a level 1 attack from the nearest 山妖 (100 hit points): the
+        // damage floats over it and the hits in a row count. At once again it is cooling down:
+        // refused. The third blow kills it; with no monster left in reach a cast is refused. At 0
+        // hit points the respawn window offers the free respawn, which brings the character back.
+        [Fact]
+        public void SkillBarAttackKillsAMonsterAndDeathIsRespawned()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(EnterWorld("wld004", "战士"), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" },
+                Chat("/sys openfunc 22"), new[] { Attack, "wait 0.2", "screen", Attack, "wait 0.2", "screen",
+                    "wait 1", Attack, "wait 1.2", Attack, "wait 1.2", Attack, "wait 0.3", "screen" },
+                Chat("/sys hp 0"), new[] { "screen", "click PRI_Resurrection/Window/lv1/respawn0/b_ok_0", "wait 1", "screen" })));
+            Assert.Contains("PHN_HeadName/Anchor_TL/Window/  label  48", s[0]);
+            Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  1", s[0]);
+            Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  1", s[1]);
+            Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  3", s[2]);
+            Assert.DoesNotContain("PHN_HeadName/Anchor_TL/Window/  label", s[2]);
+            string respawn = Harness.Window(s[3], "PRI_Resurrection");
+            Assert.Contains("lv1/respawn0/$l1  label  允许复活", respawn);
+            Assert.Contains("lv1/l1/rt0  label  你已死亡，请选择复活方式", respawn);
+            Assert.Null(Harness.Window(s[4], "PRI_Resurrection"));
+        }
+
         // The fields of CONNECTION:USER_CHARS that the game server sends to a new login of account (on the server that the client chose).
         static GS.BitReader UserChars(Harness h, string account)
         {
