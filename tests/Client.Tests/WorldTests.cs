@@ -93,6 +93,32 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[4], "PRI_Resurrection"));
         }
 
+        const string Guaji = "PGS_GuajiSetting/Anchor/Window/lv1/";
+        const string Setting = "PGJ_GuaJi/Anchor/Window/";
+
+        // W3: the auto battle switch shows on entering the map; its settings (targets in reach
+        // instead of the whole map, medicine below 50%) are kept and shown again. Switched on, the
+        // client's AI attacks the 山妖 by itself until it dies (three hits in a row); switched off,
+        // the switch offers to start again.
+        [Fact]
+        public void AutoBattleIsSetUpAndFightsByItself()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(EnterWorld("wld005", "挂机"), new[] { "screen",
+                "click " + Guaji + "b2", "wait 0.3", "click " + Setting + "t1/z1/ro1", "type " + Setting + "t3/z1/Input/ss1 50",
+                "click " + Setting + "lv0/b1", "wait 0.3", "click " + Guaji + "b2", "wait 0.3", "screen", "click " + Setting + "lv1/b2",
+                "click " + Guaji + "b1", "wait 3.5", "screen", "click " + Guaji + "b1", "wait 0.3", "screen" })));
+            Assert.Contains(Guaji + "b1  button  开始挂机", s[0]);
+            string setting = Harness.Window(s[1], "PGJ_GuaJi");
+            Assert.Contains("t1/z1/ro1  checkbox  [x]", setting);
+            Assert.Contains("t1/z2/ro1  checkbox  [ ]", setting);
+            Assert.Contains("t3/z1/Input/ss1  input  \"50\"", setting);
+            Assert.Contains("挂机设置已保存", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.Contains(Guaji + "b1  button  取消挂机", s[2]);
+            Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  3", s[2]);
+            Assert.Contains(Guaji + "b1  button  开始挂机", s[3]);
+        }
+
         // The fields of CONNECTION:USER_CHARS that the game server sends to a new login of account (on the server that the client chose).
         static GS.BitReader UserChars(Harness h, string account)
         {
