@@ -3,12 +3,29 @@ using ZenraLix;
 namespace T3MsgHandle
 {
     /// <summary>
-    /// Talk with NPCs and the services they offer, named "BOTCHAT:...".
+    /// Talk with NPCs and the services they offer, named "BOTCHAT:..."; the answers tell what the
+    /// NPCs say and that the functions of the one talked to are ready.
     /// </summary>
     public class MsgBotChat : MsgSuperFather
     {
         public override void RegisterMessageHandler()
         {
+            AddMessageHandler("BOTCHAT:NPC_FUNCTION", OnNpcFunction);
+            AddDalrotecMessageHandler(ZentaRix.EDalrotecMessageId.MSG_NPCInfo_Response, FenteDex.Singleton<NPCManager>.GetInstance().OnNPCInfoResponse);
+        }
+
+        /// <summary>
+        /// The server's answer to getNpcFunctionInfo (the NPC's sheet name): the function list of
+        /// the NPC talked to is ready.
+        /// </summary>
+        public void OnNpcFunction(ref BitMemStream impulse)
+        {
+            string npcName = string.Empty;
+            impulse.Serial(ref npcName);
+            if (npcName == FenteDex.Singleton<NpcFunctionManager>.GetInstance().GetCurrentNpcName())
+            {
+                FenteDex.RealSingleton<FenteDex.ClientEventManager>.GetInstance().AddEvent(Common.GameEventID.GENpcFuncInfoReady);
+            }
         }
 
         private static void Send(string name)

@@ -76,6 +76,7 @@ namespace GameServer
             Ranks.Register();
             Activities.Register();
             Combat.Register();
+            Npcs.Register();
             Thread thread = new Thread(() =>
             {
                 while (true)

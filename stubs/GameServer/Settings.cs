@@ -76,6 +76,17 @@ namespace GameServer
         public int RespawnSeconds { get; set; }
     }
 
+    /// <summary>An NPC of a scene: its sheet, alias, where it stands (millimetres) and its welcome (a string key).</summary>
+    public class NpcSpawn
+    {
+        public int Map { get; set; }
+        public string Sheet { get; set; }
+        public uint Alias { get; set; }
+        public int X { get; set; }
+        public int Y { get; set; }
+        public string Welcome { get; set; }
+    }
+
     public class Settings
     {
         public int HttpPort { get; set; }
@@ -127,6 +138,8 @@ namespace GameServer
         public MallShop[] Mall { get; set; }
         /// <summary>The monsters of the scenes.</summary>
         public MonsterSpawn[] Monsters { get; set; }
+        /// <summary>The NPCs of the scenes.</summary>
+        public NpcSpawn[] Npcs { get; set; }
 
         public static Settings Load(string path)
         {

@@ -119,6 +119,30 @@ namespace Client.Tests
             Assert.Contains(Guaji + "b1  button  开始挂机", s[3]);
         }
 
+        const string Talk = "click PSB_SkillBar/Anchor/Window/city/it0/b1";
+        const string Funcs = "PNP_NPC/Anchor/Window/ql/sv/ExUIGrid/ExUIDragPanelContents/list_quest/";
+
+        // W6: the skill bar's talk button talks to the nearest NPC of the scene, 土地公: its window
+        // lists the functions the server says are ready, and a function opens its window (the
+        // skill window; the NPC shop with the server's goods); the last entry takes leave.
+        [Fact]
+        public void NpcTalkListsItsFunctionsWhichOpenTheirWindows()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(EnterWorld("wld006", "访客"), new[] { Talk, "wait 1", "screen",
+                "click " + Funcs + "it2", "wait 0.5", "screen", "click PSi_Skill/Anchor/Window/lv0/back1/b1", "wait 0.3",
+                Talk, "wait 1", "click " + Funcs + "it1", "wait 1.5", "screen", Talk, "wait 1", "click " + Funcs + "it3", "wait 0.3", "screen" })));
+            string npc = Harness.Window(s[0], "PNP_NPC");
+            Assert.Contains("r_name/rt0  label  土地公", npc);
+            Assert.Contains(Funcs + "it1  button  购买物品", npc);
+            Assert.Contains(Funcs + "it2  button  学习技能", npc);
+            Assert.Contains(Funcs + "it3  button  告辞", npc);
+            Assert.NotNull(Harness.Window(s[1], "PSi_Skill"));
+            Assert.Null(Harness.Window(s[1], "PNP_NPC"));
+            Assert.Contains("lv1/l1  label  杂货铺", Harness.Window(s[2], "PNS_NPCShop"));
+            Assert.Null(Harness.Window(s[3], "PNP_NPC"));
+        }
+
         // The fields of CONNECTION:USER_CHARS that the game server sends to a new login of account (on the server that the client chose).
         static GS.BitReader UserChars(Harness h, string account)
         {
