@@ -78,6 +78,8 @@ namespace GameServer
             Dungeons.Register();
             Quests.Register();
             Pvp.Register();
+            Combat.Register();
+            Npcs.Register();
             Thread thread = new Thread(() =>
             {
                 while (true)

@@ -106,6 +106,29 @@ namespace GameServer
         public bool MayGiveup { get; set; }
     }
 
+    /// <summary>A monster of a scene: its sheet, where it stands (millimetres), its hit points, attack and respawn time.</summary>
+    public class MonsterSpawn
+    {
+        public int Map { get; set; }
+        public string Sheet { get; set; }
+        public int X { get; set; }
+        public int Y { get; set; }
+        public int Hp { get; set; }
+        public int Attack { get; set; }
+        public int RespawnSeconds { get; set; }
+    }
+
+    /// <summary>An NPC of a scene: its sheet, alias, where it stands (millimetres) and its welcome (a string key).</summary>
+    public class NpcSpawn
+    {
+        public int Map { get; set; }
+        public string Sheet { get; set; }
+        public uint Alias { get; set; }
+        public int X { get; set; }
+        public int Y { get; set; }
+        public string Welcome { get; set; }
+    }
+
     public class Settings
     {
         public int HttpPort { get; set; }
@@ -167,6 +190,10 @@ namespace GameServer
         public QuestDef[] Quests { get; set; }
         /// <summary>The seconds a run of each dungeon (by sheet name) lasts before it fails.</summary>
         public Dictionary<string, int> DungeonSeconds { get; set; }
+        /// <summary>The monsters of the scenes.</summary>
+        public MonsterSpawn[] Monsters { get; set; }
+        /// <summary>The NPCs of the scenes.</summary>
+        public NpcSpawn[] Npcs { get; set; }
 
         public static Settings Load(string path)
         {

@@ -67,6 +67,82 @@ namespace Client.Tests
             Assert.Equal(0, ch.S32());
         }
 
+        const string Attack = "click PSB_SkillBar/Anchor/Window/dungeon/it0/b1";
+
+        // W2: the skill bar's common attack (its button opened by GM openfunc, as the new-function
+        // guide does) takes the 48 of a level 1 attack from the nearest 山妖 (100 hit points): the
+        // damage floats over it and the hits in a row count. At once again it is cooling down:
+        // refused. The third blow kills it; with no monster left in reach a cast is refused. At 0
+        // hit points the respawn window offers the free respawn, which brings the character back.
+        [Fact]
+        public void SkillBarAttackKillsAMonsterAndDeathIsRespawned()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(EnterWorld("wld004", "战士"), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" },
+                Chat("/sys openfunc 22"), new[] { Attack, "wait 0.2", "screen", Attack, "wait 0.2", "screen",
+                    "wait 1", Attack, "wait 1.2", Attack, "wait 1.2", Attack, "wait 0.3", "screen" },
+                Chat("/sys hp 0"), new[] { "screen", "click PRI_Resurrection/Window/lv1/respawn0/b_ok_0", "wait 1", "screen" })));
+            Assert.Contains("PHN_HeadName/Anchor_TL/Window/  label  48", s[0]);
+            Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  1", s[0]);
+            Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  1", s[1]);
+            Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  3", s[2]);
+            Assert.DoesNotContain("PHN_HeadName/Anchor_TL/Window/  label", s[2]);
+            string respawn = Harness.Window(s[3], "PRI_Resurrection");
+            Assert.Contains("lv1/respawn0/$l1  label  允许复活", respawn);
+            Assert.Contains("lv1/l1/rt0  label  你已死亡，请选择复活方式", respawn);
+            Assert.Null(Harness.Window(s[4], "PRI_Resurrection"));
+        }
+
+        const string Guaji = "PGS_GuajiSetting/Anchor/Window/lv1/";
+        const string Setting = "PGJ_GuaJi/Anchor/Window/";
+
+        // W3: the auto battle switch shows on entering the map; its settings (targets in reach
+        // instead of the whole map, medicine below 50%) are kept and shown again. Switched on, the
+        // client's AI attacks the 山妖 by itself until it dies (three hits in a row); switched off,
+        // the switch offers to start again.
+        [Fact]
+        public void AutoBattleIsSetUpAndFightsByItself()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(EnterWorld("wld005", "挂机"), new[] { "screen",
+                "click " + Guaji + "b2", "wait 0.3", "click " + Setting + "t1/z1/ro1", "type " + Setting + "t3/z1/Input/ss1 50",
+                "click " + Setting + "lv0/b1", "wait 0.3", "click " + Guaji + "b2", "wait 0.3", "screen", "click " + Setting + "lv1/b2",
+                "click " + Guaji + "b1", "wait 3.5", "screen", "click " + Guaji + "b1", "wait 0.3", "screen" })));
+            Assert.Contains(Guaji + "b1  button  开始挂机", s[0]);
+            string setting = Harness.Window(s[1], "PGJ_GuaJi");
+            Assert.Contains("t1/z1/ro1  checkbox  [x]", setting);
+            Assert.Contains("t1/z2/ro1  checkbox  [ ]", setting);
+            Assert.Contains("t3/z1/Input/ss1  input  \"50\"", setting);
+            Assert.Contains("挂机设置已保存", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.Contains(Guaji + "b1  button  取消挂机", s[2]);
+            Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  3", s[2]);
+            Assert.Contains(Guaji + "b1  button  开始挂机", s[3]);
+        }
+
+        const string Talk = "click PSB_SkillBar/Anchor/Window/city/it0/b1";
+        const string Funcs = "PNP_NPC/Anchor/Window/ql/sv/ExUIGrid/ExUIDragPanelContents/list_quest/";
+
+        // W6: the skill bar's talk button talks to the nearest NPC of the scene, 土地公: its window
+        // lists the functions the server says are ready, and a function opens its window (the
+        // skill window; the NPC shop with the server's goods); the last entry takes leave.
+        [Fact]
+        public void NpcTalkListsItsFunctionsWhichOpenTheirWindows()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(EnterWorld("wld006", "访客"), new[] { Talk, "wait 1", "screen",
+                "click " + Funcs + "it2", "wait 0.5", "screen", "click PSi_Skill/Anchor/Window/lv0/back1/b1", "wait 0.3",
+                Talk, "wait 1", "click " + Funcs + "it1", "wait 1.5", "screen", Talk, "wait 1", "click " + Funcs + "it3", "wait 0.3", "screen" })));
+            string npc = Harness.Window(s[0], "PNP_NPC");
+            Assert.Contains("r_name/rt0  label  土地公", npc);
+            Assert.Contains(Funcs + "it1  button  购买物品", npc);
+            Assert.Contains(Funcs + "it2  button  学习技能", npc);
+            Assert.Contains(Funcs + "it3  button  告辞", npc);
+            Assert.NotNull(Harness.Window(s[1], "PSi_Skill"));
+            Assert.Null(Harness.Window(s[1], "PNP_NPC"));
+            Assert.Contains("lv1/l1  label  杂货铺", Harness.Window(s[2], "PNS_NPCShop"));
+            Assert.Null(Harness.Window(s[3], "PNP_NPC"));
+        }
+
         // The fields of CONNECTION:USER_CHARS that the game server sends to a new login of account (on the server that the client chose).
         static GS.BitReader UserChars(Harness h, string account)
         {
