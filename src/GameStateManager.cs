@@ -64,6 +64,7 @@ public class GameStateManager : Singleton<GameStateManager>
 		RealSingleton<ClientEventManager>.GetInstance().AddProcessFunction(GameEventID.GESpanningServerReady, OnSpanningServerReady);
         RealSingleton<ClientEventManager>.GetInstance().AddProcessFunction(GameEventID.GELoadSceneEnd, OnLoadSceneEnd);
         RealSingleton<ClientEventManager>.GetInstance().AddProcessFunction(GameEventID.enLoadCfgErr, OnLoadError);
+        RealSingleton<ClientEventManager>.GetInstance().AddProcessFunction(GameEventID.GEUIPromptMsgShow, OnPromptMsgShow);
         
         Reset();
     }
@@ -96,6 +97,30 @@ public class GameStateManager : Singleton<GameStateManager>
         }
 
         Singleton<AffrimManager>.GetInstance().ShowAffrimWindow(msg, null, null);
+    }
+
+    // A prompt (type, flag, text), posted by MessageCodeMgr for WINTIP texts, the character
+    // creation, DebugLog and DungeonManager. Info and unknown ones show in the bulletin board as
+    // the message codes' texts do; the others ask in the affirm window, whose OK posts
+    // GEPromptOKClicked with the prompt's type (LoginManager goes back to login on FSDisconnect).
+    private void OnPromptMsgShow(ClientEvent eve)
+    {
+        PromptUIType type = PromptUIType.UnKnown;
+        string text = string.Empty;
+        eve.GetParameter<PromptUIType>(ref type, 0);
+        eve.GetParameter<string>(ref text, 2);
+        if (type == PromptUIType.Info || type == PromptUIType.UnKnown)
+        {
+            RSingleton<MessageCodeMgr>.GetInstance().ShowMsgText(text);
+            return;
+        }
+
+        Singleton<AffrimManager>.GetInstance().ShowAffrimWindow(text, delegate
+        {
+            ClientEvent ok = RealSingleton<ClientEventManager>.GetInstance().AddEvent(GameEventID.GEPromptOKClicked);
+            ok.SetID(GameEventID.GEPromptOKClicked);
+            ok.AddParameter(type);
+        });
     }
 
 	// Reset

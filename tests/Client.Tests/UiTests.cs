@@ -82,6 +82,26 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[4], "PLU_LevelUP"));
         }
 
+        // Prompts (GEUIPromptMsgShow) show their text in the bulletin board: a message code whose
+        // text goes to WINTIP (here the wrong password, moved there in this copy of the strings) and
+        // the character creation's refusal of an empty name (an Info prompt), which sends nothing.
+        [Fact]
+        public void PromptsShowTheirText()
+        {
+            using Harness h = new Harness().StartServer();
+            string strings = System.IO.Path.Combine(h.Assets, "StreamingAssets", "DataAndroid", "lang_cn.ab", "data", "string_cache_ex_cn.xml");
+            System.IO.File.WriteAllText(strings, System.IO.File.ReadAllText(strings).Replace("&amp;SCRSYS&amp;密码错误", "&amp;WINTIP&amp;密码错误"));
+            const string C = "PCP_CharCreate/Anchor_right/Window/";
+            string[] s = LoginTests.Screens(h.Play("wait 3", "click " + W + "choose/b2", "wait 1", "type " + W + "zhuce/AccountInput/ss2 uiw003",
+                "type " + W + "zhuce/PasswdInput/ss2 abc123", "type " + W + "zhuce/PasswdInput1/ss2 abc123", "click " + W + "zhuce/b1", "wait 3", "type " + W + "denglu/PasswdInput/ss2 abc999", "click " + W + "denglu/b3", "wait 1", "screen",
+                "wait 2", "type " + W + "denglu/PasswdInput/ss2 abc123", "click " + W + "denglu/b3", "wait 3",
+                "click " + C + "lv1/zhiye/t_xy", "click " + C + "lv1/$b_ok", "type PCP_CharCreate/Anchor/Window/lv_name/Nameinput/ss1 ",
+                "click " + C + "lv_name/$b_enter", "wait 1", "screen"));
+            Assert.Contains("rl1/rt0  label  密码错误", Harness.Window(s[0], "PBB_BulletinBoard"));
+            Assert.Contains("rl1/rt0  label  名字不能为空", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.NotNull(Harness.Window(s[1], "PCP_CharCreate"));
+        }
+
         static T Add<T>(string name, Transform parent = null) where T : Component
         {
             GameObject go = new GameObject(name);
