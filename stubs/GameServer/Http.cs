@@ -1,4 +1,4 @@
-// Stands in for the game's server (login service): HTTP routes for the server list, login, register, quick register and ask GM; keeps nothing itself.
+// Stands in for the game's server (login service): HTTP routes for the server list, login, register, quick register, ask GM and the update service's data; keeps nothing itself.
 using System;
 using System.Collections.Specialized;
 using System.IO;
@@ -11,8 +11,7 @@ using System.Web;
 namespace GameServer
 {
     /// <summary>
-    /// GET only. The data list (FileList.ab under the list's data address) is not served, so the
-    /// client checks or loads its local data.
+    /// GET only. The data list and data files (under the list's data address) come from Updates.
     /// </summary>
     public static class Http
     {
@@ -39,16 +38,22 @@ namespace GameServer
                 {
                     string[] request = ReadHead(stream).Split("\r\n")[0].Split(' ');
                     string body = null;
+                    byte[] data = null;
                     if (request.Length >= 2 && request[0] == "GET")
                     {
                         Uri uri = new Uri("http://127.0.0.1" + request[1]);
                         lock (World.Lock)
-                            body = Route(uri.AbsolutePath, HttpUtility.ParseQueryString(uri.Query));
+                        {
+                            if (uri.AbsolutePath.StartsWith("/data/") && uri.AbsolutePath != "/data/publish")
+                                data = Updates.Serve(uri.AbsolutePath);
+                            else
+                                body = Route(uri.AbsolutePath, HttpUtility.ParseQueryString(uri.Query));
+                        }
                     }
-                    byte[] content = Encoding.UTF8.GetBytes(body ?? "not found");
-                    string head = (body == null ? "HTTP/1.1 404 Not Found" : "HTTP/1.1 200 OK")
-                        + "\r\nContent-Type: " + (body != null && body.StartsWith("{") ? "application/json" : body != null && body.StartsWith("<") ? "text/xml" : "text/plain")
-                        + "; charset=utf-8\r\nContent-Length: " + content.Length + "\r\nConnection: close\r\n\r\n";
+                    byte[] content = data ?? Encoding.UTF8.GetBytes(body ?? "not found");
+                    string head = (body == null && data == null ? "HTTP/1.1 404 Not Found" : "HTTP/1.1 200 OK")
+                        + "\r\nContent-Type: " + (data != null ? "application/octet-stream" : (body != null && body.StartsWith("{") ? "application/json" : body != null && body.StartsWith("<") ? "text/xml" : "text/plain")
+                        + "; charset=utf-8") + "\r\nContent-Length: " + content.Length + "\r\nConnection: close\r\n\r\n";
                     stream.Write(Encoding.ASCII.GetBytes(head));
                     stream.Write(content);
                 }
@@ -88,13 +93,15 @@ namespace GameServer
                     return AskGm.Answer(query);
                 case "/activation":
                     return ActivationCodes.Take(query);
+                case "/data/publish":
+                    return Updates.Publish(query);
             }
             return null;
         }
 
         /// <summary>
         /// The shards of the settings; result_code 3 (no upgrade). Login and data go to this
-        /// service's address.
+        /// service's address; the data version is the update service's current one.
         /// </summary>
         static string ServerList()
         {
@@ -105,7 +112,7 @@ namespace GameServer
                 list_version = s.ListVersion,
                 unified_data_addr = World.HttpAddress + "/data/",
                 unified_login_addr = World.HttpAddress,
-                data_version = s.DataVersion,
+                data_version = Updates.Version,
                 app_upgrade_addr = string.Empty,
                 all_closed = false,
                 control_code = 0,
@@ -119,7 +126,7 @@ namespace GameServer
                     srd_state = shard.State,
                     srd_opened = true,
                     data_addr = string.Empty,
-                    data_version = s.DataVersion,
+                    data_version = Updates.Version,
                     login_addr = World.HttpAddress,
                 }),
             }, new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });

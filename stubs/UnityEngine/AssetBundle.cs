@@ -1,9 +1,13 @@
 // Stand-in for UnityEngine.AssetBundle. Form: a bundle is a folder (at the path that the WWW url
 // names, e.g. .../FileList.t3lk/); its assets are the files in it, in the forms that AssetFiles
 // reads (as under Resources: FileList.asset, Login.prefab, a.txt...). The main asset is the one
-// named like the folder without its extension.
+// named like the folder without its extension. A bundle that travels as one file (downloaded, or
+// kept in local storage) is the zip of that folder; it is read unpacked into a temporary folder.
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
+using System.Security.Cryptography;
 
 namespace UnityEngine
 {
@@ -16,6 +20,20 @@ namespace UnityEngine
         {
             m_Folder = folder;
             name = Path.GetFileName(folder);
+        }
+
+        /// <summary>The bundle in these bytes (named name), or null when they are not a packed bundle.</summary>
+        internal static AssetBundle Unpack(byte[] bytes, string name)
+        {
+            if (bytes == null || bytes.Length < 4 || bytes[0] != 'P' || bytes[1] != 'K') return null;
+            string folder = Path.Combine(Path.GetTempPath(), "unity-bundles", Convert.ToHexString(SHA1.HashData(bytes)), name);
+            if (!Directory.Exists(folder))
+            {
+                string part = folder + "." + Guid.NewGuid().ToString("N");
+                using (ZipArchive zip = new ZipArchive(new MemoryStream(bytes))) zip.ExtractToDirectory(part);
+                try { Directory.Move(part, folder); } catch (IOException) { Directory.Delete(part, true); }
+            }
+            return new AssetBundle(folder);
         }
 
         public Object mainAsset { get { return Load(Path.GetFileNameWithoutExtension(m_Folder)); } }

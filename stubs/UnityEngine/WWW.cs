@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.WWW: file:// urls, jar:file://<dataPath>!/assets/ urls (read from
 // dataPath/StreamingAssets) and plain paths read local files; http(s) goes to 127.0.0.1/localhost
 // only. A request runs in the background from the constructor; the first look at its result waits
-// for it, so a coroutine that yields it resumes on the next frame, the same in every run.
+// for it, so a coroutine that yields it resumes on the next frame, the same in every run. A bundle
+// is a folder, or a file that packs one (AssetBundle).
 using System;
 using System.IO;
 using System.Net.Http;
@@ -72,6 +73,7 @@ namespace UnityEngine
             get
             {
                 if ((object)m_Bundle == null && m_Folder != null) m_Bundle = new AssetBundle(m_Folder);
+                else if ((object)m_Bundle == null) m_Bundle = AssetBundle.Unpack(bytes, Path.GetFileName(m_Url.Split('?')[0]));
                 return m_Bundle;
             }
         }

@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Net.Http;
 using Xunit;
 
 namespace Client.Tests
@@ -17,6 +19,62 @@ namespace Client.Tests
             Assert.Contains("V1.2.3.4", login);
             Assert.Contains("V5.6.7.8", login);
             Assert.DoesNotContain("Exception", h.Log);
+        }
+
+        // The update service makes this version current, with the bundle (DataAndroid/x.ab) from
+        // this folder when one is given.
+        static void Publish(Harness h, int version, string bundle = null, string from = null)
+        {
+            using HttpClient http = new HttpClient();
+            string url = "http://127.0.0.1:" + h.HttpPort + "/data/publish?version=" + version;
+            if (bundle != null) url += "&bundle=" + bundle + "&from=" + System.Uri.EscapeDataString(from);
+            Assert.Equal(version.ToString(), http.GetStringAsync(url).Result);
+        }
+
+        // S1, the update: the service's data version has a newer string file. At the start the
+        // client fetches the data list, downloads that one file into local storage, reads it (the
+        // refusal of two passwords shows its new text) and shows the new resource version; at the
+        // next start the version is current and nothing is fetched.
+        [Fact]
+        public void TheUpdateDownloadsTheNewerFileOnce()
+        {
+            using Harness h = new Harness().StartServer();
+            string newer = Path.Combine(h.Persistent, "..", "newer", "lang_cn.ab");
+            Directory.CreateDirectory(Path.Combine(newer, "data"));
+            foreach (string f in Directory.GetFiles(Path.Combine(h.Assets, "StreamingAssets", "DataAndroid", "lang_cn.ab"), "*", SearchOption.AllDirectories))
+                File.Copy(f, Path.Combine(newer, Path.GetRelativePath(Path.Combine(h.Assets, "StreamingAssets", "DataAndroid", "lang_cn.ab"), f)));
+            string strings = Path.Combine(newer, "data", "string_cache_ex_cn.xml");
+            File.WriteAllText(strings, File.ReadAllText(strings).Replace("两次输入的密码不一致", "两次输入的密码不同"));
+            Publish(h, 10000001, "DataAndroid/lang_cn.ab", newer);
+            const string W = "PLo_Login/Anchor_Login/Window/";
+            string[] mismatch = { "wait 5", "click " + W + "choose/b2", "wait 1", "type " + W + "zhuce/AccountInput/ss2 upd001",
+                "type " + W + "zhuce/PasswdInput/ss2 abc123", "type " + W + "zhuce/PasswdInput1/ss2 abc124", "click " + W + "zhuce/b1", "wait 1", "screen" };
+
+            string first = h.Play(mismatch);
+            Assert.Contains("Begin Download Diff Resouce,  count 1", h.Log);
+            Assert.Contains("l2  label  资源版本: V1.0.0.1", Harness.Window(first, "PLo_Login"));
+            Assert.Contains("rl1/rt0  label  两次输入的密码不同", Harness.Window(first, "PBB_BulletinBoard"));
+            Assert.Equal(new[] { "lang_cn.ab" }, Directory.GetFiles(Path.Combine(h.Persistent, "DataAndroid"), "*.ab").Select(Path.GetFileName));
+
+            string second = h.Play(mismatch);
+            Assert.DoesNotContain("LoadFileListFromServer", h.Log);
+            Assert.Contains("l2  label  资源版本: V1.0.0.1", Harness.Window(second, "PLo_Login"));
+            Assert.Contains("rl1/rt0  label  两次输入的密码不同", Harness.Window(second, "PBB_BulletinBoard"));
+        }
+
+        // S1, an update with nothing newer: the service's new data version lists only the files
+        // that the package has; the client fetches the list, downloads nothing, keeps reading its
+        // own data and takes the new version. (A service without a data list, as in the test
+        // above this one, leaves the client on its local data and version.)
+        [Fact]
+        public void AnUpdateWithNothingNewerDownloadsNothing()
+        {
+            using Harness h = new Harness().StartServer();
+            Publish(h, 10000002);
+            string login = Harness.Window(h.Play("wait 5", "screen"), "PLo_Login");
+            Assert.Contains("Begin Download Diff Resouce,  count 0", h.Log);
+            Assert.Contains("l2  label  资源版本: V1.0.0.2", login);
+            Assert.Empty(Directory.GetFiles(Path.Combine(h.Persistent, "DataAndroid"), "*.ab"));
         }
 
         // S2: a config file that does not parse shows the localised load error in the affirm window.
