@@ -89,8 +89,8 @@ namespace FenteDex {
 			mNodeBaseValue = DBRoot.GetInstance().GetLeaf(nodeBranch,":Base");
 			mNodeOriginMaxValue = DBRoot.GetInstance().GetLeaf(nodeBranch,":OriginMax");
 
-			// The type must be set before UpdateChanges, which checks for AP. The call also pushes
-			// the initial values to any listener.
+			// The type is set before UpdateChanges, which pushes the initial values to any
+			// listener.
 			mScoresInfo.type = t;
 			UpdateChanges();
 		}
@@ -98,12 +98,9 @@ namespace FenteDex {
 		public void UpdateChanges(){ 
 			mScoresInfo.OriginMax = DBRoot.GetInstance().GetValue32(mNodeOriginMaxValue);
 			mScoresInfo.Base = DBRoot.GetInstance().GetValue32( mNodeBaseValue);
-			// Only AP copies into Current and Max. Other types keep their previous Current and
-			// Max, which are zero after Reset.
-			if(mScoresInfo.type == Common.ScoresType.AP){
-				mScoresInfo.Current = mScoresInfo.Base;
-				mScoresInfo.Max = mScoresInfo.OriginMax;
-			}
+			// Every type (HP, MP, AP) copies into Current and Max.
+			mScoresInfo.Current = mScoresInfo.Base;
+			mScoresInfo.Max = mScoresInfo.OriginMax;
 			if(OnScoresChanged != null){
 				OnScoresChanged(mScoresInfo);
 			}
@@ -150,7 +147,6 @@ namespace FenteDex {
 			if (Value == null) {
 				return string.Empty;
 			}
-			// UpdateChanges fills Max only for AP scores.
 			string retStr = Value.Max.ToString();
 			return retStr;
 		}

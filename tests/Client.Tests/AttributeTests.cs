@@ -9,7 +9,7 @@ namespace Client.Tests
         const string Rows = "lv1/shuxing/sv/ExUIGrid/ExUIDragPanelContents/list_quest/";
         const string F = "PFR_Frinends/Anchor/Window/examin/";
 
-        // The attribute side shows the server's leaves of level 1; a GM level 5 raises them, the
+        // The attribute side shows the server's leaves of level 1 (生命 and 法力 among them); a GM level 5 raises them, the
         // battle score and its prompt (none for the first score at entry); PEm shows level 5's elements.
         [Fact]
         public void AttributesFollowTheLevelAndARiseIsPrompted()
@@ -23,6 +23,8 @@ namespace Client.Tests
             Assert.Contains(W + "lv1/shuxing/at1/l3  label  12", s[0]);
             Assert.Contains(W + Rows + "it3/sx1  label  物理攻击\n  " + W + Rows + "it3/l_sx1  label  48-72", s[0]);
             Assert.Contains(W + Rows + "it9/sx1  label  火攻击\n  " + W + Rows + "it9/l_sx1  label  9", s[0]);
+            Assert.Contains(W + Rows + "it1/sx1  label  生命\n  " + W + Rows + "it1/l_sx1  label  1000", s[0]);
+            Assert.Contains(W + Rows + "it2/sx1  label  法力\n  " + W + Rows + "it2/l_sx1  label  500", s[0]);
             Assert.Null(Harness.Window(s[0], "PSE_SpecialEffects"));
             Assert.Contains(W + "lv1/equip/t2/rl1/rt0  label  3097", s[1]);
             Assert.Contains(W + "lv1/shuxing/at1/l3  label  20", s[1]);
