@@ -1,4 +1,4 @@
-// Stands in for the game's server (login service): keeps the accounts (name, hashed password, characters) and the login tokens.
+// Stands in for the game's server (login service): keeps the accounts (name, hashed password, characters), the login tokens and the operator's switches (maintenance, identity check).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -27,6 +27,13 @@ namespace GameServer
         public const int NoSuchAccount = 4;
         public const int WrongPassword = 5;
 
+        /// <summary>Login answer (ret_code) while the service is in maintenance.</summary>
+        public const int Maintaining = 2;
+
+        /// <summary>The operator's switches: logins refused for maintenance, with this bulletin; new accounts need a real name and id card.</summary>
+        public static bool Maintenance, IdCheck;
+        public static string Bulletin = string.Empty;
+
         /// <summary>The user address of the tokens: 127.0.0.1.</summary>
         const uint UserAddr = 0x7F000001;
 
@@ -53,11 +60,26 @@ namespace GameServer
             return a;
         }
 
-        /// <summary>cmd=register: "1", or the key of the message that refuses it.</summary>
+        /// <summary>
+        /// "maintenance=0|1&amp;bulletin=TEXT&amp;idcheck=0|1" (any of them): the operator sets the
+        /// switches; answers "1".
+        /// </summary>
+        public static string Operate(NameValueCollection query)
+        {
+            if (query["maintenance"] != null)
+                Maintenance = query["maintenance"] == "1";
+            if (query["bulletin"] != null)
+                Bulletin = query["bulletin"];
+            if (query["idcheck"] != null)
+                IdCheck = query["idcheck"] == "1";
+            return "1";
+        }
+
+        /// <summary>cmd=register: "1", or the key of the message that refuses it (with the identity check on, one without a real name and id card).</summary>
         public static string Register(NameValueCollection query)
         {
             string name = query["account"], hash = query["passwd"];
-            if (string.IsNullOrWhiteSpace(name) || string.IsNullOrEmpty(hash))
+            if (string.IsNullOrWhiteSpace(name) || string.IsNullOrEmpty(hash) || IdCheck && (string.IsNullOrEmpty(query["realname"]) || string.IsNullOrEmpty(query["idcard"])))
                 return "REGISTER_ACCOUNT_INVALID";
             if (Find(name) != null)
                 return "REGISTER_ACCOUNT_EXIST";
@@ -79,14 +101,15 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Checks the account and the hashed password. A client whose server list is of another
+        /// In maintenance every login is refused (Maintaining). Otherwise checks the account and the hashed password. A client whose server list is of another
         /// version is told to fetch it again (ctl_code 2); otherwise it gets a new token
         /// "ADDR|KEY|USERID" (hex) and the game server's address.
         /// </summary>
         public static string Login(NameValueCollection query)
         {
             Account a = Find(query["user"]);
-            int ret = a == null ? NoSuchAccount
+            int ret = Maintenance ? Maintaining
+                : a == null ? NoSuchAccount
                 : !string.Equals(a.PasswordHash, query["pwd"], StringComparison.OrdinalIgnoreCase) ? WrongPassword
                 : 1;
             if (ret != 1)

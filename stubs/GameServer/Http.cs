@@ -1,4 +1,4 @@
-// Stands in for the game's server (login service): HTTP routes for the server list, login, register, quick register, ask GM and the update service's data; keeps nothing itself.
+// Stands in for the game's server (login service): HTTP routes for the server list, login, register, quick register, ask GM, the operator's switches, the login tips and the update service's data; keeps nothing itself.
 using System;
 using System.Collections.Specialized;
 using System.IO;
@@ -95,13 +95,18 @@ namespace GameServer
                     return ActivationCodes.Take(query);
                 case "/data/publish":
                     return Updates.Publish(query);
+                case "/service":
+                    return Accounts.Operate(query);
+                case "/news/logintips":
+                    return Accounts.Bulletin;
             }
             return null;
         }
 
         /// <summary>
         /// The shards of the settings; result_code 3 (no upgrade). Login and data go to this
-        /// service's address; the data version is the update service's current one.
+        /// service's address; the data version is the update service's current one; control code
+        /// bit 0 asks new accounts for their identity.
         /// </summary>
         static string ServerList()
         {
@@ -115,7 +120,7 @@ namespace GameServer
                 data_version = Updates.Version,
                 app_upgrade_addr = string.Empty,
                 all_closed = false,
-                control_code = 0,
+                control_code = Accounts.IdCheck ? 1 : 0,
                 news_addr = World.HttpAddress + "/news",
                 shards = Array.ConvertAll(s.Shards, shard => new
                 {

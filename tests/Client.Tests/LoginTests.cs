@@ -85,6 +85,29 @@ namespace Client.Tests
             Assert.Null(Harness.Window(screens[1], "PCP_CharCreate"));
         }
 
+        // L1, L2 with the operator's switches on: a new account is asked for its identity
+        // (PIC_IDCard), and the real name and id card go with the register; a login during
+        // maintenance shows the service bulletin (PSB_ServiceBulletins) with the login tips page's
+        // text and goes no further.
+        [Fact]
+        public void IdentityCheckAtRegisterAndBulletinInMaintenance()
+        {
+            using Harness h = new Harness().StartServer();
+            using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
+                Assert.Equal("1", http.GetStringAsync("http://127.0.0.1:" + h.HttpPort + "/service?idcheck=1&maintenance=1&bulletin=" + Uri.EscapeDataString("服务器维护中")).Result);
+            const string I = "PIC_IDCard/Anchor/Window/";
+            string[] screens = Screens(h.Play(Join(Register("idc001", "abc123", "abc123"), new[] { "screen",
+                "type " + I + "NameInput/ss2 张三", "type " + I + "IDInput/ss2 110101199001011234", "click " + I + "b1", "wait 2", "screen" },
+                Login, new[] { "screen", "click PSB_ServiceBulletins/Anchor/Window/b1", "wait 1", "screen" })));
+            Assert.NotNull(Harness.Window(screens[0], "PIC_IDCard"));
+            Assert.Contains("denglu/AccountInput/ss2  input  \"idc001\"", Harness.Window(screens[1], "PLo_Login"));
+            Assert.Null(Harness.Window(screens[1], "PIC_IDCard"));
+            Assert.Contains("l1  label  服务器维护中", Harness.Window(screens[2], "PSB_ServiceBulletins"));
+            Assert.Null(Harness.Window(screens[2], "PCP_CharCreate"));
+            Assert.Null(Harness.Window(screens[3], "PSB_ServiceBulletins"));
+            Assert.NotNull(Harness.Window(screens[3], "PLo_Login"));
+        }
+
         // L2: a login reaches the game server; the password is kept DES-encoded and fills the form
         // of quick login after a restart.
         [Fact]
