@@ -37,7 +37,10 @@ namespace GameServer
             c.SendProto(EDalrotecMessageId.MSG_Money_Inform, new PBMsgMoneyInform { money_list = { new PBMoneyInfo { money_type = type, count = count } } });
         }
 
-        /// <summary>count of an item into the first free bag slot (sent); false when the bag is full.</summary>
+        /// <summary>The cause (op_type) of items given: the client's AddItemTips config names how it tells the user.</summary>
+        public const int GivenOp = 1;
+
+        /// <summary>count of an item into the first free bag slot (sent, as given); false when the bag is full.</summary>
         internal static bool Give(GameConnection c, uint sheet, int count)
         {
             List<PBMsgInvSlot> bag = Bag(c.Character);
@@ -46,7 +49,8 @@ namespace GameServer
                 return false;
             PBMsgInvSlot item = new PBMsgInvSlot { slot = free, sheet_id = sheet, quantity = count };
             bag.Add(item);
-            c.SendProto(EDalrotecMessageId.MSG_ItemAdd_Response, new PBMsgItemAddInform { inv_type = BagInv, item_list = { item } });
+            c.SendProto(EDalrotecMessageId.MSG_ItemAdd_Response, new PBMsgItemAddInform { inv_type = BagInv, op_type = GivenOp, item_list = { item },
+                delta_list = { new PBMsgItemQuantity { sheet_id = sheet, count = count } } });
             return true;
         }
 

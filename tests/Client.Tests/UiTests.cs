@@ -102,6 +102,31 @@ namespace Client.Tests
             Assert.NotNull(Harness.Window(s[1], "PCP_CharCreate"));
         }
 
+        // U2, the HUD's other windows: an item that the server gives (bought in the NPC shop) shows
+        // in the drop info; the help buttons' question mark (opened by `shwin`) opens the system
+        // settings; the help menu shows the versions, the server and the account's id; the
+        // countdown clock shows and closes itself when its count has run out.
+        [Fact]
+        public void DropInfoHelpAndClockShowWhatTheGameSends()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = LoginTests.Screens(h.Play(EnterAnd(LoginTests.Chat("/sys money 1 100").Concat(LoginTests.Chat("/sys shwin PNS_NPCShop on"))
+                .Concat(new[] { "click PNS_NPCShop/Anchor/Window/lv1/it0/b1", "wait 1", "click PBu_Buy/Anchor/Window/lv1/b1", "wait 0.5", "screen" })
+                .Concat(LoginTests.Chat("/sys shwin PHP_help on")).Concat(new[] { "screen", "click PHP_help/Anchor/Window/it7/b1", "wait 0.5", "screen" })
+                .Concat(LoginTests.Chat("/sys shwin PH2_HelpPanel on"))
+                .Concat(new[] { "type PC2_Chat/Anchor/Window/Input/ss1 /sys shwin PCl_Clock on", "click PC2_Chat/Anchor/Window/lv0/b_send", "wait 0.3", "screen", "wait 1.5", "screen" }).ToArray())));
+            Assert.Contains("lv2/rl1/rt2  label  回春丹", Harness.Window(s[0], "PEM_EquipMessage"));
+            Assert.Null(Harness.Window(s[1], "PAb_About"));
+            Assert.NotNull(Harness.Window(s[2], "PAb_About"));
+            string help = Harness.Window(s[3], "PH2_HelpPanel");
+            Assert.Contains("l1  label  客户端版本: V1.0.0.0", help);
+            Assert.Contains("l2  label  资源版本: V1.0.0.0", help);
+            Assert.Contains("l3  label  当前服务器：本地二服", help);
+            Assert.Contains("UserID/rt0  label  1", help);
+            Assert.NotNull(Harness.Window(s[3], "PCl_Clock"));
+            Assert.Null(Harness.Window(s[4], "PCl_Clock"));
+        }
+
         static T Add<T>(string name, Transform parent = null) where T : Component
         {
             GameObject go = new GameObject(name);
