@@ -82,6 +82,51 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[4], "PLU_LevelUP"));
         }
 
+        // Prompts (GEUIPromptMsgShow) show their text in the bulletin board: a message code whose
+        // text goes to WINTIP (here the wrong password, moved there in this copy of the strings) and
+        // the character creation's refusal of an empty name (an Info prompt), which sends nothing.
+        [Fact]
+        public void PromptsShowTheirText()
+        {
+            using Harness h = new Harness().StartServer();
+            string strings = System.IO.Path.Combine(h.Assets, "StreamingAssets", "DataAndroid", "lang_cn.ab", "data", "string_cache_ex_cn.xml");
+            System.IO.File.WriteAllText(strings, System.IO.File.ReadAllText(strings).Replace("&amp;SCRSYS&amp;密码错误", "&amp;WINTIP&amp;密码错误"));
+            const string C = "PCP_CharCreate/Anchor_right/Window/";
+            string[] s = LoginTests.Screens(h.Play("wait 3", "click " + W + "choose/b2", "wait 1", "type " + W + "zhuce/AccountInput/ss2 uiw003",
+                "type " + W + "zhuce/PasswdInput/ss2 abc123", "type " + W + "zhuce/PasswdInput1/ss2 abc123", "click " + W + "zhuce/b1", "wait 3", "type " + W + "denglu/PasswdInput/ss2 abc999", "click " + W + "denglu/b3", "wait 1", "screen",
+                "wait 2", "type " + W + "denglu/PasswdInput/ss2 abc123", "click " + W + "denglu/b3", "wait 3",
+                "click " + C + "lv1/zhiye/t_xy", "click " + C + "lv1/$b_ok", "type PCP_CharCreate/Anchor/Window/lv_name/Nameinput/ss1 ",
+                "click " + C + "lv_name/$b_enter", "wait 1", "screen"));
+            Assert.Contains("rl1/rt0  label  密码错误", Harness.Window(s[0], "PBB_BulletinBoard"));
+            Assert.Contains("rl1/rt0  label  名字不能为空", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.NotNull(Harness.Window(s[1], "PCP_CharCreate"));
+        }
+
+        // U2, the HUD's other windows: an item that the server gives (bought in the NPC shop) shows
+        // in the drop info; the help buttons' question mark (opened by `shwin`) opens the system
+        // settings; the help menu shows the versions, the server and the account's id; the
+        // countdown clock shows and closes itself when its count has run out.
+        [Fact]
+        public void DropInfoHelpAndClockShowWhatTheGameSends()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = LoginTests.Screens(h.Play(EnterAnd(LoginTests.Chat("/sys money 1 100").Concat(LoginTests.Chat("/sys shwin PNS_NPCShop on"))
+                .Concat(new[] { "click PNS_NPCShop/Anchor/Window/lv1/it0/b1", "wait 1", "click PBu_Buy/Anchor/Window/lv1/b1", "wait 0.5", "screen" })
+                .Concat(LoginTests.Chat("/sys shwin PHP_help on")).Concat(new[] { "screen", "click PHP_help/Anchor/Window/it7/b1", "wait 0.5", "screen" })
+                .Concat(LoginTests.Chat("/sys shwin PH2_HelpPanel on"))
+                .Concat(new[] { "type PC2_Chat/Anchor/Window/Input/ss1 /sys shwin PCl_Clock on", "click PC2_Chat/Anchor/Window/lv0/b_send", "wait 0.3", "screen", "wait 1.5", "screen" }).ToArray())));
+            Assert.Contains("lv2/rl1/rt2  label  回春丹", Harness.Window(s[0], "PEM_EquipMessage"));
+            Assert.Null(Harness.Window(s[1], "PAb_About"));
+            Assert.NotNull(Harness.Window(s[2], "PAb_About"));
+            string help = Harness.Window(s[3], "PH2_HelpPanel");
+            Assert.Contains("l1  label  客户端版本: V1.0.0.0", help);
+            Assert.Contains("l2  label  资源版本: V1.0.0.0", help);
+            Assert.Contains("l3  label  当前服务器：本地二服", help);
+            Assert.Contains("UserID/rt0  label  1", help);
+            Assert.NotNull(Harness.Window(s[3], "PCl_Clock"));
+            Assert.Null(Harness.Window(s[4], "PCl_Clock"));
+        }
+
         static T Add<T>(string name, Transform parent = null) where T : Component
         {
             GameObject go = new GameObject(name);
