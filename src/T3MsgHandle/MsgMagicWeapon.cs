@@ -25,6 +25,15 @@ namespace T3MsgHandle
             AddMessageHandler("PET:FORMATION_INFO", Singleton<FormationManager>.GetInstance().GetFormationInfo);
             AddMessageHandler("PET:SWALLOW_PREVIEW", SwallowPreview);
             AddMessageHandler("PET:ADVANCE_SUCCESS", AdvanceSuccess);
+            AddMessageHandler("PET:FLUSH_SKILL", FlushSkill);
+        }
+
+        /// <summary>
+        /// A pet's skills or gifts (or their candidates) changed; raises GEFLushPetSkill.
+        /// </summary>
+        static void FlushSkill(ref BitMemStream impulse)
+        {
+            RealSingleton<ClientEventManager>.GetInstance().AddEvent(GameEventID.GEFLushPetSkill);
         }
 
         /// <summary>

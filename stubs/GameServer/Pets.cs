@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): keeps each character's pets (a new one gets settings startingPets) and which one is out, sent as the MAGIC_WEAPON leaves of the database; its lingqi (USER:POINTS1); swallowing pets (upgrade), advancing and resolving them by the pet sheets (MagicWeaponSheet) and the formations of settings petFormations.
+// Stands in for the game's server (game server): keeps each character's pets (a new one gets settings startingPets) and which one is out, sent as the MAGIC_WEAPON leaves of the database; its lingqi (USER:POINTS1); swallowing pets (upgrade), advancing and resolving them by the pet sheets (MagicWeaponSheet) the formations of settings petFormations; the pets' skills (knowledge) and gifts (skill books).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,6 +17,8 @@ namespace GameServer
         public long MaxExp;
         /// <summary>All the experience it has taken in.</summary>
         public long TotalExp;
+        /// <summary>Its skills and gifts (phrase sheet ids, 0: none), and the candidates that knowledge or a book gave.</summary>
+        public uint[] Skills = new uint[4], SkillsFlushed = new uint[4], Gifts = new uint[8], GiftsFlushed = new uint[8];
     }
 
     /// <summary>A formation of a character: its level, what it took to raise it, the pet at each place (0: none).</summary>
@@ -61,6 +63,10 @@ namespace GameServer
             GameConnection.OnGeneric("PET:FORM_UPGRADE", FormUpgrade);
             GameConnection.OnGeneric("PET:FORM_DOWNGRADE", FormDowngrade);
             GameConnection.OnGeneric("PET:FORM_MEMBER", FormMember);
+            GameConnection.OnGeneric("PET:LEARN_SKILL", LearnSkill);
+            GameConnection.OnGeneric("PET:LEARN_SKILL_AFFIRM", (c, r) => TakeCandidates(c, r, p => (p.Gifts, p.GiftsFlushed)));
+            GameConnection.OnGeneric("PET:RECAST", Recast);
+            GameConnection.OnGeneric("PET:SWAP_SKILL", (c, r) => TakeCandidates(c, r, p => (p.Skills, p.SkillsFlushed)));
         }
 
         static Pet[] Of(Character ch)
@@ -128,6 +134,26 @@ namespace GameServer
             leaves.Add((slot + ":MAX_EXP", pet?.MaxExp ?? 0));
             leaves.Add((slot + ":TOTAL_EXP", pet?.TotalExp ?? 0));
             leaves.Add((slot + ":SCORE", pet == null ? 0 : Properties(pet.Sheet, pet.Level).Sum()));
+            int[] open = OpenSlots(pet);
+            leaves.Add((slot + ":OPEN_SKILL_NB", open[0]));
+            leaves.Add((slot + ":OPEN_GIFT_NB", open[1]));
+            for (int i = 0; i < 4; ++i)
+            {
+                leaves.Add((slot + ":SKILL" + i + ":ID", pet?.Skills[i] ?? 0));
+                leaves.Add((slot + ":SKILL" + i + ":FLUSHED", pet?.SkillsFlushed[i] ?? 0));
+            }
+            for (int i = 0; i < 8; ++i)
+            {
+                leaves.Add((slot + ":GIFT" + i + ":ID", pet?.Gifts[i] ?? 0));
+                leaves.Add((slot + ":GIFT" + i + ":FLUSHED", pet?.GiftsFlushed[i] ?? 0));
+            }
+        }
+
+        /// <summary>The skill and gift slots open for the pet's quality (settings petOpenSlots).</summary>
+        static int[] OpenSlots(Pet pet)
+        {
+            string quality = pet == null ? null : (string)Sheet(pet.Sheet)?.Attribute("Quality");
+            return quality != null && World.Settings.PetOpenSlots.TryGetValue(quality, out int[] open) ? open : new[] { 0, 0 };
         }
 
         /// <summary>Each pet in its slot (MAGIC_WEAPON:n), then the one out, the lingqi, and the formations.</summary>
@@ -498,6 +524,95 @@ namespace GameServer
             }
             f.Members[place] = pet.Id;
             SendFormations(c);
+        }
+
+        /// <summary>The pet's slot leaves and PET:FLUSH_SKILL, which the skill windows redraw on.</summary>
+        static void SendSkills(GameConnection c, Pet pet)
+        {
+            var leaves = new List<(string, long)>();
+            AddSlot(leaves, Array.IndexOf(Of(c.Character), pet), pet);
+            SendLeaves(c, leaves);
+            c.SendGeneric("PET:FLUSH_SKILL", null);
+        }
+
+        /// <summary>
+        /// u64 pet id, u32 bag slot of a skill book (settings petBooks): the book's gift becomes the
+        /// candidate of the pet's first open gift slot without one (a random open slot when all have
+        /// one), for the book's ItemPetBook mMoneyNeed and the book. Refused without a book, for a
+        /// pet with no gift slot open, short of money, or when the pet knows that gift already.
+        /// </summary>
+        static void LearnSkill(GameConnection c, BitReader r)
+        {
+            Character ch = c.Character;
+            Pet pet = Find(ch, r.U64());
+            int slot = (int)r.U32();
+            if (pet == null)
+                return;
+            PBMsgInvSlot book = Items.Bag(ch).FirstOrDefault(s => s.slot == slot);
+            string bookName = book == null ? null : World.Settings.PetBooks.Keys.FirstOrDefault(b => World.SheetId(b) == book.sheet_id);
+            uint gift = bookName == null ? 0 : World.SheetId(World.Settings.PetBooks[bookName]);
+            int money = Int(Sheet(bookName)?.Element("ItemPetBook"), "mMoneyNeed");
+            int open = Math.Min(OpenSlots(pet)[1], pet.Gifts.Length);
+            string refusal = gift == 0 ? "PET_NOBOOK" : open == 0 ? "PET_WHITE" : money > UnboundMoney(ch) ? "GEM_MONEYNOTENOUGH"
+                : pet.Gifts.Contains(gift) ? "PET_SKILL_KNOWN" : null;
+            if (refusal != null)
+            {
+                c.SendMsgKey(refusal);
+                return;
+            }
+            c.SendProto(EDalrotecMessageId.MSG_ItemRm_Response, new PBMsgItemRemoveInform { inv_type = (int)INVENTORY.TInventory.enBag, item_list = { Items.Take(ch, slot, 1) } });
+            Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, UnboundMoney(ch) - money);
+            int empty = Array.IndexOf(pet.Gifts, 0u, 0, open);
+            Array.Copy(pet.Gifts, pet.GiftsFlushed, pet.Gifts.Length);
+            pet.GiftsFlushed[empty >= 0 ? empty : Random.Shared.Next(open)] = gift;
+            SendSkills(c, pet);
+        }
+
+        /// <summary>
+        /// u64 pet id: each open skill slot gets a candidate drawn from settings petSkills (no skill
+        /// twice), for the sheet's WashSkillMoney and WashSkillLingQi. Refused for a pet with no skill
+        /// slot open or short of either.
+        /// </summary>
+        static void Recast(GameConnection c, BitReader r)
+        {
+            Character ch = c.Character;
+            Pet pet = Find(ch, r.U64());
+            if (pet == null)
+                return;
+            XElement sheet = Sheet(pet.Sheet);
+            int money = Int(sheet, "WashSkillMoney"), lingQi = Int(sheet, "WashSkillLingQi");
+            int open = Math.Min(OpenSlots(pet)[0], pet.Skills.Length);
+            string refusal = open == 0 ? "PET_WHITE_LW" : money > UnboundMoney(ch) ? "GEM_MONEYNOTENOUGH" : lingQi > LingQi(ch) ? "TRADE_NOT_ENOUGH_MONEY" : null;
+            if (refusal != null)
+            {
+                c.SendMsgKey(refusal);
+                return;
+            }
+            Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, UnboundMoney(ch) - money);
+            sLingQi[ch.Id] = LingQi(ch) - lingQi;
+            SendLeaves(c, new List<(string, long)> { (LingQiLeaf, sLingQi[ch.Id]) });
+            uint[] drawn = World.Settings.PetSkills.OrderBy(s => Random.Shared.Next()).Select(World.SheetId).ToArray();
+            for (int i = 0; i < open; ++i)
+                pet.SkillsFlushed[i] = i < drawn.Length ? drawn[i] : 0;
+            SendSkills(c, pet);
+        }
+
+        /// <summary>u64 pet id: the candidates (skills or gifts, as row picks them) take their slots; nothing without candidates.</summary>
+        static void TakeCandidates(GameConnection c, BitReader r, Func<Pet, (uint[] Now, uint[] Flushed)> row)
+        {
+            Pet pet = Find(c.Character, r.U64());
+            if (pet == null)
+                return;
+            var (now, flushed) = row(pet);
+            if (flushed.All(id => id == 0))
+                return;
+            for (int i = 0; i < now.Length; ++i)
+            {
+                if (flushed[i] != 0)
+                    now[i] = flushed[i];
+                flushed[i] = 0;
+            }
+            SendSkills(c, pet);
         }
     }
 }

@@ -131,6 +131,12 @@ namespace GameServer
         /// <summary>The experience pill (sheet name) that a resolved pet's experience turns into.</summary>
         public string PetExpItem { get; set; }
         public PetFormationSetting[] PetFormations { get; set; }
+        /// <summary>How many skill and gift slots a pet of each quality (Common.TItemClass name) has open.</summary>
+        public Dictionary<string, int[]> PetOpenSlots { get; set; }
+        /// <summary>The skill (phrase sheet name) that each pet skill book (sheet name) teaches as a gift.</summary>
+        public Dictionary<string, string> PetBooks { get; set; }
+        /// <summary>The skills (phrase sheet names) that a pet's knowledge draws its skills from.</summary>
+        public string[] PetSkills { get; set; }
         /// <summary>What the shops pay for one of an item (by sheet name).</summary>
         public Dictionary<string, int> SellPrices { get; set; }
         /// <summary>The equipment slot (SLOTTYPE.TSlotEquipment) of each equipment (by sheet name).</summary>

@@ -187,5 +187,48 @@ namespace Client.Tests
             Assert.Contains("/l_num  label  Lv.1", Harness.Window(s[6], "PPS_PetSelect"));
             Assert.Contains("it1/p1/rl1/rt0  label  灵兽加成4.2，VIP加成0.0", Harness.Window(s[7], "PPA_PetAttribute"));
         }
+
+        // P2 skill learning and knowledge, a skill already known: the pet out learns the book's gift
+        // (a candidate first, taken on the confirm window), then the same book is refused; its
+        // knowledge draws two skills of the pool as candidates and takes them; a second knowledge
+        // is refused, the money spent on the book and the first.
+        [Fact]
+        public void SkillsAreLearnedAndKnown()
+        {
+            using Harness h = new Harness().StartServer();
+            const string L = "PSL_PetSkillLearn/Anchor/Window/lv", K = "PSK_PetSkillKnow/lv";
+            string[] s = Screens(h.Play(Join(PetsOut("petskill01", 700, 1, 1), Chat("/sys item b_lz_001_01.sitem 2"), new[]
+            {
+                "click " + P + "zhuchong/lv1/b3", "wait 1", "screen", "click " + L + "3/b3", "wait 1", "screen",
+                "click " + L + "3/b1", "wait 1", Affirm, "wait 1", "screen", "click " + L + "3/b3", "wait 1", "screen", "click " + L + "1/b_quxiao",
+            }, Chat("/sys shwin PPe_Pet on"), new[]
+            {
+                "click " + P + "zhuchong/lv1/b2", "wait 1", "screen", "click " + K + "3/b3", "wait 1", Affirm, "wait 1", "screen",
+                "click " + K + "3/b1", "wait 1", Affirm, "wait 1", "screen", "click " + K + "3/b3", "wait 1", Affirm, "wait 1", "screen",
+            })));
+            string learn = Harness.Window(s[0], "PSL_PetSkillLearn");
+            Assert.Contains(L + "4/it1/l_name/rt0  label  技能书·利爪", learn);
+            Assert.Contains(L + "3/rl1/rt0  label  200", learn);
+            Assert.Contains(L + "4/it2/rl3/rt0  label  未开启", learn);
+            Assert.Contains(L + "4/it4/rl3/rt0  label  未解锁", learn);
+            Assert.Contains(L + "4/it6/rl1/rt0  label  利爪", Harness.Window(s[1], "PSL_PetSkillLearn"));
+            string learned = Harness.Window(s[2], "PSL_PetSkillLearn");
+            Assert.Contains(L + "4/it2/rl1/rt0  label  利爪", learned);
+            Assert.DoesNotContain("it6/rl1", learned);
+            Assert.Contains("灵兽已学会该技能", Harness.Window(s[3], "PBB_BulletinBoard"));
+            Assert.DoesNotContain("it6/rl1", Harness.Window(s[3], "PSL_PetSkillLearn"));
+            string know = Harness.Window(s[4], "PSK_PetSkillKnow");
+            Assert.Contains(K + "3/rl1/rt0  label  500", know);
+            Assert.Contains(K + "3/rl2/rt0  label  50", know);
+            Assert.DoesNotContain("rl1/rt0  label  利爪", know);
+            string drawn = Harness.Window(s[5], "PSK_PetSkillKnow");
+            Assert.Contains("it6/rl1/rt0  label  ", drawn);
+            Assert.True(drawn.Contains(K + "4/it6/rl1/rt0  label  利爪") ? drawn.Contains(K + "4/it7/rl1/rt0  label  坚壁") : drawn.Contains(K + "4/it7/rl1/rt0  label  利爪"), drawn);
+            string known = Harness.Window(s[6], "PSK_PetSkillKnow");
+            Assert.Contains(K + "4/it2/rl1/rt0  label  ", known);
+            Assert.Contains(K + "4/it3/rl1/rt0  label  ", known);
+            Assert.DoesNotContain("it6/rl1", known);
+            Assert.Contains("铜钱不足", Harness.Window(s[7], "PBB_BulletinBoard"));
+        }
     }
 }
