@@ -15,6 +15,7 @@ namespace T3MsgHandle
             AddMessageHandler("FASHION:RECEIVE_ADVANCE", ImpulseReceiveAdvance);
             AddMessageHandler("FASHION:SERVER_COMBINE_COST", ImpulseReceiveCombineCost);
             AddMessageHandler("FASHION:FASHION_TRANS_SUCCESS", ImpulseFashTransSuccess);
+            AddMessageHandler("FASHION:TRANS_PRICE", Singleton<FashionTransManager>.GetInstance().OnImpulseFashionTransPrice);
         }
         public static void ImpulseReceiveAdvance(ref BitMemStream bms)
         {

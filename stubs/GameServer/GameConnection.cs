@@ -71,6 +71,7 @@ namespace GameServer
             Chat.Register();
             Mail.Register();
             Pets.Register();
+            Fashion.Register();
             Attributes.Register();
             Friends.Register();
             Ranks.Register();

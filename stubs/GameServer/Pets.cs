@@ -87,17 +87,30 @@ namespace GameServer
             return id == 0 ? null : Of(ch).FirstOrDefault(p => p != null && p.Id == id);
         }
 
-        static long LingQi(Character ch)
+        internal static long LingQi(Character ch)
         {
             return sLingQi.TryGetValue(ch.Id, out long lingQi) ? lingQi : World.Settings.StartingLingQi;
         }
 
-        static XElement Sheet(string name)
+        /// <summary>Takes lingqi from the character and sends what is left.</summary>
+        internal static void SpendLingQi(GameConnection c, long lingQi)
+        {
+            sLingQi[c.Character.Id] = LingQi(c.Character) - lingQi;
+            SendLeaves(c, new List<(string, long)> { (LingQiLeaf, sLingQi[c.Character.Id]) });
+        }
+
+        internal static XElement Sheet(string name)
         {
             return name != null && sSheets.TryGetValue(name, out XElement e) ? e : null;
         }
 
-        static int Int(XElement e, string attribute)
+        /// <summary>The sheet of that id in sheet_index.txt, null when none.</summary>
+        internal static XElement SheetById(uint id)
+        {
+            return sSheets.Values.FirstOrDefault(e => World.SheetId((string)e.Attribute("name")) == id);
+        }
+
+        internal static int Int(XElement e, string attribute)
         {
             return (int?)e?.Attribute(attribute) ?? 0;
         }
@@ -230,7 +243,7 @@ namespace GameServer
             return list;
         }
 
-        static int UnboundMoney(Character ch)
+        internal static int UnboundMoney(Character ch)
         {
             return Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
         }
@@ -299,14 +312,14 @@ namespace GameServer
         }
 
         /// <summary>How many of an item (sheet name) the character's bag holds.</summary>
-        static int Count(Character ch, string item)
+        internal static int Count(Character ch, string item)
         {
             uint id = World.SheetId(item);
             return Items.Bag(ch).Where(s => s.sheet_id == id).Sum(s => s.quantity);
         }
 
         /// <summary>Takes count of an item (sheet name) from the bag, slot by slot; the slots' new states go back.</summary>
-        static void TakeItem(GameConnection c, string item, int count)
+        internal static void TakeItem(GameConnection c, string item, int count)
         {
             uint id = World.SheetId(item);
             List<PBMsgInvSlot> bag = Items.Bag(c.Character);
@@ -589,8 +602,7 @@ namespace GameServer
                 return;
             }
             Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, UnboundMoney(ch) - money);
-            sLingQi[ch.Id] = LingQi(ch) - lingQi;
-            SendLeaves(c, new List<(string, long)> { (LingQiLeaf, sLingQi[ch.Id]) });
+            SpendLingQi(c, lingQi);
             uint[] drawn = World.Settings.PetSkills.OrderBy(s => Random.Shared.Next()).Select(World.SheetId).ToArray();
             for (int i = 0; i < open; ++i)
                 pet.SkillsFlushed[i] = i < drawn.Length ? drawn[i] : 0;

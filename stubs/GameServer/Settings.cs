@@ -137,6 +137,10 @@ namespace GameServer
         public Dictionary<string, string> PetBooks { get; set; }
         /// <summary>The skills (phrase sheet names) that a pet's knowledge draws its skills from.</summary>
         public string[] PetSkills { get; set; }
+        /// <summary>What carrying a fashion's properties over to its advance costs, by its FashionQuality.</summary>
+        public int[] FashionLegacyCosts { get; set; }
+        /// <summary>What a fashion transform costs, by the fashion's series place (SeriseSlot).</summary>
+        public int[] FashionTransPrices { get; set; }
         /// <summary>What the shops pay for one of an item (by sheet name).</summary>
         public Dictionary<string, int> SellPrices { get; set; }
         /// <summary>The equipment slot (SLOTTYPE.TSlotEquipment) of each equipment (by sheet name).</summary>

@@ -230,5 +230,48 @@ namespace Client.Tests
             Assert.DoesNotContain("it6/rl1", known);
             Assert.Contains("铜钱不足", Harness.Window(s[7], "PBB_BulletinBoard"));
         }
+
+        // P4 fashion advance and transform, too few materials: two 青衫 with one 时尚符 of two are
+        // refused (材料一不足); with the second, the advance (its costs shown) makes the main 青衫·灵
+        // and uses up the other, so the bag's fashions are 青衫·灵 alone; then 青衫·灵 (series place
+        // 1) joins 紫霞衣's series for place 1's price and becomes 紫霞衣·青.
+        [Fact]
+        public void FashionAdvancesAndTransforms()
+        {
+            using Harness h = new Harness().StartServer();
+            const string J = "PSJ_ShizhuangJJ/Anchor/Window/", F = "PFC_FashionChange/Anchor/Window/", Sell = "PSI_Sell/Anchor/Window/";
+            const string List = Sell + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/";
+            string[] s = Screens(h.Play(Join(EnterWorld("fashion01", "时装"), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" }, Chat("/sys money 1 2000"),
+                Chat("/sys item fs_yf_001_01.sitem 1"), Chat("/sys item fs_yf_001_01.sitem 1"), Chat("/sys item m_ss_001_01.sitem 1"),
+                Chat("/sys item m_xt_001_01.sitem 1"), Chat("/sys shwin PSJ_ShizhuangJJ on"), new[]
+                {
+                    "click " + J + "lv1/it1/b1", "wait 1", "click " + List + "it1/ch_select", "click " + Sell + "b2", "wait 1",
+                    "click " + J + "lv1/it2/b1", "wait 1", "click " + List + "it2/ch_select", "click " + Sell + "b2", "wait 1", "screen",
+                    "click " + J + "lv0/b1", "wait 1", "screen",
+                }, Chat("/sys item m_ss_001_01.sitem 1"), new[]
+                {
+                    "click " + J + "lv0/b1", "wait 1", Affirm, "wait 1", "click " + J + "lv1/it1/b1", "wait 1", "screen",
+                    "click " + Sell + "b_close", "click " + J + "bquit",
+                }, Chat("/sys item fs_zx_001_01.sitem 1"), Chat("/sys shwin PFC_FashionChange on"), new[]
+                {
+                    "click " + F + "jc/zb/it0/b1", "wait 1", "click " + List + "it1/ch_select", "click " + Sell + "b2", "wait 1",
+                    "click " + F + "jc/zb/it1/b1", "wait 1", "click " + List + "it2/ch_select", "click " + Sell + "b2", "wait 1", "screen",
+                    "click " + F + "jc/b_ok", "wait 1", "screen",
+                })));
+            string advance = Harness.Window(s[0], "PSJ_ShizhuangJJ");
+            Assert.Contains(J + "lv1/it0/l_name/rt0  label  青衫·灵", advance);
+            Assert.Contains(J + "lv1/rl4/rt0  label  50", advance);
+            Assert.Contains(J + "lv1/rl5/rt0  label  1200", advance);
+            Assert.Contains(J + "lv1/it3/l_num  label  1/2", advance);
+            Assert.Contains("材料一不足", Harness.Window(s[1], "PBB_BulletinBoard"));
+            string fashions = Harness.Window(s[2], "PSI_Sell");
+            Assert.Contains(List + "it1/l_name/rt0  label  青衫·灵", fashions);
+            Assert.DoesNotContain("it2", fashions);
+            Assert.DoesNotContain("l_name", Harness.Window(s[2], "PSJ_ShizhuangJJ"));
+            string trans = Harness.Window(s[3], "PFC_FashionChange");
+            Assert.Contains(F + "jc/rl1/rt0  label  500", trans);
+            Assert.Contains(F + "jc/zb/it3/l_name/rt0  label  紫霞衣·青", trans);
+            Assert.Contains(F + "jc/zb/it0/l_name/rt0  label  紫霞衣·青", Harness.Window(s[4], "PFC_FashionChange"));
+        }
     }
 }
