@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): keeps each character's pets (a new one gets settings startingPets) and which one is out, sent as the MAGIC_WEAPON leaves of the database; its lingqi (USER:POINTS1); swallowing pets (upgrade), advancing and resolving them by the pet sheets (MagicWeaponSheet) the formations of settings petFormations; the pets' skills (knowledge) and gifts (skill books).
+// Stands in for the game's server (game server): keeps each character's pets (a new one gets settings startingPets) and which one is out, sent as the MAGIC_WEAPON leaves of the database; its lingqi (USER:POINTS1); swallowing pets (upgrade), advancing and resolving them by the pet sheets (MagicWeaponSheet) the formations of settings petFormations; the pets' skills (knowledge) and gifts (skill books); feeding the pet out with items (ITEM:SWALLOW).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -66,6 +66,7 @@ namespace GameServer
             GameConnection.OnGeneric("PET:LEARN_SKILL", LearnSkill);
             GameConnection.OnGeneric("PET:LEARN_SKILL_AFFIRM", (c, r) => TakeCandidates(c, r, p => (p.Gifts, p.GiftsFlushed)));
             GameConnection.OnGeneric("PET:RECAST", Recast);
+            GameConnection.OnGeneric("ITEM:SWALLOW", SwallowItem);
             GameConnection.OnGeneric("PET:SWAP_SKILL", (c, r) => TakeCandidates(c, r, p => (p.Skills, p.SkillsFlushed)));
         }
 
@@ -250,8 +251,7 @@ namespace GameServer
 
         /// <summary>
         /// u64 pet id, then the foods (ReadPets). Each food gives its total experience and settings
-        /// petFoodExp and costs its sheet's mSwallowCost; each MAX_EXP of experience is a level (MAX_EXP
-        /// = level times petExpPerLevel) up to the sheet's MaxLevel, where experience stops at MAX_EXP.
+        /// petFoodExp (levels as Grown) and costs its sheet's mSwallowCost.
         /// A try answers what it would give (SWALLOW_PREVIEW); a swallow at the top level, without food
         /// or without the money is refused, otherwise the foods leave their slots.
         /// </summary>
@@ -265,15 +265,7 @@ namespace GameServer
             int maxLevel = Int(Sheet(pet.Sheet), "MaxLevel");
             long gain = foods.Sum(f => f.TotalExp + World.Settings.PetFoodExp);
             int cost = foods.Sum(f => Int(Sheet(f.Sheet), "mSwallowCost"));
-            int level = pet.Level;
-            long exp = pet.Exp + gain, maxExp = pet.MaxExp;
-            while (exp >= maxExp && level < maxLevel)
-            {
-                exp -= maxExp;
-                ++level;
-                maxExp = level * World.Settings.PetExpPerLevel;
-            }
-            exp = Math.Min(exp, maxExp);
+            var (level, exp, maxExp) = Grown(pet, gain);
             if (!real)
             {
                 int[] properties = Properties(pet.Sheet, level);
@@ -302,13 +294,64 @@ namespace GameServer
                 pets[slot] = null;
                 AddSlot(leaves, slot, null);
             }
-            pet.Level = level;
-            pet.Exp = exp;
-            pet.MaxExp = maxExp;
-            pet.TotalExp += gain;
+            Grow(pet, gain);
             AddSlot(leaves, Array.IndexOf(pets, pet), pet);
             SendLeaves(c, leaves);
             Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, UnboundMoney(ch) - cost);
+        }
+
+        /// <summary>
+        /// The pet's level, experience and MAX_EXP after gain: each MAX_EXP of experience is a level
+        /// (MAX_EXP = level times petExpPerLevel) up to the sheet's MaxLevel, where experience stops
+        /// at MAX_EXP.
+        /// </summary>
+        static (int Level, long Exp, long MaxExp) Grown(Pet pet, long gain)
+        {
+            int maxLevel = Int(Sheet(pet.Sheet), "MaxLevel");
+            int level = pet.Level;
+            long exp = pet.Exp + gain, maxExp = pet.MaxExp;
+            while (exp >= maxExp && level < maxLevel)
+            {
+                exp -= maxExp;
+                ++level;
+                maxExp = level * World.Settings.PetExpPerLevel;
+            }
+            return (level, Math.Min(exp, maxExp), maxExp);
+        }
+
+        static void Grow(Pet pet, long gain)
+        {
+            (pet.Level, pet.Exp, pet.MaxExp) = Grown(pet, gain);
+            pet.TotalExp += gain;
+        }
+
+        /// <summary>
+        /// u16 inventory, s32 bag slot, u32 count: the pet out eats that many of the item, gaining
+        /// its mSwallowExp each (levels as Grown) for its mSwallowCost each. Refused with no pet out,
+        /// for an item that gives no experience, too few of it, at the top level or short of money.
+        /// </summary>
+        static void SwallowItem(GameConnection c, BitReader r)
+        {
+            Character ch = c.Character;
+            r.U16();
+            int slot = r.S32(), count = (int)r.U32();
+            Pet pet = Find(ch, sActive.GetValueOrDefault(ch.Id));
+            PBMsgInvSlot item = Items.Bag(ch).FirstOrDefault(s => s.slot == slot);
+            XElement sheet = item == null ? null : SheetById(item.sheet_id);
+            int cost = Int(sheet, "mSwallowCost") * count;
+            string refusal = pet == null ? "GMPETSELECTFAIL" : Int(sheet, "mSwallowExp") <= 0 || count <= 0 || count > item.quantity ? "NO_FOUND_PROP"
+                : pet.Level >= Int(Sheet(pet.Sheet), "MaxLevel") ? "Pet_Need_Advance" : cost > UnboundMoney(ch) ? "GEM_MONEYNOTENOUGH" : null;
+            if (refusal != null)
+            {
+                c.SendMsgKey(refusal);
+                return;
+            }
+            c.SendProto(EDalrotecMessageId.MSG_ItemRm_Response, new PBMsgItemRemoveInform { inv_type = (int)INVENTORY.TInventory.enBag, item_list = { Items.Take(ch, slot, count) } });
+            Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, UnboundMoney(ch) - cost);
+            Grow(pet, (long)Int(sheet, "mSwallowExp") * count);
+            var leaves = new List<(string, long)>();
+            AddSlot(leaves, Array.IndexOf(Of(ch), pet), pet);
+            SendLeaves(c, leaves);
         }
 
         /// <summary>How many of an item (sheet name) the character's bag holds.</summary>
