@@ -164,7 +164,7 @@ namespace FenteDex
              // 加入消息处理事件
             ClientEvent ev = RealSingleton<ClientEventManager>.GetInstance().AddEvent(GameEventID.GEExpensiveTip);
         if (ev != null)
-            ev.AddParameter(expensiveNum);
+            ev.AddParameter(callType);
 
         }
 

@@ -72,6 +72,7 @@ namespace GameServer
             Mail.Register();
             Pets.Register();
             Fashion.Register();
+            PetCalls.Register();
             Attributes.Register();
             Friends.Register();
             Ranks.Register();

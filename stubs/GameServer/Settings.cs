@@ -137,6 +137,12 @@ namespace GameServer
         public Dictionary<string, string> PetBooks { get; set; }
         /// <summary>The skills (phrase sheet names) that a pet's knowledge draws its skills from.</summary>
         public string[] PetSkills { get; set; }
+        /// <summary>The pet call list sheet (the client's Setting.PetCallPetListSheet).</summary>
+        public string PetCallList { get; set; }
+        /// <summary>The seconds between two free calls of a type.</summary>
+        public int PetCallCd { get; set; }
+        /// <summary>The pet items (sheet names) that a call draws from.</summary>
+        public string[] PetCallItems { get; set; }
         /// <summary>What carrying a fashion's properties over to its advance costs, by its FashionQuality.</summary>
         public int[] FashionLegacyCosts { get; set; }
         /// <summary>What a fashion transform costs, by the fashion's series place (SeriseSlot).</summary>

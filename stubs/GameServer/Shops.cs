@@ -8,7 +8,7 @@ namespace GameServer
     public static class Shops
     {
         /// <summary>The money (T3MoneyType) of each price sheet.</summary>
-        static readonly Dictionary<string, FenteDex.T3MoneyType> sMoneyTypes = new Dictionary<string, FenteDex.T3MoneyType>
+        internal static readonly Dictionary<string, FenteDex.T3MoneyType> sMoneyTypes = new Dictionary<string, FenteDex.T3MoneyType>
         {
             { "money.sitem", FenteDex.T3MoneyType.UNBOUND_MONEY },
             { "bangdingyuanbao.sitem", FenteDex.T3MoneyType.BOUND_YUANBAO },

@@ -27,8 +27,10 @@ namespace Client.Tests
         }
 
         // P1: the new character's pet is listed in the picker; picked, its details show; called out,
-        // the window shows it and the picker no longer offers it; the pet bag lists the pet to get
-        // for fragments.
+        // the window shows it and the picker no longer offers it. P2 show: the call tab's free call
+        // shows the pet item called (PPS_PetShow) and waits for the next; another call would cost
+        // the sheet's 50 bound yuanbao, which the user lacks: not offered. The pet bag lists the pet
+        // to get for fragments.
         [Fact]
         public void PetIsPickedCalledOutAndThePetBagShows()
         {
@@ -37,7 +39,9 @@ namespace Client.Tests
             {
                 "screen", "click " + P + "zhuchong/lv1/b1", "wait 1", Pick, "screen", "click " + S + "b1", "wait 1", "screen",
                 "click " + P + "zhuchong/lv1/b1", "wait 1", "screen", "click " + S + "b_close",
-                "click " + P + "lv1/t_zhaohuan", "click " + P + "zhaohuan/b_suipian", "wait 1", "screen",
+                "click " + P + "lv1/t_zhaohuan", "wait 1", "screen", "click " + P + "zhaohuan/lv1/b3", "wait 3", "screen",
+                "click PPS_PetShow/Anchor/Window/b_back", "click " + P + "zhaohuan/lv1/b3", "wait 1", "screen",
+                "click " + P + "zhaohuan/b_suipian", "wait 1", "screen",
             })));
             Assert.DoesNotContain("lv1/l3", Harness.Window(s[0], "PPe_Pet"));
             string select = Harness.Window(s[1], "PPS_PetSelect");
@@ -50,7 +54,14 @@ namespace Client.Tests
             Assert.Contains("lv1/p1/l1  label  0/100", info);
             Assert.Null(Harness.Window(s[2], "PPS_PetSelect"));
             Assert.Contains("lv1/l2  label  0/0", Harness.Window(s[3], "PPS_PetSelect"));
-            string bag = Harness.Window(s[4], "PPB_PetBag");
+            Assert.Contains("zhaohuan/lv1/rl3_3/rt0  label  今日免费次数：1/1", Harness.Window(s[4], "PPe_Pet"));
+            Assert.Contains("zhaohuan/lv1/rl3_1/rt0  label  本次免费", Harness.Window(s[4], "PPe_Pet"));
+            Assert.Contains("reward2/card1/it1/l_name/rt0  label  小狐", Harness.Window(s[5], "PPS_PetShow"));
+            Assert.Contains("zhaohuan/lv1/rl3_3/rt0  label  今日免费次数：0/1", Harness.Window(s[5], "PPe_Pet"));
+            Assert.Contains("rl3_1/rt1  label  后免费", Harness.Window(s[5], "PPe_Pet"));
+            Assert.Null(Harness.Window(s[6], "PAF_Affirm"));
+            Assert.Null(Harness.Window(s[6], "PPS_PetShow"));
+            string bag = Harness.Window(s[7], "PPB_PetBag");
             Assert.Contains("it1/l1/rt0  label  小狐", bag);
             Assert.Contains("it1/pb1/l1  label  0/30", bag);
             Assert.Contains("bg/it1/l_name/rt0  label  小狐碎片", bag);
