@@ -26,6 +26,7 @@ namespace T3MsgHandle
             AddMessageHandler("PET:SWALLOW_PREVIEW", SwallowPreview);
             AddMessageHandler("PET:ADVANCE_SUCCESS", AdvanceSuccess);
             AddMessageHandler("PET:FLUSH_SKILL", FlushSkill);
+            AddMessageHandler("PET:HELP_LIST", Singleton<MagicWeaponManager>.GetInstance().BuildFakeMWListEx);
         }
 
         /// <summary>

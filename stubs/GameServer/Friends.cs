@@ -37,6 +37,12 @@ namespace GameServer
             return list;
         }
 
+        /// <summary>The character's friends.</summary>
+        internal static IEnumerable<Character> FriendsOf(uint id)
+        {
+            return Of(sFriends, id).Select(f => ById(f)).Where(ch => ch != null);
+        }
+
         static Character ById(ulong id)
         {
             return Accounts.All.SelectMany(a => a.Characters).FirstOrDefault(ch => ch.Id == id);

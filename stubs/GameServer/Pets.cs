@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): keeps each character's pets (a new one gets settings startingPets) and which one is out, sent as the MAGIC_WEAPON leaves of the database; its lingqi (USER:POINTS1); swallowing pets (upgrade), advancing and resolving them by the pet sheets (MagicWeaponSheet) the formations of settings petFormations; the pets' skills (knowledge) and gifts (skill books); feeding the pet out with items (ITEM:SWALLOW).
+// Stands in for the game's server (game server): keeps each character's pets (a new one gets settings startingPets) and which one is out, sent as the MAGIC_WEAPON leaves of the database; its lingqi (USER:POINTS1); swallowing pets (upgrade), advancing and resolving them by the pet sheets (MagicWeaponSheet) the formations of settings petFormations; the pets' skills (knowledge) and gifts (skill books); feeding the pet out with items (ITEM:SWALLOW); friends' pets to borrow.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -67,6 +67,7 @@ namespace GameServer
             GameConnection.OnGeneric("PET:LEARN_SKILL_AFFIRM", (c, r) => TakeCandidates(c, r, p => (p.Gifts, p.GiftsFlushed)));
             GameConnection.OnGeneric("PET:RECAST", Recast);
             GameConnection.OnGeneric("ITEM:SWALLOW", SwallowItem);
+            GameConnection.OnGeneric("PET:REQUIRE_HELP", RequireHelp);
             GameConnection.OnGeneric("PET:SWAP_SKILL", (c, r) => TakeCandidates(c, r, p => (p.Skills, p.SkillsFlushed)));
         }
 
@@ -668,6 +669,39 @@ namespace GameServer
                 flushed[i] = 0;
             }
             SendSkills(c, pet);
+        }
+
+        /// <summary>
+        /// The pets that the character's friends have out, to borrow for a dungeon (HELP_LIST, as
+        /// the client's TOfflineMW reads each: the friend's full id, name, role and level, then the
+        /// pet's sheet, level, skills, gifts, properties and score).
+        /// </summary>
+        static void RequireHelp(GameConnection c, BitReader r)
+        {
+            var lent = Friends.FriendsOf(c.Character.Id).Select(f => (Friend: f, Pet: Find(f, sActive.GetValueOrDefault(f.Id)))).Where(l => l.Pet != null).ToList();
+            c.SendGeneric("PET:HELP_LIST", w =>
+            {
+                w.S32(lent.Count);
+                foreach (var (friend, pet) in lent)
+                {
+                    w.U64((ulong)friend.Id << 24);
+                    w.String(friend.Name);
+                    w.U8(friend.Role);
+                    w.S32((int)friend.Level);
+                    w.U32(World.SheetId(pet.Sheet));
+                    w.U8((byte)pet.Level);
+                    foreach (uint skill in pet.Skills)
+                        w.U32(skill);
+                    uint[] gifts = pet.Gifts.Where(g => g != 0).ToArray();
+                    w.S32(gifts.Length);
+                    foreach (uint gift in gifts)
+                        w.U32(gift);
+                    int[] properties = Properties(pet.Sheet, pet.Level);
+                    foreach (int p in properties)
+                        w.S32(p);
+                    w.U32((uint)properties.Sum());
+                }
+            });
         }
     }
 }
