@@ -27,6 +27,7 @@ namespace T3MsgHandle
             AddMessageHandler("PET:ADVANCE_SUCCESS", AdvanceSuccess);
             AddMessageHandler("PET:FLUSH_SKILL", FlushSkill);
             AddMessageHandler("PET:HELP_LIST", Singleton<MagicWeaponManager>.GetInstance().BuildFakeMWListEx);
+            AddMessageHandler("PET:HOUSE_INFO", Singleton<PetHouseManager>.GetInstance().GetPetHouseInfo);
         }
 
         /// <summary>

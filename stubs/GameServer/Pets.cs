@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): keeps each character's pets (a new one gets settings startingPets) and which one is out, sent as the MAGIC_WEAPON leaves of the database; its lingqi (USER:POINTS1); swallowing pets (upgrade), advancing and resolving them by the pet sheets (MagicWeaponSheet) the formations of settings petFormations; the pets' skills (knowledge) and gifts (skill books); feeding the pet out with items (ITEM:SWALLOW); friends' pets to borrow.
+// Stands in for the game's server (game server): keeps each character's pets (a new one gets settings startingPets) and which one is out, sent as the MAGIC_WEAPON leaves of the database; its lingqi (USER:POINTS1); swallowing pets (upgrade), advancing and resolving them by the pet sheets (MagicWeaponSheet) the formations of settings petFormations; the pets' skills (knowledge) and gifts (skill books); feeding the pet out with items (ITEM:SWALLOW); friends' pets to borrow; pet houses and playing with a friend's pet.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -44,6 +44,8 @@ namespace GameServer
         static readonly Dictionary<uint, List<Formation>> sFormations = new Dictionary<uint, List<Formation>>();
         /// <summary>The id of the formation that each character uses (0: none).</summary>
         static readonly Dictionary<uint, uint> sFormationInUse = new Dictionary<uint, uint>();
+        /// <summary>When each character may play with a friend's pet again.</summary>
+        static readonly Dictionary<uint, DateTime> sPlayAt = new Dictionary<uint, DateTime>();
         /// <summary>The sheets of sheet.xml by name (pets, item lists, items).</summary>
         static Dictionary<string, XElement> sSheets;
         static ulong sNextId = 1;
@@ -68,6 +70,8 @@ namespace GameServer
             GameConnection.OnGeneric("PET:RECAST", Recast);
             GameConnection.OnGeneric("ITEM:SWALLOW", SwallowItem);
             GameConnection.OnGeneric("PET:REQUIRE_HELP", RequireHelp);
+            GameConnection.OnGeneric("PET:ENTER_HOUSE", (c, r) => SendHouse(c, HouseOwner(r.U64())));
+            GameConnection.OnGeneric("PET:PLAY", Play);
             GameConnection.OnGeneric("PET:SWAP_SKILL", (c, r) => TakeCandidates(c, r, p => (p.Skills, p.SkillsFlushed)));
         }
 
@@ -702,6 +706,72 @@ namespace GameServer
                     w.U32((uint)properties.Sum());
                 }
             });
+        }
+
+        /// <summary>The character whose house an id names: the role id, or a friend's full id (role id above bit 24).</summary>
+        static Character HouseOwner(ulong id)
+        {
+            uint owner = (uint)(id > uint.MaxValue ? id >> 24 : id);
+            return Accounts.All.SelectMany(a => a.Characters).FirstOrDefault(ch => ch.Id == owner);
+        }
+
+        static int PlayWait(Character ch)
+        {
+            return Math.Max(0, (int)Math.Ceiling((sPlayAt.GetValueOrDefault(ch.Id) - DateTime.UtcNow).TotalSeconds));
+        }
+
+        /// <summary>
+        /// The owner's pet house as the visitor sees it (HOUSE_INFO): the pet the owner has out, the
+        /// visitor's wait before playing again, then each pet of the owner (none hatching), that a
+        /// visitor other than the owner may play with when not waiting.
+        /// </summary>
+        static void SendHouse(GameConnection c, Character owner)
+        {
+            if (owner == null)
+                return;
+            List<Pet> pets = Of(owner).Where(p => p != null).ToList();
+            int wait = PlayWait(c.Character);
+            c.SendGeneric("PET:HOUSE_INFO", w =>
+            {
+                w.U64(sActive.GetValueOrDefault(owner.Id));
+                w.S32(wait);
+                w.Bool(false);
+                w.S32(pets.Count);
+                foreach (Pet pet in pets)
+                {
+                    w.U64(pet.Id);
+                    w.U32(World.SheetId(pet.Sheet));
+                    w.U8((byte)pet.Level);
+                    w.U32((uint)Properties(pet.Sheet, pet.Level).Sum());
+                    w.U8(0);
+                    w.S32(0);
+                    w.Bool(owner != c.Character && wait == 0);
+                }
+            });
+        }
+
+        /// <summary>
+        /// u64 pet id, u32 sheet id: playing with a friend's pet gives the visitor's pet out settings
+        /// petPlayExp and a wait of petPlayCd seconds; the house is sent again. Refused for one's own
+        /// pet, a pet of no friend, while waiting or with no pet out.
+        /// </summary>
+        static void Play(GameConnection c, BitReader r)
+        {
+            Character ch = c.Character;
+            ulong id = r.U64();
+            Character owner = Friends.FriendsOf(ch.Id).FirstOrDefault(f => Find(f, id) != null);
+            Pet mine = Find(ch, sActive.GetValueOrDefault(ch.Id));
+            if (owner == null || mine == null || PlayWait(ch) > 0)
+            {
+                c.SendMsgKey("GMPETSELECTFAIL");
+                return;
+            }
+            sPlayAt[ch.Id] = DateTime.UtcNow.AddSeconds(World.Settings.PetPlayCd);
+            Grow(mine, World.Settings.PetPlayExp);
+            var leaves = new List<(string, long)>();
+            AddSlot(leaves, Array.IndexOf(Of(ch), mine), mine);
+            SendLeaves(c, leaves);
+            SendHouse(c, owner);
         }
     }
 }

@@ -137,6 +137,9 @@ namespace GameServer
         public Dictionary<string, string> PetBooks { get; set; }
         /// <summary>The skills (phrase sheet names) that a pet's knowledge draws its skills from.</summary>
         public string[] PetSkills { get; set; }
+        /// <summary>The experience that playing with a friend's pet gives the pet out, and the seconds before the next play.</summary>
+        public long PetPlayExp { get; set; }
+        public int PetPlayCd { get; set; }
         /// <summary>The pet call list sheet (the client's Setting.PetCallPetListSheet).</summary>
         public string PetCallList { get; set; }
         /// <summary>The seconds between two free calls of a type.</summary>

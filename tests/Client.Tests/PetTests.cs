@@ -67,14 +67,24 @@ namespace Client.Tests
             Assert.Contains("bg/it1/l_name/rt0  label  小狐碎片", bag);
         }
 
-        // OK with no pet picked calls nothing out and keeps the picker open.
+        // OK with no pet picked calls nothing out and keeps the picker open. P2 play: the play tab
+        // shows the user's own pet house (its owner, its pets), with no play on its own pets.
         [Fact]
         public void OkWithNoPetPickedCallsNothingOut()
         {
             using Harness h = new Harness().StartServer();
-            string out1 = h.Play(Join(PetWindow("pet002", "空选"), new[] { "click " + P + "zhuchong/lv1/b1", "wait 1", "click " + S + "b1", "wait 1", "screen" }));
-            Assert.Contains("lv1/l2  label  0/1", Harness.Window(out1, "PPS_PetSelect"));
-            Assert.DoesNotContain("lv1/l3", Harness.Window(out1, "PPe_Pet"));
+            string[] s = Screens(h.Play(Join(PetWindow("pet002", "空选"), new[]
+            {
+                "click " + P + "zhuchong/lv1/b1", "wait 1", "click " + S + "b1", "wait 1", "screen", "click " + S + "b_close",
+                "click " + P + "lv1/t_wanshua", "wait 1", "screen",
+            })));
+            Assert.Contains("lv1/l2  label  0/1", Harness.Window(s[0], "PPS_PetSelect"));
+            Assert.DoesNotContain("lv1/l3", Harness.Window(s[0], "PPe_Pet"));
+            string house = Harness.Window(s[1], "PPe_Pet");
+            Assert.Contains("wanshua/lv2/name/rt0  label  空选的灵兽园", house);
+            Assert.Contains("mission/it1/name/rt0  label  小狐", house);
+            Assert.Contains("mission/it1/zhandouli/rt0  label  61", house);
+            Assert.DoesNotContain("b_ok", house);
         }
     
 
