@@ -25,6 +25,17 @@ namespace T3MsgHandle
             AddMessageHandler("PET:FORMATION_INFO", Singleton<FormationManager>.GetInstance().GetFormationInfo);
             AddMessageHandler("PET:SWALLOW_PREVIEW", SwallowPreview);
             AddMessageHandler("PET:ADVANCE_SUCCESS", AdvanceSuccess);
+            AddMessageHandler("PET:FLUSH_SKILL", FlushSkill);
+            AddMessageHandler("PET:HELP_LIST", Singleton<MagicWeaponManager>.GetInstance().BuildFakeMWListEx);
+            AddMessageHandler("PET:HOUSE_INFO", Singleton<PetHouseManager>.GetInstance().GetPetHouseInfo);
+        }
+
+        /// <summary>
+        /// A pet's skills or gifts (or their candidates) changed; raises GEFLushPetSkill.
+        /// </summary>
+        static void FlushSkill(ref BitMemStream impulse)
+        {
+            RealSingleton<ClientEventManager>.GetInstance().AddEvent(GameEventID.GEFLushPetSkill);
         }
 
         /// <summary>

@@ -71,6 +71,8 @@ namespace GameServer
             Chat.Register();
             Mail.Register();
             Pets.Register();
+            Fashion.Register();
+            PetCalls.Register();
             Attributes.Register();
             Friends.Register();
             Ranks.Register();

@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): keeps each character's pets (a new one gets settings startingPets) and which one is out, sent as the MAGIC_WEAPON leaves of the database; its lingqi (USER:POINTS1); swallowing pets (upgrade), advancing and resolving them by the pet sheets (MagicWeaponSheet) and the formations of settings petFormations.
+// Stands in for the game's server (game server): keeps each character's pets (a new one gets settings startingPets) and which one is out, sent as the MAGIC_WEAPON leaves of the database; its lingqi (USER:POINTS1); swallowing pets (upgrade), advancing and resolving them by the pet sheets (MagicWeaponSheet) the formations of settings petFormations; the pets' skills (knowledge) and gifts (skill books); feeding the pet out with items (ITEM:SWALLOW); friends' pets to borrow; pet houses and playing with a friend's pet.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,6 +17,8 @@ namespace GameServer
         public long MaxExp;
         /// <summary>All the experience it has taken in.</summary>
         public long TotalExp;
+        /// <summary>Its skills and gifts (phrase sheet ids, 0: none), and the candidates that knowledge or a book gave.</summary>
+        public uint[] Skills = new uint[4], SkillsFlushed = new uint[4], Gifts = new uint[8], GiftsFlushed = new uint[8];
     }
 
     /// <summary>A formation of a character: its level, what it took to raise it, the pet at each place (0: none).</summary>
@@ -42,6 +44,8 @@ namespace GameServer
         static readonly Dictionary<uint, List<Formation>> sFormations = new Dictionary<uint, List<Formation>>();
         /// <summary>The id of the formation that each character uses (0: none).</summary>
         static readonly Dictionary<uint, uint> sFormationInUse = new Dictionary<uint, uint>();
+        /// <summary>When each character may play with a friend's pet again.</summary>
+        static readonly Dictionary<uint, DateTime> sPlayAt = new Dictionary<uint, DateTime>();
         /// <summary>The sheets of sheet.xml by name (pets, item lists, items).</summary>
         static Dictionary<string, XElement> sSheets;
         static ulong sNextId = 1;
@@ -61,6 +65,14 @@ namespace GameServer
             GameConnection.OnGeneric("PET:FORM_UPGRADE", FormUpgrade);
             GameConnection.OnGeneric("PET:FORM_DOWNGRADE", FormDowngrade);
             GameConnection.OnGeneric("PET:FORM_MEMBER", FormMember);
+            GameConnection.OnGeneric("PET:LEARN_SKILL", LearnSkill);
+            GameConnection.OnGeneric("PET:LEARN_SKILL_AFFIRM", (c, r) => TakeCandidates(c, r, p => (p.Gifts, p.GiftsFlushed)));
+            GameConnection.OnGeneric("PET:RECAST", Recast);
+            GameConnection.OnGeneric("ITEM:SWALLOW", SwallowItem);
+            GameConnection.OnGeneric("PET:REQUIRE_HELP", RequireHelp);
+            GameConnection.OnGeneric("PET:ENTER_HOUSE", (c, r) => SendHouse(c, HouseOwner(r.U64())));
+            GameConnection.OnGeneric("PET:PLAY", Play);
+            GameConnection.OnGeneric("PET:SWAP_SKILL", (c, r) => TakeCandidates(c, r, p => (p.Skills, p.SkillsFlushed)));
         }
 
         static Pet[] Of(Character ch)
@@ -81,17 +93,30 @@ namespace GameServer
             return id == 0 ? null : Of(ch).FirstOrDefault(p => p != null && p.Id == id);
         }
 
-        static long LingQi(Character ch)
+        internal static long LingQi(Character ch)
         {
             return sLingQi.TryGetValue(ch.Id, out long lingQi) ? lingQi : World.Settings.StartingLingQi;
         }
 
-        static XElement Sheet(string name)
+        /// <summary>Takes lingqi from the character and sends what is left.</summary>
+        internal static void SpendLingQi(GameConnection c, long lingQi)
+        {
+            sLingQi[c.Character.Id] = LingQi(c.Character) - lingQi;
+            SendLeaves(c, new List<(string, long)> { (LingQiLeaf, sLingQi[c.Character.Id]) });
+        }
+
+        internal static XElement Sheet(string name)
         {
             return name != null && sSheets.TryGetValue(name, out XElement e) ? e : null;
         }
 
-        static int Int(XElement e, string attribute)
+        /// <summary>The sheet of that id in sheet_index.txt, null when none.</summary>
+        internal static XElement SheetById(uint id)
+        {
+            return sSheets.Values.FirstOrDefault(e => World.SheetId((string)e.Attribute("name")) == id);
+        }
+
+        internal static int Int(XElement e, string attribute)
         {
             return (int?)e?.Attribute(attribute) ?? 0;
         }
@@ -128,6 +153,26 @@ namespace GameServer
             leaves.Add((slot + ":MAX_EXP", pet?.MaxExp ?? 0));
             leaves.Add((slot + ":TOTAL_EXP", pet?.TotalExp ?? 0));
             leaves.Add((slot + ":SCORE", pet == null ? 0 : Properties(pet.Sheet, pet.Level).Sum()));
+            int[] open = OpenSlots(pet);
+            leaves.Add((slot + ":OPEN_SKILL_NB", open[0]));
+            leaves.Add((slot + ":OPEN_GIFT_NB", open[1]));
+            for (int i = 0; i < 4; ++i)
+            {
+                leaves.Add((slot + ":SKILL" + i + ":ID", pet?.Skills[i] ?? 0));
+                leaves.Add((slot + ":SKILL" + i + ":FLUSHED", pet?.SkillsFlushed[i] ?? 0));
+            }
+            for (int i = 0; i < 8; ++i)
+            {
+                leaves.Add((slot + ":GIFT" + i + ":ID", pet?.Gifts[i] ?? 0));
+                leaves.Add((slot + ":GIFT" + i + ":FLUSHED", pet?.GiftsFlushed[i] ?? 0));
+            }
+        }
+
+        /// <summary>The skill and gift slots open for the pet's quality (settings petOpenSlots).</summary>
+        static int[] OpenSlots(Pet pet)
+        {
+            string quality = pet == null ? null : (string)Sheet(pet.Sheet)?.Attribute("Quality");
+            return quality != null && World.Settings.PetOpenSlots.TryGetValue(quality, out int[] open) ? open : new[] { 0, 0 };
         }
 
         /// <summary>Each pet in its slot (MAGIC_WEAPON:n), then the one out, the lingqi, and the formations.</summary>
@@ -204,15 +249,14 @@ namespace GameServer
             return list;
         }
 
-        static int UnboundMoney(Character ch)
+        internal static int UnboundMoney(Character ch)
         {
             return Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
         }
 
         /// <summary>
         /// u64 pet id, then the foods (ReadPets). Each food gives its total experience and settings
-        /// petFoodExp and costs its sheet's mSwallowCost; each MAX_EXP of experience is a level (MAX_EXP
-        /// = level times petExpPerLevel) up to the sheet's MaxLevel, where experience stops at MAX_EXP.
+        /// petFoodExp (levels as Grown) and costs its sheet's mSwallowCost.
         /// A try answers what it would give (SWALLOW_PREVIEW); a swallow at the top level, without food
         /// or without the money is refused, otherwise the foods leave their slots.
         /// </summary>
@@ -226,15 +270,7 @@ namespace GameServer
             int maxLevel = Int(Sheet(pet.Sheet), "MaxLevel");
             long gain = foods.Sum(f => f.TotalExp + World.Settings.PetFoodExp);
             int cost = foods.Sum(f => Int(Sheet(f.Sheet), "mSwallowCost"));
-            int level = pet.Level;
-            long exp = pet.Exp + gain, maxExp = pet.MaxExp;
-            while (exp >= maxExp && level < maxLevel)
-            {
-                exp -= maxExp;
-                ++level;
-                maxExp = level * World.Settings.PetExpPerLevel;
-            }
-            exp = Math.Min(exp, maxExp);
+            var (level, exp, maxExp) = Grown(pet, gain);
             if (!real)
             {
                 int[] properties = Properties(pet.Sheet, level);
@@ -263,24 +299,75 @@ namespace GameServer
                 pets[slot] = null;
                 AddSlot(leaves, slot, null);
             }
-            pet.Level = level;
-            pet.Exp = exp;
-            pet.MaxExp = maxExp;
-            pet.TotalExp += gain;
+            Grow(pet, gain);
             AddSlot(leaves, Array.IndexOf(pets, pet), pet);
             SendLeaves(c, leaves);
             Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, UnboundMoney(ch) - cost);
         }
 
+        /// <summary>
+        /// The pet's level, experience and MAX_EXP after gain: each MAX_EXP of experience is a level
+        /// (MAX_EXP = level times petExpPerLevel) up to the sheet's MaxLevel, where experience stops
+        /// at MAX_EXP.
+        /// </summary>
+        static (int Level, long Exp, long MaxExp) Grown(Pet pet, long gain)
+        {
+            int maxLevel = Int(Sheet(pet.Sheet), "MaxLevel");
+            int level = pet.Level;
+            long exp = pet.Exp + gain, maxExp = pet.MaxExp;
+            while (exp >= maxExp && level < maxLevel)
+            {
+                exp -= maxExp;
+                ++level;
+                maxExp = level * World.Settings.PetExpPerLevel;
+            }
+            return (level, Math.Min(exp, maxExp), maxExp);
+        }
+
+        static void Grow(Pet pet, long gain)
+        {
+            (pet.Level, pet.Exp, pet.MaxExp) = Grown(pet, gain);
+            pet.TotalExp += gain;
+        }
+
+        /// <summary>
+        /// u16 inventory, s32 bag slot, u32 count: the pet out eats that many of the item, gaining
+        /// its mSwallowExp each (levels as Grown) for its mSwallowCost each. Refused with no pet out,
+        /// for an item that gives no experience, too few of it, at the top level or short of money.
+        /// </summary>
+        static void SwallowItem(GameConnection c, BitReader r)
+        {
+            Character ch = c.Character;
+            r.U16();
+            int slot = r.S32(), count = (int)r.U32();
+            Pet pet = Find(ch, sActive.GetValueOrDefault(ch.Id));
+            PBMsgInvSlot item = Items.Bag(ch).FirstOrDefault(s => s.slot == slot);
+            XElement sheet = item == null ? null : SheetById(item.sheet_id);
+            int cost = Int(sheet, "mSwallowCost") * count;
+            string refusal = pet == null ? "GMPETSELECTFAIL" : Int(sheet, "mSwallowExp") <= 0 || count <= 0 || count > item.quantity ? "NO_FOUND_PROP"
+                : pet.Level >= Int(Sheet(pet.Sheet), "MaxLevel") ? "Pet_Need_Advance" : cost > UnboundMoney(ch) ? "GEM_MONEYNOTENOUGH" : null;
+            if (refusal != null)
+            {
+                c.SendMsgKey(refusal);
+                return;
+            }
+            c.SendProto(EDalrotecMessageId.MSG_ItemRm_Response, new PBMsgItemRemoveInform { inv_type = (int)INVENTORY.TInventory.enBag, item_list = { Items.Take(ch, slot, count) } });
+            Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, UnboundMoney(ch) - cost);
+            Grow(pet, (long)Int(sheet, "mSwallowExp") * count);
+            var leaves = new List<(string, long)>();
+            AddSlot(leaves, Array.IndexOf(Of(ch), pet), pet);
+            SendLeaves(c, leaves);
+        }
+
         /// <summary>How many of an item (sheet name) the character's bag holds.</summary>
-        static int Count(Character ch, string item)
+        internal static int Count(Character ch, string item)
         {
             uint id = World.SheetId(item);
             return Items.Bag(ch).Where(s => s.sheet_id == id).Sum(s => s.quantity);
         }
 
         /// <summary>Takes count of an item (sheet name) from the bag, slot by slot; the slots' new states go back.</summary>
-        static void TakeItem(GameConnection c, string item, int count)
+        internal static void TakeItem(GameConnection c, string item, int count)
         {
             uint id = World.SheetId(item);
             List<PBMsgInvSlot> bag = Items.Bag(c.Character);
@@ -498,6 +585,193 @@ namespace GameServer
             }
             f.Members[place] = pet.Id;
             SendFormations(c);
+        }
+
+        /// <summary>The pet's slot leaves and PET:FLUSH_SKILL, which the skill windows redraw on.</summary>
+        static void SendSkills(GameConnection c, Pet pet)
+        {
+            var leaves = new List<(string, long)>();
+            AddSlot(leaves, Array.IndexOf(Of(c.Character), pet), pet);
+            SendLeaves(c, leaves);
+            c.SendGeneric("PET:FLUSH_SKILL", null);
+        }
+
+        /// <summary>
+        /// u64 pet id, u32 bag slot of a skill book (settings petBooks): the book's gift becomes the
+        /// candidate of the pet's first open gift slot without one (a random open slot when all have
+        /// one), for the book's ItemPetBook mMoneyNeed and the book. Refused without a book, for a
+        /// pet with no gift slot open, short of money, or when the pet knows that gift already.
+        /// </summary>
+        static void LearnSkill(GameConnection c, BitReader r)
+        {
+            Character ch = c.Character;
+            Pet pet = Find(ch, r.U64());
+            int slot = (int)r.U32();
+            if (pet == null)
+                return;
+            PBMsgInvSlot book = Items.Bag(ch).FirstOrDefault(s => s.slot == slot);
+            string bookName = book == null ? null : World.Settings.PetBooks.Keys.FirstOrDefault(b => World.SheetId(b) == book.sheet_id);
+            uint gift = bookName == null ? 0 : World.SheetId(World.Settings.PetBooks[bookName]);
+            int money = Int(Sheet(bookName)?.Element("ItemPetBook"), "mMoneyNeed");
+            int open = Math.Min(OpenSlots(pet)[1], pet.Gifts.Length);
+            string refusal = gift == 0 ? "PET_NOBOOK" : open == 0 ? "PET_WHITE" : money > UnboundMoney(ch) ? "GEM_MONEYNOTENOUGH"
+                : pet.Gifts.Contains(gift) ? "PET_SKILL_KNOWN" : null;
+            if (refusal != null)
+            {
+                c.SendMsgKey(refusal);
+                return;
+            }
+            c.SendProto(EDalrotecMessageId.MSG_ItemRm_Response, new PBMsgItemRemoveInform { inv_type = (int)INVENTORY.TInventory.enBag, item_list = { Items.Take(ch, slot, 1) } });
+            Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, UnboundMoney(ch) - money);
+            int empty = Array.IndexOf(pet.Gifts, 0u, 0, open);
+            Array.Copy(pet.Gifts, pet.GiftsFlushed, pet.Gifts.Length);
+            pet.GiftsFlushed[empty >= 0 ? empty : Random.Shared.Next(open)] = gift;
+            SendSkills(c, pet);
+        }
+
+        /// <summary>
+        /// u64 pet id: each open skill slot gets a candidate drawn from settings petSkills (no skill
+        /// twice), for the sheet's WashSkillMoney and WashSkillLingQi. Refused for a pet with no skill
+        /// slot open or short of either.
+        /// </summary>
+        static void Recast(GameConnection c, BitReader r)
+        {
+            Character ch = c.Character;
+            Pet pet = Find(ch, r.U64());
+            if (pet == null)
+                return;
+            XElement sheet = Sheet(pet.Sheet);
+            int money = Int(sheet, "WashSkillMoney"), lingQi = Int(sheet, "WashSkillLingQi");
+            int open = Math.Min(OpenSlots(pet)[0], pet.Skills.Length);
+            string refusal = open == 0 ? "PET_WHITE_LW" : money > UnboundMoney(ch) ? "GEM_MONEYNOTENOUGH" : lingQi > LingQi(ch) ? "TRADE_NOT_ENOUGH_MONEY" : null;
+            if (refusal != null)
+            {
+                c.SendMsgKey(refusal);
+                return;
+            }
+            Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, UnboundMoney(ch) - money);
+            SpendLingQi(c, lingQi);
+            uint[] drawn = World.Settings.PetSkills.OrderBy(s => Random.Shared.Next()).Select(World.SheetId).ToArray();
+            for (int i = 0; i < open; ++i)
+                pet.SkillsFlushed[i] = i < drawn.Length ? drawn[i] : 0;
+            SendSkills(c, pet);
+        }
+
+        /// <summary>u64 pet id: the candidates (skills or gifts, as row picks them) take their slots; nothing without candidates.</summary>
+        static void TakeCandidates(GameConnection c, BitReader r, Func<Pet, (uint[] Now, uint[] Flushed)> row)
+        {
+            Pet pet = Find(c.Character, r.U64());
+            if (pet == null)
+                return;
+            var (now, flushed) = row(pet);
+            if (flushed.All(id => id == 0))
+                return;
+            for (int i = 0; i < now.Length; ++i)
+            {
+                if (flushed[i] != 0)
+                    now[i] = flushed[i];
+                flushed[i] = 0;
+            }
+            SendSkills(c, pet);
+        }
+
+        /// <summary>
+        /// The pets that the character's friends have out, to borrow for a dungeon (HELP_LIST, as
+        /// the client's TOfflineMW reads each: the friend's full id, name, role and level, then the
+        /// pet's sheet, level, skills, gifts, properties and score).
+        /// </summary>
+        static void RequireHelp(GameConnection c, BitReader r)
+        {
+            var lent = Friends.FriendsOf(c.Character.Id).Select(f => (Friend: f, Pet: Find(f, sActive.GetValueOrDefault(f.Id)))).Where(l => l.Pet != null).ToList();
+            c.SendGeneric("PET:HELP_LIST", w =>
+            {
+                w.S32(lent.Count);
+                foreach (var (friend, pet) in lent)
+                {
+                    w.U64((ulong)friend.Id << 24);
+                    w.String(friend.Name);
+                    w.U8(friend.Role);
+                    w.S32((int)friend.Level);
+                    w.U32(World.SheetId(pet.Sheet));
+                    w.U8((byte)pet.Level);
+                    foreach (uint skill in pet.Skills)
+                        w.U32(skill);
+                    uint[] gifts = pet.Gifts.Where(g => g != 0).ToArray();
+                    w.S32(gifts.Length);
+                    foreach (uint gift in gifts)
+                        w.U32(gift);
+                    int[] properties = Properties(pet.Sheet, pet.Level);
+                    foreach (int p in properties)
+                        w.S32(p);
+                    w.U32((uint)properties.Sum());
+                }
+            });
+        }
+
+        /// <summary>The character whose house an id names: the role id, or a friend's full id (role id above bit 24).</summary>
+        static Character HouseOwner(ulong id)
+        {
+            uint owner = (uint)(id > uint.MaxValue ? id >> 24 : id);
+            return Accounts.All.SelectMany(a => a.Characters).FirstOrDefault(ch => ch.Id == owner);
+        }
+
+        static int PlayWait(Character ch)
+        {
+            return Math.Max(0, (int)Math.Ceiling((sPlayAt.GetValueOrDefault(ch.Id) - DateTime.UtcNow).TotalSeconds));
+        }
+
+        /// <summary>
+        /// The owner's pet house as the visitor sees it (HOUSE_INFO): the pet the owner has out, the
+        /// visitor's wait before playing again, then each pet of the owner (none hatching), that a
+        /// visitor other than the owner may play with when not waiting.
+        /// </summary>
+        static void SendHouse(GameConnection c, Character owner)
+        {
+            if (owner == null)
+                return;
+            List<Pet> pets = Of(owner).Where(p => p != null).ToList();
+            int wait = PlayWait(c.Character);
+            c.SendGeneric("PET:HOUSE_INFO", w =>
+            {
+                w.U64(sActive.GetValueOrDefault(owner.Id));
+                w.S32(wait);
+                w.Bool(false);
+                w.S32(pets.Count);
+                foreach (Pet pet in pets)
+                {
+                    w.U64(pet.Id);
+                    w.U32(World.SheetId(pet.Sheet));
+                    w.U8((byte)pet.Level);
+                    w.U32((uint)Properties(pet.Sheet, pet.Level).Sum());
+                    w.U8(0);
+                    w.S32(0);
+                    w.Bool(owner != c.Character && wait == 0);
+                }
+            });
+        }
+
+        /// <summary>
+        /// u64 pet id, u32 sheet id: playing with a friend's pet gives the visitor's pet out settings
+        /// petPlayExp and a wait of petPlayCd seconds; the house is sent again. Refused for one's own
+        /// pet, a pet of no friend, while waiting or with no pet out.
+        /// </summary>
+        static void Play(GameConnection c, BitReader r)
+        {
+            Character ch = c.Character;
+            ulong id = r.U64();
+            Character owner = Friends.FriendsOf(ch.Id).FirstOrDefault(f => Find(f, id) != null);
+            Pet mine = Find(ch, sActive.GetValueOrDefault(ch.Id));
+            if (owner == null || mine == null || PlayWait(ch) > 0)
+            {
+                c.SendMsgKey("GMPETSELECTFAIL");
+                return;
+            }
+            sPlayAt[ch.Id] = DateTime.UtcNow.AddSeconds(World.Settings.PetPlayCd);
+            Grow(mine, World.Settings.PetPlayExp);
+            var leaves = new List<(string, long)>();
+            AddSlot(leaves, Array.IndexOf(Of(ch), mine), mine);
+            SendLeaves(c, leaves);
+            SendHouse(c, owner);
         }
     }
 }

@@ -174,6 +174,25 @@ namespace GameServer
         /// <summary>The experience pill (sheet name) that a resolved pet's experience turns into.</summary>
         public string PetExpItem { get; set; }
         public PetFormationSetting[] PetFormations { get; set; }
+        /// <summary>How many skill and gift slots a pet of each quality (Common.TItemClass name) has open.</summary>
+        public Dictionary<string, int[]> PetOpenSlots { get; set; }
+        /// <summary>The skill (phrase sheet name) that each pet skill book (sheet name) teaches as a gift.</summary>
+        public Dictionary<string, string> PetBooks { get; set; }
+        /// <summary>The skills (phrase sheet names) that a pet's knowledge draws its skills from.</summary>
+        public string[] PetSkills { get; set; }
+        /// <summary>The experience that playing with a friend's pet gives the pet out, and the seconds before the next play.</summary>
+        public long PetPlayExp { get; set; }
+        public int PetPlayCd { get; set; }
+        /// <summary>The pet call list sheet (the client's Setting.PetCallPetListSheet).</summary>
+        public string PetCallList { get; set; }
+        /// <summary>The seconds between two free calls of a type.</summary>
+        public int PetCallCd { get; set; }
+        /// <summary>The pet items (sheet names) that a call draws from.</summary>
+        public string[] PetCallItems { get; set; }
+        /// <summary>What carrying a fashion's properties over to its advance costs, by its FashionQuality.</summary>
+        public int[] FashionLegacyCosts { get; set; }
+        /// <summary>What a fashion transform costs, by the fashion's series place (SeriseSlot).</summary>
+        public int[] FashionTransPrices { get; set; }
         /// <summary>What the shops pay for one of an item (by sheet name).</summary>
         public Dictionary<string, int> SellPrices { get; set; }
         /// <summary>The equipment slot (SLOTTYPE.TSlotEquipment) of each equipment (by sheet name).</summary>

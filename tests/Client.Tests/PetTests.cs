@@ -27,8 +27,10 @@ namespace Client.Tests
         }
 
         // P1: the new character's pet is listed in the picker; picked, its details show; called out,
-        // the window shows it and the picker no longer offers it; the pet bag lists the pet to get
-        // for fragments.
+        // the window shows it and the picker no longer offers it. P2 show: the call tab's free call
+        // shows the pet item called (PPS_PetShow) and waits for the next; another call would cost
+        // the sheet's 50 bound yuanbao, which the user lacks: not offered. The pet bag lists the pet
+        // to get for fragments.
         [Fact]
         public void PetIsPickedCalledOutAndThePetBagShows()
         {
@@ -37,7 +39,9 @@ namespace Client.Tests
             {
                 "screen", "click " + P + "zhuchong/lv1/b1", "wait 1", Pick, "screen", "click " + S + "b1", "wait 1", "screen",
                 "click " + P + "zhuchong/lv1/b1", "wait 1", "screen", "click " + S + "b_close",
-                "click " + P + "lv1/t_zhaohuan", "click " + P + "zhaohuan/b_suipian", "wait 1", "screen",
+                "click " + P + "lv1/t_zhaohuan", "wait 1", "screen", "click " + P + "zhaohuan/lv1/b3", "wait 3", "screen",
+                "click PPS_PetShow/Anchor/Window/b_back", "click " + P + "zhaohuan/lv1/b3", "wait 1", "screen",
+                "click " + P + "zhaohuan/b_suipian", "wait 1", "screen",
             })));
             Assert.DoesNotContain("lv1/l3", Harness.Window(s[0], "PPe_Pet"));
             string select = Harness.Window(s[1], "PPS_PetSelect");
@@ -50,20 +54,37 @@ namespace Client.Tests
             Assert.Contains("lv1/p1/l1  label  0/100", info);
             Assert.Null(Harness.Window(s[2], "PPS_PetSelect"));
             Assert.Contains("lv1/l2  label  0/0", Harness.Window(s[3], "PPS_PetSelect"));
-            string bag = Harness.Window(s[4], "PPB_PetBag");
+            Assert.Contains("zhaohuan/lv1/rl3_3/rt0  label  今日免费次数：1/1", Harness.Window(s[4], "PPe_Pet"));
+            Assert.Contains("zhaohuan/lv1/rl3_1/rt0  label  本次免费", Harness.Window(s[4], "PPe_Pet"));
+            Assert.Contains("reward2/card1/it1/l_name/rt0  label  小狐", Harness.Window(s[5], "PPS_PetShow"));
+            Assert.Contains("zhaohuan/lv1/rl3_3/rt0  label  今日免费次数：0/1", Harness.Window(s[5], "PPe_Pet"));
+            Assert.Contains("rl3_1/rt1  label  后免费", Harness.Window(s[5], "PPe_Pet"));
+            Assert.Null(Harness.Window(s[6], "PAF_Affirm"));
+            Assert.Null(Harness.Window(s[6], "PPS_PetShow"));
+            string bag = Harness.Window(s[7], "PPB_PetBag");
             Assert.Contains("it1/l1/rt0  label  小狐", bag);
             Assert.Contains("it1/pb1/l1  label  0/30", bag);
             Assert.Contains("bg/it1/l_name/rt0  label  小狐碎片", bag);
         }
 
-        // OK with no pet picked calls nothing out and keeps the picker open.
+        // OK with no pet picked calls nothing out and keeps the picker open. P2 play: the play tab
+        // shows the user's own pet house (its owner, its pets), with no play on its own pets.
         [Fact]
         public void OkWithNoPetPickedCallsNothingOut()
         {
             using Harness h = new Harness().StartServer();
-            string out1 = h.Play(Join(PetWindow("pet002", "空选"), new[] { "click " + P + "zhuchong/lv1/b1", "wait 1", "click " + S + "b1", "wait 1", "screen" }));
-            Assert.Contains("lv1/l2  label  0/1", Harness.Window(out1, "PPS_PetSelect"));
-            Assert.DoesNotContain("lv1/l3", Harness.Window(out1, "PPe_Pet"));
+            string[] s = Screens(h.Play(Join(PetWindow("pet002", "空选"), new[]
+            {
+                "click " + P + "zhuchong/lv1/b1", "wait 1", "click " + S + "b1", "wait 1", "screen", "click " + S + "b_close",
+                "click " + P + "lv1/t_wanshua", "wait 1", "screen",
+            })));
+            Assert.Contains("lv1/l2  label  0/1", Harness.Window(s[0], "PPS_PetSelect"));
+            Assert.DoesNotContain("lv1/l3", Harness.Window(s[0], "PPe_Pet"));
+            string house = Harness.Window(s[1], "PPe_Pet");
+            Assert.Contains("wanshua/lv2/name/rt0  label  空选的灵兽园", house);
+            Assert.Contains("mission/it1/name/rt0  label  小狐", house);
+            Assert.Contains("mission/it1/zhandouli/rt0  label  61", house);
+            Assert.DoesNotContain("b_ok", house);
         }
     
 
@@ -186,6 +207,92 @@ namespace Client.Tests
             Assert.Contains("lv1/l2  label  0/1", Harness.Window(s[6], "PPS_PetSelect"));
             Assert.Contains("/l_num  label  Lv.1", Harness.Window(s[6], "PPS_PetSelect"));
             Assert.Contains("it1/p1/rl1/rt0  label  灵兽加成4.2，VIP加成0.0", Harness.Window(s[7], "PPA_PetAttribute"));
+        }
+
+        // P2 skill learning and knowledge, a skill already known: the pet out learns the book's gift
+        // (a candidate first, taken on the confirm window), then the same book is refused; its
+        // knowledge draws two skills of the pool as candidates and takes them; a second knowledge
+        // is refused, the money spent on the book and the first.
+        [Fact]
+        public void SkillsAreLearnedAndKnown()
+        {
+            using Harness h = new Harness().StartServer();
+            const string L = "PSL_PetSkillLearn/Anchor/Window/lv", K = "PSK_PetSkillKnow/lv";
+            string[] s = Screens(h.Play(Join(PetsOut("petskill01", 700, 1, 1), Chat("/sys item b_lz_001_01.sitem 2"), new[]
+            {
+                "click " + P + "zhuchong/lv1/b3", "wait 1", "screen", "click " + L + "3/b3", "wait 1", "screen",
+                "click " + L + "3/b1", "wait 1", Affirm, "wait 1", "screen", "click " + L + "3/b3", "wait 1", "screen", "click " + L + "1/b_quxiao",
+            }, Chat("/sys shwin PPe_Pet on"), new[]
+            {
+                "click " + P + "zhuchong/lv1/b2", "wait 1", "screen", "click " + K + "3/b3", "wait 1", Affirm, "wait 1", "screen",
+                "click " + K + "3/b1", "wait 1", Affirm, "wait 1", "screen", "click " + K + "3/b3", "wait 1", Affirm, "wait 1", "screen",
+            })));
+            string learn = Harness.Window(s[0], "PSL_PetSkillLearn");
+            Assert.Contains(L + "4/it1/l_name/rt0  label  技能书·利爪", learn);
+            Assert.Contains(L + "3/rl1/rt0  label  200", learn);
+            Assert.Contains(L + "4/it2/rl3/rt0  label  未开启", learn);
+            Assert.Contains(L + "4/it4/rl3/rt0  label  未解锁", learn);
+            Assert.Contains(L + "4/it6/rl1/rt0  label  利爪", Harness.Window(s[1], "PSL_PetSkillLearn"));
+            string learned = Harness.Window(s[2], "PSL_PetSkillLearn");
+            Assert.Contains(L + "4/it2/rl1/rt0  label  利爪", learned);
+            Assert.DoesNotContain("it6/rl1", learned);
+            Assert.Contains("灵兽已学会该技能", Harness.Window(s[3], "PBB_BulletinBoard"));
+            Assert.DoesNotContain("it6/rl1", Harness.Window(s[3], "PSL_PetSkillLearn"));
+            string know = Harness.Window(s[4], "PSK_PetSkillKnow");
+            Assert.Contains(K + "3/rl1/rt0  label  500", know);
+            Assert.Contains(K + "3/rl2/rt0  label  50", know);
+            Assert.DoesNotContain("rl1/rt0  label  利爪", know);
+            string drawn = Harness.Window(s[5], "PSK_PetSkillKnow");
+            Assert.Contains("it6/rl1/rt0  label  ", drawn);
+            Assert.True(drawn.Contains(K + "4/it6/rl1/rt0  label  利爪") ? drawn.Contains(K + "4/it7/rl1/rt0  label  坚壁") : drawn.Contains(K + "4/it7/rl1/rt0  label  利爪"), drawn);
+            string known = Harness.Window(s[6], "PSK_PetSkillKnow");
+            Assert.Contains(K + "4/it2/rl1/rt0  label  ", known);
+            Assert.Contains(K + "4/it3/rl1/rt0  label  ", known);
+            Assert.DoesNotContain("it6/rl1", known);
+            Assert.Contains("铜钱不足", Harness.Window(s[7], "PBB_BulletinBoard"));
+        }
+
+        // P4 fashion advance and transform, too few materials: two 青衫 with one 时尚符 of two are
+        // refused (材料一不足); with the second, the advance (its costs shown) makes the main 青衫·灵
+        // and uses up the other, so the bag's fashions are 青衫·灵 alone; then 青衫·灵 (series place
+        // 1) joins 紫霞衣's series for place 1's price and becomes 紫霞衣·青.
+        [Fact]
+        public void FashionAdvancesAndTransforms()
+        {
+            using Harness h = new Harness().StartServer();
+            const string J = "PSJ_ShizhuangJJ/Anchor/Window/", F = "PFC_FashionChange/Anchor/Window/", Sell = "PSI_Sell/Anchor/Window/";
+            const string List = Sell + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/";
+            string[] s = Screens(h.Play(Join(EnterWorld("fashion01", "时装"), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" }, Chat("/sys money 1 2000"),
+                Chat("/sys item fs_yf_001_01.sitem 1"), Chat("/sys item fs_yf_001_01.sitem 1"), Chat("/sys item m_ss_001_01.sitem 1"),
+                Chat("/sys item m_xt_001_01.sitem 1"), Chat("/sys shwin PSJ_ShizhuangJJ on"), new[]
+                {
+                    "click " + J + "lv1/it1/b1", "wait 1", "click " + List + "it1/ch_select", "click " + Sell + "b2", "wait 1",
+                    "click " + J + "lv1/it2/b1", "wait 1", "click " + List + "it2/ch_select", "click " + Sell + "b2", "wait 1", "screen",
+                    "click " + J + "lv0/b1", "wait 1", "screen",
+                }, Chat("/sys item m_ss_001_01.sitem 1"), new[]
+                {
+                    "click " + J + "lv0/b1", "wait 1", Affirm, "wait 1", "click " + J + "lv1/it1/b1", "wait 1", "screen",
+                    "click " + Sell + "b_close", "click " + J + "bquit",
+                }, Chat("/sys item fs_zx_001_01.sitem 1"), Chat("/sys shwin PFC_FashionChange on"), new[]
+                {
+                    "click " + F + "jc/zb/it0/b1", "wait 1", "click " + List + "it1/ch_select", "click " + Sell + "b2", "wait 1",
+                    "click " + F + "jc/zb/it1/b1", "wait 1", "click " + List + "it2/ch_select", "click " + Sell + "b2", "wait 1", "screen",
+                    "click " + F + "jc/b_ok", "wait 1", "screen",
+                })));
+            string advance = Harness.Window(s[0], "PSJ_ShizhuangJJ");
+            Assert.Contains(J + "lv1/it0/l_name/rt0  label  青衫·灵", advance);
+            Assert.Contains(J + "lv1/rl4/rt0  label  50", advance);
+            Assert.Contains(J + "lv1/rl5/rt0  label  1200", advance);
+            Assert.Contains(J + "lv1/it3/l_num  label  1/2", advance);
+            Assert.Contains("材料一不足", Harness.Window(s[1], "PBB_BulletinBoard"));
+            string fashions = Harness.Window(s[2], "PSI_Sell");
+            Assert.Contains(List + "it1/l_name/rt0  label  青衫·灵", fashions);
+            Assert.DoesNotContain("it2", fashions);
+            Assert.DoesNotContain("l_name", Harness.Window(s[2], "PSJ_ShizhuangJJ"));
+            string trans = Harness.Window(s[3], "PFC_FashionChange");
+            Assert.Contains(F + "jc/rl1/rt0  label  500", trans);
+            Assert.Contains(F + "jc/zb/it3/l_name/rt0  label  紫霞衣·青", trans);
+            Assert.Contains(F + "jc/zb/it0/l_name/rt0  label  紫霞衣·青", Harness.Window(s[4], "PFC_FashionChange"));
         }
     }
 }
