@@ -15,9 +15,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A world line goes to every character in the world; a line of another speakable channel
-        /// goes back to its sender alone (this server keeps no teams or groups). The sender's id is
-        /// its role id in the high bits, as the client reads it.
+        /// A world line goes to every character in the world, a team line to the sender's team; a
+        /// line of another speakable channel goes back to its sender alone. The sender's id is its
+        /// role id in the high bits, as the client reads it.
         /// </summary>
         static void Say(GameConnection c, MemoryStream pb)
         {
@@ -33,7 +33,8 @@ namespace GameServer
                 chat_content = new PBStr { original_str = request.chat_content },
             };
             bool world = request.chat_channel == (uint)TChatChannel.universe;
-            foreach (GameConnection other in GameConnection.Sessions.Where(s => s == c || world && s.Character != null).ToList())
+            Teams.Team team = request.chat_channel == (uint)TChatChannel.team ? Teams.Of(ch.Id) : null;
+            foreach (GameConnection other in GameConnection.Sessions.Where(s => s == c || s.Character != null && (world || team != null && team.Members.Contains(s.Character.Id))).ToList())
                 other.SendProto(EDalrotecMessageId.MSG_Chat_Response, line);
         }
 

@@ -73,6 +73,7 @@ namespace GameServer
             Pets.Register();
             Attributes.Register();
             Friends.Register();
+            Teams.Register();
             Ranks.Register();
             Activities.Register();
             Thread thread = new Thread(() =>

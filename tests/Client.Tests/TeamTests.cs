@@ -1,0 +1,71 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Xunit;
+using static Client.Tests.LoginTests;
+
+namespace Client.Tests
+{
+    /// <summary>The team (C3) through the Player, other characters playing beside against the same server.</summary>
+    public class TeamTests
+    {
+        const string F = "PFR_Frinends/Anchor/Window/";
+        const string T = "PTM_Team/Anchor/Window/list/";
+        const string Rows = T + "sv2/ExUIGrid/";
+
+        internal static readonly string[] OpenChat = { "click PCh_Chat/Anchor/Window/b1", "wait 1" };
+
+        // Characters get their ids in the order they are created: a Player that waits longer creates later.
+        internal static string[] After(int seconds, string account, string name)
+        {
+            return Join(new[] { "wait " + seconds }, EnterWorld(account, name), OpenChat);
+        }
+
+        // The friend window's search finds the character of the id; its row's head opens the player
+        // menu, whose fourth entry invites to the team.
+        internal static string[] Invite(int id)
+        {
+            return new[]
+            {
+                "type " + F + "examin/Nameinput " + id, "click " + F + "examin/b_make", "wait 1",
+                "click " + F + "examin/sv2/ExUIGrid/it0(Clone)#1/it1/b1", "wait 1",
+                "click FM_FunctionMenu/Anchor/Window/b_help/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it4", "wait 1",
+            };
+        }
+
+        static readonly string[] Accept = { "click PAF_Affirm/Anchor/Window/b2", "wait 1" };
+
+        // C3 and its rules: 甲 (id 4) invites itself (refused), then 乙 and 丙, who accept the invitation;
+        // the team window shows the three, a fourth invitation (丁) is refused as the team is full;
+        // 乙 leaves: its window closes, 甲's shows 甲 and 丙.
+        [Fact]
+        public void InvitedCharactersJoinAFullTeamRefusesAndOneLeaves()
+        {
+            using Harness h = new Harness().StartServer();
+            Task<string> b = h.PlayBeside(Join(After(0, "tmb01", "队伍乙"), new[] { "wait 30", "screen" }, Accept,
+                Chat("/sys shwin PTM_Team on"), new[] { "screen", "wait 20", "click " + T + "b_leave", "wait 1", "screen" }));
+            Task<string> c = h.PlayBeside(Join(After(5, "tmc01", "队伍丙"), new[] { "wait 28" }, Accept, new[] { "wait 30" }));
+            Task<string> d = h.PlayBeside(Join(After(10, "tmd01", "队伍丁"), new[] { "wait 45", "screen" }));
+            string[] a = Screens(h.Play(Join(After(15, "tma01", "队伍甲"), Chat("/sys shwin PFR_Frinends on"), new[] { "click " + F + "lv0/tabs/t_examin" },
+                Invite(4), new[] { "screen" }, Invite(1), Invite(2), new[] { "wait 10" }, Invite(3), new[] { "screen" },
+                OpenChat, Chat("/sys shwin PTM_Team on"), new[] { "screen", "wait 16", "screen" })));
+            string[] s = Screens(b.Result);
+            Assert.Contains("rl1/rt0  label  队伍甲邀请你加入队伍", Harness.Window(s[0], "PAF_Affirm"));
+            Assert.DoesNotContain("b_disslove", Harness.Window(s[1], "PTM_Team"));
+            Assert.Null(Harness.Window(s[2], "PTM_Team"));
+            Assert.Contains("不能邀请自己", Harness.Window(a[0], "PBB_BulletinBoard"));
+            Assert.Contains("队伍已满", Harness.Window(a[1], "PBB_BulletinBoard"));
+            Assert.Null(Harness.Window(Screens(d.Result)[0], "PAF_Affirm"));
+            string team = Harness.Window(a[2], "PTM_Team");
+            Assert.Contains(T + "b_disslove  button", team);
+            Assert.Equal(new[] { "队伍甲", "队伍乙", "队伍丙" }, Names(team));
+            Assert.Contains(Rows + "it2/l4  label  仙医", team);
+            Assert.Equal(new[] { "队伍甲", "队伍丙" }, Names(Harness.Window(a[3], "PTM_Team")));
+            c.Wait();
+        }
+
+        static string[] Names(string window)
+        {
+            return window.Split('\n').Where(l => l.Contains("/l1/rt0  label  ")).Select(l => l.Substring(l.IndexOf("label  ") + 7).Trim()).ToArray();
+        }
+    }
+}
