@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): relays chat lines to the characters of their channel, private lines to their addressee.
+// Stands in for the game's server (game server): relays chat lines to the characters of their channel, private lines to their addressee, horn lines (a horn from the bag used up) to everyone.
 using System.IO;
 using System.Linq;
 using Common;
@@ -12,6 +12,25 @@ namespace GameServer
         {
             GameConnection.OnProto(EDalrotecMessageId.MSG_Chat_Require, Say);
             GameConnection.OnProto(EDalrotecMessageId.MSG_Chat_Private_Require, Whisper);
+            GameConnection.OnGeneric("ITEM:USE_HORN", Horn);
+        }
+
+        const string HornSheet = "h_lb_001_01.sitem";
+
+        /// <summary>
+        /// u16 bag slot, the text: one horn of that slot is used up and the text goes to every
+        /// character in the world as a top line with the sender's name and id. No text, no horn.
+        /// </summary>
+        static void Horn(GameConnection c, BitReader r)
+        {
+            int slot = r.U16();
+            string text = r.String();
+            Character ch = c.Character;
+            if (ch == null || string.IsNullOrEmpty(text) || Items.Bag(ch).FirstOrDefault(i => i.slot == slot)?.sheet_id != World.SheetId(HornSheet))
+                return;
+            c.SendProto(EDalrotecMessageId.MSG_ItemRm_Response, new PBMsgItemRemoveInform { inv_type = (int)INVENTORY.TInventory.enBag, item_list = { Items.Take(ch, slot, 1) } });
+            foreach (GameConnection other in GameConnection.Sessions.Where(s => s.Character != null).ToList())
+                other.SendGeneric("STRING:UCSTRING", w => { w.String(text); w.Bool(true); w.String(ch.Name); w.U64((ulong)ch.Id << 24); });
         }
 
         /// <summary>

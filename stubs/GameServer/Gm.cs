@@ -12,6 +12,7 @@ namespace GameServer
             { "setLevel", SetLevel },
             { "addExp", AddExp },
             { "addMoney", AddMoney },
+            { "addItem", AddItem },
             { "lineNum", (c, args) => { c.SendGeneric("BRANCH:LINE_NUM", w => w.U32((uint)World.Settings.Lines)); return true; } },
         };
 
@@ -72,6 +73,14 @@ namespace GameServer
                 return false;
             Items.SetMoney(c, type, Items.Money(c.Character, type) + count);
             return true;
+        }
+
+        /// <summary>"sheet count": count of the item of that sheet name into a free bag slot.</summary>
+        static bool AddItem(GameConnection c, string args)
+        {
+            string[] a = args.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            uint sheet = a.Length == 2 ? World.SheetId(a[0]) : 0;
+            return sheet != 0 && int.TryParse(a[1], out int count) && count > 0 && Items.Give(c, sheet, count);
         }
 
         /// <summary>Changes CHARACTER_INFO leaves and sends them (DB:UPDATE).</summary>

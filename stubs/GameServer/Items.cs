@@ -101,7 +101,7 @@ namespace GameServer
         }
 
         /// <summary>Takes count of the item at slot of the bag; the slot's new state, null when there are fewer.</summary>
-        static PBMsgInvSlot Take(Character ch, int slot, int count)
+        internal static PBMsgInvSlot Take(Character ch, int slot, int count)
         {
             PBMsgInvSlot item = Bag(ch).FirstOrDefault(s => s.slot == slot);
             if (item == null || count <= 0 || count > item.quantity)

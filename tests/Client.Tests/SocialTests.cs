@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Client.Tests
@@ -58,6 +59,32 @@ namespace Client.Tests
             Assert.DoesNotContain("list_acc/it1", mail);
             Assert.Contains("lv1/rl2/rt0  label  0/100", mail);
             Assert.Contains("l_name/rt0  label  1级攻击宝石", Harness.Window(s[1], "PEQ_Equip"));
+        }
+
+        // C1 horn: 社交04 gets two horns (GM item), opens a horn's tooltip from the bag, then the horn
+        // window: an empty text is not sent (the horns stay two); a text uses one horn and shows at
+        // the top as 社交04's line; 社交05, playing beside, gets it in its chat window and HUD strip.
+        [Fact]
+        public void AHornLineReachesEveryoneAndAnEmptyOneIsNotSent()
+        {
+            const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/it1/";
+            const string H = "PHE_HornEnter/Anchor/Window/lv1/";
+            using Harness h = new Harness().StartServer();
+            Task<string> b = h.PlayBeside(InChat("soc05", new[] { "wait 22", "screen" }));
+            string[] s = LoginTests.Screens(h.Play(InChat("soc04", LoginTests.Chat("/sys item h_lb_001_01.sitem 2"), LoginTests.Chat("/sys shwin PEQ_Equip on"),
+                new[] { "click " + Bag + "b1", "wait 1" }, LoginTests.Chat("/sys shwin PHE_HornEnter on"),
+                new[] { "click " + H + "b2", "wait 1", "screen", "type " + H + "Input/ss1 大家好", "click " + H + "b2", "wait 1", "screen" })));
+            Assert.Contains(Bag + "l_name/rt0  label  小喇叭", s[0]);
+            Assert.Contains(Bag + "l_num  label  ×2", s[0]);
+            Assert.Contains(H + "b2  button", Harness.Window(s[0], "PHE_HornEnter"));
+            Assert.DoesNotContain(Bag + "l_num  label  ×2", s[1]);
+            Assert.Null(Harness.Window(s[1], "PHE_HornEnter"));
+            string horn = Harness.Window(s[1], "PHo_Horn");
+            Assert.Contains("r1/rt0  label  社交04", horn);
+            Assert.Contains("r1/rt1  label   ： 大家好", horn);
+            string other = LoginTests.Screens(b.Result)[0];
+            Assert.Contains("duifang(Clone)/rl1/rt0  label  大家好", Harness.Window(other, "PC2_Chat"));
+            Assert.Contains("rl1/rt1  label  社交04", Harness.Window(other, "PCh_Chat"));
         }
 
         // Refusals: a second world line within the speaking interval, a line on the team channel
