@@ -74,6 +74,7 @@ namespace GameServer
             Attributes.Register();
             Friends.Register();
             Teams.Register();
+            Groups.Register();
             Ranks.Register();
             Activities.Register();
             Thread thread = new Thread(() =>

@@ -1,0 +1,53 @@
+using System.Threading.Tasks;
+using Xunit;
+using static Client.Tests.LoginTests;
+
+namespace Client.Tests
+{
+    /// <summary>The group (C4) through the Player, another character playing beside against the same server.</summary>
+    public class GroupTests
+    {
+        const string C = "PCG_CreatGroup/Anchor/Window/";
+        const string G = "PGR_Group/Anchor/Window/";
+
+        // Money (GM), the creation window: the name typed, create, the money's confirm window.
+        static string[] Create(string name)
+        {
+            return Join(Chat("/sys money 1 20000"), Chat("/sys shwin PCG_CreatGroup on"),
+                new[] { "type " + C + "lv2/Input " + name, "click " + C + "lv1/b1", "wait 1", "screen", "click PAF_Affirm/Anchor/Window/b2", "wait 2" });
+        }
+
+        // C4: 甲 creates 青云门 for 10000 money; the group window opens on its information (甲 leads it,
+        // one member of fifty); 甲 changes the notice, then the members tab lists 甲 as leader, online.
+        // 乙, later, is refused the same name.
+        [Fact]
+        public void AGroupIsCreatedItsNoticeChangedAndItsNameRefusedToAnother()
+        {
+            using Harness h = new Harness().StartServer();
+            Task<string> b = h.PlayBeside(Join(TeamTests.After(0, "grb01", "帮会乙"), new[] { "wait 14" }, Create("青云门"), new[] { "screen" }));
+            string[] s = Screens(h.Play(Join(TeamTests.After(0, "gra01", "帮会甲"), Create("青云门"), new[]
+            {
+                "screen", "type " + G + "massage/Input/ss1 每晚八点集合", "click " + G + "massage/b1", "wait 1", "screen",
+                "click " + G + "lv0/tabs/t_people", "wait 1", "screen",
+            })));
+            Assert.Contains("rl1/rt0  label  消耗10000", Harness.Window(s[0], "PAF_Affirm"));
+            Assert.Contains("帮会创建成功", Harness.Window(s[1], "PBB_BulletinBoard"));
+            string info = Harness.Window(s[1], "PGR_Group");
+            Assert.Contains(G + "massage/l15  label  青云门", info);
+            Assert.Contains(G + "massage/l4  label  帮会甲", info);
+            Assert.Contains(G + "massage/l12  label  帮主", info);
+            Assert.Contains(G + "massage/l8  label  1/50", info);
+            Assert.Contains(G + "massage/l10  label  1", info);
+            Assert.Contains("公告修改成功", Harness.Window(s[2], "PBB_BulletinBoard"));
+            Assert.Contains(G + "massage/Input/ss1  input  \"每晚八点集合\"", Harness.Window(s[2], "PGR_Group"));
+            string members = Harness.Window(s[3], "PGR_Group");
+            Assert.Contains("list_acc/it1/l2  label  帮会甲", members);
+            Assert.Contains("list_acc/it1/l3  label  帮主", members);
+            Assert.Contains("list_acc/it1/l4  label  在线", members);
+            Assert.Contains(G + "people/number  label  1/1", members);
+            string[] other = Screens(b.Result);
+            Assert.Contains("帮会名已存在", Harness.Window(other[1], "PBB_BulletinBoard"));
+            Assert.Null(Harness.Window(other[1], "PGR_Group"));
+        }
+    }
+}
