@@ -1,5 +1,5 @@
 // Stands in for the share (UMeng) SDK's Analytics plug-in: it keeps what the client sets and the
-// last share asked for; nothing is sent.
+// last share asked for, and logs the share; nothing is sent.
 
 /// <summary>
 /// The share SDK's settings and its last share.
@@ -28,5 +28,6 @@ public static class Analytics
     public static void setShareText(string title, string text, string image, string platforms)
     {
         LastShare = new string[] { title, text, image, platforms };
+        UnityEngine.Debug.Log("share to " + platforms + ": " + title + " " + text);
     }
 }

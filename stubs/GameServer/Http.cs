@@ -88,6 +88,12 @@ namespace GameServer
                     return AskGm.Answer(query);
                 case "/activation":
                     return ActivationCodes.Take(query);
+                case "/invite/generateInviteCode.php":
+                    return Invites.Generate(query);
+                case "/invite/queryInviteCode.php":
+                    return Invites.Query(query);
+                case "/invite/invite.php":
+                    return Invites.Take(query);
             }
             return null;
         }

@@ -83,6 +83,37 @@ namespace Client.Tests
             Assert.Contains("rl2/rt0  label  0/", Harness.Window(s[3], "PPL_PowerList"));
         }
 
+        // C6: 甲 (account 1) makes its invite code on the friend window's invite tab, sees it with its
+        // expiry and shares it (the share SDK stand-in logs it); 甲's own code is refused to 甲. 乙,
+        // beside, is refused an unknown code, takes the gift of 甲's code, and is refused it a second time.
+        [Fact]
+        public void AnInviteCodeIsMadeSharedAndTakenOnceByAnother()
+        {
+            const string I = F + "invite/";
+            string[] Enter(string code) => new[] { "type " + I + "get/in " + code, "click " + I + "get/b_getaward", "wait 1", "screen" };
+            using Harness h = new Harness();
+            h.StartServer();
+            string config = System.IO.Path.Combine(h.Assets, "StreamingAssets", "DataAndroid", "config.ab", "data", "client_config.json");
+            System.IO.File.WriteAllText(config, System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(config), @"127\.0\.0\.1:\d+", "127.0.0.1:" + h.HttpPort));
+            string[] OpenInvite = Join(Chat("/sys shwin PFR_Frinends on"), new[] { "click " + F + "lv0/tabs/t_invite", "wait 1" });
+            System.Threading.Tasks.Task<string> b = h.PlayBeside(Join(TeamTests.After(5, "ivb01", "邀请乙"), new[] { "wait 5" }, OpenInvite,
+                Enter("YQ00000009"), Enter("YQ00000001"), Enter("YQ00000001")));
+            string[] a = Screens(h.Play(Join(TeamTests.After(0, "iva01", "邀请甲"), OpenInvite, new[] { "screen", "click " + I + "get/b_make", "wait 1", "screen",
+                "click " + I + "b_share", "wait 1" }, Enter("YQ00000001"), new[] { "wait 8" })));
+            string invite = Harness.Window(a[0], "PFR_Frinends");
+            Assert.DoesNotContain(I + "get/l1", invite);
+            Assert.Contains("it0(Clone)/l1  label  已邀请1人", invite);
+            Assert.Contains("it0(Clone)/l2  label  邀请1位好友", invite);
+            Assert.Contains(I + "get/l1  label  YQ00000001", Harness.Window(a[1], "PFR_Frinends"));
+            Assert.Contains(I + "get/l5  label  " + System.DateTime.Now.AddDays(7).ToString("yyyy-MM-dd"), Harness.Window(a[1], "PFR_Frinends"));
+            Assert.Contains("&cid=wx&iid=YQ00000001", h.Log);
+            Assert.Contains("不能使用自己的邀请码", Harness.Window(a[2], "PBB_BulletinBoard"));
+            string[] s = Screens(b.Result);
+            Assert.Contains("邀请码无效", Harness.Window(s[0], "PBB_BulletinBoard"));
+            Assert.Contains("邀请礼包领取成功", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.Contains("已领取过邀请礼包", Harness.Window(s[2], "PBB_BulletinBoard"));
+        }
+
         static readonly string[] Power = Join(TeamTests.OpenChat, Chat("/sys shwin PPL_PowerList on"), new[] { "screen" });
 
         // The search takes a number (the client refuses other text) of a character that exists (the server refuses others).
