@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): keeps each character's friends and applicants; answers find, apply, approve, refuse, delete, energy gifts and the recent chat.
+// Stands in for the game's server (game server): keeps each character's friends and applicants; answers find, apply, approve, refuse, delete, energy gifts, flowers given and the recent chat.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,6 +28,37 @@ namespace GameServer
             GameConnection.OnGeneric("FRIEND:ADD_LAST_CHAT", LastChat);
             GameConnection.OnGeneric("FRIEND:GIVE_ENERGY", Give);
             GameConnection.OnGeneric("FRIEND:GET_ENERGY", Take);
+            GameConnection.OnGeneric("ITEM:GIVE_FLOWER", Flowers);
+        }
+
+        const string FlowerSheet = "xh_001_01.sitem";
+
+        /// <summary>
+        /// u16 bag slot, s16 count, u32 the receiver's role id: that many flowers of the slot go to
+        /// a character online; it is told who gave how many, and so is the giver.
+        /// </summary>
+        static void Flowers(GameConnection c, BitReader r)
+        {
+            int slot = r.U16(), count = (short)r.U16();
+            GameConnection to = Session(r.U32());
+            Character ch = c.Character;
+            if (ch == null || to == null || to == c || Items.Bag(ch).FirstOrDefault(i => i.slot == slot)?.sheet_id != World.SheetId(FlowerSheet))
+                return;
+            PBMsgInvSlot left = Items.Take(ch, slot, count);
+            if (left == null)
+                return;
+            c.SendProto(EDalrotecMessageId.MSG_ItemRm_Response, new PBMsgItemRemoveInform { inv_type = (int)INVENTORY.TInventory.enBag, item_list = { left } });
+            Notice(to, "FLOWER_RECEIVED", ch.Name, count);
+            Notice(c, "FLOWER_GIVEN", to.Character.Name, count);
+        }
+
+        static void Notice(GameConnection c, string key, string name, int count)
+        {
+            c.SendProto(EDalrotecMessageId.MSG_DynamicNotice_Response, new PBDynStr
+            {
+                str_name = key,
+                str_params = { new PBParam { param_type = (uint)param_type.param_str, param_str = name }, new PBParam { param_type = (uint)param_type.param_str, param_str = count.ToString() } },
+            });
         }
 
         static List<uint> Of(Dictionary<uint, List<uint>> lists, uint id)

@@ -114,6 +114,35 @@ namespace Client.Tests
             Assert.Contains("已领取过邀请礼包", Harness.Window(s[2], "PBB_BulletinBoard"));
         }
 
+        // C2 flowers: 乙 (id 2) applies to 甲, who approves; 甲, with three flowers (GM item), opens the
+        // flowers window: its online friend 乙 is listed; the flower slot offers the bag's flowers,
+        // two are counted, 乙 is picked and they are given. 乙 is shown who gave how many.
+        [Fact]
+        public void FlowersGivenToAFriendAreShownToIt()
+        {
+            const string S = "PSF_SendFlowers/Anchor/Window/";
+            using Harness h = new Harness().StartServer();
+            System.Threading.Tasks.Task<string> b = h.PlayBeside(Join(TeamTests.After(5, "flb01", "鲜花乙"), Chat("/sys shwin PFR_Frinends on"),
+                new[] { "click " + F + "lv0/tabs/t_examin" }, Find("1"), new[] { "click " + F + "examin/sv2/ExUIGrid/it0(Clone)#1/b_accept", "wait 12" },
+                Enumerable.Repeat(new[] { "screen", "wait 2" }, 8).SelectMany(c => c).ToArray()));
+            string[] a = Screens(h.Play(Join(TeamTests.After(0, "fla01", "鲜花甲"), Chat("/sys item xh_001_01.sitem 3"), Chat("/sys shwin PFR_Frinends on"), new[]
+            {
+                "wait 12", "click " + F + "lv0/tabs/t_examin", "wait 1", "click " + F + "examin/sv2/ExUIGrid/it0(Clone)#2/b_accept", "wait 1",
+            }, TeamTests.OpenChat, Chat("/sys shwin PSF_SendFlowers on"), new[]
+            {
+                "click " + S + "flower/it1/b1", "wait 1", "screen", "click PSI_Sell/Anchor/Window/lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it1/ch_select",
+                "click PSI_Sell/Anchor/Window/b2", "wait 1", "click PIN_InputNum/Anchor/Window/lv2/b+", "click PIN_InputNum/Anchor/Window/lv1/b1", "wait 1", "screen",
+                "click " + S + "friends/sv/ExUIGrid/it0(Clone)/fuxuankuang", "click " + S + "flower/b_send", "wait 1", "screen", "wait 8",
+            })));
+            Assert.Contains(S + "friends/sv/ExUIGrid/it0(Clone)/l1/rt0  label  鲜花乙(ID:2)", Harness.Window(a[0], "PSF_SendFlowers"));
+            Assert.Contains("list/it1/l_name/rt0  label  鲜花", Harness.Window(a[0], "PSI_Sell"));
+            Assert.Contains("list/it1/l_num  label  ×3", Harness.Window(a[0], "PSI_Sell"));
+            Assert.Contains(S + "flower/it1/l_num  label  ×2", Harness.Window(a[1], "PSF_SendFlowers"));
+            Assert.Contains("你送给鲜花乙2朵鲜花", Harness.Window(a[2], "PBB_BulletinBoard"));
+            Assert.Null(Harness.Window(a[2], "PSF_SendFlowers"));
+            Assert.Contains(Screens(b.Result), s => (Harness.Window(s, "PPM_PlayerMessage") ?? "").Contains("rl1/rt0  label  鲜花甲送给你2朵鲜花"));
+        }
+
         static readonly string[] Power = Join(TeamTests.OpenChat, Chat("/sys shwin PPL_PowerList on"), new[] { "screen" });
 
         // The search takes a number (the client refuses other text) of a character that exists (the server refuses others).
