@@ -1,4 +1,5 @@
 // Stands in for the game's server (game server): relays chat lines to the characters of their channel, private lines to their addressee, horn lines (a horn from the bag used up) to everyone.
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Common;
@@ -34,9 +35,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A world line goes to every character in the world, a team line to the sender's team; a
-        /// line of another speakable channel goes back to its sender alone. The sender's id is its
-        /// role id in the high bits, as the client reads it.
+        /// A world line goes to every character in the world, a team line to the sender's team, a
+        /// group line to the sender's group; a line of another speakable channel goes back to its
+        /// sender alone. The sender's id is its role id in the high bits, as the client reads it.
         /// </summary>
         static void Say(GameConnection c, MemoryStream pb)
         {
@@ -52,8 +53,9 @@ namespace GameServer
                 chat_content = new PBStr { original_str = request.chat_content },
             };
             bool world = request.chat_channel == (uint)TChatChannel.universe;
-            Teams.Team team = request.chat_channel == (uint)TChatChannel.team ? Teams.Of(ch.Id) : null;
-            foreach (GameConnection other in GameConnection.Sessions.Where(s => s == c || s.Character != null && (world || team != null && team.Members.Contains(s.Character.Id))).ToList())
+            IEnumerable<uint> members = request.chat_channel == (uint)TChatChannel.team ? Teams.Of(ch.Id)?.Members
+                : request.chat_channel == (uint)TChatChannel.guild ? Groups.Of(ch.Id)?.Members : null;
+            foreach (GameConnection other in GameConnection.Sessions.Where(s => s == c || s.Character != null && (world || members != null && members.Contains(s.Character.Id))).ToList())
                 other.SendProto(EDalrotecMessageId.MSG_Chat_Response, line);
         }
 

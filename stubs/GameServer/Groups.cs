@@ -8,7 +8,7 @@ namespace GameServer
     public static class Groups
     {
         const int CreateMoney = 10000, MaxMembers = 50, MinName = 2;
-        const int UnboundMoney = 1, BoundYuanbao = 2;
+        const int UnboundMoney = 1, BoundYuanbao = 2, UnboundYuanbao = 3;
         const uint Leader = 0, Member = 2;
         // The client's IuStatus codes (IMMORTAL_UNION:SEND_IU_ACT_STATUS).
         const uint NameTooShort = 30, Created = 22, NameTaken = 24, InGroup = 26, NoMoney = 20, NotLeader = 36, NoticeChanged = 42;
@@ -32,6 +32,7 @@ namespace GameServer
             GameConnection.OnGeneric("IMMORTAL_UNION:GET_IU_INFO", (c, r) => Info(c));
             GameConnection.OnGeneric("IMMORTAL_UNION:GET_IU_MEMBERS", (c, r) => Members(c));
             GameConnection.OnGeneric("IMMORTAL_UNION:CHANGE_NOTICE", ChangeNotice);
+            GameConnection.OnGeneric("IMMORTAL_UNION:DONATE", Donate);
         }
 
         /// <summary>The group of a character (by id), or null.</summary>
@@ -126,6 +127,36 @@ namespace GameServer
                     w.U32(id == g.Leader ? Leader : Member);
                     w.Bool(GameConnection.Sessions.Any(s => s.Character != null && s.Character.Id == id));
                 }
+            });
+        }
+
+        /// <summary>
+        /// s32 amount, u32 how it is paid (0 unbound money, 1 unbound yuanbao): the amount goes from
+        /// the member's purse to the group's capital and the member's contribution; the group's
+        /// figures go back.
+        /// </summary>
+        static void Donate(GameConnection c, BitReader r)
+        {
+            int amount = r.S32(), money = r.U32() == 0 ? UnboundMoney : UnboundYuanbao;
+            Group g = Of(c.Character?.Id ?? 0);
+            if (g == null || amount <= 0 || Items.Money(c.Character, money) < amount)
+                return;
+            uint me = c.Character.Id;
+            Items.SetMoney(c, money, Items.Money(c.Character, money) - amount);
+            g.Capital += amount;
+            g.Donated[me] = g.Donated.GetValueOrDefault(me) + amount;
+            c.SendGeneric("IMMORTAL_UNION:SEND_DONATE_RESULT", w => w.S32(0));
+            c.SendGeneric("IMMORTAL_UNION:UPDATE_INFO_IU", w =>
+            {
+                w.U32(g.Level);
+                w.U32(0);
+                w.U32(g.Level * 1000);
+                w.U32(g.Level * 100);
+                w.S64(g.Capital);
+                w.S32(g.Donated[me]);
+                w.S32(g.Donated[me]);
+                w.U32((uint)g.Members.Count);
+                w.U32(MaxMembers);
             });
         }
 
