@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): keeps the groups (immortal unions: name, leader, members, notice, capital); answers create, the group's information and members, the notice change and donations.
+// Stands in for the game's server (game server): keeps the groups (immortal unions: name, leader, members, notice, capital); answers create, the group's information and members, the notice change, donations and the join condition.
 using System.Collections.Generic;
 using System.Linq;
 using ZentaRix;
@@ -11,7 +11,7 @@ namespace GameServer
         const int UnboundMoney = 1, BoundYuanbao = 2, UnboundYuanbao = 3;
         const uint Leader = 0, Member = 2;
         // The client's IuStatus codes (IMMORTAL_UNION:SEND_IU_ACT_STATUS).
-        const uint NameTooShort = 30, Created = 22, NameTaken = 24, InGroup = 26, NoMoney = 20, NotLeader = 36, NoticeChanged = 42;
+        const uint NameTooShort = 30, Created = 22, NameTaken = 24, InGroup = 26, NoMoney = 20, NotLeader = 36, ConditionSet = 40, NoticeChanged = 42;
 
         public class Group
         {
@@ -21,6 +21,8 @@ namespace GameServer
             public string Notice = string.Empty;
             public uint Level = 1;
             public long Capital;
+            /// <summary>The honour an applicant needs.</summary>
+            public uint PkLimit;
             public readonly Dictionary<uint, int> Donated = new Dictionary<uint, int>();
         }
 
@@ -33,6 +35,7 @@ namespace GameServer
             GameConnection.OnGeneric("IMMORTAL_UNION:GET_IU_MEMBERS", (c, r) => Members(c));
             GameConnection.OnGeneric("IMMORTAL_UNION:CHANGE_NOTICE", ChangeNotice);
             GameConnection.OnGeneric("IMMORTAL_UNION:DONATE", Donate);
+            GameConnection.OnGeneric("IMMORTAL_UNION:SET_APPLY_FOR_CONDITION", SetCondition);
         }
 
         /// <summary>The group of a character (by id), or null.</summary>
@@ -158,6 +161,23 @@ namespace GameServer
                 w.U32((uint)g.Members.Count);
                 w.U32(MaxMembers);
             });
+        }
+
+        /// <summary>s32 the honour an applicant needs, set by the leader alone.</summary>
+        static void SetCondition(GameConnection c, BitReader r)
+        {
+            int limit = r.S32();
+            Group g = Of(c.Character?.Id ?? 0);
+            if (g == null || limit < 0)
+                return;
+            if (g.Leader != c.Character.Id)
+            {
+                Status(c, NotLeader);
+                return;
+            }
+            g.PkLimit = (uint)limit;
+            Status(c, ConditionSet);
+            c.SendGeneric("IMMORTAL_UNION:PK_LIMIT_CHANGED", w => w.U32(g.PkLimit));
         }
 
         /// <summary>The leader's alone.</summary>

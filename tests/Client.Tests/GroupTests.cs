@@ -20,12 +20,12 @@ namespace Client.Tests
         // C4: 甲 creates 青云门 for 10000 money; the group window opens on its information (甲 leads it,
         // one member of fifty); 甲 changes the notice, donates 500 money (the group's capital and 甲's
         // contribution show it), then the members tab lists 甲 as leader, online; a line on the chat
-        // window's group channel comes back to the group, and the group chat window shows it. 乙,
-        // later, is refused the same name.
+        // window's group channel comes back to the group, and the group chat window shows it; the
+        // setup window sets the honour an applicant needs. 乙, later, is refused the same name.
         [Fact]
         public void AGroupIsCreatedRunAndItsNameRefusedToAnother()
         {
-            const string D = "PGD_GroupDonate/Anchor/Window/lv0/";
+            const string D = "PGD_GroupDonate/Anchor/Window/lv0/", S = "PGS_GroupSetup/Anchor/Window/";
             using Harness h = new Harness().StartServer();
             Task<string> b = h.PlayBeside(Join(TeamTests.After(0, "grb01", "帮会乙"), new[] { "wait 14" }, Create("青云门"), new[] { "screen" }));
             string[] s = Screens(h.Play(Join(TeamTests.After(0, "gra01", "帮会甲"), Create("青云门"), new[]
@@ -33,7 +33,9 @@ namespace Client.Tests
                 "screen", "type " + G + "massage/Input/ss1 每晚八点集合", "click " + G + "massage/b1", "wait 1", "screen",
                 "click " + G + "massage/b_donate", "wait 1", "type " + D + "Input/ss1 500", "click " + D + "b3", "wait 1",
                 "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen", "click " + G + "lv0/tabs/t_people", "wait 1", "screen",
-            }, TeamTests.OpenChat, new[] { "click PC2_Chat/Anchor/Window/tabs/t_3" }, Chat("帮会集合"), Chat("/sys shwin PGR_GroupChat on"), new[] { "screen" })));
+            }, TeamTests.OpenChat, new[] { "click PC2_Chat/Anchor/Window/tabs/t_3" }, Chat("帮会集合"), Chat("/sys shwin PGR_GroupChat on"), new[] { "screen" },
+                Chat("/sys shwin PGS_GroupSetup on"), new[] { "type " + S + "lv2/Input 300", "click " + S + "lv1/b1", "wait 1", "screen" },
+                Chat("/sys shwin PGS_GroupSetup on"), new[] { "screen" })));
             Assert.Contains("rl1/rt0  label  消耗10000", Harness.Window(s[0], "PAF_Affirm"));
             Assert.Contains("帮会创建成功", Harness.Window(s[1], "PBB_BulletinBoard"));
             string info = Harness.Window(s[1], "PGR_Group");
@@ -57,6 +59,8 @@ namespace Client.Tests
             Assert.Contains("PGR_GroupChat/Anchor/Window/l1  label  帮会聊天", chat);
             Assert.Contains("ziji(Clone)/l1/rt1  label  帮会甲", chat);
             Assert.Contains("ziji(Clone)/rl1/rt0  label  帮会集合", chat);
+            Assert.Contains("加入条件设置成功", Harness.Window(s[6], "PBB_BulletinBoard"));
+            Assert.Contains(S + "lv1/l1  label  300", Harness.Window(s[7], "PGS_GroupSetup"));
             string[] other = Screens(b.Result);
             Assert.Contains("帮会名已存在", Harness.Window(other[1], "PBB_BulletinBoard"));
             Assert.Null(Harness.Window(other[1], "PGR_Group"));
