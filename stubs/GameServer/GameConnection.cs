@@ -75,6 +75,8 @@ namespace GameServer
             PetCalls.Register();
             Attributes.Register();
             Friends.Register();
+            Teams.Register();
+            Groups.Register();
             Ranks.Register();
             Activities.Register();
             Dungeons.Register();

@@ -99,6 +99,12 @@ namespace GameServer
                     return Accounts.Operate(query);
                 case "/news/logintips":
                     return Accounts.Bulletin;
+                case "/invite/generateInviteCode.php":
+                    return Invites.Generate(query);
+                case "/invite/queryInviteCode.php":
+                    return Invites.Query(query);
+                case "/invite/invite.php":
+                    return Invites.Take(query);
             }
             return null;
         }

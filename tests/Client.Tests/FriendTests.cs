@@ -59,6 +59,92 @@ namespace Client.Tests
             Assert.DoesNotContain("好友乙", removed);
         }
 
+        // C2 energy: 乙 (id 2) applies to 甲 (id 1), both playing; 甲 approves and gives 乙 energy; 乙's
+        // row of 甲 offers to take it, takes it, and 乙's energy window counts one taken of five a day;
+        // 甲's counts one given.
+        [Fact]
+        public void EnergyGivenToAFriendIsTakenAndCounted()
+        {
+            using Harness h = new Harness().StartServer();
+            System.Threading.Tasks.Task<string> b = h.PlayBeside(Join(TeamTests.After(5, "enb01", "体力乙"), Chat("/sys shwin PFR_Frinends on"),
+                new[] { "click " + F + "lv0/tabs/t_examin" }, Find("1"), new[] { "click " + F + "examin/sv2/ExUIGrid/it0(Clone)#1/b_accept", "wait 12",
+                "click " + F + "lv0/tabs/t_list", "wait 1", "screen", "click " + Row + "b_power", "wait 1", "screen" }, Power));
+            string[] a = Screens(h.Play(Join(TeamTests.After(0, "ena01", "体力甲"), Chat("/sys shwin PFR_Frinends on"), new[]
+            {
+                "wait 12", "click " + F + "lv0/tabs/t_examin", "wait 1", "click " + F + "examin/sv2/ExUIGrid/it0(Clone)#2/b_accept", "wait 1",
+                "click " + F + "lv0/tabs/t_list", "wait 1", "click " + Row + "b_power", "wait 1",
+            }, Power, new[] { "wait 8" })));
+            Assert.Contains("rl2/rt0  label  1/", Harness.Window(a[0], "PPL_PowerList"));
+            string[] s = Screens(b.Result);
+            Assert.Contains(Row + "l1/rt0  label  体力甲 (ID:1)", Harness.Window(s[1], "PFR_Frinends"));
+            Assert.Contains(Row + "b_power  button  领取体力", Harness.Window(s[1], "PFR_Frinends"));
+            Assert.Contains(Row + "b_power  button  赠送体力", Harness.Window(s[2], "PFR_Frinends"));
+            Assert.Contains("rl1/rt0  label  1/5", Harness.Window(s[3], "PPL_PowerList"));
+            Assert.Contains("rl2/rt0  label  0/", Harness.Window(s[3], "PPL_PowerList"));
+        }
+
+        // C6: 甲 (account 1) makes its invite code on the friend window's invite tab, sees it with its
+        // expiry and shares it (the share SDK stand-in logs it); 甲's own code is refused to 甲. 乙,
+        // beside, is refused an unknown code, takes the gift of 甲's code, and is refused it a second time.
+        [Fact]
+        public void AnInviteCodeIsMadeSharedAndTakenOnceByAnother()
+        {
+            const string I = F + "invite/";
+            string[] Enter(string code) => new[] { "type " + I + "get/in " + code, "click " + I + "get/b_getaward", "wait 1", "screen" };
+            using Harness h = new Harness();
+            h.StartServer();
+            string config = System.IO.Path.Combine(h.Assets, "StreamingAssets", "DataAndroid", "config.ab", "data", "client_config.json");
+            System.IO.File.WriteAllText(config, System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(config), @"127\.0\.0\.1:\d+", "127.0.0.1:" + h.HttpPort));
+            string[] OpenInvite = Join(Chat("/sys shwin PFR_Frinends on"), new[] { "click " + F + "lv0/tabs/t_invite", "wait 1" });
+            System.Threading.Tasks.Task<string> b = h.PlayBeside(Join(TeamTests.After(5, "ivb01", "邀请乙"), new[] { "wait 5" }, OpenInvite,
+                Enter("YQ00000009"), Enter("YQ00000001"), Enter("YQ00000001")));
+            string[] a = Screens(h.Play(Join(TeamTests.After(0, "iva01", "邀请甲"), OpenInvite, new[] { "screen", "click " + I + "get/b_make", "wait 1", "screen",
+                "click " + I + "b_share", "wait 1" }, Enter("YQ00000001"), new[] { "wait 8" })));
+            string invite = Harness.Window(a[0], "PFR_Frinends");
+            Assert.DoesNotContain(I + "get/l1", invite);
+            Assert.Contains("it0(Clone)/l1  label  已邀请1人", invite);
+            Assert.Contains("it0(Clone)/l2  label  邀请1位好友", invite);
+            Assert.Contains(I + "get/l1  label  YQ00000001", Harness.Window(a[1], "PFR_Frinends"));
+            Assert.Contains(I + "get/l5  label  " + System.DateTime.Now.AddDays(7).ToString("yyyy-MM-dd"), Harness.Window(a[1], "PFR_Frinends"));
+            Assert.Contains("&cid=wx&iid=YQ00000001", h.Log);
+            Assert.Contains("不能使用自己的邀请码", Harness.Window(a[2], "PBB_BulletinBoard"));
+            string[] s = Screens(b.Result);
+            Assert.Contains("邀请码无效", Harness.Window(s[0], "PBB_BulletinBoard"));
+            Assert.Contains("邀请礼包领取成功", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.Contains("已领取过邀请礼包", Harness.Window(s[2], "PBB_BulletinBoard"));
+        }
+
+        // C2 flowers: 乙 (id 2) applies to 甲, who approves; 甲, with three flowers (GM item), opens the
+        // flowers window: its online friend 乙 is listed; the flower slot offers the bag's flowers,
+        // two are counted, 乙 is picked and they are given. 乙 is shown who gave how many.
+        [Fact]
+        public void FlowersGivenToAFriendAreShownToIt()
+        {
+            const string S = "PSF_SendFlowers/Anchor/Window/";
+            using Harness h = new Harness().StartServer();
+            System.Threading.Tasks.Task<string> b = h.PlayBeside(Join(TeamTests.After(5, "flb01", "鲜花乙"), Chat("/sys shwin PFR_Frinends on"),
+                new[] { "click " + F + "lv0/tabs/t_examin" }, Find("1"), new[] { "click " + F + "examin/sv2/ExUIGrid/it0(Clone)#1/b_accept", "wait 12" },
+                Enumerable.Repeat(new[] { "screen", "wait 2" }, 8).SelectMany(c => c).ToArray()));
+            string[] a = Screens(h.Play(Join(TeamTests.After(0, "fla01", "鲜花甲"), Chat("/sys item xh_001_01.sitem 3"), Chat("/sys shwin PFR_Frinends on"), new[]
+            {
+                "wait 12", "click " + F + "lv0/tabs/t_examin", "wait 1", "click " + F + "examin/sv2/ExUIGrid/it0(Clone)#2/b_accept", "wait 1",
+            }, TeamTests.OpenChat, Chat("/sys shwin PSF_SendFlowers on"), new[]
+            {
+                "click " + S + "flower/it1/b1", "wait 1", "screen", "click PSI_Sell/Anchor/Window/lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it1/ch_select",
+                "click PSI_Sell/Anchor/Window/b2", "wait 1", "click PIN_InputNum/Anchor/Window/lv2/b+", "click PIN_InputNum/Anchor/Window/lv1/b1", "wait 1", "screen",
+                "click " + S + "friends/sv/ExUIGrid/it0(Clone)/fuxuankuang", "click " + S + "flower/b_send", "wait 1", "screen", "wait 8",
+            })));
+            Assert.Contains(S + "friends/sv/ExUIGrid/it0(Clone)/l1/rt0  label  鲜花乙(ID:2)", Harness.Window(a[0], "PSF_SendFlowers"));
+            Assert.Contains("list/it1/l_name/rt0  label  鲜花", Harness.Window(a[0], "PSI_Sell"));
+            Assert.Contains("list/it1/l_num  label  ×3", Harness.Window(a[0], "PSI_Sell"));
+            Assert.Contains(S + "flower/it1/l_num  label  ×2", Harness.Window(a[1], "PSF_SendFlowers"));
+            Assert.Contains("你送给鲜花乙2朵鲜花", Harness.Window(a[2], "PBB_BulletinBoard"));
+            Assert.Null(Harness.Window(a[2], "PSF_SendFlowers"));
+            Assert.Contains(Screens(b.Result), s => (Harness.Window(s, "PPM_PlayerMessage") ?? "").Contains("rl1/rt0  label  鲜花甲送给你2朵鲜花"));
+        }
+
+        static readonly string[] Power = Join(TeamTests.OpenChat, Chat("/sys shwin PPL_PowerList on"), new[] { "screen" });
+
         // The search takes a number (the client refuses other text) of a character that exists (the server refuses others).
         [Fact]
         public void ASearchForTextOrAnUnknownIdIsRefused()
