@@ -20,6 +20,8 @@ namespace T3MsgHandle
         public static void ImpulseActivityStatus(ref BitMemStream impulse)
         {
             Singleton<DailyActivitiesManager>.GetInstance().OnSetActivitiesStatus(ref impulse);
+            // The liveness pages redraw on this event.
+            RealSingleton<ClientEventManager>.GetInstance().AddEvent(Common.GameEventID.GESendAchieve);
         }
 
         public static void GetActivity()

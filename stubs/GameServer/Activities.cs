@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the activities of the ActivitySheet rows, with each character's times joined today, sent as the Activity leaves of the database; joining (ACTIVITY:JOIN_ACTIVITY) counts a time.
+// Stands in for the game's server (game server): the activities of the ActivitySheet rows, with each character's times joined today, sent as the Activity leaves of the database; joining (ACTIVITY:JOIN_ACTIVITY) counts a time, for the day's missions and liveness too. Registers the part's other server files.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -16,8 +16,8 @@ namespace GameServer
         }
 
         static readonly List<Activity> sActivities = new List<Activity>();
-        /// <summary>Each character's times joined, by activity slot.</summary>
-        static readonly Dictionary<uint, int[]> sTimes = new Dictionary<uint, int[]>();
+        /// <summary>Each character's times joined on a day, by activity slot.</summary>
+        static readonly Dictionary<uint, (int Day, int[] Times)> sTimes = new Dictionary<uint, (int, int[])>();
 
         public static void Register()
         {
@@ -25,13 +25,17 @@ namespace GameServer
                 sActivities.Add(new Activity { Sheet = World.SheetId((string)e.Attribute("name")), Id = (int?)e.Attribute("ActivityId") ?? 0, OpenLevel = (int?)e.Attribute("OpenLevel") ?? 0, MaxTimes = (int?)e.Attribute("MaxTimes") ?? 0 });
             GameConnection.OnProto(EDalrotecMessageId.MSG_SceneReady_Request, SceneReady);
             GameConnection.OnGeneric("ACTIVITY:JOIN_ACTIVITY", Join);
+            Calendar.NewDay += c => SceneReady(c, null);
+            Liveness.Register();
+            Missions.Register();
         }
 
+        /// <summary>The character's times of today.</summary>
         static int[] Times(Character ch)
         {
-            if (!sTimes.TryGetValue(ch.Id, out int[] times))
-                sTimes[ch.Id] = times = new int[sActivities.Count];
-            return times;
+            if (!sTimes.TryGetValue(ch.Id, out var times) || times.Day != Calendar.Today)
+                sTimes[ch.Id] = times = (Calendar.Today, new int[sActivities.Count]);
+            return times.Times;
         }
 
         static void SendLeaves(GameConnection c, IEnumerable<int> slots)
@@ -78,6 +82,8 @@ namespace GameServer
             {
                 ++times[i];
                 SendLeaves(c, new[] { i });
+                Missions.Did(c, "join");
+                Liveness.Done(c, "PAT_Activity");
             }
         }
     }

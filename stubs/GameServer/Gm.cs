@@ -12,6 +12,7 @@ namespace GameServer
             { "setLevel", SetLevel },
             { "addExp", AddExp },
             { "addMoney", AddMoney },
+            { "addDay", AddDay },
             { "lineNum", (c, args) => { c.SendGeneric("BRANCH:LINE_NUM", w => w.U32((uint)World.Settings.Lines)); return true; } },
         };
 
@@ -49,7 +50,7 @@ namespace GameServer
         }
 
         /// <summary>Experience added; each MAX_EXP of it is a level (up to 255).</summary>
-        static bool AddExp(GameConnection c, string args)
+        internal static bool AddExp(GameConnection c, string args)
         {
             Dictionary<string, long> info = c.Character.Info;
             if (!long.TryParse(args, out long exp) || exp <= 0)
@@ -74,6 +75,15 @@ namespace GameServer
             return true;
         }
 
+        /// <summary>Days (1 to 365) that the server's calendar goes on.</summary>
+        static bool AddDay(GameConnection c, string args)
+        {
+            if (!int.TryParse(args, out int days) || days < 1 || days > 365)
+                return false;
+            Calendar.Skip(days);
+            return true;
+        }
+
         /// <summary>Changes CHARACTER_INFO leaves and sends them (DB:UPDATE).</summary>
         public static void Set(GameConnection c, params (string Leaf, long Value)[] leaves)
         {
@@ -89,6 +99,7 @@ namespace GameServer
                 }
             });
             Attributes.Update(c);
+            Missions.Update(c);
         }
     }
 }

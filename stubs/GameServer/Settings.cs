@@ -64,6 +64,30 @@ namespace GameServer
         public Shelf[] Shelves { get; set; }
     }
 
+    /// <summary>An item sheet (by name) and how many of it a reward gives.</summary>
+    public class RewardInfo
+    {
+        public string Sheet { get; set; }
+        public int Quantity { get; set; }
+    }
+
+    /// <summary>
+    /// A mission that rewards once: its kind (a Common.enQuestType name), its title, description and
+    /// progress text (string keys), what it counts (Event: "join", "offline", "login", "level",
+    /// "vipLevel", "battleRank", "pvpRank") up to Count, and its rewards.
+    /// </summary>
+    public class MissionInfo
+    {
+        public int Id { get; set; }
+        public string Type { get; set; }
+        public string Title { get; set; }
+        public string Desc { get; set; }
+        public string Goal { get; set; }
+        public string Event { get; set; }
+        public int Count { get; set; }
+        public RewardInfo[] Rewards { get; set; }
+    }
+
     public class Settings
     {
         public int HttpPort { get; set; }
@@ -110,6 +134,11 @@ namespace GameServer
         public int FriendLimit { get; set; }
         /// <summary>The energy that a friend's gift brings.</summary>
         public int FriendEnergy { get; set; }
+
+        /// <summary>The missions that reward a character once.</summary>
+        public MissionInfo[] Missions { get; set; }
+        /// <summary>How many days from the server's opening the new server rewards last.</summary>
+        public int NewServerDays { get; set; }
 
         public Shelf NpcShop { get; set; }
         public MallShop[] Mall { get; set; }

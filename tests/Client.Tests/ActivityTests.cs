@@ -1,0 +1,60 @@
+using System.Linq;
+using Xunit;
+using static Client.Tests.LoginTests;
+
+namespace Client.Tests
+{
+    /// <summary>Daily tasks and liveness, new server and login rewards, weekend, festival and offline experience.</summary>
+    public class ActivityTests
+    {
+        const string Daily = "PDT_Dailytasks/lv1/sv/ExUIGrid/ExUIDragPanelContents/mission/";
+        const string Live = "PAT_Activity/Anchor/Window/dailyaward/";
+
+        // In the world with the chat window open, then these lines typed in chat.
+        internal static string[] InWorld(string name, params string[] lines)
+        {
+            return Join(new[] { EnterWorld(name, name), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" } }.Concat(lines.Select(Chat)).ToArray());
+        }
+
+        // Joins the team activity of the activities window (level 15 and over).
+        static readonly string[] JoinActivity =
+        {
+            "click PAT_Activity/Anchor/Window/lv1/t_jigcai", "wait 1", "click PAT_Activity/Anchor/Window/jingcai/type/sv/ExUIGrid/3item", "wait 1",
+            "click PAT_Activity/Anchor/Window/jingcai/athletic/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/b2", "wait 1",
+            "click PAT_Activitydetails/Anchor/Window/lv1/b3", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1",
+        };
+
+        // A chest of the liveness page taken through its preview.
+        static string[] Chest(int n)
+        {
+            return new[] { "click " + Live + "o_ic_" + n + "/ss2", "wait 1", "click PGS_GiftsShow/Anchor/Window/b_lingqu", "wait 1" };
+        }
+
+        // A2: the server's daily tasks run until their goal is met (joining an activity), then are
+        // handed in for their reward; both count for the day's liveness, whose chests open at their
+        // points: one out of reach is refused, a reached one is taken and shows taken.
+        [Fact]
+        public void DailyTasksAndLivenessChests()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(InWorld("daily01", "/sys level 20", "/sys shwin PDT_Dailytasks on"), new[] { "screen" },
+                Chat("/sys shwin PAT_Activity on"), JoinActivity, new[] { "click PAT_Activity/Anchor/Window/lv1/t_huoyuedu", "wait 1" }, Chest(2), new[] { "screen" },
+                new[] { "click " + Daily + "it1/b_ok", "wait 1" }, Chest(2), new[] { "screen" })));
+            string daily = Harness.Window(s[0], "PDT_Dailytasks");
+            Assert.Contains(Daily + "it1/r_title/rt0  label  参加一次精彩活动", daily);
+            Assert.Contains(Daily + "it1/r_tg/rt0  label  进度：0/1", daily);
+            Assert.Contains(Daily + "it1/b_ok  button  进行中", daily);
+            Assert.Contains(Daily + "it1/b_ok  button  领取", Harness.Window(s[1], "PDT_Dailytasks"));
+            string live = Harness.Window(s[1], "PAT_Activity");
+            Assert.Contains(Live + "days/l1  label  30/100", live);
+            Assert.Contains("rl1/rt0  label  精彩活动", live);
+            Assert.Contains("label  还差40点活跃度可领取2", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.DoesNotContain("o_ic_2/ss5", live);
+            Assert.DoesNotContain("参加一次精彩活动", Harness.Window(s[2], "PDT_Dailytasks"));
+            live = Harness.Window(s[2], "PAT_Activity");
+            Assert.Contains(Live + "days/l1  label  70/100", live);
+            Assert.Contains(Live + "o_ic_2/ss5/l  label  已领取", live);
+            Assert.DoesNotContain("o_ic_1/ss5", live);
+        }
+    }
+}
