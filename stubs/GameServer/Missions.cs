@@ -24,12 +24,12 @@ namespace GameServer
 
         public static void Register()
         {
-            GameConnection.OnProto(EDalrotecMessageId.MSG_SceneReady_Request, (c, pb) => { if (c.Character != null) { LoggedIn(c); SendAll(c); } });
+            GameConnection.OnProto(EDalrotecMessageId.MSG_SceneReady_Request, (c, pb) => { if (c.Character != null) { LoggedIn(c); SendAll(c, enOpType.enINIT); } });
             GameConnection.OnProto(EDalrotecMessageId.MSG_DailyCommit_Request, (c, pb) => Award(c, pb, enQuestType.MISSION_TYPE_DAILY));
             GameConnection.OnProto(EDalrotecMessageId.MSG_QuestAward_Ruquest, (c, pb) => Award(c, pb, null));
             GameConnection.OnProto(EDalrotecMessageId.MSG_QuestOther_Commit, (c, pb) => Award(c, pb, null));
             GameConnection.OnProto(EDalrotecMessageId.MSG_QuestVIPAward_Request, (c, pb) => Award(c, pb, enQuestType.MISSION_TYPE_VIP));
-            Calendar.NewDay += c => { LoggedIn(c); SendAll(c); };
+            Calendar.NewDay += c => { LoggedIn(c); SendAll(c, enOpType.enMODIFY); };
         }
 
         static enQuestType Type(MissionInfo m)
@@ -112,13 +112,17 @@ namespace GameServer
             return q;
         }
 
-        /// <summary>The daily tasks not handed in (MSG_Daily_RESPONSE), the VIP rewards in level order (MSG_QuestVIP_Response) and the others (MSG_QuestOther_Response), each list whole.</summary>
-        static void SendAll(GameConnection c)
+        /// <summary>
+        /// The daily tasks not handed in (MSG_Daily_RESPONSE, always the whole list), the VIP rewards
+        /// in level order (MSG_QuestVIP_Response) and the others (MSG_QuestOther_Response), whole
+        /// (enINIT) or each one's new state (enMODIFY).
+        /// </summary>
+        static void SendAll(GameConnection c, enOpType op)
         {
             Character ch = c.Character;
             List<MissionInfo> all = World.Settings.Missions.ToList();
             sSent[ch.Id] = all.ToDictionary(m => m.Id, m => Reached(ch, m));
-            PBQuestChangeResponse daily = new PBQuestChangeResponse { op_type = (uint)enOpType.enINIT }, vip = new PBQuestChangeResponse { op_type = (uint)enOpType.enINIT }, others = new PBQuestChangeResponse { op_type = (uint)enOpType.enINIT };
+            PBQuestChangeResponse daily = new PBQuestChangeResponse { op_type = (uint)enOpType.enINIT }, vip = new PBQuestChangeResponse { op_type = (uint)op }, others = new PBQuestChangeResponse { op_type = (uint)op };
             foreach (MissionInfo m in all)
             {
                 enQuestType type = Type(m);
@@ -141,7 +145,7 @@ namespace GameServer
             if (c.Character == null || !sSent.TryGetValue(c.Character.Id, out Dictionary<int, bool> sent))
                 return;
             if (World.Settings.Missions.Any(m => sent.GetValueOrDefault(m.Id) != Reached(c.Character, m)))
-                SendAll(c);
+                SendAll(c, enOpType.enMODIFY);
         }
 
         /// <summary>The character did what missions of this event count ("join", "offline").</summary>
@@ -149,7 +153,7 @@ namespace GameServer
         {
             foreach (MissionInfo m in World.Settings.Missions.Where(m => m.Event == what))
                 ++Of(c.Character, m).Count;
-            SendAll(c);
+            SendAll(c, enOpType.enMODIFY);
         }
 
         /// <summary>A day of login counts once, the first time the character is in the world that day.</summary>
@@ -187,7 +191,7 @@ namespace GameServer
                     Rewards.Give(c, r.Sheet, r.Quantity);
                 if (type == enQuestType.MISSION_TYPE_DAILY)
                     Liveness.Done(c, "PDT_Dailytasks");
-                SendAll(c);
+                SendAll(c, enOpType.enMODIFY);
             }
         }
     }

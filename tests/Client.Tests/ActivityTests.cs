@@ -56,5 +56,32 @@ namespace Client.Tests
             Assert.Contains(Live + "o_ic_2/ss5/l  label  已领取", live);
             Assert.DoesNotContain("o_ic_1/ss5", live);
         }
+
+        // A3: the new server rewards of login days and of the battle score rank are taken once each
+        // while the server is new; one reached after the new server days is refused.
+        [Fact]
+        public void NewServerRewardsWithinTheirDays()
+        {
+            const string W = "PAs_NewServerActivity/Anchor/Window/", Login = W + "r1/sv/ExUIGrid/ExUIDragPanelContents/list_acc/", Fight = W + "r2/sv/ExUIGrid/ExUIDragPanelContents/list_acc/";
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(InWorld("boon01", "/sys shwin PAs_NewServerActivity on"), new[] { "click " + Login + "it1/b_ok", "wait 1", "screen",
+                "click " + W + "item2", "wait 1", "click " + Fight + "it1/b_ok", "wait 1", "screen" }, Chat("/sys day 1"), Chat("/sys day 13"),
+                new[] { "click " + W + "item1", "wait 1", "click " + Login + "it1/b_ok", "wait 1", "screen" })));
+            string boon = Harness.Window(s[0], "PAs_NewServerActivity");
+            Assert.Contains(W + "r1/l1/rt0  label  开服期间每日登录即可领取丰厚奖励", boon);
+            Assert.Contains(Login + "it1/l1/rt0  label  开服期间登录1天", boon);
+            Assert.Contains(Login + "it1/s1/l  label  已领取", boon);
+            Assert.Contains(Login + "it2/it1/l_num  label  ×50", boon);
+            Assert.DoesNotContain("it2/s1", boon);
+            boon = Harness.Window(s[1], "PAs_NewServerActivity");
+            Assert.Contains(Fight + "it2/l1/rt0  label  开服战力排行第1名", boon);
+            Assert.Contains(Fight + "it2/s1/l  label  已领取", boon);
+            Assert.DoesNotContain("it1/s1", boon.Substring(boon.IndexOf(Fight)));
+            Assert.Contains(W + "r2/l3  label  未上榜", boon);
+            Assert.Contains("label  活动已结束", Harness.Window(s[2], "PBB_BulletinBoard"));
+            boon = Harness.Window(s[2], "PAs_NewServerActivity");
+            Assert.Contains(Login + "it1/l1/rt0  label  开服期间登录3天", boon);
+            Assert.DoesNotContain("it1/s1", boon);
+        }
     }
 }
