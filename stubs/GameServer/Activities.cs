@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the activities of the ActivitySheet rows, with each character's times joined today, sent as the Activity leaves of the database; joining (ACTIVITY:JOIN_ACTIVITY) counts a time, for the day's missions and liveness too. Registers the part's other server files.
+// Stands in for the game's server (game server): the activities of the ActivitySheet rows, with each character's times joined today, sent as the Activity leaves of the database for those of limited times (the others the client lists from its sheets); joining (ACTIVITY:JOIN_ACTIVITY) counts a time, for the day's missions and liveness too. Registers the part's other server files.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -28,6 +28,8 @@ namespace GameServer
             Calendar.NewDay += c => SceneReady(c, null);
             Liveness.Register();
             Missions.Register();
+            Festivals.Register();
+            OfflineExp.Register();
         }
 
         /// <summary>The character's times of today.</summary>
@@ -63,10 +65,10 @@ namespace GameServer
         static void SceneReady(GameConnection c, MemoryStream pb)
         {
             if (c.Character != null)
-                SendLeaves(c, Enumerable.Range(0, sActivities.Count));
+                SendLeaves(c, Enumerable.Range(0, sActivities.Count).Where(i => sActivities[i].MaxTimes > 0));
         }
 
-        /// <summary>u32 activity sheet id; refused below its open level (ACTIVITY_LEVEL_LIMIT) or with no times left (ACTIVITY_TIMES_OUT).</summary>
+        /// <summary>u32 activity sheet id; refused below its open level (ACTIVITY_LEVEL_LIMIT) or with no times left of limited ones (ACTIVITY_TIMES_OUT).</summary>
         static void Join(GameConnection c, BitReader r)
         {
             uint sheet = r.U32();
@@ -76,12 +78,13 @@ namespace GameServer
             int[] times = Times(c.Character);
             if (c.Character.Level < sActivities[i].OpenLevel)
                 c.SendMsgKey("ACTIVITY_LEVEL_LIMIT");
-            else if (times[i] >= sActivities[i].MaxTimes)
+            else if (sActivities[i].MaxTimes > 0 && times[i] >= sActivities[i].MaxTimes)
                 c.SendMsgKey("ACTIVITY_TIMES_OUT");
             else
             {
                 ++times[i];
-                SendLeaves(c, new[] { i });
+                if (sActivities[i].MaxTimes > 0)
+                    SendLeaves(c, new[] { i });
                 Missions.Did(c, "join");
                 Liveness.Done(c, "PAT_Activity");
             }

@@ -116,9 +116,16 @@ namespace GameServer
         /// <summary>s32 bag slot, s32 count: that many are used up (the bag slot's new state goes back).</summary>
         static void Use(GameConnection c, BitReader r)
         {
-            PBMsgInvSlot left = Take(c.Character, r.S32(), r.S32());
+            Consume(c, r.S32(), r.S32());
+        }
+
+        /// <summary>count of the item at slot of the bag used up, its new state sent; false when there are fewer.</summary>
+        internal static bool Consume(GameConnection c, int slot, int count)
+        {
+            PBMsgInvSlot left = Take(c.Character, slot, count);
             if (left != null)
                 c.SendProto(EDalrotecMessageId.MSG_ItemRm_Response, new PBMsgItemRemoveInform { inv_type = BagInv, item_list = { left } });
+            return left != null;
         }
 
         /// <summary>

@@ -88,6 +88,22 @@ namespace GameServer
         public RewardInfo[] Rewards { get; set; }
     }
 
+    /// <summary>A festival (Sheet: its FestActivitySheet by name), on for Days from the server's FirstDay.</summary>
+    public class FestivalInfo
+    {
+        public string Sheet { get; set; }
+        public int FirstDay { get; set; }
+        public int Days { get; set; }
+    }
+
+    /// <summary>A day away's experience a level, the most days kept, and the cards (item sheets) that take a day's twice and three times over.</summary>
+    public class OfflineExpInfo
+    {
+        public int PerLevel { get; set; }
+        public int MaxDays { get; set; }
+        public string[] Cards { get; set; }
+    }
+
     public class Settings
     {
         public int HttpPort { get; set; }
@@ -139,6 +155,8 @@ namespace GameServer
         public MissionInfo[] Missions { get; set; }
         /// <summary>How many days from the server's opening the new server rewards last.</summary>
         public int NewServerDays { get; set; }
+        public FestivalInfo[] Festivals { get; set; }
+        public OfflineExpInfo OfflineExp { get; set; }
 
         public Shelf NpcShop { get; set; }
         public MallShop[] Mall { get; set; }
