@@ -30,6 +30,8 @@ namespace GameServer
             Missions.Register();
             Festivals.Register();
             OfflineExp.Register();
+            GoldenBag.Register();
+            Energy.Register();
         }
 
         /// <summary>The character's times of today.</summary>

@@ -104,6 +104,14 @@ namespace GameServer
         public string[] Cards { get; set; }
     }
 
+    /// <summary>Energy bought: how many times a day, its price in unbound yuanbao, the energy it adds.</summary>
+    public class EnergyBuyInfo
+    {
+        public int Times { get; set; }
+        public int Price { get; set; }
+        public int Energy { get; set; }
+    }
+
     public class Settings
     {
         public int HttpPort { get; set; }
@@ -157,6 +165,9 @@ namespace GameServer
         public int NewServerDays { get; set; }
         public FestivalInfo[] Festivals { get; set; }
         public OfflineExpInfo OfflineExp { get; set; }
+        /// <summary>What opening a golden bag gives.</summary>
+        public RewardInfo[] GoldenBagLoot { get; set; }
+        public EnergyBuyInfo EnergyBuy { get; set; }
 
         public Shelf NpcShop { get; set; }
         public MallShop[] Mall { get; set; }

@@ -116,5 +116,41 @@ namespace Client.Tests
             Assert.Contains(W + "jieri/r_tips/rt0  label  中秋赏月", fest);
             Assert.Contains(W + "jieri/rl1/rt0  label  中秋期间完成活动可获得月饼", fest);
         }
+
+        // A5: the award window opens on the login day rewards, which are taken; the grow-up reward
+        // of level 10 gives golden bags, one of which the bag's tooltip opens for its loot (the
+        // free opening then used); the gamble's reward preview; energy bought for unbound yuanbao.
+        [Fact]
+        public void AwardsGoldenBagAndEnergy()
+        {
+            const string W = "PAw_Award/Anchor/Window/", G = W + "lv2/sv/ExUIGrid/", M = "/lv1/sv/ExUIGrid/ExUIDragPanelContents/mission/";
+            const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/", Gold = "PGB_GoldBag/Anchor/Window/", Power = "PGP_GainPower/Anchor/Window/";
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(InWorld("award01", "/sys level 10", "/sys shwin PAw_Award on"), new[] { "screen", "click " + W + "lv3/dailyaward" + M + "it1/b_ok", "wait 1",
+                "click " + G + "3it0", "wait 1", "click " + W + "lv3/growup" + M + "it1/b_ok", "wait 1", "screen" }, Chat("/sys shwin PEQ_Equip on"), new[] { "click " + Bag + "it1/b1", "wait 1",
+                "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1", "screen", "click " + Gold + "lv3/b1", "wait 1", "screen" },
+                Chat("/sys shwin PXY_XianYun on"), new[] { "click PXY_XianYun/Anchor1/Window/b_add", "wait 1", "screen" }, Chat("/sys shwin PGP_GainPower on"),
+                new[] { "click " + Power + "lv2/b1", "wait 1", "screen" }, Chat("/sys money 3 100"), new[] { "click " + Power + "lv2/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen" })));
+            string award = Harness.Window(s[0], "PAw_Award");
+            Assert.Contains(G + "1it0  sprite  tab_p", award);
+            Assert.Contains(G + "1it0/l1  label  1", award);
+            Assert.Contains(W + "lv3/dailyaward" + M + "it1/l1  label  累计登录1天", award);
+            award = Harness.Window(s[1], "PAw_Award");
+            Assert.Contains(W + "lv3/growup" + M + "it2/l1  label  等级达到10级", award);
+            Assert.Contains(W + "lv3/growup" + M + "it2/s1/l  label  已领取", award);
+            string gold = Harness.Window(s[2], "PGB_GoldBag");
+            Assert.Contains(Gold + "lv2/count2/rt0  label  1/1", gold);
+            Assert.Contains(Gold + "lv3/it1/l_name/rt0  label  金币袋", gold);
+            gold = Harness.Window(s[3], "PGB_GoldBag");
+            Assert.Contains(Gold + "lv2/count2/rt0  label  0/1", gold);
+            Assert.Contains(Gold + "sv/ExUIGrid/ExUIDragPanelContents/list/it1/l_num  label  ×5000", gold);
+            Assert.Contains(Gold + "sv/ExUIGrid/ExUIDragPanelContents/list/it2/l_name/rt0  label  1级攻击宝石", gold);
+            string preview = Harness.Window(s[4], "PRD_RewardDetails");
+            Assert.Contains("lv2/rl1/rt0  label  仙运抽奖可能获得以下奖励", preview);
+            Assert.Contains("list_acc/it3/it0/l_name/rt0  label  1级生命宝石", preview);
+            Assert.Contains("label  铜钱不足", Harness.Window(s[5], "PBB_BulletinBoard"));
+            Assert.Contains(Power + "lv1/pb2/l1/rt0  label  100/100", s[5]);
+            Assert.Contains(Power + "lv1/pb2/l1/rt0  label  150/100", s[6]);
+        }
     }
 }
