@@ -55,5 +55,33 @@ namespace Client.Tests
             Assert.Contains("label  已经是最后一页", Harness.Window(s[1], "PBB_BulletinBoard"));
             Assert.Contains("PVC_VipCard/lv0/r1/rt0  label  100", Harness.Window(s[2], "PVC_VipCard"));
         }
+
+        // A6, A7: joining the VIP-bonus activity is confirmed in the VIP window with the bonus now
+        // and at the next VIP level; the VIP rewards list each level's chest from the server, not
+        // reached and not taken at VIP 0; the first top-up page's button leads to the top-up, which
+        // the store answers unpaid.
+        [Fact]
+        public void VipAffirmRewardsAndFirstTopUp()
+        {
+            using Harness h = new Harness().StartServer();
+            const string A = "PAT_Activity/Anchor/Window/", F = "PVA_VIPAffirm/Anchor/Window/";
+            string[] s = Play(h, "vip03", new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" }, LoginTests.Chat("/sys shwin PAT_Activity on"), new[] { "click " + A + "lv1/t_jigcai", "wait 1", "click " + A + "jingcai/type/sv/ExUIGrid/3item", "wait 1",
+                "click " + A + "jingcai/athletic/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it2/b2", "wait 1", "click PAT_Activitydetails/Anchor/Window/lv1/b3", "wait 1", "screen",
+                "click " + F + "b2", "wait 1", "screen" }, LoginTests.Chat("/sys shwin PVP_Vip on"), LoginTests.Chat("/sys day 1"), new[] { "screen",
+                "click PPH_PlayerHead/Anchor/Window/b_vip", "wait 1", "click " + Tabs + "it1", "wait 1", "click " + Pa + "shouchong/b1", "wait 1",
+                "click " + Cz + "sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/b1", "wait 1", "click " + Cz + "b5", "wait 1", "screen" });
+            string affirm = Harness.Window(s[0], "PVA_VIPAffirm");
+            Assert.Contains(F + "rl2/rt0  label  VIP0经验加成：0%", affirm);
+            Assert.Contains(F + "rl3/rt0  label  VIP1经验加成：5%", affirm);
+            Assert.Contains("list_acc/it2/l1  label  八卦仙域", s[1]);
+            Assert.Contains("list_acc/it2/rl1/rt0  label  1/1", s[1]);
+            string vip = Harness.Window(s[2], "PVP_Vip");
+            Assert.Contains("PVP_Vip/it1/rl1/rt0  label  VIP1：每日多领5点体力，经验加成5%", vip);
+            Assert.Contains("PVP_Vip/it1/item/it0/l_name/rt0  label  铜钱", vip);
+            Assert.Contains("PVP_Vip/it1/item/it0/l_num  label  ×10000", vip);
+            Assert.DoesNotContain("it1/s1", vip);
+            Assert.Contains("label  支付未完成，未购买任何物品", Harness.Window(s[3], "PBB_BulletinBoard"));
+            Assert.Contains(Tabs + "it1/rl1/rt0  label  首充礼包", Harness.Window(s[3], "PPA_PayAward"));
+        }
     }
 }
