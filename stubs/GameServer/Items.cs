@@ -37,8 +37,8 @@ namespace GameServer
             c.SendProto(EDalrotecMessageId.MSG_Money_Inform, new PBMsgMoneyInform { money_list = { new PBMoneyInfo { money_type = type, count = count } } });
         }
 
-        /// <summary>count of an item into the first free bag slot (sent); false when the bag is full.</summary>
-        internal static bool Give(GameConnection c, uint sheet, int count)
+        /// <summary>count of an item into the first free bag slot (sent, op the client's item notice of it); false when the bag is full.</summary>
+        internal static bool Give(GameConnection c, uint sheet, int count, int op = 0)
         {
             List<PBMsgInvSlot> bag = Bag(c.Character);
             int free = Enumerable.Range(0, c.Character.BagOpen).Where(s => bag.All(i => i.slot != s)).DefaultIfEmpty(-1).First();
@@ -46,7 +46,7 @@ namespace GameServer
                 return false;
             PBMsgInvSlot item = new PBMsgInvSlot { slot = free, sheet_id = sheet, quantity = count };
             bag.Add(item);
-            c.SendProto(EDalrotecMessageId.MSG_ItemAdd_Response, new PBMsgItemAddInform { inv_type = BagInv, item_list = { item } });
+            c.SendProto(EDalrotecMessageId.MSG_ItemAdd_Response, new PBMsgItemAddInform { inv_type = BagInv, op_type = op, item_list = { item }, delta_list = { new PBMsgItemQuantity { sheet_id = sheet, count = count } } });
             return true;
         }
 

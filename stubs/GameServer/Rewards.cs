@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): hands out the rewards of activities, tasks and gifts by their item sheet: a currency (the first four TItemType) goes to the purse, experience to the character, anything else to the bag.
+// Stands in for the game's server (game server): hands out the rewards of activities, tasks and gifts by their item sheet: a currency (the first four TItemType) goes to the purse, experience to the character, anything else to the bag with the reward's item notice.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -8,6 +8,9 @@ namespace GameServer
 {
     public static class Rewards
     {
+        /// <summary>The item notice (AddItemTips_config's op_id) of a reward.</summary>
+        const int RewardNotice = 1;
+
         /// <summary>The m_ItemType of each item sheet (by name).</summary>
         static readonly Dictionary<string, Common.TItemType> sTypes = XDocument.Load(Path.Combine(World.DataDir, "sheet.ab", "data", "sheet.xml")).Root.Elements("sheet")
             .Where(e => (string)e.Attribute("class") == "ItemSheet" && e.Attribute("m_ItemType") != null)
@@ -24,7 +27,7 @@ namespace GameServer
             }
             if (type == Common.TItemType.Exp)
                 return Gm.AddExp(c, count.ToString());
-            return Items.Give(c, World.SheetId(sheet), count);
+            return Items.Give(c, World.SheetId(sheet), count, RewardNotice);
         }
     }
 }

@@ -118,8 +118,9 @@ namespace Client.Tests
         }
 
         // A5: the award window opens on the login day rewards, which are taken; the grow-up reward
-        // of level 10 gives golden bags, one of which the bag's tooltip opens for its loot (the
-        // free opening then used); the gamble's reward preview; energy bought for unbound yuanbao.
+        // of level 10 gives golden bags, told by the award tips, one of which the bag's tooltip
+        // opens for its loot (the free opening then used); the gamble's reward preview; energy
+        // bought for unbound yuanbao.
         [Fact]
         public void AwardsGoldenBagAndEnergy()
         {
@@ -138,6 +139,7 @@ namespace Client.Tests
             award = Harness.Window(s[1], "PAw_Award");
             Assert.Contains(W + "lv3/growup" + M + "it2/l1  label  等级达到10级", award);
             Assert.Contains(W + "lv3/growup" + M + "it2/s1/l  label  已领取", award);
+            Assert.Contains("label   金币袋 x 2", Harness.Window(s[1], "PAT_AwardTips"));
             string gold = Harness.Window(s[2], "PGB_GoldBag");
             Assert.Contains(Gold + "lv2/count2/rt0  label  1/1", gold);
             Assert.Contains(Gold + "lv3/it1/l_name/rt0  label  金币袋", gold);
