@@ -32,14 +32,15 @@ namespace Client.Tests
 
         // A2: the server's daily tasks run until their goal is met (joining an activity), then are
         // handed in for their reward; both count for the day's liveness, whose chests open at their
-        // points: one out of reach is refused, a reached one is taken and shows taken.
+        // points: one out of reach is refused, a reached one is taken once and shows taken; a new
+        // day starts the tasks and the liveness again.
         [Fact]
         public void DailyTasksAndLivenessChests()
         {
             using Harness h = new Harness().StartServer();
             string[] s = Screens(h.Play(Join(InWorld("daily01", "/sys level 20", "/sys shwin PDT_Dailytasks on"), new[] { "screen" },
                 Chat("/sys shwin PAT_Activity on"), JoinActivity, new[] { "click PAT_Activity/Anchor/Window/lv1/t_huoyuedu", "wait 1" }, Chest(2), new[] { "screen" },
-                new[] { "click " + Daily + "it1/b_ok", "wait 1" }, Chest(2), new[] { "screen" })));
+                new[] { "click " + Daily + "it1/b_ok", "wait 1" }, Chest(2), new[] { "screen" }, Chest(2), new[] { "screen" }, Chat("/sys day 1"), new[] { "screen" })));
             string daily = Harness.Window(s[0], "PDT_Dailytasks");
             Assert.Contains(Daily + "it1/r_title/rt0  label  参加一次精彩活动", daily);
             Assert.Contains(Daily + "it1/r_tg/rt0  label  进度：0/1", daily);
@@ -55,6 +56,11 @@ namespace Client.Tests
             Assert.Contains(Live + "days/l1  label  70/100", live);
             Assert.Contains(Live + "o_ic_2/ss5/l  label  已领取", live);
             Assert.DoesNotContain("o_ic_1/ss5", live);
+            Assert.Contains("label  已领取活跃度奖励", Harness.Window(s[3], "PBB_BulletinBoard"));
+            live = Harness.Window(s[4], "PAT_Activity");
+            Assert.Contains(Live + "days/l1  label  0/100", live);
+            Assert.DoesNotContain("o_ic_2/ss5", live);
+            Assert.Contains("r_title/rt0  label  参加一次精彩活动", Harness.Window(s[4], "PDT_Dailytasks"));
         }
 
         // A3: the new server rewards of login days and of the battle score rank are taken once each
