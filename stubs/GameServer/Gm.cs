@@ -16,6 +16,7 @@ namespace GameServer
             { "setHp", Combat.GmSetHp },
             { "openFunc", Combat.GmOpenFunc },
             { "addItem", AddItem },
+            { "addDay", AddDay },
             { "lineNum", (c, args) => { c.SendGeneric("BRANCH:LINE_NUM", w => w.U32((uint)World.Settings.Lines)); return true; } },
             { "setEnergy", (c, args) => { if (!int.TryParse(args, out int energy) || energy < 0) return false; Set(c, ("ENERGY", energy)); return true; } },
         };
@@ -87,6 +88,15 @@ namespace GameServer
             return sheet != 0 && int.TryParse(a[1], out int count) && count > 0 && Items.Give(c, sheet, count);
         }
 
+        /// <summary>Days (1 to 365) that the server's calendar goes on.</summary>
+        static bool AddDay(GameConnection c, string args)
+        {
+            if (!int.TryParse(args, out int days) || days < 1 || days > 365)
+                return false;
+            Calendar.Skip(days);
+            return true;
+        }
+
         /// <summary>Changes CHARACTER_INFO leaves and sends them (DB:UPDATE).</summary>
         public static void Set(GameConnection c, params (string Leaf, long Value)[] leaves)
         {
@@ -103,6 +113,7 @@ namespace GameServer
             });
             Attributes.Update(c);
             Quests.Update(c);
+            Missions.Update(c);
         }
     }
 }

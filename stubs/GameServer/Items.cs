@@ -40,8 +40,8 @@ namespace GameServer
         /// <summary>The cause (op_type) of items given: the client's AddItemTips config names how it tells the user.</summary>
         public const int GivenOp = 1;
 
-        /// <summary>count of an item into the first free bag slot (sent, as given); false when the bag is full.</summary>
-        internal static bool Give(GameConnection c, uint sheet, int count)
+        /// <summary>count of an item into the first free bag slot (sent, op the client's item notice of it); false when the bag is full.</summary>
+        internal static bool Give(GameConnection c, uint sheet, int count, int op = GivenOp)
         {
             List<PBMsgInvSlot> bag = Bag(c.Character);
             int free = Enumerable.Range(0, c.Character.BagOpen).Where(s => bag.All(i => i.slot != s)).DefaultIfEmpty(-1).First();
@@ -49,8 +49,7 @@ namespace GameServer
                 return false;
             PBMsgInvSlot item = new PBMsgInvSlot { slot = free, sheet_id = sheet, quantity = count };
             bag.Add(item);
-            c.SendProto(EDalrotecMessageId.MSG_ItemAdd_Response, new PBMsgItemAddInform { inv_type = BagInv, op_type = GivenOp, item_list = { item },
-                delta_list = { new PBMsgItemQuantity { sheet_id = sheet, count = count } } });
+            c.SendProto(EDalrotecMessageId.MSG_ItemAdd_Response, new PBMsgItemAddInform { inv_type = BagInv, op_type = op, item_list = { item }, delta_list = { new PBMsgItemQuantity { sheet_id = sheet, count = count } } });
             return true;
         }
 
@@ -120,9 +119,16 @@ namespace GameServer
         /// <summary>s32 bag slot, s32 count: that many are used up (the bag slot's new state goes back).</summary>
         static void Use(GameConnection c, BitReader r)
         {
-            PBMsgInvSlot left = Take(c.Character, r.S32(), r.S32());
+            Consume(c, r.S32(), r.S32());
+        }
+
+        /// <summary>count of the item at slot of the bag used up, its new state sent; false when there are fewer.</summary>
+        internal static bool Consume(GameConnection c, int slot, int count)
+        {
+            PBMsgInvSlot left = Take(c.Character, slot, count);
             if (left != null)
                 c.SendProto(EDalrotecMessageId.MSG_ItemRm_Response, new PBMsgItemRemoveInform { inv_type = BagInv, item_list = { left } });
+            return left != null;
         }
 
         /// <summary>

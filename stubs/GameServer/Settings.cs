@@ -129,6 +129,54 @@ namespace GameServer
         public string Welcome { get; set; }
     }
 
+    /// <summary>An item sheet (by name) and how many of it a reward gives.</summary>
+    public class RewardInfo
+    {
+        public string Sheet { get; set; }
+        public int Quantity { get; set; }
+    }
+
+    /// <summary>
+    /// A mission that rewards once: its kind (a Common.enQuestType name), its title, description and
+    /// progress text (string keys), what it counts (Event: "join", "offline", "login", "level",
+    /// "vipLevel", "battleRank", "pvpRank") up to Count, and its rewards.
+    /// </summary>
+    public class MissionInfo
+    {
+        public int Id { get; set; }
+        public string Type { get; set; }
+        public string Title { get; set; }
+        public string Desc { get; set; }
+        public string Goal { get; set; }
+        public string Event { get; set; }
+        public int Count { get; set; }
+        public RewardInfo[] Rewards { get; set; }
+    }
+
+    /// <summary>A festival (Sheet: its FestActivitySheet by name), on for Days from the server's FirstDay.</summary>
+    public class FestivalInfo
+    {
+        public string Sheet { get; set; }
+        public int FirstDay { get; set; }
+        public int Days { get; set; }
+    }
+
+    /// <summary>A day away's experience a level, the most days kept, and the cards (item sheets) that take a day's twice and three times over.</summary>
+    public class OfflineExpInfo
+    {
+        public int PerLevel { get; set; }
+        public int MaxDays { get; set; }
+        public string[] Cards { get; set; }
+    }
+
+    /// <summary>Energy bought: how many times a day, its price in unbound yuanbao, the energy it adds.</summary>
+    public class EnergyBuyInfo
+    {
+        public int Times { get; set; }
+        public int Price { get; set; }
+        public int Energy { get; set; }
+    }
+
     public class Settings
     {
         public int HttpPort { get; set; }
@@ -203,6 +251,16 @@ namespace GameServer
         public int FriendLimit { get; set; }
         /// <summary>The energy that a friend's gift brings.</summary>
         public int FriendEnergy { get; set; }
+
+        /// <summary>The missions that reward a character once.</summary>
+        public MissionInfo[] Missions { get; set; }
+        /// <summary>How many days from the server's opening the new server rewards last.</summary>
+        public int NewServerDays { get; set; }
+        public FestivalInfo[] Festivals { get; set; }
+        public OfflineExpInfo OfflineExp { get; set; }
+        /// <summary>What opening a golden bag gives.</summary>
+        public RewardInfo[] GoldenBagLoot { get; set; }
+        public EnergyBuyInfo EnergyBuy { get; set; }
 
         public Shelf NpcShop { get; set; }
         public MallShop[] Mall { get; set; }

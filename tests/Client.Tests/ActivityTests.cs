@@ -1,0 +1,164 @@
+using System.Linq;
+using Xunit;
+using static Client.Tests.LoginTests;
+
+namespace Client.Tests
+{
+    /// <summary>Daily tasks and liveness, new server and login rewards, weekend, festival and offline experience.</summary>
+    public class ActivityTests
+    {
+        const string Daily = "PDT_Dailytasks/lv1/sv/ExUIGrid/ExUIDragPanelContents/mission/";
+        const string Live = "PAT_Activity/Anchor/Window/dailyaward/";
+
+        // In the world with the chat window open, then these lines typed in chat.
+        internal static string[] InWorld(string name, params string[] lines)
+        {
+            return Join(new[] { EnterWorld(name, name), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" } }.Concat(lines.Select(Chat)).ToArray());
+        }
+
+        // Joins the team activity of the activities window (level 15 and over).
+        static readonly string[] JoinActivity =
+        {
+            "click PAT_Activity/Anchor/Window/lv1/t_jigcai", "wait 1", "click PAT_Activity/Anchor/Window/jingcai/type/sv/ExUIGrid/3item", "wait 1",
+            "click PAT_Activity/Anchor/Window/jingcai/athletic/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/b2", "wait 1",
+            "click PAT_Activitydetails/Anchor/Window/lv1/b3", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1",
+        };
+
+        // A chest of the liveness page taken through its preview.
+        static string[] Chest(int n)
+        {
+            return new[] { "click " + Live + "o_ic_" + n + "/ss2", "wait 1", "click PGS_GiftsShow/Anchor/Window/b_lingqu", "wait 1" };
+        }
+
+        // A2: the server's daily tasks run until their goal is met (joining an activity), then are
+        // handed in for their reward; both count for the day's liveness, whose chests open at their
+        // points: one out of reach is refused, a reached one is taken once and shows taken; a new
+        // day starts the tasks and the liveness again.
+        [Fact]
+        public void DailyTasksAndLivenessChests()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(InWorld("daily01", "/sys level 20", "/sys shwin PDT_Dailytasks on"), new[] { "screen" },
+                Chat("/sys shwin PAT_Activity on"), JoinActivity, new[] { "click PAT_Activity/Anchor/Window/lv1/t_huoyuedu", "wait 1" }, Chest(2), new[] { "screen" },
+                new[] { "click " + Daily + "it1/b_ok", "wait 1" }, Chest(2), new[] { "screen" }, Chest(2), new[] { "screen" }, Chat("/sys day 1"), new[] { "screen" })));
+            string daily = Harness.Window(s[0], "PDT_Dailytasks");
+            Assert.Contains(Daily + "it1/r_title/rt0  label  参加一次精彩活动", daily);
+            Assert.Contains(Daily + "it1/r_tg/rt0  label  进度：0/1", daily);
+            Assert.Contains(Daily + "it1/b_ok  button  进行中", daily);
+            Assert.Contains(Daily + "it1/b_ok  button  领取", Harness.Window(s[1], "PDT_Dailytasks"));
+            string live = Harness.Window(s[1], "PAT_Activity");
+            Assert.Contains(Live + "days/l1  label  30/100", live);
+            Assert.Contains("rl1/rt0  label  精彩活动", live);
+            Assert.Contains("label  还差40点活跃度可领取2", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.DoesNotContain("o_ic_2/ss5", live);
+            Assert.DoesNotContain("参加一次精彩活动", Harness.Window(s[2], "PDT_Dailytasks"));
+            live = Harness.Window(s[2], "PAT_Activity");
+            Assert.Contains(Live + "days/l1  label  70/100", live);
+            Assert.Contains(Live + "o_ic_2/ss5/l  label  已领取", live);
+            Assert.DoesNotContain("o_ic_1/ss5", live);
+            Assert.Contains("label  已领取活跃度奖励", Harness.Window(s[3], "PBB_BulletinBoard"));
+            live = Harness.Window(s[4], "PAT_Activity");
+            Assert.Contains(Live + "days/l1  label  0/100", live);
+            Assert.DoesNotContain("o_ic_2/ss5", live);
+            Assert.Contains("r_title/rt0  label  参加一次精彩活动", Harness.Window(s[4], "PDT_Dailytasks"));
+        }
+
+        // A3: the new server rewards of login days and of the battle score rank are taken once each
+        // while the server is new; one reached after the new server days is refused.
+        [Fact]
+        public void NewServerRewardsWithinTheirDays()
+        {
+            const string W = "PAs_NewServerActivity/Anchor/Window/", Login = W + "r1/sv/ExUIGrid/ExUIDragPanelContents/list_acc/", Fight = W + "r2/sv/ExUIGrid/ExUIDragPanelContents/list_acc/";
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(InWorld("boon01", "/sys shwin PAs_NewServerActivity on"), new[] { "click " + Login + "it1/b_ok", "wait 1", "screen",
+                "click " + W + "item2", "wait 1", "click " + Fight + "it1/b_ok", "wait 1", "screen" }, Chat("/sys day 1"), Chat("/sys day 13"),
+                new[] { "click " + W + "item1", "wait 1", "click " + Login + "it1/b_ok", "wait 1", "screen" })));
+            string boon = Harness.Window(s[0], "PAs_NewServerActivity");
+            Assert.Contains(W + "r1/l1/rt0  label  开服期间每日登录即可领取丰厚奖励", boon);
+            Assert.Contains(Login + "it1/l1/rt0  label  开服期间登录1天", boon);
+            Assert.Contains(Login + "it1/s1/l  label  已领取", boon);
+            Assert.Contains(Login + "it2/it1/l_num  label  ×50", boon);
+            Assert.DoesNotContain("it2/s1", boon);
+            boon = Harness.Window(s[1], "PAs_NewServerActivity");
+            Assert.Contains(Fight + "it2/l1/rt0  label  开服战力排行第1名", boon);
+            Assert.Contains(Fight + "it2/s1/l  label  已领取", boon);
+            Assert.DoesNotContain("it1/s1", boon.Substring(boon.IndexOf(Fight)));
+            Assert.Contains(W + "r2/l3  label  未上榜", boon);
+            Assert.Contains("label  活动已结束", Harness.Window(s[2], "PBB_BulletinBoard"));
+            boon = Harness.Window(s[2], "PAs_NewServerActivity");
+            Assert.Contains(Login + "it1/l1/rt0  label  开服期间登录3天", boon);
+            Assert.DoesNotContain("it1/s1", boon);
+        }
+
+        // A4: the weekend page lists its activities from their sheets, the multiple experience one
+        // opens with its factor; the festival page shows the festivals on by the server's calendar;
+        // the experience of the days away is taken once a day, twice over only with a card.
+        [Fact]
+        public void WeekendFestivalAndOfflineExperience()
+        {
+            const string W = "PAT_Activity/Anchor/Window/", O = "POF_OffLine/Anchor/Window/";
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(InWorld("week01", "/sys level 12", "/sys shwin PAT_Activity on"), new[] { "click " + W + "lv1/t_zhoumo", "wait 1", "screen",
+                "click " + W + "weekend/type/sv/ExUIGrid/1item", "wait 1", "click " + W + "weekend/duobei/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/b2", "wait 1",
+                "click PAT_Activitydetails/Anchor/Window/lv1/b3", "wait 1", "screen" }, Chat("/sys day 3"), Chat("/sys shwin POF_OffLine on"),
+                new[] { "screen", "click " + O + "lv1/b2", "wait 1", "screen", "click " + O + "lv1/b1", "wait 1", "click " + O + "lv1/b1", "wait 1", "screen", "click " + O + "lv1/b1", "wait 1", "screen" },
+                Chat("/sys shwin PAT_Activity on"), new[] { "click " + W + "lv1/t_jieri", "wait 1", "screen" }, Chat("/sys day 17"), new[] { "screen" })));
+            string week = Harness.Window(s[0], "PAT_Activity");
+            Assert.Contains(W + "weekend/type/sv/ExUIGrid/0item/l1/rt0  label  特色活动", week);
+            Assert.Contains(W + "weekend/tese/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/l1  label  周末仙缘", week);
+            string exp = Harness.Window(s[1], "PME_MultyExp");
+            Assert.Contains("lv1/it0/l1/rt0  label  双倍经验", exp);
+            Assert.Contains("lv2/l2/rt0  label  经验倍率：200%", exp);
+            string away = Harness.Window(s[2], "POF_OffLine");
+            Assert.Contains(O + "lv0/rl1/rt0  label  2", away);
+            Assert.Contains(O + "lv1/rl1/rt0  label  1200", away);
+            Assert.Contains(O + "lv1/it2/l_name/rt0  label  双倍离线卡", away);
+            Assert.Contains("label  没有对应的离线经验卡", Harness.Window(s[3], "PBB_BulletinBoard"));
+            Assert.Contains("PPH_PlayerHead/Anchor/Window/l3  label  12级", s[3]);
+            Assert.Contains("PPH_PlayerHead/Anchor/Window/l3  label  36级", s[4]);
+            Assert.Contains("label  没有可领取的离线经验", Harness.Window(s[5], "PBB_BulletinBoard"));
+            Assert.Contains(W + "jieri/r_tips/rt0  label  春节庆典", Harness.Window(s[6], "PAT_Activity"));
+            string fest = Harness.Window(s[7], "PAT_Activity");
+            Assert.Contains(W + "jieri/r_tips/rt0  label  中秋赏月", fest);
+            Assert.Contains(W + "jieri/rl1/rt0  label  中秋期间完成活动可获得月饼", fest);
+        }
+
+        // A5: the award window opens on the login day rewards, which are taken; the grow-up reward
+        // of level 10 gives golden bags, told by the award tips, one of which the bag's tooltip
+        // opens for its loot (the free opening then used); the gamble's reward preview; energy
+        // bought for unbound yuanbao.
+        [Fact]
+        public void AwardsGoldenBagAndEnergy()
+        {
+            const string W = "PAw_Award/Anchor/Window/", G = W + "lv2/sv/ExUIGrid/", M = "/lv1/sv/ExUIGrid/ExUIDragPanelContents/mission/";
+            const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/", Gold = "PGB_GoldBag/Anchor/Window/", Power = "PGP_GainPower/Anchor/Window/";
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(InWorld("award01", "/sys level 10", "/sys shwin PAw_Award on"), new[] { "screen", "click " + W + "lv3/dailyaward" + M + "it1/b_ok", "wait 1",
+                "click " + G + "3it0", "wait 1", "click " + W + "lv3/growup" + M + "it1/b_ok", "wait 1", "screen" }, Chat("/sys shwin PEQ_Equip on"), new[] { "click " + Bag + "it1/b1", "wait 1",
+                "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1", "screen", "click " + Gold + "lv3/b1", "wait 1", "screen" },
+                Chat("/sys shwin PXY_XianYun on"), new[] { "click PXY_XianYun/Anchor1/Window/b_add", "wait 1", "screen" }, Chat("/sys shwin PGP_GainPower on"),
+                new[] { "click " + Power + "lv2/b1", "wait 1", "screen" }, Chat("/sys money 3 100"), new[] { "click " + Power + "lv2/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen" })));
+            string award = Harness.Window(s[0], "PAw_Award");
+            Assert.Contains(G + "1it0  sprite  tab_p", award);
+            Assert.Contains(G + "1it0/l1  label  1", award);
+            Assert.Contains(W + "lv3/dailyaward" + M + "it1/l1  label  累计登录1天", award);
+            award = Harness.Window(s[1], "PAw_Award");
+            Assert.Contains(W + "lv3/growup" + M + "it2/l1  label  等级达到10级", award);
+            Assert.Contains(W + "lv3/growup" + M + "it2/s1/l  label  已领取", award);
+            Assert.Contains("label   金币袋 x 2", Harness.Window(s[1], "PAT_AwardTips"));
+            string gold = Harness.Window(s[2], "PGB_GoldBag");
+            Assert.Contains(Gold + "lv2/count2/rt0  label  1/1", gold);
+            Assert.Contains(Gold + "lv3/it1/l_name/rt0  label  金币袋", gold);
+            gold = Harness.Window(s[3], "PGB_GoldBag");
+            Assert.Contains(Gold + "lv2/count2/rt0  label  0/1", gold);
+            Assert.Contains(Gold + "sv/ExUIGrid/ExUIDragPanelContents/list/it1/l_num  label  ×5000", gold);
+            Assert.Contains(Gold + "sv/ExUIGrid/ExUIDragPanelContents/list/it2/l_name/rt0  label  1级攻击宝石", gold);
+            string preview = Harness.Window(s[4], "PRD_RewardDetails");
+            Assert.Contains("lv2/rl1/rt0  label  仙运抽奖可能获得以下奖励", preview);
+            Assert.Contains("list_acc/it3/it0/l_name/rt0  label  1级生命宝石", preview);
+            Assert.Contains("label  铜钱不足", Harness.Window(s[5], "PBB_BulletinBoard"));
+            Assert.Contains(Power + "lv1/pb2/l1/rt0  label  100/100", s[5]);
+            Assert.Contains(Power + "lv1/pb2/l1/rt0  label  150/100", s[6]);
+        }
+    }
+}
