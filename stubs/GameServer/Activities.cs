@@ -15,6 +15,9 @@ namespace GameServer
             public int Id, OpenLevel, MaxTimes;
         }
 
+        /// <summary>A character joined the activity of that sheet id.</summary>
+        public static event System.Action<GameConnection, uint> Joined;
+
         static readonly List<Activity> sActivities = new List<Activity>();
         /// <summary>Each character's times joined, by activity slot.</summary>
         static readonly Dictionary<uint, int[]> sTimes = new Dictionary<uint, int[]>();
@@ -78,6 +81,7 @@ namespace GameServer
             {
                 ++times[i];
                 SendLeaves(c, new[] { i });
+                Joined?.Invoke(c, sheet);
             }
         }
     }

@@ -29,6 +29,8 @@ namespace GameServer
 
         /// <summary>A monster (its sheet name) was killed by a character.</summary>
         public static event Action<Character, string> MonsterKilled;
+        /// <summary>A monster (its sheet name) was hit by a character for that damage.</summary>
+        public static event Action<Character, string, int> MonsterHit;
 
         static readonly Dictionary<int, List<Monster>> sScenes = new Dictionary<int, List<Monster>>();
         static readonly Dictionary<uint, long> sWindows = new Dictionary<uint, long>();
@@ -163,7 +165,9 @@ namespace GameServer
             if (ch == null || ch.Hp <= 0 || !Phrases.Learnt(ch, phrase) || target < 1 || target > scene.Count || scene[target - 1].Mode == MBEHAV.EMode.DEATH)
                 return;
             Monster m = scene[target - 1];
-            m.Hp = Math.Max(0, m.Hp - (int)Math.Max(1, ch.Info.GetValueOrDefault("BATTLEPROPERTY0:VALUE")));
+            int damage = (int)Math.Max(1, ch.Info.GetValueOrDefault("BATTLEPROPERTY0:VALUE"));
+            m.Hp = Math.Max(0, m.Hp - damage);
+            MonsterHit?.Invoke(ch, m.Spawn.Sheet, damage);
             if (m.Hp == 0)
             {
                 m.Mode = MBEHAV.EMode.DEATH;
@@ -177,6 +181,23 @@ namespace GameServer
             }
             Send(c, ch.Map, target, (SpeedGameRT_VProperty.RTVP_Bars, Bars(m.Hp, m.Spawn.Hp)));
             SetHp(c, ch.Hp - m.Spawn.Attack);
+        }
+
+        /// <summary>How many monsters of the map stand.</summary>
+        public static int Alive(int map)
+        {
+            return Scene(map).Count(m => m.Mode != MBEHAV.EMode.DEATH);
+        }
+
+        /// <summary>Every monster of the map stands again with all its hit points.</summary>
+        public static void Restore(int map)
+        {
+            List<Monster> scene = Scene(map);
+            for (int i = 0; i < scene.Count; ++i)
+            {
+                scene[i].Respawn?.Dispose();
+                Revive(map, i + 1, scene[i]);
+            }
         }
 
         static void Revive(int map, int slot, Monster m)

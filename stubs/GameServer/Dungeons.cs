@@ -140,6 +140,7 @@ namespace GameServer
                         Fail(c, run);
                 }
             }, null, d.Seconds * 1000L, Timeout.Infinite);
+            Scenes.EnterDungeon(c, d);
             c.SendGeneric("DUNGN:START", w =>
             {
                 w.U32(d.Sheet);
@@ -169,6 +170,7 @@ namespace GameServer
             }
             sRuns.Remove(c.Character.Id);
             c.SendGeneric("DUNGN:EXIT", null);
+            Scenes.LeaveDungeon(c);
         }
 
         /// <summary>The same dungeon again from a run that is over, refused as entering is.</summary>

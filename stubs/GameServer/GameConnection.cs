@@ -80,6 +80,9 @@ namespace GameServer
             Pvp.Register();
             Combat.Register();
             Npcs.Register();
+            Scenes.Register();
+            Fights.Register();
+            Sweep.Register();
             Thread thread = new Thread(() =>
             {
                 while (true)

@@ -3,6 +3,9 @@ namespace GameServer
 {
     public static class Movement
     {
+        /// <summary>The user's character has a new position.</summary>
+        public static event System.Action<GameConnection> Moved;
+
         /// <summary>
         /// The target position action: u8 entity slot (0 = the user), s32 x, s32 y on the ground, in
         /// centimetres; the character keeps them (in millimetres).
@@ -15,6 +18,7 @@ namespace GameServer
                 return;
             c.Character.X = x * 10;
             c.Character.Y = y * 10;
+            Moved?.Invoke(c);
         }
     }
 }

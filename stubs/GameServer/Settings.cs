@@ -129,6 +129,18 @@ namespace GameServer
         public string Welcome { get; set; }
     }
 
+    /// <summary>A portal of a scene: its sheet, where it stands and where it leads (a map and a place there, millimetres).</summary>
+    public class PortalSpawn
+    {
+        public int Map { get; set; }
+        public string Sheet { get; set; }
+        public int X { get; set; }
+        public int Y { get; set; }
+        public int ToMap { get; set; }
+        public int ToX { get; set; }
+        public int ToY { get; set; }
+    }
+
     public class Settings
     {
         public int HttpPort { get; set; }
@@ -194,6 +206,10 @@ namespace GameServer
         public MonsterSpawn[] Monsters { get; set; }
         /// <summary>The NPCs of the scenes.</summary>
         public NpcSpawn[] Npcs { get; set; }
+        /// <summary>The portals of the scenes.</summary>
+        public PortalSpawn[] Portals { get; set; }
+        /// <summary>The seconds that one sweep of a dungeon takes.</summary>
+        public int SweepSeconds { get; set; }
 
         public static Settings Load(string path)
         {

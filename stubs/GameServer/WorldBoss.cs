@@ -6,9 +6,19 @@ namespace GameServer
 {
     public static class WorldBoss
     {
-        const string Boss = "worldboss_01.dungeon";
-        const string Activity = "5shijieboss.activity";
-        const int Hp = 500000, Top = 5;
+        public const string Boss = "worldboss_01.dungeon";
+        public const string Activity = "5shijieboss.activity";
+        const int Top = 5;
+
+        /// <summary>The boss's hit points: those of the monsters of its dungeon's map.</summary>
+        static int Hp
+        {
+            get
+            {
+                int map = Scenes.MapOf(Dungeons.Find(World.SheetId(Boss)));
+                return (World.Settings.Monsters ?? new MonsterSpawn[0]).Where(m => m.Map == map).Sum(m => m.Hp);
+            }
+        }
 
         class Fight
         {
@@ -34,11 +44,12 @@ namespace GameServer
             c.SendGeneric("DUNGN:WB_START", w => w.U32(World.SheetId(Activity)));
         }
 
-        /// <summary>For the fights: the character hit the boss of its shard for that damage.</summary>
+        /// <summary>For the fights: the character hit the boss of its shard for that damage (no more than the hit points left to it).</summary>
         public static void Damage(GameConnection c, int damage)
         {
             if (c.Character == null || !sFights.TryGetValue(c.Character.Shard, out Fight fight) || !fight.Damage.ContainsKey(c))
                 return;
+            damage = System.Math.Min(damage, fight.Hp);
             fight.Damage[c] += damage;
             fight.Hp = System.Math.Max(0, fight.Hp - damage);
             List<KeyValuePair<GameConnection, int>> top = Ranked(fight).Take(Top).ToList();
@@ -76,8 +87,11 @@ namespace GameServer
                 Items.SetMoney(d.Key, Money, Items.Money(d.Key.Character, Money) + d.Value / 10);
                 Gm.Set(d.Key, ("ZHENQI", d.Key.Character.Info.GetValueOrDefault("ZHENQI") + d.Value / 20));
             }
-            // The lucky one: the last of those that hit it.
-            List<KeyValuePair<GameConnection, int>> shown = ranked.Take(Top).Append(ranked.Last()).ToList();
+            // The top five (empty rows where fewer hit it), then the lucky one: the last of those that hit it.
+            List<KeyValuePair<GameConnection, int>> shown = ranked.Take(Top).ToList();
+            while (shown.Count < Top)
+                shown.Add(default);
+            shown.Add(ranked.Last());
             foreach (var me in ranked)
             {
                 Dungeons.Finish(me.Key);
@@ -86,7 +100,7 @@ namespace GameServer
                     w.U8((byte)(shown.Count + 1));
                     foreach (var d in shown.Prepend(me))
                     {
-                        w.Unicode(d.Key.Character.Name);
+                        w.Unicode(d.Key == null ? string.Empty : d.Key.Character.Name);
                         w.S32(d.Value);
                         w.S32(d.Value / 20);
                         w.S32(d.Value / 10);

@@ -19,7 +19,7 @@ namespace Client.Tests
         }
 
         // The dungeons window on the story tab, its first group, the n-th dungeon chosen.
-        static string[] Choose(int n)
+        internal static string[] Choose(int n)
         {
             return Join(Chat("/sys shwin PDS_DungeonInformation on"), new[]
             {
