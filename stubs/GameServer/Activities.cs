@@ -15,6 +15,9 @@ namespace GameServer
             public int Id, OpenLevel, MaxTimes;
         }
 
+        /// <summary>A character joined the activity of that sheet id.</summary>
+        public static event System.Action<GameConnection, uint> Joined;
+
         static readonly List<Activity> sActivities = new List<Activity>();
         /// <summary>Each character's times joined on a day, by activity slot.</summary>
         static readonly Dictionary<uint, (int Day, int[] Times)> sTimes = new Dictionary<uint, (int, int[])>();
@@ -89,6 +92,7 @@ namespace GameServer
                     SendLeaves(c, new[] { i });
                 Missions.Did(c, "join");
                 Liveness.Done(c, "PAT_Activity");
+                Joined?.Invoke(c, sheet);
             }
         }
     }
