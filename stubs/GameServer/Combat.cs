@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the monsters of each scene (settings monsters), skills cast on them (PHRASE:EXECUTE), the blows both ways, deaths, the monsters' respawn and the character's (ENTITY:POINT_RESPAWN), and the windows open to the user (USER:WINDOW_STATE, DEBUG:OPEN_FUNC).
+// Stands in for the game's server (game server): the monsters of each scene (settings monsters), skills cast on them (PHRASE:EXECUTE), the blows both ways, deaths, the monsters' respawn and the character's (ENTITY:POINT_RESPAWN, the paid one ENTITY:PAY_RESPAWN), and the windows open to the user (USER:WINDOW_STATE, DEBUG:OPEN_FUNC).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -44,6 +44,7 @@ namespace GameServer
             GameConnection.OnProto(EDalrotecMessageId.MSG_SceneReady_Request, SceneReady);
             GameConnection.OnGeneric("PHRASE:EXECUTE", Execute);
             GameConnection.OnGeneric("ENTITY:POINT_RESPAWN", (c, r) => PointRespawn(c));
+            GameConnection.OnGeneric("ENTITY:PAY_RESPAWN", (c, r) => PayRespawn(c));
             GameConnection.OnGeneric("DEBUG:OPEN_FUNC", (c, r) => OpenFunc(c, r.S32()));
         }
 
@@ -57,13 +58,14 @@ namespace GameServer
             return ((long)hp << 32) | (uint)max;
         }
 
-        /// <summary>Every window open; then the scene's monsters in their slots.</summary>
+        /// <summary>Every window open and the paid respawn's cost and times (settings payRespawn); then the scene's monsters in their slots.</summary>
         static void SceneReady(GameConnection c, MemoryStream pb)
         {
             Character ch = c.Character;
             if (ch == null)
                 return;
             SendWindows(c);
+            SendPayRespawn(c);
             List<Monster> scene = Scene(ch.Map);
             for (int i = 0; i < scene.Count; ++i)
             {
@@ -79,6 +81,25 @@ namespace GameServer
                 w.U16(1);
                 w.String("USER:WINDOW_STATE");
                 w.S64(Windows(c.Character));
+            });
+        }
+
+        /// <summary>The paid respawn's cost and the times the character has paid (CHARACTER_INFO:RESPAWN).</summary>
+        static void SendPayRespawn(GameConnection c)
+        {
+            PayRespawnSetting pay = World.Settings.PayRespawn;
+            if (pay == null)
+                return;
+            (string Leaf, long Value)[] leaves = { ("COST_SHEET", World.SheetId(pay.Sheet)), ("COST_COUNT", pay.Count), ("MONEY_COUNT", pay.Money),
+                ("TOTAL_TIME", pay.Times), ("PAYED_TIME", c.Character.Info.GetValueOrDefault("RESPAWN:PAYED_TIME")) };
+            c.SendGeneric("DB:UPDATE", w =>
+            {
+                w.U16((ushort)leaves.Length);
+                foreach (var leaf in leaves)
+                {
+                    w.String("CHARACTER_INFO:RESPAWN:" + leaf.Leaf);
+                    w.S64(leaf.Value);
+                }
             });
         }
 
@@ -189,7 +210,8 @@ namespace GameServer
 
         /// <summary>
         /// The character's hit points (0 to its most); at 0 it dies (its free respawn at the
-        /// respawn point, CHARACTER_INFO:RESPAWN:POINT, is offered from the start).
+        /// respawn point, CHARACTER_INFO:RESPAWN:POINT, is offered from the start, the paid one from
+        /// the scene's start).
         /// </summary>
         public static void SetHp(GameConnection c, int hp)
         {
@@ -215,6 +237,33 @@ namespace GameServer
             ch.Y = s.StartPosition[1];
             Send(c, ch.Map, 0, (SpeedGameRT_VProperty.RTVP_PositionX, ((long)(ch.Y / 10) << 32) | (uint)(ch.X / 10)),
                 (SpeedGameRT_VProperty.RTVP_Bars, Bars(ch.Hp, ch.MaxHp)), (SpeedGameRT_VProperty.RTVP_Mode, (long)MBEHAV.EMode.NORMAL));
+        }
+
+        /// <summary>
+        /// A dead character that has paid respawns left pays the cost items from its bag, or else
+        /// the money in unbound yuanbao, and comes back with all its hit points where it lies.
+        /// </summary>
+        static void PayRespawn(GameConnection c)
+        {
+            Character ch = c.Character;
+            PayRespawnSetting pay = World.Settings.PayRespawn;
+            long payed = ch == null ? 0 : ch.Info.GetValueOrDefault("RESPAWN:PAYED_TIME");
+            if (ch == null || ch.Hp > 0 || pay == null || payed >= pay.Times)
+                return;
+            if (!Items.TakeSheet(c, World.SheetId(pay.Sheet), pay.Count))
+            {
+                int yuanbao = Items.Money(ch, (int)T3MoneyType.UNBOUND_YUANBAO);
+                if (yuanbao < pay.Money)
+                {
+                    c.SendProto(EDalrotecMessageId.MSG_DynamicNotice_Response, new PBDynStr { str_name = "TRADE_NOT_ENOUGH_MONEY" });
+                    return;
+                }
+                Items.SetMoney(c, (int)T3MoneyType.UNBOUND_YUANBAO, yuanbao - pay.Money);
+            }
+            ch.Info["RESPAWN:PAYED_TIME"] = payed + 1;
+            SendPayRespawn(c);
+            ch.Hp = ch.MaxHp;
+            Send(c, ch.Map, 0, (SpeedGameRT_VProperty.RTVP_Bars, Bars(ch.Hp, ch.MaxHp)), (SpeedGameRT_VProperty.RTVP_Mode, (long)MBEHAV.EMode.NORMAL));
         }
 
         /// <summary>GM "setHp n": the character's hit points.</summary>

@@ -117,6 +117,23 @@ namespace GameServer
             return new PBMsgInvSlot { slot = slot };
         }
 
+        /// <summary>Takes count of an item (by sheet) from the bag's slots in turn (their new states go back); false, taking none, when the bag holds fewer.</summary>
+        internal static bool TakeSheet(GameConnection c, uint sheet, int count)
+        {
+            PBMsgInvSlot[] slots = Bag(c.Character).Where(s => s.sheet_id == sheet).OrderBy(s => s.slot).ToArray();
+            if (count <= 0 || slots.Sum(s => s.quantity) < count)
+                return false;
+            PBMsgItemRemoveInform removed = new PBMsgItemRemoveInform { inv_type = BagInv };
+            for (int i = 0; count > 0; ++i)
+            {
+                int n = System.Math.Min(count, slots[i].quantity);
+                removed.item_list.Add(Take(c.Character, slots[i].slot, n));
+                count -= n;
+            }
+            c.SendProto(EDalrotecMessageId.MSG_ItemRm_Response, removed);
+            return true;
+        }
+
         /// <summary>s32 bag slot, s32 count: that many are used up (the bag slot's new state goes back).</summary>
         static void Use(GameConnection c, BitReader r)
         {

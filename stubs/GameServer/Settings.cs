@@ -129,6 +129,15 @@ namespace GameServer
         public string Welcome { get; set; }
     }
 
+    /// <summary>The respawn in place that a dead character pays for: count of an item (sheet name) from its bag, or else money of unbound yuanbao; times a character may.</summary>
+    public class PayRespawnSetting
+    {
+        public string Sheet { get; set; }
+        public int Count { get; set; }
+        public int Money { get; set; }
+        public int Times { get; set; }
+    }
+
     public class Settings
     {
         public int HttpPort { get; set; }
@@ -194,6 +203,7 @@ namespace GameServer
         public MonsterSpawn[] Monsters { get; set; }
         /// <summary>The NPCs of the scenes.</summary>
         public NpcSpawn[] Npcs { get; set; }
+        public PayRespawnSetting PayRespawn { get; set; }
 
         public static Settings Load(string path)
         {

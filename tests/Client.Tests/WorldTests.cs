@@ -93,6 +93,40 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[4], "PRI_Resurrection"));
         }
 
+        const string Pay = "click PRI_Resurrection/Window/lv1/respawn1/b_ok_1";
+
+        // W2 paid respawn: the respawn window offers it for the 5 回春丹 of a new bag (3 times). Paid
+        // with them, the character stands up where it lay and is told so; the success window shows
+        // by shwin and closes itself. Dead again without the pills nor the 10 yuanbao, it is refused;
+        // with the yuanbao it is paid. Dead a third time, "become stronger" shows the advice for its
+        // level in PCR_CombatPrompt, whose closing brings the respawn window back.
+        [Fact]
+        public void PaidRespawnTakesItsCostAndTheAdviceWindowShows()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(EnterWorld("wld007", "复活"), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" },
+                Chat("/sys hp 0"), new[] { "screen", Pay, "wait 1", "screen" }, Chat("/sys hp 0"), new[] { Pay, "wait 1", "screen" },
+                Chat("/sys money 3 20"), new[] { Pay, "wait 1", "screen" }, Chat("/sys shwin PRs_Resuscitate on"), new[] { "screen", "wait 2", "screen" },
+                Chat("/sys hp 0"), new[] { "click PRI_Resurrection/Window/lv1/b1", "wait 1", "screen", "click PCR_CombatPrompt/Anchor/Window/b1", "wait 1", "screen" })));
+            string respawn = Harness.Window(s[0], "PRI_Resurrection");
+            Assert.Contains("lv1/respawn1/number  label  5/5", respawn);
+            Assert.Contains("lv1/respawn1/l1  label  3", respawn);
+            Assert.Null(Harness.Window(s[1], "PRI_Resurrection"));
+            Assert.Contains("你选择了原地复活", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.Contains("铜钱不足", Harness.Window(s[2], "PBB_BulletinBoard"));
+            Assert.Contains("lv1/respawn1/number  label  0/5", Harness.Window(s[2], "PRI_Resurrection"));
+            Assert.Contains("lv1/respawn1/l1  label  2", Harness.Window(s[2], "PRI_Resurrection"));
+            Assert.Null(Harness.Window(s[3], "PRI_Resurrection"));
+            Assert.Contains("你选择了原地复活", Harness.Window(s[3], "PBB_BulletinBoard"));
+            Assert.NotNull(Harness.Window(s[4], "PRs_Resuscitate"));
+            Assert.Null(Harness.Window(s[5], "PRs_Resuscitate"));
+            string advice = Harness.Window(s[6], "PCR_CombatPrompt");
+            Assert.Contains("p1/l1  label  技能升级", advice);
+            Assert.Contains("p2/l2/rt0  label  穿戴更好的装备，战斗力大增", advice);
+            Assert.Null(Harness.Window(s[6], "PRI_Resurrection"));
+            Assert.Contains("lv1/respawn1/l1  label  1", Harness.Window(s[7], "PRI_Resurrection"));
+        }
+
         const string Guaji = "PGS_GuajiSetting/Anchor/Window/lv1/";
         const string Setting = "PGJ_GuaJi/Anchor/Window/";
 
@@ -122,25 +156,32 @@ namespace Client.Tests
         const string Talk = "click PSB_SkillBar/Anchor/Window/city/it0/b1";
         const string Funcs = "PNP_NPC/Anchor/Window/ql/sv/ExUIGrid/ExUIDragPanelContents/list_quest/";
 
-        // W6: the skill bar's talk button talks to the nearest NPC of the scene, 土地公: its window
-        // lists the functions the server says are ready, and a function opens its window (the
-        // skill window; the NPC shop with the server's goods); the last entry takes leave.
+        const string QuestOk = "click PNP_NPC/Anchor/Window/qi/b_accept";
+
+        // W6: the skill bar's talk button talks to the nearest NPC of the scene, 土地公. While it
+        // has a quest to give or take (the first main quest to accept and hand in, the next to
+        // accept) its window shows the quest talk; then it lists the functions the server says are
+        // ready, and a function opens its window (the skill window; the NPC shop with the server's
+        // goods); the last entry takes leave.
         [Fact]
         public void NpcTalkListsItsFunctionsWhichOpenTheirWindows()
         {
             using Harness h = new Harness().StartServer();
-            string[] s = Screens(h.Play(Join(EnterWorld("wld006", "访客"), new[] { Talk, "wait 1", "screen",
+            string[] s = Screens(h.Play(Join(EnterWorld("wld006", "访客"), new[] { Talk, "wait 1", "screen", QuestOk, "wait 1",
+                Talk, "wait 1", QuestOk, "wait 1", Talk, "wait 1", QuestOk, "wait 1", Talk, "wait 1", "screen",
                 "click " + Funcs + "it2", "wait 0.5", "screen", "click PSi_Skill/Anchor/Window/lv0/back1/b1", "wait 0.3",
                 Talk, "wait 1", "click " + Funcs + "it1", "wait 1.5", "screen", Talk, "wait 1", "click " + Funcs + "it3", "wait 0.3", "screen" })));
-            string npc = Harness.Window(s[0], "PNP_NPC");
+            Assert.Contains("qi/b_accept  button", Harness.Window(s[0], "PNP_NPC"));
+            Assert.DoesNotContain(Funcs, Harness.Window(s[0], "PNP_NPC"));
+            string npc = Harness.Window(s[1], "PNP_NPC");
             Assert.Contains("r_name/rt0  label  土地公", npc);
             Assert.Contains(Funcs + "it1  button  购买物品", npc);
             Assert.Contains(Funcs + "it2  button  学习技能", npc);
             Assert.Contains(Funcs + "it3  button  告辞", npc);
-            Assert.NotNull(Harness.Window(s[1], "PSi_Skill"));
-            Assert.Null(Harness.Window(s[1], "PNP_NPC"));
-            Assert.Contains("lv1/l1  label  杂货铺", Harness.Window(s[2], "PNS_NPCShop"));
-            Assert.Null(Harness.Window(s[3], "PNP_NPC"));
+            Assert.NotNull(Harness.Window(s[2], "PSi_Skill"));
+            Assert.Null(Harness.Window(s[2], "PNP_NPC"));
+            Assert.Contains("lv1/l1  label  杂货铺", Harness.Window(s[3], "PNS_NPCShop"));
+            Assert.Null(Harness.Window(s[4], "PNP_NPC"));
         }
 
         // The fields of CONNECTION:USER_CHARS that the game server sends to a new login of account (on the server that the client chose).
