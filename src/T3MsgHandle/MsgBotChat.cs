@@ -11,6 +11,7 @@ namespace T3MsgHandle
         public override void RegisterMessageHandler()
         {
             AddMessageHandler("BOTCHAT:NPC_FUNCTION", OnNpcFunction);
+            AddMessageHandler("BOTCHAT:NPC_SHOUT", OnNpcShout);
             AddDalrotecMessageHandler(ZentaRix.EDalrotecMessageId.MSG_NPCInfo_Response, FenteDex.Singleton<NPCManager>.GetInstance().OnNPCInfoResponse);
         }
 
@@ -26,6 +27,19 @@ namespace T3MsgHandle
             {
                 FenteDex.RealSingleton<FenteDex.ClientEventManager>.GetInstance().AddEvent(Common.GameEventID.GENpcFuncInfoReady);
             }
+        }
+
+        /// <summary>
+        /// An NPC shouts: its sheet id (32 bits) and the key of its words; they wait in the
+        /// HelperManager for the shout window, which shows them.
+        /// </summary>
+        public void OnNpcShout(ref BitMemStream impulse)
+        {
+            HelperManager helper = FenteDex.Singleton<HelperManager>.GetInstance();
+            impulse.Serial(ref helper.mSheetid);
+            impulse.Serial(ref helper.mContentId);
+            helper.mShoutAlreadySet = false;
+            GameUIManager.instance.ShowWindow("PNT_NpcTalk", true);
         }
 
         private static void Send(string name)

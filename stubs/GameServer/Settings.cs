@@ -118,7 +118,7 @@ namespace GameServer
         public int RespawnSeconds { get; set; }
     }
 
-    /// <summary>An NPC of a scene: its sheet, alias, where it stands (millimetres) and its welcome (a string key).</summary>
+    /// <summary>An NPC of a scene: its sheet, alias, where it stands (millimetres), its welcome (a string key) and what it shouts (a static string key).</summary>
     public class NpcSpawn
     {
         public int Map { get; set; }
@@ -127,6 +127,7 @@ namespace GameServer
         public int X { get; set; }
         public int Y { get; set; }
         public string Welcome { get; set; }
+        public string Shout { get; set; }
     }
 
     /// <summary>The respawn in place that a dead character pays for: count of an item (sheet name) from its bag, or else money of unbound yuanbao; times a character may.</summary>
