@@ -50,13 +50,14 @@ namespace Client.Tests
             Assert.DoesNotContain("lv1/t1/l1", skill);
         }
 
-        // W1: the joystick (its arrow keys) runs the user right (+x) for a moment; the position goes
-        // to the server, whose character list has it at the next login.
+        // W1: the joystick (its window PRo_Rocker shows in the scene; its arrow keys) runs the user
+        // right (+x) for a moment; the position goes to the server, whose character list has it at
+        // the next login.
         [Fact]
         public void JoystickMoveReachesTheServer()
         {
             using Harness h = new Harness().StartServer();
-            h.Play(Join(EnterWorld("wld003", "行者"), new[] { "key RightArrow", "wait 1" }));
+            Assert.NotNull(Harness.Window(h.Play(Join(EnterWorld("wld003", "行者"), new[] { "key RightArrow", "wait 1", "screen" })), "PRo_Rocker"));
             GS.BitReader ch = UserChars(h, "wld003");
             Assert.Equal((byte)1, ch.U8());
             ch.U32();
