@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the monsters of each scene (settings monsters), skills cast on them (PHRASE:EXECUTE), the blows both ways, deaths, the monsters' respawn and the character's (ENTITY:POINT_RESPAWN, the paid one ENTITY:PAY_RESPAWN), and the windows open to the user (USER:WINDOW_STATE, DEBUG:OPEN_FUNC).
+// Stands in for the game's server (game server): the monsters of each scene (settings monsters), skills cast on them (PHRASE:EXECUTE), the blows both ways, deaths, the monsters' respawn and the character's (ENTITY:POINT_RESPAWN, the paid one ENTITY:PAY_RESPAWN), the windows open to the user (USER:WINDOW_STATE, DEBUG:OPEN_FUNC) and the character's buffs (MODIFIERS:BONUS).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +32,8 @@ namespace GameServer
 
         static readonly Dictionary<int, List<Monster>> sScenes = new Dictionary<int, List<Monster>>();
         static readonly Dictionary<uint, long> sWindows = new Dictionary<uint, long>();
+        /// <summary>Each character's buff slots (BuffsManager.mBuffShowNum): the brick sheet of each buff, 0 for none.</summary>
+        static readonly Dictionary<uint, uint[]> sBuffs = new Dictionary<uint, uint[]>();
 
         public static void Register()
         {
@@ -58,7 +60,7 @@ namespace GameServer
             return ((long)hp << 32) | (uint)max;
         }
 
-        /// <summary>Every window open and the paid respawn's cost and times (settings payRespawn); then the scene's monsters in their slots.</summary>
+        /// <summary>Every window open, the paid respawn's cost and times (settings payRespawn) and the buffs; then the scene's monsters in their slots.</summary>
         static void SceneReady(GameConnection c, MemoryStream pb)
         {
             Character ch = c.Character;
@@ -66,6 +68,7 @@ namespace GameServer
                 return;
             SendWindows(c);
             SendPayRespawn(c);
+            SendBuffs(c);
             List<Monster> scene = Scene(ch.Map);
             for (int i = 0; i < scene.Count; ++i)
             {
@@ -211,7 +214,7 @@ namespace GameServer
         /// <summary>
         /// The character's hit points (0 to its most); at 0 it dies (its free respawn at the
         /// respawn point, CHARACTER_INFO:RESPAWN:POINT, is offered from the start, the paid one from
-        /// the scene's start).
+        /// the scene's start) and loses its buffs.
         /// </summary>
         public static void SetHp(GameConnection c, int hp)
         {
@@ -222,6 +225,8 @@ namespace GameServer
                 Send(c, ch.Map, 0, (SpeedGameRT_VProperty.RTVP_Bars, Bars(ch.Hp, ch.MaxHp)));
                 return;
             }
+            Array.Clear(Buffs(ch));
+            SendBuffs(c);
             Send(c, ch.Map, 0, (SpeedGameRT_VProperty.RTVP_Bars, Bars(0, ch.MaxHp)), (SpeedGameRT_VProperty.RTVP_Mode, (long)MBEHAV.EMode.DEATH));
         }
 
@@ -264,6 +269,42 @@ namespace GameServer
             SendPayRespawn(c);
             ch.Hp = ch.MaxHp;
             Send(c, ch.Map, 0, (SpeedGameRT_VProperty.RTVP_Bars, Bars(ch.Hp, ch.MaxHp)), (SpeedGameRT_VProperty.RTVP_Mode, (long)MBEHAV.EMode.NORMAL));
+        }
+
+        static uint[] Buffs(Character ch)
+        {
+            if (!sBuffs.TryGetValue(ch.Id, out uint[] buffs))
+                sBuffs[ch.Id] = buffs = new uint[BuffsManager.mBuffShowNum];
+            return buffs;
+        }
+
+        /// <summary>The character's buff slots, each with its brick sheet and one layer.</summary>
+        static void SendBuffs(GameConnection c)
+        {
+            uint[] buffs = Buffs(c.Character);
+            c.SendGeneric("DB:UPDATE", w =>
+            {
+                w.U16((ushort)(buffs.Length * 2));
+                for (int i = 0; i < buffs.Length; ++i)
+                {
+                    w.String("MODIFIERS:BONUS:" + i + ":SHEET");
+                    w.S64(buffs[i]);
+                    w.String("MODIFIERS:BONUS:" + i + ":MAXLAYERSCNT");
+                    w.S64(buffs[i] == 0 ? 0 : 1);
+                }
+            });
+        }
+
+        /// <summary>GM "addBuff sheet": a buff (brick sheet name) on the character's first free buff slot, while it lives.</summary>
+        public static bool GmAddBuff(GameConnection c, string args)
+        {
+            uint[] buffs = Buffs(c.Character);
+            int free = Array.IndexOf(buffs, 0u);
+            if (!args.EndsWith(".sbrick") || World.SheetId(args) == 0 || free < 0 || c.Character.Hp <= 0)
+                return false;
+            buffs[free] = World.SheetId(args);
+            SendBuffs(c);
+            return true;
         }
 
         /// <summary>GM "setHp n": the character's hit points.</summary>

@@ -15,6 +15,7 @@ namespace GameServer
             { "addPet", Pets.Add },
             { "setHp", Combat.GmSetHp },
             { "openFunc", Combat.GmOpenFunc },
+            { "addBuff", Combat.GmAddBuff },
             { "lineNum", (c, args) => { c.SendGeneric("BRANCH:LINE_NUM", w => w.U32((uint)World.Settings.Lines)); return true; } },
             { "setEnergy", (c, args) => { if (!int.TryParse(args, out int energy) || energy < 0) return false; Set(c, ("ENERGY", energy)); return true; } },
         };

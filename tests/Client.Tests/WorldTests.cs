@@ -73,8 +73,9 @@ namespace Client.Tests
         // W2: the skill bar's common attack (its button opened by GM openfunc, as the new-function
         // guide does) takes the 48 of a level 1 attack from the nearest 山妖 (100 hit points): the
         // damage floats over it and the hits in a row count. At once again it is cooling down:
-        // refused. The third blow kills it; with no monster left in reach a cast is refused. At 0
-        // hit points the respawn window offers the free respawn, which brings the character back.
+        // refused. The third blow kills it; with no monster left in reach a cast is refused. A buff
+        // put on the character shows by its head (its effect, +10%). At 0 hit points the buff is
+        // gone and the respawn window offers the free respawn, which brings the character back.
         [Fact]
         public void SkillBarAttackKillsAMonsterAndDeathIsRespawned()
         {
@@ -82,16 +83,19 @@ namespace Client.Tests
             string[] s = Screens(h.Play(Join(EnterWorld("wld004", "战士"), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" },
                 Chat("/sys openfunc 22"), new[] { Attack, "wait 0.2", "screen", Attack, "wait 0.2", "screen",
                     "wait 1", Attack, "wait 1.2", Attack, "wait 1.2", Attack, "wait 0.3", "screen" },
+                Chat("/sys buff buff_gj_001.sbrick"), new[] { "screen" },
                 Chat("/sys hp 0"), new[] { "screen", "click PRI_Resurrection/Window/lv1/respawn0/b_ok_0", "wait 1", "screen" })));
             Assert.Contains("PHN_HeadName/Anchor_TL/Window/  label  48", s[0]);
             Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  1", s[0]);
             Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  1", s[1]);
             Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  3", s[2]);
             Assert.DoesNotContain("PHN_HeadName/Anchor_TL/Window/  label", s[2]);
-            string respawn = Harness.Window(s[3], "PRI_Resurrection");
+            Assert.Contains("PPH_PlayerHead/Anchor/Window/buff/b1/l1  label  +10%", s[3]);
+            string respawn = Harness.Window(s[4], "PRI_Resurrection");
             Assert.Contains("lv1/respawn0/$l1  label  允许复活", respawn);
             Assert.Contains("lv1/l1/rt0  label  你已死亡，请选择复活方式", respawn);
-            Assert.Null(Harness.Window(s[4], "PRI_Resurrection"));
+            Assert.DoesNotContain("buff/b1/l1", s[4]);
+            Assert.Null(Harness.Window(s[5], "PRI_Resurrection"));
         }
 
         const string Pay = "click PRI_Resurrection/Window/lv1/respawn1/b_ok_1";
