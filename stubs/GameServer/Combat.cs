@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the monsters of each scene (settings monsters), skills cast on them (PHRASE:EXECUTE), the blows both ways, deaths, the monsters' respawn and the character's (ENTITY:POINT_RESPAWN), and the windows open to the user (USER:WINDOW_STATE, DEBUG:OPEN_FUNC).
+// Stands in for the game's server (game server): the monsters of each scene (settings monsters), skills cast on them (PHRASE:EXECUTE), the blows both ways, deaths, the monsters' respawn and the character's (ENTITY:POINT_RESPAWN, the paid one ENTITY:PAY_RESPAWN), the windows open to the user (USER:WINDOW_STATE, DEBUG:OPEN_FUNC) and the character's buffs (MODIFIERS:BONUS).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,6 +34,8 @@ namespace GameServer
 
         static readonly Dictionary<int, List<Monster>> sScenes = new Dictionary<int, List<Monster>>();
         static readonly Dictionary<uint, long> sWindows = new Dictionary<uint, long>();
+        /// <summary>Each character's buff slots (BuffsManager.mBuffShowNum): the brick sheet of each buff, 0 for none.</summary>
+        static readonly Dictionary<uint, uint[]> sBuffs = new Dictionary<uint, uint[]>();
 
         public static void Register()
         {
@@ -46,6 +48,7 @@ namespace GameServer
             GameConnection.OnProto(EDalrotecMessageId.MSG_SceneReady_Request, SceneReady);
             GameConnection.OnGeneric("PHRASE:EXECUTE", Execute);
             GameConnection.OnGeneric("ENTITY:POINT_RESPAWN", (c, r) => PointRespawn(c));
+            GameConnection.OnGeneric("ENTITY:PAY_RESPAWN", (c, r) => PayRespawn(c));
             GameConnection.OnGeneric("DEBUG:OPEN_FUNC", (c, r) => OpenFunc(c, r.S32()));
         }
 
@@ -59,13 +62,15 @@ namespace GameServer
             return ((long)hp << 32) | (uint)max;
         }
 
-        /// <summary>Every window open; then the scene's monsters in their slots.</summary>
+        /// <summary>Every window open, the paid respawn's cost and times (settings payRespawn) and the buffs; then the scene's monsters in their slots.</summary>
         static void SceneReady(GameConnection c, MemoryStream pb)
         {
             Character ch = c.Character;
             if (ch == null)
                 return;
             SendWindows(c);
+            SendPayRespawn(c);
+            SendBuffs(c);
             List<Monster> scene = Scene(ch.Map);
             for (int i = 0; i < scene.Count; ++i)
             {
@@ -81,6 +86,25 @@ namespace GameServer
                 w.U16(1);
                 w.String("USER:WINDOW_STATE");
                 w.S64(Windows(c.Character));
+            });
+        }
+
+        /// <summary>The paid respawn's cost and the times the character has paid (CHARACTER_INFO:RESPAWN).</summary>
+        static void SendPayRespawn(GameConnection c)
+        {
+            PayRespawnSetting pay = World.Settings.PayRespawn;
+            if (pay == null)
+                return;
+            (string Leaf, long Value)[] leaves = { ("COST_SHEET", World.SheetId(pay.Sheet)), ("COST_COUNT", pay.Count), ("MONEY_COUNT", pay.Money),
+                ("TOTAL_TIME", pay.Times), ("PAYED_TIME", c.Character.Info.GetValueOrDefault("RESPAWN:PAYED_TIME")) };
+            c.SendGeneric("DB:UPDATE", w =>
+            {
+                w.U16((ushort)leaves.Length);
+                foreach (var leaf in leaves)
+                {
+                    w.String("CHARACTER_INFO:RESPAWN:" + leaf.Leaf);
+                    w.S64(leaf.Value);
+                }
             });
         }
 
@@ -210,7 +234,8 @@ namespace GameServer
 
         /// <summary>
         /// The character's hit points (0 to its most); at 0 it dies (its free respawn at the
-        /// respawn point, CHARACTER_INFO:RESPAWN:POINT, is offered from the start).
+        /// respawn point, CHARACTER_INFO:RESPAWN:POINT, is offered from the start, the paid one from
+        /// the scene's start) and loses its buffs.
         /// </summary>
         public static void SetHp(GameConnection c, int hp)
         {
@@ -221,6 +246,8 @@ namespace GameServer
                 Send(c, ch.Map, 0, (SpeedGameRT_VProperty.RTVP_Bars, Bars(ch.Hp, ch.MaxHp)));
                 return;
             }
+            Array.Clear(Buffs(ch));
+            SendBuffs(c);
             Send(c, ch.Map, 0, (SpeedGameRT_VProperty.RTVP_Bars, Bars(0, ch.MaxHp)), (SpeedGameRT_VProperty.RTVP_Mode, (long)MBEHAV.EMode.DEATH));
         }
 
@@ -236,6 +263,69 @@ namespace GameServer
             ch.Y = s.StartPosition[1];
             Send(c, ch.Map, 0, (SpeedGameRT_VProperty.RTVP_PositionX, ((long)(ch.Y / 10) << 32) | (uint)(ch.X / 10)),
                 (SpeedGameRT_VProperty.RTVP_Bars, Bars(ch.Hp, ch.MaxHp)), (SpeedGameRT_VProperty.RTVP_Mode, (long)MBEHAV.EMode.NORMAL));
+        }
+
+        /// <summary>
+        /// A dead character that has paid respawns left pays the cost items from its bag, or else
+        /// the money in unbound yuanbao, and comes back with all its hit points where it lies.
+        /// </summary>
+        static void PayRespawn(GameConnection c)
+        {
+            Character ch = c.Character;
+            PayRespawnSetting pay = World.Settings.PayRespawn;
+            long payed = ch == null ? 0 : ch.Info.GetValueOrDefault("RESPAWN:PAYED_TIME");
+            if (ch == null || ch.Hp > 0 || pay == null || payed >= pay.Times)
+                return;
+            if (!Items.TakeSheet(c, World.SheetId(pay.Sheet), pay.Count))
+            {
+                int yuanbao = Items.Money(ch, (int)T3MoneyType.UNBOUND_YUANBAO);
+                if (yuanbao < pay.Money)
+                {
+                    c.SendProto(EDalrotecMessageId.MSG_DynamicNotice_Response, new PBDynStr { str_name = "TRADE_NOT_ENOUGH_MONEY" });
+                    return;
+                }
+                Items.SetMoney(c, (int)T3MoneyType.UNBOUND_YUANBAO, yuanbao - pay.Money);
+            }
+            ch.Info["RESPAWN:PAYED_TIME"] = payed + 1;
+            SendPayRespawn(c);
+            ch.Hp = ch.MaxHp;
+            Send(c, ch.Map, 0, (SpeedGameRT_VProperty.RTVP_Bars, Bars(ch.Hp, ch.MaxHp)), (SpeedGameRT_VProperty.RTVP_Mode, (long)MBEHAV.EMode.NORMAL));
+        }
+
+        static uint[] Buffs(Character ch)
+        {
+            if (!sBuffs.TryGetValue(ch.Id, out uint[] buffs))
+                sBuffs[ch.Id] = buffs = new uint[BuffsManager.mBuffShowNum];
+            return buffs;
+        }
+
+        /// <summary>The character's buff slots, each with its brick sheet and one layer.</summary>
+        static void SendBuffs(GameConnection c)
+        {
+            uint[] buffs = Buffs(c.Character);
+            c.SendGeneric("DB:UPDATE", w =>
+            {
+                w.U16((ushort)(buffs.Length * 2));
+                for (int i = 0; i < buffs.Length; ++i)
+                {
+                    w.String("MODIFIERS:BONUS:" + i + ":SHEET");
+                    w.S64(buffs[i]);
+                    w.String("MODIFIERS:BONUS:" + i + ":MAXLAYERSCNT");
+                    w.S64(buffs[i] == 0 ? 0 : 1);
+                }
+            });
+        }
+
+        /// <summary>GM "addBuff sheet": a buff (brick sheet name) on the character's first free buff slot, while it lives.</summary>
+        public static bool GmAddBuff(GameConnection c, string args)
+        {
+            uint[] buffs = Buffs(c.Character);
+            int free = Array.IndexOf(buffs, 0u);
+            if (!args.EndsWith(".sbrick") || World.SheetId(args) == 0 || free < 0 || c.Character.Hp <= 0)
+                return false;
+            buffs[free] = World.SheetId(args);
+            SendBuffs(c);
+            return true;
         }
 
         /// <summary>GM "setHp n": the character's hit points.</summary>

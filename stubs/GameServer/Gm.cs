@@ -17,6 +17,7 @@ namespace GameServer
             { "openFunc", Combat.GmOpenFunc },
             { "addItem", AddItem },
             { "addDay", AddDay },
+            { "addBuff", Combat.GmAddBuff },
             { "lineNum", (c, args) => { c.SendGeneric("BRANCH:LINE_NUM", w => w.U32((uint)World.Settings.Lines)); return true; } },
             { "setEnergy", (c, args) => { if (!int.TryParse(args, out int energy) || energy < 0) return false; Set(c, ("ENERGY", energy)); return true; } },
         };
