@@ -32,6 +32,7 @@ namespace GameServer
             OfflineExp.Register();
             GoldenBag.Register();
             Energy.Register();
+            MysteryShop.Register();
         }
 
         /// <summary>The character's times of today.</summary>

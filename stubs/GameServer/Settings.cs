@@ -177,6 +177,17 @@ namespace GameServer
         public int Energy { get; set; }
     }
 
+    /// <summary>The mystery shop: the goods its shelves are laid from, how many a shelf holds, the seconds a shelf lasts, the buys a day, the unbound yuanbao of a new shelf, the rare goods it names (sheet names).</summary>
+    public class MysteryInfo
+    {
+        public Goods[] Goods { get; set; }
+        public int Count { get; set; }
+        public int Seconds { get; set; }
+        public int MaxBuy { get; set; }
+        public int RefreshPrice { get; set; }
+        public string[] Lucky { get; set; }
+    }
+
     public class Settings
     {
         public int HttpPort { get; set; }
@@ -261,6 +272,7 @@ namespace GameServer
         /// <summary>What opening a golden bag gives.</summary>
         public RewardInfo[] GoldenBagLoot { get; set; }
         public EnergyBuyInfo EnergyBuy { get; set; }
+        public MysteryInfo Mystery { get; set; }
 
         public Shelf NpcShop { get; set; }
         public MallShop[] Mall { get; set; }

@@ -18,7 +18,7 @@ namespace GameServer
         public static void Register()
         {
             GameConnection.OnProto(EDalrotecMessageId.MSG_SceneReady_Request, (c, pb) => { if (c.Character != null) SendNpcShop(c); });
-            GameConnection.OnGeneric("BOTCHAT:REQUIRE_SHOP_EX", (c, r) => c.SendProto(EDalrotecMessageId.MSG_ShopList_Response, Mall()));
+            GameConnection.OnGeneric("BOTCHAT:REQUIRE_SHOP_EX", (c, r) => { if (r.S32() == (int)Common.TShopType.Immortal) MysteryShop.Send(c); else c.SendProto(EDalrotecMessageId.MSG_ShopList_Response, Mall()); });
             GameConnection.OnGeneric("BOTCHAT:BUY", (c, r) =>
             {
                 ulong id = r.U64();
@@ -27,8 +27,13 @@ namespace GameServer
             });
             GameConnection.OnGeneric("BOTCHAT:SUPER_BUY", (c, r) =>
             {
-                r.S32();
+                int type = r.S32();
                 int id = r.S32();
+                if (type == (int)Common.TShopType.Immortal)
+                {
+                    MysteryShop.Buy(c, id);
+                    return;
+                }
                 Buy(c, MallGoods().ElementAtOrDefault(id - 1), r.U32());
             });
         }

@@ -160,5 +160,34 @@ namespace Client.Tests
             Assert.Contains(Power + "lv1/pb2/l1/rt0  label  100/100", s[5]);
             Assert.Contains(Power + "lv1/pb2/l1/rt0  label  150/100", s[6]);
         }
+
+        // A5: the mystery shop lays a shelf of goods from the server, each sold once: one bought
+        // for bound yuanbao, one short of its money refused; a new shelf is paid in yuanbao (refused
+        // without them), and the day's buys run out at the shop's limit.
+        [Fact]
+        public void MysteryShopShelfAndBuys()
+        {
+            const string W = "PMM_MysteriousMall/Anchor/Window/", L = W + "sv/ExUIGrid/ExUIDragPanelContents/list_acc/";
+            string[] buy(int n) => new[] { "click " + L + "it" + n + "/b5", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1" };
+            string[] refresh = { "click " + W + "lv0/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1" };
+            using Harness h = new Harness().StartServer();
+            string output = h.Play(Join(InWorld("myst01", "/sys money 2 100", "/sys shwin PMM_MysteriousMall on"), new[] { "screen" }, buy(1), new[] { "screen" }, buy(2), new[] { "screen" },
+                refresh, new[] { "screen" }, Chat("/sys money 3 100"), refresh, new[] { "screen" }, buy(2), buy(3), new[] { "screen" }));
+            string[] s = Screens(output);
+            string shop = Harness.Window(s[0], "PMM_MysteriousMall");
+            Assert.Contains(W + "lv0/it1/l_name/rt0  label  2级攻击宝石", shop);
+            Assert.Contains(W + "lv0/l4  label  0/2", shop);
+            Assert.Contains(L + "it1/rl1/rt0  label  1级生命宝石", shop);
+            Assert.Contains(L + "it1/group1/rl2/rt0  label  50", shop);
+            Assert.Contains(L + "it3/rl1/rt0  label  2级攻击宝石", shop);
+            Assert.Contains(W + "lv0/l4  label  1/2", Harness.Window(s[1], "PMM_MysteriousMall"));
+            Assert.Contains("label  铜钱不足", Harness.Window(s[2], "PBB_BulletinBoard"));
+            Assert.Contains("label  元宝不足", Harness.Window(s[3], "PBB_BulletinBoard"));
+            shop = Harness.Window(s[4], "PMM_MysteriousMall");
+            Assert.Contains(L + "it1/rl1/rt0  label  灵兽经验丹", shop);
+            Assert.Contains(L + "it3/rl1/rt0  label  回春丹", shop);
+            Assert.Contains("label  今日神秘商店购买次数已用完", Harness.Window(s[5], "PBB_BulletinBoard"));
+            Assert.Contains(W + "lv0/l4  label  2/2", Harness.Window(s[5], "PMM_MysteriousMall"));
+        }
     }
 }
