@@ -26,6 +26,7 @@ namespace T3MsgHandle
             AddMessageHandler("DUNGN:START", OnDungeonStart);
             AddMessageHandler("DUNGN:FAIL", OnDungeonFail);
             AddMessageHandler("DUNGN:EXIT", OnDungeonExit);
+            AddMessageHandler("DUNGN:LOTTERY_LOOT", Singleton<GameClient>.GetInstance().gambleManger.Serial);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_DungeonState_Response, OnDungeonState);
         }
 

@@ -33,6 +33,7 @@ namespace GameServer
             GoldenBag.Register();
             Energy.Register();
             MysteryShop.Register();
+            Gamble.Register();
         }
 
         /// <summary>The character's times of today.</summary>

@@ -273,6 +273,8 @@ namespace GameServer
         public RewardInfo[] GoldenBagLoot { get; set; }
         public EnergyBuyInfo EnergyBuy { get; set; }
         public MysteryInfo Mystery { get; set; }
+        /// <summary>What the gamble's draws give, in turn.</summary>
+        public RewardInfo[] GambleLoot { get; set; }
 
         public Shelf NpcShop { get; set; }
         public MallShop[] Mall { get; set; }

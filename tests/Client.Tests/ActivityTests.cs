@@ -189,5 +189,27 @@ namespace Client.Tests
             Assert.Contains("label  今日神秘商店购买次数已用完", Harness.Window(s[5], "PBB_BulletinBoard"));
             Assert.Contains(W + "lv0/l4  label  2/2", Harness.Window(s[5], "PMM_MysteriousMall"));
         }
+
+        // A5: the weekend's gamble activity leads to the gamble dungeon's notice, whose entry the
+        // server refuses below the dungeon's level; the gamble draws for bound yuanbao, each giving
+        // the next loot, which the spoils window lists, until the yuanbao run short.
+        [Fact]
+        public void GambleNoticeDrawsAndSpoils()
+        {
+            const string W = "PAT_Activity/Anchor/Window/", X = "PXY_XianYun/Anchor/Window/", C = "PCt_Capture/Anchor/Window/pack/sv/ExUIGrid/it0(Clone)/";
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(InWorld("gamb01", "/sys level 12", "/sys shwin PAT_Activity on"), new[] { "click " + W + "lv1/t_zhoumo", "wait 1",
+                "click " + W + "weekend/tese/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/b2", "wait 1", "click PAT_Activitydetails/Anchor/Window/lv1/b3", "wait 1", "screen",
+                "click PXN_XianyunNotice/Anchor/Window/b1", "wait 1", "screen" }, Chat("/sys money 2 50"), Chat("/sys shwin PXY_XianYun on"),
+                new[] { "click " + X + "b1", "wait 1", "click " + X + "b1", "wait 1", "click " + X + "b1", "wait 1", "screen", "click " + X + "b2", "wait 1", "screen" })));
+            Assert.Contains("PXN_XianyunNotice/Anchor/Window/b1  button", Harness.Window(s[0], "PXN_XianyunNotice"));
+            Assert.Contains("label  等级不足，无法进入副本", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.Contains("label  绑定元宝不足", Harness.Window(s[2], "PBB_BulletinBoard"));
+            string spoils = Harness.Window(s[3], "PCt_Capture");
+            Assert.Contains(C + "l1  label  1级生命宝石", spoils);
+            Assert.Contains(C + "l1  label  铜钱", spoils);
+            Assert.Contains(C + "l4  label  1000", spoils);
+            Assert.DoesNotContain("1级攻击宝石", spoils);
+        }
     }
 }
