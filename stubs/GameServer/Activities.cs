@@ -34,6 +34,7 @@ namespace GameServer
             Energy.Register();
             MysteryShop.Register();
             Gamble.Register();
+            GroupWar.Register();
         }
 
         /// <summary>The character's times of today.</summary>

@@ -211,5 +211,31 @@ namespace Client.Tests
             Assert.Contains(C + "l4  label  1000", spoils);
             Assert.DoesNotContain("1级攻击宝石", spoils);
         }
+
+        // A4, A5: a new group's activity tab lists the group's activities from the server; the group
+        // war's details lead to its window, which takes the bids of the bidding window: one beyond
+        // the group's capital (500 donated) is refused, one within it is taken from the capital.
+        [Fact]
+        public void GroupActivityAndBidding()
+        {
+            const string G = "PGR_Group/Anchor/Window/", B = "PGB_GroupBidding/Anchor/Window/lv0/", D = "PGD_GroupDonate/Anchor/Window/lv0/";
+            string[] bid(string amount) => Join(Chat("/sys shwin PGB_GroupBidding on"), new[] { "type " + B + "Input " + amount, "click " + B + "b2", "wait 1", "screen" });
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(InWorld("war01", "/sys money 1 20000", "/sys shwin PCG_CreatGroup on"), new[] { "type PCG_CreatGroup/Anchor/Window/lv2/Input 青云门",
+                "click PCG_CreatGroup/Anchor/Window/lv1/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 2",
+                "click " + G + "massage/b_donate", "wait 1", "type " + D + "Input/ss1 500", "click " + D + "b3", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1",
+                "click " + G + "lv0/tabs/t_activity", "wait 1", "screen", "click " + G + "activity/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/b2", "wait 1", "screen",
+                "click PAT_Activitydetails/Anchor/Window/lv1/b3", "wait 1", "screen" }, bid("800"), bid("300"), Chat("/sys shwin PGR_Group on"), new[] { "click " + G + "lv0/tabs/t_massage", "wait 1", "screen" })));
+            const string L = G + "activity/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/";
+            string group = Harness.Window(s[0], "PGR_Group");
+            Assert.Contains(L + "l1  label  仙盟争霸", group);
+            Assert.Contains(L + "rl1/rt0  label  0/1", group);
+            Assert.Contains("lv0/$l8  label  每周五24:00前竞价", Harness.Window(s[1], "PAT_Activitydetails"));
+            Assert.NotNull(Harness.Window(s[2], "PGW_GroupWar"));
+            Assert.Null(Harness.Window(s[2], "PAT_Activitydetails"));
+            Assert.Contains("label  帮会资金不足，无法竞价", Harness.Window(s[3], "PBB_BulletinBoard"));
+            Assert.Contains("label  竞价成功", Harness.Window(s[4], "PBB_BulletinBoard"));
+            Assert.Contains(G + "massage/l9/rt0  label  200", Harness.Window(s[5], "PGR_Group"));
+        }
     }
 }
