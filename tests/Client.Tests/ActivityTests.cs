@@ -163,7 +163,7 @@ namespace Client.Tests
 
         // A5: the mystery shop lays a shelf of goods from the server, each sold once: one bought
         // for bound yuanbao, one short of its money refused; a new shelf is paid in yuanbao (refused
-        // without them), and the day's buys run out at the shop's limit.
+        // without them), and the day's buys run out at the shop's limit until the next day.
         [Fact]
         public void MysteryShopShelfAndBuys()
         {
@@ -172,7 +172,7 @@ namespace Client.Tests
             string[] refresh = { "click " + W + "lv0/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1" };
             using Harness h = new Harness().StartServer();
             string output = h.Play(Join(InWorld("myst01", "/sys money 2 100", "/sys shwin PMM_MysteriousMall on"), new[] { "screen" }, buy(1), new[] { "screen" }, buy(2), new[] { "screen" },
-                refresh, new[] { "screen" }, Chat("/sys money 3 100"), refresh, new[] { "screen" }, buy(2), buy(3), new[] { "screen" }));
+                refresh, new[] { "screen" }, Chat("/sys money 3 100"), refresh, new[] { "screen" }, buy(2), buy(3), new[] { "screen" }, Chat("/sys day 1"), buy(3), new[] { "screen" }));
             string[] s = Screens(output);
             string shop = Harness.Window(s[0], "PMM_MysteriousMall");
             Assert.Contains(W + "lv0/it1/l_name/rt0  label  2级攻击宝石", shop);
@@ -188,6 +188,7 @@ namespace Client.Tests
             Assert.Contains(L + "it3/rl1/rt0  label  回春丹", shop);
             Assert.Contains("label  今日神秘商店购买次数已用完", Harness.Window(s[5], "PBB_BulletinBoard"));
             Assert.Contains(W + "lv0/l4  label  2/2", Harness.Window(s[5], "PMM_MysteriousMall"));
+            Assert.Contains("label  铜钱不足", Harness.Window(s[6], "PBB_BulletinBoard"));
         }
 
         // A5: the weekend's gamble activity leads to the gamble dungeon's notice, whose entry the
