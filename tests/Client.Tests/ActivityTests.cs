@@ -4,7 +4,7 @@ using static Client.Tests.LoginTests;
 
 namespace Client.Tests
 {
-    /// <summary>Daily tasks and liveness, new server and login rewards, weekend, festival and offline experience.</summary>
+    /// <summary>Daily tasks and liveness, new server and login rewards, weekend, festival and offline experience, awards, the mystery shop, the gamble, the group activity and bidding.</summary>
     public class ActivityTests
     {
         const string Daily = "PDT_Dailytasks/lv1/sv/ExUIGrid/ExUIDragPanelContents/mission/";
