@@ -35,6 +35,9 @@ namespace GameServer
             OfflineExp.Register();
             GoldenBag.Register();
             Energy.Register();
+            MysteryShop.Register();
+            Gamble.Register();
+            GroupWar.Register();
         }
 
         /// <summary>The character's times of today.</summary>

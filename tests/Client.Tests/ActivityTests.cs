@@ -4,7 +4,7 @@ using static Client.Tests.LoginTests;
 
 namespace Client.Tests
 {
-    /// <summary>Daily tasks and liveness, new server and login rewards, weekend, festival and offline experience.</summary>
+    /// <summary>Daily tasks and liveness, new server and login rewards, weekend, festival and offline experience, awards, the mystery shop, the gamble, the group activity and bidding.</summary>
     public class ActivityTests
     {
         const string Daily = "PDT_Dailytasks/lv1/sv/ExUIGrid/ExUIDragPanelContents/mission/";
@@ -159,6 +159,84 @@ namespace Client.Tests
             Assert.Contains("label  铜钱不足", Harness.Window(s[5], "PBB_BulletinBoard"));
             Assert.Contains(Power + "lv1/pb2/l1/rt0  label  100/100", s[5]);
             Assert.Contains(Power + "lv1/pb2/l1/rt0  label  150/100", s[6]);
+        }
+
+        // A5: the mystery shop lays a shelf of goods from the server, each sold once: one bought
+        // for bound yuanbao, one short of its money refused; a new shelf is paid in yuanbao (refused
+        // without them), and the day's buys run out at the shop's limit until the next day.
+        [Fact]
+        public void MysteryShopShelfAndBuys()
+        {
+            const string W = "PMM_MysteriousMall/Anchor/Window/", L = W + "sv/ExUIGrid/ExUIDragPanelContents/list_acc/";
+            string[] buy(int n) => new[] { "click " + L + "it" + n + "/b5", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1" };
+            string[] refresh = { "click " + W + "lv0/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1" };
+            using Harness h = new Harness().StartServer();
+            string output = h.Play(Join(InWorld("myst01", "/sys money 2 100", "/sys shwin PMM_MysteriousMall on"), new[] { "screen" }, buy(1), new[] { "screen" }, buy(2), new[] { "screen" },
+                refresh, new[] { "screen" }, Chat("/sys money 3 100"), refresh, new[] { "screen" }, buy(2), buy(3), new[] { "screen" }, Chat("/sys day 1"), buy(3), new[] { "screen" }));
+            string[] s = Screens(output);
+            string shop = Harness.Window(s[0], "PMM_MysteriousMall");
+            Assert.Contains(W + "lv0/it1/l_name/rt0  label  2级攻击宝石", shop);
+            Assert.Contains(W + "lv0/l4  label  0/2", shop);
+            Assert.Contains(L + "it1/rl1/rt0  label  1级生命宝石", shop);
+            Assert.Contains(L + "it1/group1/rl2/rt0  label  50", shop);
+            Assert.Contains(L + "it3/rl1/rt0  label  2级攻击宝石", shop);
+            Assert.Contains(W + "lv0/l4  label  1/2", Harness.Window(s[1], "PMM_MysteriousMall"));
+            Assert.Contains("label  铜钱不足", Harness.Window(s[2], "PBB_BulletinBoard"));
+            Assert.Contains("label  元宝不足", Harness.Window(s[3], "PBB_BulletinBoard"));
+            shop = Harness.Window(s[4], "PMM_MysteriousMall");
+            Assert.Contains(L + "it1/rl1/rt0  label  灵兽经验丹", shop);
+            Assert.Contains(L + "it3/rl1/rt0  label  回春丹", shop);
+            Assert.Contains("label  今日神秘商店购买次数已用完", Harness.Window(s[5], "PBB_BulletinBoard"));
+            Assert.Contains(W + "lv0/l4  label  2/2", Harness.Window(s[5], "PMM_MysteriousMall"));
+            Assert.Contains("label  铜钱不足", Harness.Window(s[6], "PBB_BulletinBoard"));
+        }
+
+        // A5: the weekend's gamble activity leads to the gamble dungeon's notice, whose entry the
+        // server refuses below the dungeon's level; the gamble draws for bound yuanbao, each giving
+        // the next loot, which the spoils window lists, until the yuanbao run short.
+        [Fact]
+        public void GambleNoticeDrawsAndSpoils()
+        {
+            const string W = "PAT_Activity/Anchor/Window/", X = "PXY_XianYun/Anchor/Window/", C = "PCt_Capture/Anchor/Window/pack/sv/ExUIGrid/it0(Clone)/";
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(InWorld("gamb01", "/sys level 12", "/sys shwin PAT_Activity on"), new[] { "click " + W + "lv1/t_zhoumo", "wait 1",
+                "click " + W + "weekend/tese/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/b2", "wait 1", "click PAT_Activitydetails/Anchor/Window/lv1/b3", "wait 1", "screen",
+                "click PXN_XianyunNotice/Anchor/Window/b1", "wait 1", "screen" }, Chat("/sys money 2 50"), Chat("/sys shwin PXY_XianYun on"),
+                new[] { "click " + X + "b1", "wait 1", "click " + X + "b1", "wait 1", "click " + X + "b1", "wait 1", "screen", "click " + X + "b2", "wait 1", "screen" })));
+            Assert.Contains("PXN_XianyunNotice/Anchor/Window/b1  button", Harness.Window(s[0], "PXN_XianyunNotice"));
+            Assert.Contains("label  等级不足，无法进入副本", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.Contains("label  绑定元宝不足", Harness.Window(s[2], "PBB_BulletinBoard"));
+            string spoils = Harness.Window(s[3], "PCt_Capture");
+            Assert.Contains(C + "l1  label  1级生命宝石", spoils);
+            Assert.Contains(C + "l1  label  铜钱", spoils);
+            Assert.Contains(C + "l4  label  1000", spoils);
+            Assert.DoesNotContain("1级攻击宝石", spoils);
+        }
+
+        // A4, A5: a new group's activity tab lists the group's activities from the server; the group
+        // war's details lead to its window, which takes the bids of the bidding window: one beyond
+        // the group's capital (500 donated) is refused, one within it is taken from the capital.
+        [Fact]
+        public void GroupActivityAndBidding()
+        {
+            const string G = "PGR_Group/Anchor/Window/", B = "PGB_GroupBidding/Anchor/Window/lv0/", D = "PGD_GroupDonate/Anchor/Window/lv0/";
+            string[] bid(string amount) => Join(Chat("/sys shwin PGB_GroupBidding on"), new[] { "type " + B + "Input " + amount, "click " + B + "b2", "wait 1", "screen" });
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(InWorld("war01", "/sys money 1 20000", "/sys shwin PCG_CreatGroup on"), new[] { "type PCG_CreatGroup/Anchor/Window/lv2/Input 青云门",
+                "click PCG_CreatGroup/Anchor/Window/lv1/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 2",
+                "click " + G + "massage/b_donate", "wait 1", "type " + D + "Input/ss1 500", "click " + D + "b3", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1",
+                "click " + G + "lv0/tabs/t_activity", "wait 1", "screen", "click " + G + "activity/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/b2", "wait 1", "screen",
+                "click PAT_Activitydetails/Anchor/Window/lv1/b3", "wait 1", "screen" }, bid("800"), bid("300"), Chat("/sys shwin PGR_Group on"), new[] { "click " + G + "lv0/tabs/t_massage", "wait 1", "screen" })));
+            const string L = G + "activity/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/";
+            string group = Harness.Window(s[0], "PGR_Group");
+            Assert.Contains(L + "l1  label  仙盟争霸", group);
+            Assert.Contains(L + "rl1/rt0  label  0/1", group);
+            Assert.Contains("lv0/$l8  label  每周五24:00前竞价", Harness.Window(s[1], "PAT_Activitydetails"));
+            Assert.NotNull(Harness.Window(s[2], "PGW_GroupWar"));
+            Assert.Null(Harness.Window(s[2], "PAT_Activitydetails"));
+            Assert.Contains("label  帮会资金不足，无法竞价", Harness.Window(s[3], "PBB_BulletinBoard"));
+            Assert.Contains("label  竞价成功", Harness.Window(s[4], "PBB_BulletinBoard"));
+            Assert.Contains(G + "massage/l9/rt0  label  200", Harness.Window(s[5], "PGR_Group"));
         }
     }
 }
