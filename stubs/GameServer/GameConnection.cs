@@ -163,9 +163,13 @@ namespace GameServer
                 {
                     uint id = r.U32();
                     r.U32(); // the client's sequence number
-                    MemoryStream pb = new MemoryStream(r.Buffer());
+                    byte[] pb = r.Buffer();
                     if (sProto.TryGetValue(id, out ProtoHandler handler))
-                        handler(this, pb);
+                    {
+                        // Each handler reads the message from its start.
+                        foreach (ProtoHandler one in handler.GetInvocationList())
+                            one(this, new MemoryStream(pb));
+                    }
                     else
                         Console.Error.WriteLine("game: no handler for " + (EDalrotecMessageId)id);
                 }
