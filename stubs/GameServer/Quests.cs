@@ -61,7 +61,7 @@ namespace GameServer
             PBQuest pb = new PBQuest
             {
                 quest_id = q.Id, quest_state = state, quest_type = q.Type, quest_title = q.Title, quest_desc = q.Desc,
-                npc_accept = q.NpcAccept, npc_commit = q.NpcCommit, may_giveup = q.MayGiveup,
+                npc_accept = q.NpcAccept, npc_commit = q.NpcCommit, may_giveup = q.MayGiveup, dlg_accept = q.DlgAccept ?? string.Empty, dlg_commit = q.DlgCommit ?? string.Empty,
                 goal = new PBGoal { dyn_str = new PBDynStr { str_name = q.Goal }, process_str = System.Math.Min(ch.Level, (uint)q.Level) + "/" + q.Level },
             };
             foreach (StartingItem reward in q.Rewards ?? new StartingItem[0])

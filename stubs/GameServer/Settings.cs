@@ -104,6 +104,8 @@ namespace GameServer
         public uint NpcCommit { get; set; }
         public StartingItem[] Rewards { get; set; }
         public bool MayGiveup { get; set; }
+        public string DlgAccept { get; set; }
+        public string DlgCommit { get; set; }
     }
 
     /// <summary>A monster of a scene: its sheet, where it stands (millimetres), its hit points, attack and respawn time.</summary>

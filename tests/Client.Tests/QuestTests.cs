@@ -40,5 +40,42 @@ namespace Client.Tests
             Assert.Contains(W + "quest/lv2/b1  button  提交", done);
             Assert.DoesNotContain(First, Harness.Window(s[5], "PTa_Task"));
         }
+
+        const string N = "PNP_NPC/Anchor/Window/";
+        static readonly string[] Talk = { "click PSB_SkillBar/Anchor/Window/city/it0/b1", "wait 1", "screen" };
+        static readonly string[] Ok = { "click " + N + "qi/b_accept", "wait 1" };
+
+        // G5 main quests through the NPC window: 接引仙童 (a step right of the start) gives 初入仙界,
+        // whose goal is met at once; 土地公 (back left) takes it and gives 小试身手, which is
+        // not done below level 5: 土地公 then has only his functions; at level 5 he takes it, and
+        // then offers nothing more.
+        [Fact]
+        public void MainQuestsAreAcceptedAndHandedInAtTheirNpcs()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(DungeonTests.InWorld("qst002", "任务二"), new[] { "key RightArrow", "wait 1" }, Talk, Ok,
+                new[] { "key LeftArrow", "key LeftArrow", "wait 1" }, Talk, Ok, Talk, Ok, Talk,
+                new[] { "click " + N + "b1", "wait 1" }, Chat("/sys level 5"), Talk, Ok, Talk)));
+            string first = Harness.Window(s[0], "PNP_NPC");
+            Assert.Contains(N + "r_name/rt0  label  接引仙童", first);
+            Assert.Contains(N + "qi/rl1/rt0  label  土地公正在寻你，快去拜见他吧。", first);
+            Assert.Contains(N + "qi/b_accept  button  接受任务", first);
+            Assert.Contains(N + "qi/item/it1/l_num  label  ×100", first);
+            string commit = Harness.Window(s[1], "PNP_NPC");
+            Assert.Contains(N + "r_name/rt0  label  土地公", commit);
+            Assert.Contains(N + "qi/rl1/rt0  label  你就是新来的仙友？老夫等你多时了。", commit);
+            Assert.Contains(N + "qi/b_accept  button  完成任务", commit);
+            string second = Harness.Window(s[2], "PNP_NPC");
+            Assert.Contains(N + "qi/rl1/rt0  label  先去历练一番，到了5级再来找老夫。", second);
+            Assert.Contains(N + "qi/b_accept  button  接受任务", second);
+            Assert.Contains(N + "qi/item/it1/l_num  label  ×300", second);
+            string running = Harness.Window(s[3], "PNP_NPC");
+            Assert.DoesNotContain(N + "qi/", running);
+            Assert.Contains("list_quest/it1  button  购买物品", running);
+            string done = Harness.Window(s[4], "PNP_NPC");
+            Assert.Contains(N + "qi/rl1/rt0  label  不错，果然进步神速。", done);
+            Assert.Contains(N + "qi/b_accept  button  完成任务", done);
+            Assert.DoesNotContain(N + "qi/", Harness.Window(s[5], "PNP_NPC"));
+        }
     }
 }
