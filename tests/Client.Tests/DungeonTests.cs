@@ -31,14 +31,14 @@ namespace Client.Tests
         static readonly string[] Enter = { "click " + P + "lv4/b2", "wait 1" };
 
         // G1: the chapter's dungeons are listed with their levels; entering one above the
-        // character's level is refused by the server (no energy taken); at its level the run
+        // character's level is refused by the server (等级不足, no energy taken); at its level the run
         // starts and takes the energy; the options window leaves it, which fails the run: the
         // fail window, whose leave button takes the character out, and no window stays open.
         [Fact]
         public void DungeonIsChosenEnteredLeftAndFailed()
         {
             using Harness h = new Harness().StartServer();
-            string[] s = Screens(h.Play(Join(InWorld("dgn001", "副本一"), Choose(2), new[] { "screen" }, Enter,
+            string[] s = Screens(h.Play(Join(InWorld("dgn001", "副本一"), Choose(2), new[] { "screen" }, Enter, new[] { "screen" },
                 Chat("/sys level 20"), Choose(2), Enter, Choose(2), new[] { "screen" },
                 Chat("/sys shwin POp_Option on"), new[] { "screen", "click POp_Option/Anchor/Window/lv2/b2", "wait 6", "screen", "click " + Fail, "wait 1", "screen" })));
             string list = Harness.Window(s[0], "PDS_DungeonInformation");
@@ -48,12 +48,13 @@ namespace Client.Tests
             Assert.Contains(L + "it2/rl1/rt0  label  仙女的馈赠", list);
             Assert.Contains(L + "it2/rl2/rt0  label  20级", list);
             Assert.Contains(P + "lv4/rl2/rt0  label  5/100", list);
-            Assert.Contains(P + "lv4/rl2/rt0  label  5/95", Harness.Window(s[1], "PDS_DungeonInformation"));
-            Assert.Contains("POp_Option/Anchor/Window/lv2/b2  button", Harness.Window(s[2], "POp_Option"));
-            Assert.Contains(Fail + "  button", Harness.Window(s[3], "PCF_CalculateFail"));
-            Assert.Null(Harness.Window(s[3], "POp_Option"));
-            Assert.Null(Harness.Window(s[4], "PCF_CalculateFail"));
+            Assert.Contains("等级不足，无法进入副本", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.Contains(P + "lv4/rl2/rt0  label  5/95", Harness.Window(s[2], "PDS_DungeonInformation"));
+            Assert.Contains("POp_Option/Anchor/Window/lv2/b2  button", Harness.Window(s[3], "POp_Option"));
+            Assert.Contains(Fail + "  button", Harness.Window(s[4], "PCF_CalculateFail"));
             Assert.Null(Harness.Window(s[4], "POp_Option"));
+            Assert.Null(Harness.Window(s[5], "PCF_CalculateFail"));
+            Assert.Null(Harness.Window(s[5], "POp_Option"));
         }
 
         // G3: the world boss window lists the world boss activity of the server's activities with
