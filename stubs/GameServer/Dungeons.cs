@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the dungeons of the DungeonSheet rows: each character's records (clears, best star), entering (refused below the dungeon's level or without the energy it costs), the run with its time limit, leaving (a run left before it is cleared fails), once more, and the clear that the fights bring (MonsterKilled).
+// Stands in for the game's server (game server): the dungeons of the DungeonSheet rows: each character's records (clears, best star), entering (refused below the dungeon's level or without the energy it costs), the run with its time limit, leaving (a run left before it is cleared fails), the time left told at half of it, once more, and the clear that the fights bring (MonsterKilled).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -28,6 +28,8 @@ namespace GameServer
             public Dungeon Dungeon;
             public long Start;
             public Timer Timer;
+            /// <summary>Tells the time left at half of it (FBINFO).</summary>
+            public Timer Warning;
             /// <summary>Failed or cleared: what is left is leaving.</summary>
             public bool Over;
         }
@@ -140,6 +142,18 @@ namespace GameServer
                         Fail(c, run);
                 }
             }, null, d.Seconds * 1000L, Timeout.Infinite);
+            run.Warning = new Timer(_ =>
+            {
+                lock (World.Lock)
+                {
+                    if (c.Character == ch && sRuns.TryGetValue(ch.Id, out Run now) && now == run && !run.Over)
+                        c.SendProto(EDalrotecMessageId.MSG_DynamicNotice_Response, new PBDynStr
+                        {
+                            str_name = "DUNGEON_TIME_LEFT",
+                            str_params = { new PBParam { param_type = (uint)param_type.param_str, param_str = (d.Seconds - d.Seconds / 2).ToString() } },
+                        });
+                }
+            }, null, d.Seconds * 500L, Timeout.Infinite);
             c.SendGeneric("DUNGN:START", w =>
             {
                 w.U32(d.Sheet);

@@ -71,17 +71,21 @@ namespace Client.Tests
         }
 
         // G1 rules: without the energy that the dungeon costs the client asks to get energy and
-        // enters nothing; a run whose time is out fails without being left.
+        // enters nothing; at half of a run's time the dungeon's messages tell the time left, and a
+        // run whose time is out fails without being left.
         [Fact]
         public void NoEnergyIsRefusedAndARunFailsWhenItsTimeIsOut()
         {
             using Harness h = new Harness().StartServer();
             string[] s = Screens(h.Play(Join(InWorld("dgn002", "副本二", "/sys level 20", "/sys energy 3"), Choose(2), Enter, new[] { "screen", "click PAF_Affirm/Anchor/Window/b3" },
-                Choose(2), new[] { "screen" }, Choose(1), Enter, new[] { "wait 4", "screen", "wait 9", "screen" })));
+                Choose(2), new[] { "screen" }, Choose(1), Enter, new[] { "wait 4", "screen", "wait 2", "screen", "wait 7", "screen" })));
             Assert.Contains("体力不足，是否补充体力？", Harness.Window(s[0], "PAF_Affirm"));
             Assert.Contains(P + "lv4/rl2/rt0  label  5/3", Harness.Window(s[1], "PDS_DungeonInformation"));
             Assert.Null(Harness.Window(s[2], "PCF_CalculateFail"));
-            Assert.NotNull(Harness.Window(s[3], "PCF_CalculateFail"));
+            Assert.Null(Harness.Window(s[2], "PFP_FBPrompt"));
+            Assert.Contains("PFP_FBPrompt/Anchor/Window/part3/rl1/rt0  label  副本剩余时间5秒", Harness.Window(s[3], "PFP_FBPrompt"));
+            Assert.Null(Harness.Window(s[3], "PCF_CalculateFail"));
+            Assert.NotNull(Harness.Window(s[4], "PCF_CalculateFail"));
         }
     }
 }

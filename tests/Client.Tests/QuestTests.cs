@@ -47,8 +47,8 @@ namespace Client.Tests
 
         // G5 main quests through the NPC window: 接引仙童 (a step right of the start) gives 初入仙界,
         // whose goal is met at once; 土地公 (back left) takes it and gives 小试身手, which is
-        // not done below level 5: 土地公 then has only his functions; at level 5 he takes it, and
-        // then offers nothing more.
+        // not done below level 5: 土地公 then has only his functions; at level 5 (where the new
+        // function tip of guideEx tells of the dungeons) he takes it, and then offers nothing more.
         [Fact]
         public void MainQuestsAreAcceptedAndHandedInAtTheirNpcs()
         {
@@ -76,6 +76,8 @@ namespace Client.Tests
             Assert.Contains(N + "qi/rl1/rt0  label  不错，果然进步神速。", done);
             Assert.Contains(N + "qi/b_accept  button  完成任务", done);
             Assert.DoesNotContain(N + "qi/", Harness.Window(s[5], "PNP_NPC"));
+            Assert.Null(Harness.Window(s[3], "PNF_NewFunction"));
+            Assert.Contains("rl1/rt0  label  新功能开启：副本。", Harness.Window(s[4], "PNF_NewFunction"));
         }
     }
 }
