@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the quests of the settings, each character's quest states (can accept, accepted, can hand in, handed in), sent as the can-accept, accepted and daily lists; accepting, handing in (refused while the goal is not reached), giving up, and the states that follow the character's level.
+// Stands in for the game's server (game server): the quests of the settings, each character's quest states (can accept, accepted, can hand in, handed in), sent as the can-accept, accepted and daily lists; accepting, handing in (refused while the goal is not reached; the quest's story told), giving up, and the states that follow the character's level.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -116,8 +116,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Handing in a quest whose goal is reached: its rewards, the quest gone from its list and
-        /// the quests that it opens offered. One not done is refused (QUEST_NOT_DONE).
+        /// Handing in a quest whose goal is reached: its rewards, the quest gone from its list, its
+        /// story told and the quests that it opens offered. One not done is refused (QUEST_NOT_DONE).
         /// </summary>
         static void HandIn(GameConnection c, uint id, bool daily)
         {
@@ -140,6 +140,8 @@ namespace GameServer
                     Items.Give(c, World.SheetId(reward.Sheet), reward.Quantity);
             }
             Send(c, daily ? EDalrotecMessageId.MSG_Daily_RESPONSE : EDalrotecMessageId.MSG_QuestAccepted_Response, enOpType.enDELETE, new[] { q });
+            if (q.Story != null)
+                c.SendMsgKey(q.Story);
             List<QuestDef> opened = All.Where(d => d.After == id && !Daily(d)).ToList();
             if (opened.Count > 0)
             {

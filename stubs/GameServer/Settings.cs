@@ -89,7 +89,9 @@ namespace GameServer
     /// <summary>
     /// A quest: its id, type (Common.enQuestType), the string keys of its title, description and
     /// goal, its goal (the level to reach), the quest that must be handed in first (0: none), the
-    /// NPC aliases that give and take it, its rewards and whether it may be given up.
+    /// NPC aliases that give and take it, its rewards and whether it may be given up; the string
+    /// keys of what the NPC says when giving it and when taking it, and of the story told when it
+    /// is handed in (none: null).
     /// </summary>
     public class QuestDef
     {
@@ -106,6 +108,7 @@ namespace GameServer
         public bool MayGiveup { get; set; }
         public string DlgAccept { get; set; }
         public string DlgCommit { get; set; }
+        public string Story { get; set; }
     }
 
     /// <summary>A monster of a scene: its sheet, where it stands (millimetres), its hit points, attack and respawn time.</summary>

@@ -46,7 +46,8 @@ namespace Client.Tests
         static readonly string[] Ok = { "click " + N + "qi/b_accept", "wait 1" };
 
         // G5 main quests through the NPC window: 接引仙童 (a step right of the start) gives 初入仙界,
-        // whose goal is met at once; 土地公 (back left) takes it and gives 小试身手, which is
+        // whose goal is met at once; 土地公 (back left) takes it, its story told mid-screen
+        // (PGM_GuideMessage), and gives 小试身手, which is
         // not done below level 5: 土地公 then has only his functions; at level 5 (where the new
         // function tip of guideEx tells of the dungeons) he takes it, and then offers nothing more.
         [Fact]
@@ -69,6 +70,7 @@ namespace Client.Tests
             Assert.Contains(N + "qi/rl1/rt0  label  先去历练一番，到了5级再来找老夫。", second);
             Assert.Contains(N + "qi/b_accept  button  接受任务", second);
             Assert.Contains(N + "qi/item/it1/l_num  label  ×300", second);
+            Assert.Contains("rl1/rt0  label  妖气自西而来，土地公托你历练本领，守护一方。", Harness.Window(s[2], "PGM_GuideMessage"));
             string running = Harness.Window(s[3], "PNP_NPC");
             Assert.DoesNotContain(N + "qi/", running);
             Assert.Contains("list_quest/it1  button  购买物品", running);
