@@ -47,9 +47,9 @@ namespace Client.Tests
 
         // G5 main quests through the NPC window: 接引仙童 (a step right of the start) gives 初入仙界,
         // whose goal is met at once; 土地公 (back left) takes it, its story told mid-screen
-        // (PGM_GuideMessage), and gives 小试身手, which is
-        // not done below level 5: 土地公 then has only his functions; at level 5 (where the new
-        // function tip of guideEx tells of the dungeons) he takes it, and then offers nothing more.
+        // (PGM_GuideMessage), and gives 小试身手, which is not done below level 5: 土地公 then has
+        // only his functions; at level 5 (where the new function tip of guideEx tells of the
+        // dungeons) he takes it, and then offers nothing more.
         [Fact]
         public void MainQuestsAreAcceptedAndHandedInAtTheirNpcs()
         {
