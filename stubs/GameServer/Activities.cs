@@ -18,6 +18,8 @@ namespace GameServer
         static readonly List<Activity> sActivities = new List<Activity>();
         /// <summary>Each character's times joined, by activity slot.</summary>
         static readonly Dictionary<uint, int[]> sTimes = new Dictionary<uint, int[]>();
+        /// <summary>A character joined the activity of that sheet id (a time counted).</summary>
+        public static event System.Action<GameConnection, uint> Joined;
 
         public static void Register()
         {
@@ -78,6 +80,7 @@ namespace GameServer
             {
                 ++times[i];
                 SendLeaves(c, new[] { i });
+                Joined?.Invoke(c, sheet);
             }
         }
     }

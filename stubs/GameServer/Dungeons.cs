@@ -127,7 +127,7 @@ namespace GameServer
         /// Takes the energy and starts a run: DUNGN:START with the sheet id, the dungeon type
         /// (Common.TDungeonType) and the seconds that it lasts; when they are out, it fails.
         /// </summary>
-        public static void Start(GameConnection c, Dungeon d)
+        public static void Start(GameConnection c, Dungeon d, Common.TDungeonType type = Common.TDungeonType.Unknown)
         {
             if (d.Energy > 0)
                 Gm.Set(c, ("ENERGY", c.Character.Info["ENERGY"] - d.Energy));
@@ -157,7 +157,7 @@ namespace GameServer
             c.SendGeneric("DUNGN:START", w =>
             {
                 w.U32(d.Sheet);
-                w.U32((uint)(d.PvP ? Common.TDungeonType.SinglePvP : Common.TDungeonType.Unknown));
+                w.U32((uint)(d.PvP ? Common.TDungeonType.SinglePvP : type));
                 w.S32(d.Seconds);
             });
         }

@@ -80,6 +80,7 @@ namespace GameServer
             Pvp.Register();
             Combat.Register();
             Npcs.Register();
+            SkyFight.Register();
             Thread thread = new Thread(() =>
             {
                 while (true)

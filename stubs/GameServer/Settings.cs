@@ -195,6 +195,8 @@ namespace GameServer
         public QuestDef[] Quests { get; set; }
         /// <summary>The seconds a run of each dungeon (by sheet name) lasts before it fails.</summary>
         public Dictionary<string, int> DungeonSeconds { get; set; }
+        /// <summary>The seconds a sky fight lasts.</summary>
+        public int SkyFightSeconds { get; set; }
         /// <summary>The monsters of the scenes.</summary>
         public MonsterSpawn[] Monsters { get; set; }
         /// <summary>The NPCs of the scenes.</summary>
