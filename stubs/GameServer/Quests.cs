@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the quests of the settings, each character's quest states (can accept, accepted, can hand in, handed in), sent as the can-accept, accepted and daily lists; accepting, handing in (refused while the goal is not reached; the quest's story told), giving up, and the states that follow the character's level.
+// Stands in for the game's server (game server): the quests of the settings, each character's quest states (can accept, accepted, can hand in, handed in), sent as the can-accept, accepted, daily and other (achievement...) lists; accepting, handing in (refused while the goal is not reached; the quest's story told), giving up, awarding an other quest whose goal is reached, and the states that follow the character's level.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -25,6 +25,7 @@ namespace GameServer
             GameConnection.OnProto(EDalrotecMessageId.MSG_QuestCommit_Request, (c, pb) => HandIn(c, Id(pb), false));
             GameConnection.OnProto(EDalrotecMessageId.MSG_DailyCommit_Request, (c, pb) => HandIn(c, Id(pb), true));
             GameConnection.OnProto(EDalrotecMessageId.MSG_QuestAbandon_Request, (c, pb) => GiveUp(c, Id(pb)));
+            GameConnection.OnProto(EDalrotecMessageId.MSG_QuestAward_Ruquest, (c, pb) => Award(c, Id(pb)));
         }
 
         static uint Id(MemoryStream pb)
@@ -37,10 +38,22 @@ namespace GameServer
             return q.Type == (uint)enQuestType.MISSION_TYPE_DAILY;
         }
 
+        /// <summary>Achievements and the other quests that are awarded, not handed in (the other list).</summary>
+        static bool Other(QuestDef q)
+        {
+            return q.Type >= (uint)enQuestType.MISSION_TYPE_ACHIEVE && q.Type < (uint)enQuestType.MISSION_TYPE_UNKNOWN;
+        }
+
+        /// <summary>The quests of the can-accept and accepted lists.</summary>
+        static bool Main(QuestDef q)
+        {
+            return !Daily(q) && !Other(q);
+        }
+
         /// <summary>
         /// The character's states, brought up to date: a quest whose first quest is handed in is
-        /// offered (a daily one runs at once), and a running quest whose level is reached is done
-        /// (and a done one below it runs again).
+        /// offered (a daily or other one runs at once), and a running quest whose level is reached
+        /// is done (and a done one below it runs again); an other quest done may be awarded.
         /// </summary>
         static Dictionary<uint, uint> States(Character ch)
         {
@@ -49,7 +62,7 @@ namespace GameServer
             foreach (QuestDef q in All)
             {
                 if (!states.ContainsKey(q.Id) && (q.After == 0 || states.GetValueOrDefault(q.After) == HandedIn))
-                    states[q.Id] = Daily(q) ? Running : CanAccept;
+                    states[q.Id] = Main(q) ? CanAccept : Running;
                 if (states.TryGetValue(q.Id, out uint state) && (state == Running || state == Done))
                     states[q.Id] = ch.Level >= q.Level ? Done : Running;
             }
@@ -63,6 +76,7 @@ namespace GameServer
                 quest_id = q.Id, quest_state = state, quest_type = q.Type, quest_title = q.Title, quest_desc = q.Desc,
                 npc_accept = q.NpcAccept, npc_commit = q.NpcCommit, may_giveup = q.MayGiveup, dlg_accept = q.DlgAccept ?? string.Empty, dlg_commit = q.DlgCommit ?? string.Empty,
                 goal = new PBGoal { dyn_str = new PBDynStr { str_name = q.Goal }, process_str = System.Math.Min(ch.Level, (uint)q.Level) + "/" + q.Level },
+                award_state = !Other(q) ? 0 : state == Done ? (uint)enOtherAwardState.enCanAward : state == HandedIn ? (uint)enOtherAwardState.enAwarded : 0,
             };
             foreach (StartingItem reward in q.Rewards ?? new StartingItem[0])
                 pb.rewards.Add(new PBReward { sheet_id = World.SheetId(reward.Sheet), quantity = reward.Quantity });
@@ -77,15 +91,16 @@ namespace GameServer
             c.SendProto(id, answer);
         }
 
-        /// <summary>The can-accept, accepted and daily lists (INIT).</summary>
+        /// <summary>The can-accept, accepted, daily and other lists (INIT).</summary>
         static void SendAll(GameConnection c)
         {
             if (c.Character == null)
                 return;
             Dictionary<uint, uint> states = States(c.Character);
-            Send(c, EDalrotecMessageId.MSG_QuestCanAcc_Response, enOpType.enINIT, All.Where(q => !Daily(q) && states.GetValueOrDefault(q.Id) == CanAccept));
-            Send(c, EDalrotecMessageId.MSG_QuestAccepted_Response, enOpType.enINIT, All.Where(q => !Daily(q) && (states.GetValueOrDefault(q.Id) == Running || states.GetValueOrDefault(q.Id) == Done)));
+            Send(c, EDalrotecMessageId.MSG_QuestCanAcc_Response, enOpType.enINIT, All.Where(q => Main(q) && states.GetValueOrDefault(q.Id) == CanAccept));
+            Send(c, EDalrotecMessageId.MSG_QuestAccepted_Response, enOpType.enINIT, All.Where(q => Main(q) && (states.GetValueOrDefault(q.Id) == Running || states.GetValueOrDefault(q.Id) == Done)));
             Send(c, EDalrotecMessageId.MSG_Daily_RESPONSE, enOpType.enINIT, All.Where(q => Daily(q) && (states.GetValueOrDefault(q.Id) == Running || states.GetValueOrDefault(q.Id) == Done)));
+            Send(c, EDalrotecMessageId.MSG_QuestOther_Response, enOpType.enINIT, All.Where(Other));
         }
 
         /// <summary>
@@ -101,8 +116,9 @@ namespace GameServer
             List<QuestDef> changed = All.Where(q => before.GetValueOrDefault(q.Id) != after.GetValueOrDefault(q.Id)).ToList();
             if (changed.Count == 0)
                 return;
-            Send(c, EDalrotecMessageId.MSG_QuestAccepted_Response, enOpType.enMODIFY, changed.Where(q => !Daily(q)));
+            Send(c, EDalrotecMessageId.MSG_QuestAccepted_Response, enOpType.enMODIFY, changed.Where(Main));
             Send(c, EDalrotecMessageId.MSG_Daily_RESPONSE, enOpType.enMODIFY, changed.Where(Daily));
+            Send(c, EDalrotecMessageId.MSG_QuestOther_Response, enOpType.enMODIFY, changed.Where(Other));
         }
 
         static void Accept(GameConnection c, uint id)
@@ -122,15 +138,29 @@ namespace GameServer
         static void HandIn(GameConnection c, uint id, bool daily)
         {
             QuestDef q = All.FirstOrDefault(d => d.Id == id);
-            if (c.Character == null || q == null || Daily(q) != daily)
+            if (c.Character == null || q == null || Daily(q) != daily || Other(q) || !Take(c, q))
                 return;
             Dictionary<uint, uint> states = States(c.Character);
-            if (states.GetValueOrDefault(id) != Done)
+            Send(c, daily ? EDalrotecMessageId.MSG_Daily_RESPONSE : EDalrotecMessageId.MSG_QuestAccepted_Response, enOpType.enDELETE, new[] { q });
+            if (q.Story != null)
+                c.SendMsgKey(q.Story);
+            List<QuestDef> opened = All.Where(d => d.After == id && Main(d)).ToList();
+            if (opened.Count > 0)
+            {
+                Send(c, EDalrotecMessageId.MSG_QuestCanAcc_Response, enOpType.enINIT, All.Where(d => Main(d) && states.GetValueOrDefault(d.Id) == CanAccept));
+            }
+        }
+
+        /// <summary>A quest done is handed in and its rewards given; one not done is refused (QUEST_NOT_DONE).</summary>
+        static bool Take(GameConnection c, QuestDef q)
+        {
+            Dictionary<uint, uint> states = States(c.Character);
+            if (states.GetValueOrDefault(q.Id) != Done)
             {
                 c.SendMsgKey("QUEST_NOT_DONE");
-                return;
+                return false;
             }
-            states[id] = HandedIn;
+            states[q.Id] = HandedIn;
             const int Money = (int)FenteDex.T3MoneyType.UNBOUND_MONEY;
             foreach (StartingItem reward in q.Rewards ?? new StartingItem[0])
             {
@@ -139,14 +169,16 @@ namespace GameServer
                 else
                     Items.Give(c, World.SheetId(reward.Sheet), reward.Quantity);
             }
-            Send(c, daily ? EDalrotecMessageId.MSG_Daily_RESPONSE : EDalrotecMessageId.MSG_QuestAccepted_Response, enOpType.enDELETE, new[] { q });
-            if (q.Story != null)
-                c.SendMsgKey(q.Story);
-            List<QuestDef> opened = All.Where(d => d.After == id && !Daily(d)).ToList();
-            if (opened.Count > 0)
-            {
-                Send(c, EDalrotecMessageId.MSG_QuestCanAcc_Response, enOpType.enINIT, All.Where(d => !Daily(d) && states.GetValueOrDefault(d.Id) == CanAccept));
-            }
+            return true;
+        }
+
+        /// <summary>An other quest whose goal is reached gives its rewards once (then awarded); one not reached is refused (QUEST_NOT_DONE).</summary>
+        static void Award(GameConnection c, uint id)
+        {
+            QuestDef q = All.FirstOrDefault(d => d.Id == id);
+            if (c.Character == null || q == null || !Other(q) || !Take(c, q))
+                return;
+            Send(c, EDalrotecMessageId.MSG_QuestOther_Response, enOpType.enMODIFY, new[] { q });
         }
 
         /// <summary>An accepted quest that may be given up is offered again.</summary>
@@ -158,7 +190,7 @@ namespace GameServer
                 return;
             states[id] = CanAccept;
             Send(c, EDalrotecMessageId.MSG_QuestAccepted_Response, enOpType.enDELETE, new[] { q });
-            Send(c, EDalrotecMessageId.MSG_QuestCanAcc_Response, enOpType.enINIT, All.Where(d => !Daily(d) && states.GetValueOrDefault(d.Id) == CanAccept));
+            Send(c, EDalrotecMessageId.MSG_QuestCanAcc_Response, enOpType.enINIT, All.Where(d => Main(d) && states.GetValueOrDefault(d.Id) == CanAccept));
         }
     }
 }

@@ -81,5 +81,36 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[3], "PNF_NewFunction"));
             Assert.Contains("rl1/rt0  label  新功能开启：副本。", Harness.Window(s[4], "PNF_NewFunction"));
         }
+
+        const string A = "PAw_Award/Anchor/Window/";
+        const string Goals = A + "lv3/target/sv/ExUIGrid/ExUIDragPanelContents/mission/";
+
+        // G5 achievements: the awards window's achievement tab lists the server's achievements,
+        // those not reached first by id; below its level an award is not taken (its button is
+        // off); at level 5 the tab counts one award, which comes first and is taken: its button
+        // gives way and it goes after the one still to reach.
+        [Fact]
+        public void AchievementIsAwardedOnceItsLevelIsReached()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(DungeonTests.InWorld("ach001", "成就一", "/sys shwin PAw_Award on"),
+                new[] { "click " + A + "lv2/sv/ExUIGrid/2it0", "wait 1", "click " + Goals + "it1/b_ok", "wait 1", "screen" },
+                Chat("/sys level 5"), new[] { "wait 1", "screen", "click " + Goals + "it1/b_ok", "wait 1", "screen" })));
+            string low = Harness.Window(s[0], "PAw_Award");
+            Assert.Contains(Goals + "it1/r_title/rt0  label  初露锋芒", low);
+            Assert.Contains(Goals + "it1/r_tg/rt0  label  等级达到5级", low);
+            Assert.Contains(Goals + "it1/o_ic_1/l1  label  500", low);
+            Assert.Contains(Goals + "it1/b_ok  button  领取", low);
+            Assert.Contains(Goals + "it2/r_title/rt0  label  小有所成", low);
+            Assert.DoesNotContain(A + "lv2/sv/ExUIGrid/2it0/l1", low);
+            string reached = Harness.Window(s[1], "PAw_Award");
+            Assert.Contains(A + "lv2/sv/ExUIGrid/2it0/l1  label  1", reached);
+            Assert.Contains(Goals + "it1/r_title/rt0  label  初露锋芒", reached);
+            string taken = Harness.Window(s[2], "PAw_Award");
+            Assert.Contains(Goals + "it1/r_title/rt0  label  小有所成", taken);
+            Assert.Contains(Goals + "it2/r_title/rt0  label  初露锋芒", taken);
+            Assert.DoesNotContain(Goals + "it2/b_ok", taken);
+            Assert.DoesNotContain(A + "lv2/sv/ExUIGrid/2it0/l1", taken);
+        }
     }
 }
