@@ -26,8 +26,7 @@ namespace GameServer
                 return;
             List<Character> list = new List<Character>();
             if (sLeaves.TryGetValue(type, out string leaf))
-                list = Accounts.All.SelectMany(a => a.Characters).Where(ch => ch.Shard == c.Character.Shard)
-                    .OrderByDescending(ch => ch.Info.GetValueOrDefault(leaf)).ThenBy(ch => ch.Id).ToList();
+                list = Ranked(c.Character, leaf);
             int mine = list.IndexOf(c.Character), begin = System.Math.Max(0, mine - Peers);
             List<Character> top = list.Take(Top).ToList(), peers = mine < 0 ? new List<Character>() : list.Skip(begin).Take(2 * Peers + 1).ToList();
             c.SendGeneric("RANK:LIST", w =>
@@ -43,6 +42,19 @@ namespace GameServer
                 w.U32((uint)begin);
                 Nodes(w, peers, leaf);
             });
+        }
+
+        /// <summary>The characters of ch's shard, highest value of the leaf first.</summary>
+        static List<Character> Ranked(Character ch, string leaf)
+        {
+            return Accounts.All.SelectMany(a => a.Characters).Where(o => o.Shard == ch.Shard)
+                .OrderByDescending(o => o.Info.GetValueOrDefault(leaf)).ThenBy(o => o.Id).ToList();
+        }
+
+        /// <summary>The character's place (from 1) on its shard by the leaf; 0 while its value is 0.</summary>
+        public static int Place(Character ch, string leaf)
+        {
+            return ch.Info.GetValueOrDefault(leaf) <= 0 ? 0 : Ranked(ch, leaf).IndexOf(ch) + 1;
         }
 
         static void Nodes(BitWriter w, List<Character> list, string leaf)
