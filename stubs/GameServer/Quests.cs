@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the quests of the settings, each character's quest states (can accept, accepted, can hand in, handed in), sent as the can-accept, accepted, daily and other (achievement...) lists; accepting, handing in (refused while the goal is not reached; the quest's story told), giving up, awarding an other quest whose goal (a level, or a place by battle or PvP score) is reached, and the states that follow the character's level.
+// Stands in for the game's server (game server): the quests of the settings, each character's quest states (can accept, accepted, can hand in, handed in), sent as the can-accept, accepted, daily and other (achievement...) lists; accepting, handing in (refused while the goal is not reached; the quest's story told), giving up, awarding an other quest whose goal (a level, or a place by battle or PvP score) is reached, and the states that follow the character's level and places.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
