@@ -87,6 +87,7 @@ namespace GameServer
             Scenes.Register();
             Fights.Register();
             Sweep.Register();
+            SkyFight.Register();
             Thread thread = new Thread(() =>
             {
                 while (true)

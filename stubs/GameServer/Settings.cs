@@ -89,7 +89,10 @@ namespace GameServer
     /// <summary>
     /// A quest: its id, type (Common.enQuestType), the string keys of its title, description and
     /// goal, its goal (the level to reach), the quest that must be handed in first (0: none), the
-    /// NPC aliases that give and take it, its rewards and whether it may be given up.
+    /// NPC aliases that give and take it, its rewards and whether it may be given up; the string
+    /// keys of what the NPC says when giving it and when taking it, and of the story told when it
+    /// is handed in (none: null). A battle or PvP rank quest's goal is a place (Rank) on its shard
+    /// by battle or PvP score instead of the level.
     /// </summary>
     public class QuestDef
     {
@@ -104,6 +107,10 @@ namespace GameServer
         public uint NpcCommit { get; set; }
         public StartingItem[] Rewards { get; set; }
         public bool MayGiveup { get; set; }
+        public string DlgAccept { get; set; }
+        public string DlgCommit { get; set; }
+        public string Story { get; set; }
+        public int Rank { get; set; }
     }
 
     /// <summary>A monster of a scene: its sheet, where it stands (millimetres), its hit points, attack and respawn time.</summary>
@@ -303,6 +310,8 @@ namespace GameServer
         public QuestDef[] Quests { get; set; }
         /// <summary>The seconds a run of each dungeon (by sheet name) lasts before it fails.</summary>
         public Dictionary<string, int> DungeonSeconds { get; set; }
+        /// <summary>The seconds a sky fight lasts.</summary>
+        public int SkyFightSeconds { get; set; }
         /// <summary>The monsters of the scenes.</summary>
         public MonsterSpawn[] Monsters { get; set; }
         /// <summary>The NPCs of the scenes.</summary>

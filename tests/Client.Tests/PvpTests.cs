@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
 using static Client.Tests.LoginTests;
@@ -10,15 +11,16 @@ namespace Client.Tests
         const string Ask = "click " + W + "lv2/b_baoming";
 
         // G2: the arena shows the user, its score, rank and times; asking for a match turns the
-        // button to cancel; a second character asking too is matched with the first, and when the
-        // first cancels, the second stays asking (the server puts it back in the queue) until it
-        // cancels itself; the rank button shows the PvP rank list.
+        // button to cancel (已开始匹配); a second character asking too is matched with the first, and
+        // when the first cancels (已取消匹配), the second is told 对方拒绝进入 and stays asking (the
+        // server puts it back in the queue) until it cancels itself; the rank button shows the PvP
+        // rank list.
         [Fact]
         public void MatchIsAskedWithASecondCharacterAndCancelled()
         {
             using Harness h = new Harness().StartServer();
             Task<string> beside = h.PlayBeside(Join(DungeonTests.InWorld("pvp002", "竞技二", "/sys shwin PAl_Athletics on"),
-                new[] { "wait 4", Ask, "wait 1", "screen", "wait 8", "screen", Ask, "wait 1", "screen" }));
+                new[] { "wait 4", Ask, "wait 1", "screen" }, Enumerable.Repeat(new[] { "wait 1", "screen" }, 8).SelectMany(w => w).ToArray(), new[] { Ask, "wait 1", "screen" }));
             string[] s = Screens(h.Play(Join(DungeonTests.InWorld("pvp001", "竞技一", "/sys shwin PAl_Athletics on"),
                 new[] { "screen", Ask, "wait 1", "screen", "wait 8", Ask, "wait 1", "screen", "click " + W + "b_paihang", "wait 1", "screen" })));
             string[] b = Screens(beside.Result);
@@ -29,13 +31,97 @@ namespace Client.Tests
             Assert.Contains(W + "lv1/rl4/rt0  label  0/", first);
             Assert.Contains(W + "lv2/b_baoming  button  申请匹配", first);
             Assert.Contains(W + "lv2/b_baoming  button  取消匹配", s[1]);
+            Assert.Contains("已开始匹配", Harness.Window(s[1], "PBB_BulletinBoard"));
             Assert.Contains(W + "lv2/b_baoming  button  申请匹配", s[2]);
+            Assert.Contains("已取消匹配", Harness.Window(s[2], "PBB_BulletinBoard"));
             Assert.Contains(W + "lv2/b_baoming  button  取消匹配", b[0]);
-            Assert.Contains(W + "lv2/b_baoming  button  取消匹配", b[1]);
-            Assert.Contains(W + "lv2/b_baoming  button  申请匹配", b[2]);
+            Assert.Contains(b.Skip(1).Take(8), o => Harness.Window(o, "PBB_BulletinBoard")?.Contains("对方拒绝进入") == true);
+            Assert.Contains(W + "lv2/b_baoming  button  取消匹配", b[8]);
+            Assert.Contains(W + "lv2/b_baoming  button  申请匹配", b[9]);
             string charts = Harness.Window(s[3], "PCh_charts");
             Assert.Contains("竞技一", charts);
             Assert.Contains("竞技二", charts);
+        }
+
+        const string Details = "PAT_Activitydetails/Anchor/Window/lv1/b3";
+        const string Rank = "PLC_LuanWuCangQiong/Anchor/Window/lv0/";
+        const string Result = "PCC_CangQiongCalculate/Anchor/Window/";
+
+        // The sky fight, the second row of the team activities, joined and confirmed.
+        static readonly string[] JoinSkyFight = Join(Chat("/sys shwin PAT_Activity on"), new[]
+        {
+            "click PAT_Activity/Anchor/Window/lv1/t_jigcai", "wait 1", "click PAT_Activity/Anchor/Window/jingcai/type/sv/ExUIGrid/3item", "wait 1",
+            "click PAT_Activity/Anchor/Window/jingcai/athletic/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it2/b2", "wait 1",
+            "click " + Details, "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen",
+        });
+
+        // G2 sky fight: one who joins 苍穹乱斗 waits (报名成功, the button cancels) until a second of the
+        // shard joins; both are then in its field, with the kill rank (PLC_LuanWuCangQiong, opened
+        // from chat) listing them; when its time is out each gets the result by rank
+        // (PCC_CangQiongCalculate: exp 200 for the first, 100 for the second, honour 20), and its
+        // button leaves the field.
+        [Fact]
+        public void SkyFightRanksItsFightersAndRewardsThemWhenItsTimeIsOut()
+        {
+            using Harness h = new Harness().StartServer();
+            Task<string> beside = h.PlayBeside(Join(DungeonTests.InWorld("sky002", "苍穹二"), new[] { "wait 3" }, JoinSkyFight, new[] { "wait 15", "screen" }));
+            string[] s = Screens(h.Play(Join(DungeonTests.InWorld("sky001", "苍穹一", "/sys shwin PLC_LuanWuCangQiong on"), JoinSkyFight,
+                new[] { "wait 8", "screen", "wait 10", "screen", "click " + Result + "lv1/b_enter", "wait 1", "screen" })));
+            string[] b = Screens(beside.Result);
+            Assert.Contains("报名成功", Harness.Window(s[0], "PBB_BulletinBoard"));
+            Assert.Contains(Details + "  button  取消报名", s[0]);
+            Assert.DoesNotContain(Rank + "player_self/rl1", Harness.Window(s[0], "PLC_LuanWuCangQiong"));
+            string rank = Harness.Window(s[1], "PLC_LuanWuCangQiong");
+            Assert.Contains(Rank + "player_self/rl1/rt0  label  苍穹一", rank);
+            Assert.Contains(Rank + "player1/rl1/rt0  label  苍穹一", rank);
+            Assert.Contains(Rank + "player2/l1  label  2", rank);
+            Assert.Contains(Rank + "player2/rl1/rt0  label  苍穹二", rank);
+            Assert.Contains(Rank + "player2/rl2/rt0  label  0", rank);
+            Assert.Contains(Details + "  button  参加", s[1]);
+            string result = Harness.Window(s[2], "PCC_CangQiongCalculate");
+            Assert.Contains(Result + "lv2/player_self/rl5/rt1  label  x200", result);
+            Assert.Contains(Result + "lv2/player_self/rl5/rt3  label  x20", result);
+            Assert.Contains(Result + "lv2/player2/rl1/rt0  label  苍穹二", result);
+            Assert.Contains(Result + "lv2/player2/rl5/rt1  label  x100", result);
+            Assert.Null(Harness.Window(s[3], "PCC_CangQiongCalculate"));
+            string other = Harness.Window(b[1], "PCC_CangQiongCalculate");
+            Assert.Contains(Result + "lv2/player_self/l1  label  2", other);
+            Assert.Contains(Result + "lv2/player_self/rl1/rt0  label  苍穹二", other);
+        }
+
+        const string News = "PAs_NewServerActivity/Anchor/Window/";
+        const string Rows = "/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/";
+
+        // G2 rank rewards: the new server's battle rank page shows the user's profession, battle
+        // score and rank, and its reward for the first place of the shard, which the lone
+        // character holds: the tab counts it and it is taken (its button gives way). The PvP rank
+        // page's reward is not reached with a PvP score of 0 (its button takes nothing), and its
+        // query opens the PvP rank list.
+        [Fact]
+        public void RankRewardsAreTakenByTheirPlace()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(DungeonTests.InWorld("nsa001", "新服一", "/sys shwin PAs_NewServerActivity on"), new[]
+            {
+                "click " + News + "item2", "wait 1", "screen", "click " + News + "r2" + Rows + "b_ok", "wait 1", "screen",
+                "click " + News + "item3", "wait 1", "click " + News + "r3" + Rows + "b_ok", "wait 1", "screen", "click " + News + "r3/b_query", "wait 1", "screen",
+            })));
+            string fight = Harness.Window(s[0], "PAs_NewServerActivity");
+            Assert.Contains(News + "item2/prompt/l1  label  1", fight);
+            Assert.Contains(News + "r2/l1  label  仙医", fight);
+            Assert.Contains(News + "r2/l3  label  未上榜", fight);
+            Assert.Contains(News + "r2" + Rows + "l1/rt0  label  战力排名第1名", fight);
+            Assert.Contains(News + "r2" + Rows + "it1/l_num  label  ×2000", fight);
+            Assert.Contains(News + "r2" + Rows + "b_ok  button  领取", fight);
+            Assert.DoesNotContain(News + "r2" + Rows + "b_ok", Harness.Window(s[1], "PAs_NewServerActivity"));
+            string pvp = Harness.Window(s[2], "PAs_NewServerActivity");
+            Assert.Contains(News + "r3/l2  label  0", pvp);
+            Assert.Contains(News + "r3" + Rows + "l1/rt0  label  竞技排名第1名", pvp);
+            Assert.Contains(News + "r3" + Rows + "b_ok  button  领取", pvp);
+            Assert.DoesNotContain(News + "item3/prompt/l1", pvp);
+            string charts = Harness.Window(s[3], "PCh_charts");
+            Assert.Contains("list_acc/it1/rl2/rt0  label  新服一", charts);
+            Assert.Contains("PCh_charts/l1  label  当前排名：1", charts);
         }
     }
 }
