@@ -292,6 +292,7 @@ public class GameUIManager : MonoBehaviour
         FenteDex.RealSingleton<ClientEventManager>.GetInstance().AddProcessFunction(GameEventID.GEESCEntity, OnESCCloseWindow);
         FenteDex.RealSingleton<ClientEventManager>.GetInstance().AddProcessFunction(GameEventID.GEUIShowMenuPanel, OnShowChatMenu);
         NGUIExTools.getDynString = T3StringManager.StringManagerClient.instance().getDynString;
+        ExUIRichCommon.RichEventClickHandler = OnRichEventClick;
 
         if (iStreaming)
         {
@@ -2311,6 +2312,14 @@ public class GameUIManager : MonoBehaviour
             args.Add(effectInfo.mName);
             instance.ShowWindow("PSE_SpecialEffects", true, args);
         }
+    }
+
+    // A link of a rich label raises the client event of its number, with the link's parameters.
+    void OnRichEventClick(int eventID, List<string> param)
+    {
+        ClientEvent ce = FenteDex.RealSingleton<ClientEventManager>.GetInstance().AddEvent((GameEventID)eventID);
+        foreach (string p in param)
+            ce.AddParameter(p);
     }
 
     void OnShowChatMenu(ClientEvent ce)

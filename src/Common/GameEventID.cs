@@ -1,5 +1,8 @@
 namespace Common
 {
+    // Links and configs raise events by number (ExUIRichCommon.RichEventClickHandler, UseItemManager,
+    // activity keys): GEUIFindPath 28 (a quest's NPC), GEUIShowMenuPanel 29 (a name), GEREQUIREITEMINFO
+    // 42 (an item), GEUIOPEN 254 (a window), GEUIShowPVPReward 325 (the PvP rank's rewards).
     public enum GameEventID
     {
         CECombatHitsChanged,
@@ -30,8 +33,8 @@ namespace Common
         GECHANGESHOWFPS,
         GECQKillRank,
         GECallPetSuccess,
-        GECancelForJoinSuccess,
-        GEChangeJob,
+        GEUIFindPath,
+        GEUIShowMenuPanel,
         GEChangeNameResponse,
         GEChangeSelectedServer,
         GEChangeTrack,
@@ -44,7 +47,7 @@ namespace Common
         GEClickEquipShowGem,
         GEClickFashionItem,
         GEClickHonorEquipment,
-        GEClickPetBook,
+        GEREQUIREITEMINFO,
         GEClosePlayerMenu,
         GEComposeGemSelect,
         GEComposeSuccess,
@@ -196,7 +199,7 @@ namespace Common
         GEQuestCommitNB,
         GEQuickJoin,
         GERECEIVEPVPRANK,
-        GEREQUIREITEMINFO,
+        GEClickPetBook,
         GEReGetLoginNotice,
         GERechargeMissionStateChange,
         GERecoverMedicinePriceChanged,
@@ -248,7 +251,7 @@ namespace Common
         GEUIEXPRESSION,
         GEUIEntityDeath,
         GEUIFBInfo,
-        GEUIFindPath,
+        GECancelForJoinSuccess,
         GEUIFreshUserHead,
         GEUIGOTOPICKQUEST,
         GEUIHeadBarOk,
@@ -263,9 +266,9 @@ namespace Common
         GEUIPromptMsgShow,
         GEUIRECEIVESHOPNAME,
         GEUIRankChanged,
-        GEUIShowMenuPanel,
+        GEChangeJob,
         GEUIShowMsgText,
-        GEUIShowPVPReward,
+        enLoadCfgErr,
         GEUITeamApplyerChanged,
         GEUITeamIdentityChanged,
         GEUITeamMemberChanged,
@@ -313,7 +316,7 @@ namespace Common
         enGEItemSlotUpdate,
         enGEItemSwap,
         enGEItemUnEquip,
-        enLoadCfgErr,
+        GEUIShowPVPReward = 325,
         GEIdCount
     }
 }

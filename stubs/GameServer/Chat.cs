@@ -37,7 +37,8 @@ namespace GameServer
         /// <summary>
         /// A world line goes to every character in the world, a team line to the sender's team, a
         /// group line to the sender's group; a line of another speakable channel goes back to its
-        /// sender alone. The sender's id is its role id in the high bits, as the client reads it.
+        /// sender alone. The sender's id is its role id in the high bits, as the client reads it; its team's
+        /// id goes with it (ushort.MaxValue for none), for the name link's menu to apply to that team.
         /// </summary>
         static void Say(GameConnection c, MemoryStream pb)
         {
@@ -50,6 +51,7 @@ namespace GameServer
                 chat_channel = request.chat_channel,
                 sender_id = (ulong)ch.Id << 24,
                 sender_name = ch.Name,
+                team_id = Teams.Of(ch.Id)?.Id ?? ushort.MaxValue,
                 chat_content = new PBStr { original_str = request.chat_content },
             };
             bool world = request.chat_channel == (uint)TChatChannel.universe;

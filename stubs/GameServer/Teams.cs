@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): keeps the teams (three slots, a leader) and the invitations; answers invite, join, decline, leave, kick, set leader and dismiss with the team's slots.
+// Stands in for the game's server (game server): keeps the teams (three slots, a leader, an id, twenty applicant slots) and the invitations; answers invite, join, decline, apply, accept or decline an applicant, leave, kick, set leader and dismiss with the team's slots.
 using System.Collections.Generic;
 using System.Linq;
 using ZentaRix;
@@ -7,14 +7,17 @@ namespace GameServer
 {
     public static class Teams
     {
-        const int Size = 3;
-        const byte MemberBasic = 0, ClearMember = 3, Flag = 6, Invite = 7;
+        const int Size = 3, Applyers = 20;
+        const byte MemberBasic = 0, ClearMember = 3, ApplyerBasic = 4, ClearApplyer = 5, Flag = 6, Invite = 7;
+        static ushort sLastId;
 
         /// <summary>A team: the character ids in its slots (0 is empty) and the leader's slot.</summary>
         public class Team
         {
             public readonly uint[] Slots = new uint[Size];
             public int Leader;
+            public readonly ushort Id = ++sLastId;
+            public readonly uint[] Applying = new uint[Applyers];
             public IEnumerable<uint> Members { get { return Slots.Where(id => id != 0); } }
         }
 
@@ -26,6 +29,9 @@ namespace GameServer
         {
             GameConnection.OnGeneric("TEAM:TEAM_JOIN_PROPOSALEX", Propose);
             GameConnection.OnGeneric("TEAM:JOIN", Join);
+            GameConnection.OnGeneric("TEAM:TEAM_APPLYEX", Apply);
+            GameConnection.OnGeneric("TEAM:APPLY_ACCEPT", (c, r) => Applyer(c, r.U32(), true));
+            GameConnection.OnGeneric("TEAM:APPLY_DECLINE", (c, r) => Applyer(c, r.U32(), false));
             GameConnection.OnGeneric("TEAM:JOIN_PROPOSAL_DECLINE", (c, r) => sInvites.Remove(c.Character?.Id ?? 0));
             GameConnection.OnGeneric("TEAM:LEAVE", (c, r) => { if (c.Character != null) Leave(c.Character.Id); });
             GameConnection.OnGeneric("TEAM:DISMISS", Dismiss);
@@ -57,20 +63,23 @@ namespace GameServer
                 Send(to, Flag, w => { w.Bool(true); w.U8((byte)t.Leader); });
                 for (int i = 0; i < Size; ++i)
                 {
-                    Character ch = t.Slots[i] == 0 ? null : Accounts.All.SelectMany(a => a.Characters).First(x => x.Id == t.Slots[i]);
-                    if (ch != null)
-                        Send(to, MemberBasic, w =>
-                        {
-                            w.U8((byte)i);
-                            w.U64((ulong)ch.Id << 24);
-                            w.String(ch.Name);
-                            w.U32(ch.Level);
-                            w.U32((uint)ch.Info.GetValueOrDefault("HONOR"));
-                            w.U8(ch.Role);
-                            w.U8(ch.Sex);
-                        });
+                    uint id = t.Slots[i];
+                    if (id != 0)
+                        Send(to, MemberBasic, w => { w.U8((byte)i); Basic(w, id); });
                 }
             }
+        }
+
+        /// <summary>A character's data in a team slot: full id, name, level, honour, role and sex.</summary>
+        static void Basic(BitWriter w, uint id)
+        {
+            Character ch = Accounts.All.SelectMany(a => a.Characters).First(x => x.Id == id);
+            w.U64((ulong)ch.Id << 24);
+            w.String(ch.Name);
+            w.U32(ch.Level);
+            w.U32((uint)ch.Info.GetValueOrDefault("HONOR"));
+            w.U8(ch.Role);
+            w.U8(ch.Sex);
         }
 
         /// <summary>
@@ -111,15 +120,67 @@ namespace GameServer
             uint me = c.Character?.Id ?? 0;
             if (!sInvites.Remove(me, out Team t) || Of(me) != null || !t.Members.Any())
                 return;
+            if (!Take(t, me))
+                c.SendMsgKey("TEAM_FULL");
+        }
+
+        /// <summary>The character takes a free slot of the team, if there is one.</summary>
+        static bool Take(Team t, uint id)
+        {
             int free = System.Array.IndexOf(t.Slots, 0u);
             if (free < 0)
-            {
-                c.SendMsgKey("TEAM_FULL");
-                return;
-            }
-            t.Slots[free] = me;
-            sTeams[me] = t;
+                return false;
+            t.Slots[free] = id;
+            sTeams[id] = t;
             Flags(t);
+            return true;
+        }
+
+        /// <summary>
+        /// An application to the team of the character of the full id, from one in no team, to a
+        /// team that is not full: it waits in a free applicant slot, which the team's leader sees.
+        /// </summary>
+        static void Apply(GameConnection c, BitReader r)
+        {
+            Team t = Of((uint)(r.U64() >> 24));
+            if (c.Character == null)
+                return;
+            uint me = c.Character.Id;
+            int free = t == null ? -1 : System.Array.IndexOf(t.Applying, 0u);
+            if (Of(me) != null)
+                c.SendMsgKey("TEAM_SELF_IN_TEAM");
+            else if (t == null || !t.Members.Any())
+                c.SendMsgKey("TEAM_NOT_EXIST");
+            else if (t.Members.Count() >= Size || free < 0)
+                c.SendMsgKey("TEAM_FULL");
+            else
+            {
+                if (!t.Applying.Contains(me))
+                {
+                    t.Applying[free] = me;
+                    Send(t.Slots[t.Leader], ApplyerBasic, w => { w.U8((byte)free); Basic(w, me); });
+                }
+                c.SendMsgKey("TEAM_APPLY_SENT");
+            }
+        }
+
+        /// <summary>The leader accepts (while the team has room) or declines the applicant of a slot, which empties.</summary>
+        static void Applyer(GameConnection c, uint slot, bool accept)
+        {
+            Team t = Of(c.Character?.Id ?? 0);
+            if (t == null || t.Slots[t.Leader] != c.Character.Id || slot >= Applyers || t.Applying[slot] == 0)
+                return;
+            uint id = t.Applying[slot];
+            t.Applying[slot] = 0;
+            Send(c.Character.Id, ClearApplyer, w => w.U32(slot));
+            if (!accept)
+                return;
+            if (Session(id) == null)
+                c.SendMsgKey("FRIEND_OFFLINE");
+            else if (Of(id) != null)
+                c.SendMsgKey("TEAM_OTHER_IN_TEAM");
+            else if (!Take(t, id))
+                c.SendMsgKey("TEAM_FULL");
         }
 
         /// <summary>The character leaves its team (its slot cleared for the others); a leader's slot passes to the next member.</summary>

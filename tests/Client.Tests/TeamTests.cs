@@ -63,6 +63,36 @@ namespace Client.Tests
             c.Wait();
         }
 
+        // C3 apply and accept through a name link: 乙 (id 1) invites 甲, who declines, so 乙 leads a team
+        // of one; 乙's world line carries its team; 甲 clicks 乙's name in the chat window, and the
+        // player menu's team entry applies to that team. 乙's applicants tab lists 甲, and accepting
+        // puts 甲 in the team. 甲, in it, applying again is refused.
+        [Fact]
+        public void AnApplicantFromAChatNameLinkIsAccepted()
+        {
+            const string Link = "click PC2_Chat/Anchor/Window/sv1/ExUIGrid/duifang(Clone)/l1/rt1";
+            const string Apply = "click FM_FunctionMenu/Anchor/Window/b_help/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it4";
+            using Harness h = new Harness().StartServer();
+            Task<string> b = h.PlayBeside(Join(After(0, "tpb01", "申请乙"), Chat("/sys shwin PFR_Frinends on"), new[] { "click " + F + "lv0/tabs/t_examin", "wait 12" },
+                Invite(2), new[] { "wait 3" }, OpenChat, Chat("组队打副本"), new[] { "wait 15" }, Chat("/sys shwin PTM_Team on"),
+                new[] { "click PTM_Team/Anchor/Window/lv0/tabs/t_examin", "wait 1", "screen", "click PTM_Team/Anchor/Window/examin/b_accept", "wait 2",
+                    "click PTM_Team/Anchor/Window/lv0/tabs/t_list", "wait 1", "screen", "wait 25" }));
+            string[] a = Screens(h.Play(Join(After(8, "tpa01", "申请甲"), new[] { "wait 8", "click PAF_Affirm/Anchor/Window/b3", "wait 5",
+                Link, "wait 1", "screen", Apply, "wait 1", "screen", "wait 25" }, OpenChat, Chat("/sys shwin PTM_Team on"),
+                new[] { "screen", Link, "wait 1", Apply, "wait 1", "screen" })));
+            string[] s = Screens(b.Result);
+            Assert.Contains("it4  button  邀请组队", Harness.Window(a[0], "FM_FunctionMenu"));
+            Assert.Contains("已申请入队，请等待队长同意", Harness.Window(a[1], "PBB_BulletinBoard"));
+            string applicants = Harness.Window(s[0], "PTM_Team");
+            Assert.Contains("lv0/tabs/l1  label  1", applicants);
+            Assert.Contains("examin/sv2/ExUIGrid/it1/l1/rt0  label  申请甲", applicants);
+            Assert.Contains("examin/sv2/ExUIGrid/it1/l4  label  仙医", applicants);
+            Assert.Equal(new[] { "申请乙", "申请甲" }, Names(Harness.Window(s[1], "PTM_Team")));
+            Assert.DoesNotContain("lv0/tabs/l1", Harness.Window(s[1], "PTM_Team"));
+            Assert.Equal(new[] { "申请乙", "申请甲" }, Names(Harness.Window(a[2], "PTM_Team")));
+            Assert.Contains("你已在队伍中", Harness.Window(a[3], "PBB_BulletinBoard"));
+        }
+
         static string[] Names(string window)
         {
             return window.Split('\n').Where(l => l.Contains("/l1/rt0  label  ")).Select(l => l.Substring(l.IndexOf("label  ") + 7).Trim()).ToArray();
