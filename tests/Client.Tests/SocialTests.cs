@@ -61,9 +61,10 @@ namespace Client.Tests
             Assert.Contains("l_name/rt0  label  1级攻击宝石", Harness.Window(s[1], "PEQ_Equip"));
         }
 
-        // C1 horn: 社交04 gets two horns (GM item), opens a horn's tooltip from the bag, then the horn
-        // window: an empty text is not sent (the horns stay two); a text uses one horn and shows at
-        // the top as 社交04's line; 社交05, playing beside, gets it in its chat window and HUD strip.
+        // C1 horn: 社交04 gets two horns (GM item), opens a horn's tooltip from the bag, whose use
+        // button opens the horn window (the item-use config's event): an empty text is not sent (the
+        // horns stay two); a text uses one horn and shows at the top as 社交04's line; 社交05, playing
+        // beside, gets it in its chat window and HUD strip.
         [Fact]
         public void AHornLineReachesEveryoneAndAnEmptyOneIsNotSent()
         {
@@ -72,8 +73,8 @@ namespace Client.Tests
             using Harness h = new Harness().StartServer();
             Task<string> b = h.PlayBeside(InChat("soc05", new[] { "wait 22", "screen" }));
             string[] s = LoginTests.Screens(h.Play(InChat("soc04", LoginTests.Chat("/sys item h_lb_001_01.sitem 2"), LoginTests.Chat("/sys shwin PEQ_Equip on"),
-                new[] { "click " + Bag + "b1", "wait 1" }, LoginTests.Chat("/sys shwin PHE_HornEnter on"),
-                new[] { "click " + H + "b2", "wait 1", "screen", "type " + H + "Input/ss1 大家好", "click " + H + "b2", "wait 1", "screen" })));
+                new[] { "click " + Bag + "b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1",
+                "click " + H + "b2", "wait 1", "screen", "type " + H + "Input/ss1 大家好", "click " + H + "b2", "wait 1", "screen" })));
             Assert.Contains(Bag + "l_name/rt0  label  小喇叭", s[0]);
             Assert.Contains(Bag + "l_num  label  ×2", s[0]);
             Assert.Contains(H + "b2  button", Harness.Window(s[0], "PHE_HornEnter"));
