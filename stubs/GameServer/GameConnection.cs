@@ -77,6 +77,7 @@ namespace GameServer
             Friends.Register();
             Teams.Register();
             Groups.Register();
+            GroupBoss.Register();
             Ranks.Register();
             Activities.Register();
             Dungeons.Register();

@@ -251,6 +251,8 @@ namespace GameServer
         public int FriendLimit { get; set; }
         /// <summary>The energy that a friend's gift brings.</summary>
         public int FriendEnergy { get; set; }
+        /// <summary>What opening the group boss takes from the group's capital.</summary>
+        public int GroupBossCost { get; set; }
 
         /// <summary>The missions that reward a character once.</summary>
         public MissionInfo[] Missions { get; set; }

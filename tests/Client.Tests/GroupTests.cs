@@ -17,6 +17,36 @@ namespace Client.Tests
                 new[] { "type " + C + "lv2/Input " + name, "click " + C + "lv1/b1", "wait 1", "screen", "click PAF_Affirm/Anchor/Window/b2", "wait 2" });
         }
 
+        // C4 boss: the group window's activity page lists the group boss (the sheet's group tab); its
+        // details' join opens the boss window with the cost (settings) against the group's capital;
+        // the leader's open is refused while the capital falls short; after a donation of 500 it
+        // opens (the button turns to enter); entering counts the activity's time.
+        [Fact]
+        public void TheLeaderOpensTheGroupBossWithTheGroupsCapital()
+        {
+            const string A = G + "activity/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/", B = "PGM_GroupBoss/Anchor/Window/";
+            const string D = "PGD_GroupDonate/Anchor/Window/lv0/";
+            string[] boss = { "click " + G + "lv0/tabs/t_activity", "wait 1", "click " + A + "b2", "wait 1", "screen", "click PAT_Activitydetails/Anchor/Window/lv1/b3", "wait 1", "screen" };
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(TeamTests.After(0, "gbs01", "首领甲"), Create("青云门"), boss, new[] { "click " + B + "lv0/b1", "wait 1", "screen",
+                "click " + B + "bquit", "click " + G + "lv0/tabs/t_massage", "wait 1", "click " + G + "massage/b_donate", "wait 1", "type " + D + "Input/ss1 500",
+                "click " + D + "b3", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1" }, boss, new[] { "click " + B + "lv0/b1", "wait 1", "screen",
+                "click " + B + "lv0/b1", "wait 1", "click " + B + "bquit", "click " + G + "lv0/tabs/t_massage", "click " + G + "lv0/tabs/t_activity", "wait 1", "screen" })));
+            Assert.Contains(A + "l1  label  帮会首领", Harness.Window(s[1], "PGR_Group"));
+            Assert.Contains(A + "rl1/rt0  label  0/1", Harness.Window(s[1], "PGR_Group"));
+            Assert.Contains("lv0/$l4  label  帮会首领", Harness.Window(s[1], "PAT_Activitydetails"));
+            string closed = Harness.Window(s[2], "PGM_GroupBoss");
+            Assert.Contains(B + "lv0/b1  button  开启", closed);
+            Assert.Contains(B + "lv1/rl1/rt0  label  500", closed);
+            Assert.Contains(B + "lv1/rl2/rt0  label  0", closed);
+            Assert.Contains("帮会资金不足，无法开启首领", Harness.Window(s[3], "PBB_BulletinBoard"));
+            Assert.Contains(B + "lv1/rl2/rt0  label  500", Harness.Window(s[5], "PGM_GroupBoss"));
+            string open = Harness.Window(s[6], "PGM_GroupBoss");
+            Assert.Contains(B + "lv0/b1  button  进入", open);
+            Assert.DoesNotContain("lv1/rl1", open);
+            Assert.Contains(A + "rl1/rt0  label  1/1", Harness.Window(s[7], "PGR_Group"));
+        }
+
         // C4: 甲 creates 青云门 for 10000 money; the group window opens on its information (甲 leads it,
         // one member of fifty); 甲 changes the notice, donates 500 money (the group's capital and 甲's
         // contribution show it), then the members tab lists 甲 as leader, online; a line on the chat
