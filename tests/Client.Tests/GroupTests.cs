@@ -57,7 +57,7 @@ namespace Client.Tests
         {
             const string D = "PGD_GroupDonate/Anchor/Window/lv0/", S = "PGS_GroupSetup/Anchor/Window/";
             using Harness h = new Harness().StartServer();
-            Task<string> b = h.PlayBeside(Join(TeamTests.After(0, "grb01", "帮会乙"), new[] { "wait 14" }, Create("青云门"), new[] { "screen" }));
+            Task<string> b = h.PlayBeside(Join(TeamTests.After(0, "grb01", "帮会乙"), new[] { "wait 20" }, Create("青云门"), new[] { "screen" }));
             string[] s = Screens(h.Play(Join(TeamTests.After(0, "gra01", "帮会甲"), Create("青云门"), new[]
             {
                 "screen", "type " + G + "massage/Input/ss1 每晚八点集合", "click " + G + "massage/b1", "wait 1", "screen",
