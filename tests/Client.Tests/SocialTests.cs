@@ -88,6 +88,29 @@ namespace Client.Tests
             Assert.Contains("rl1/rt1  label  社交04", Harness.Window(other, "PCh_Chat"));
         }
 
+        // C1 item link: 社交07 shows a horn from its bag's tooltip (展示), which puts the horn's place in
+        // the chat input; the line sent carries the horn as a link (event 42 with the owner and the
+        // place); 社交06 clicks it in its chat window and sees the horn's tooltip, without buttons.
+        [Fact]
+        public void AnItemShownInChatOpensItsTooltipForAnother()
+        {
+            const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/it1/";
+            const string Tip = "PTi_Tips/Anchor/Window/it0/";
+            using Harness h = new Harness().StartServer();
+            Task<string> b = h.PlayBeside(InChat("soc07", LoginTests.Chat("/sys item h_lb_001_01.sitem 2"), LoginTests.Chat("/sys shwin PEQ_Equip on"),
+                new[] { "click " + Bag + "b1", "wait 1", "screen", "click " + C + "bquit", "wait 1", "click " + Tip + "button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it3", "wait 1",
+                    "screen", "click " + C + "lv0/b_send", "wait 20" }));
+            string[] s = LoginTests.Screens(h.Play(InChat("soc06", new[] { "wait 14", "screen", "click " + C + "sv1/ExUIGrid/duifang(Clone)/rl1/rt0", "wait 2", "screen" })));
+            string[] other = LoginTests.Screens(b.Result);
+            Assert.Contains(Tip + "button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it3  button  展示", Harness.Window(other[0], "PTi_Tips"));
+            Assert.Matches("Input/ss1  input  \"\\$\\d{6}\"", Harness.Window(other[1], "PC2_Chat"));
+            Assert.Contains("duifang(Clone)/rl1/rt0  label  【小喇叭】", Harness.Window(s[0], "PC2_Chat"));
+            Assert.Null(Harness.Window(s[0], "PTi_Tips"));
+            string tip = Harness.Window(s[1], "PTi_Tips");
+            Assert.Contains(Tip + "rl1/rt0  label  小喇叭", tip);
+            Assert.DoesNotContain("button/sv", tip);
+        }
+
         // Refusals: a second world line within the speaking interval, a line on the team channel
         // with no team, the deletion of a mail that still holds its attachment.
         [Fact]
