@@ -61,9 +61,10 @@ namespace Client.Tests
             Assert.Contains("l_name/rt0  label  1级攻击宝石", Harness.Window(s[1], "PEQ_Equip"));
         }
 
-        // C1 horn: 社交04 gets two horns (GM item), opens a horn's tooltip from the bag, then the horn
-        // window: an empty text is not sent (the horns stay two); a text uses one horn and shows at
-        // the top as 社交04's line; 社交05, playing beside, gets it in its chat window and HUD strip.
+        // C1 horn: 社交04 gets two horns (GM item), opens a horn's tooltip from the bag, whose use
+        // button opens the horn window (the item-use config's event): an empty text is not sent (the
+        // horns stay two); a text uses one horn and shows at the top as 社交04's line; 社交05, playing
+        // beside, gets it in its chat window and HUD strip.
         [Fact]
         public void AHornLineReachesEveryoneAndAnEmptyOneIsNotSent()
         {
@@ -72,8 +73,8 @@ namespace Client.Tests
             using Harness h = new Harness().StartServer();
             Task<string> b = h.PlayBeside(InChat("soc05", new[] { "wait 22", "screen" }));
             string[] s = LoginTests.Screens(h.Play(InChat("soc04", LoginTests.Chat("/sys item h_lb_001_01.sitem 2"), LoginTests.Chat("/sys shwin PEQ_Equip on"),
-                new[] { "click " + Bag + "b1", "wait 1" }, LoginTests.Chat("/sys shwin PHE_HornEnter on"),
-                new[] { "click " + H + "b2", "wait 1", "screen", "type " + H + "Input/ss1 大家好", "click " + H + "b2", "wait 1", "screen" })));
+                new[] { "click " + Bag + "b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1",
+                "click " + H + "b2", "wait 1", "screen", "type " + H + "Input/ss1 大家好", "click " + H + "b2", "wait 1", "screen" })));
             Assert.Contains(Bag + "l_name/rt0  label  小喇叭", s[0]);
             Assert.Contains(Bag + "l_num  label  ×2", s[0]);
             Assert.Contains(H + "b2  button", Harness.Window(s[0], "PHE_HornEnter"));
@@ -85,6 +86,29 @@ namespace Client.Tests
             string other = LoginTests.Screens(b.Result)[0];
             Assert.Contains("duifang(Clone)/rl1/rt0  label  大家好", Harness.Window(other, "PC2_Chat"));
             Assert.Contains("rl1/rt1  label  社交04", Harness.Window(other, "PCh_Chat"));
+        }
+
+        // C1 item link: 社交07 shows a horn from its bag's tooltip (展示), which puts the horn's place in
+        // the chat input; the line sent carries the horn as a link (event 42 with the owner and the
+        // place); 社交06 clicks it in its chat window and sees the horn's tooltip, without buttons.
+        [Fact]
+        public void AnItemShownInChatOpensItsTooltipForAnother()
+        {
+            const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/it1/";
+            const string Tip = "PTi_Tips/Anchor/Window/it0/";
+            using Harness h = new Harness().StartServer();
+            Task<string> b = h.PlayBeside(InChat("soc07", LoginTests.Chat("/sys item h_lb_001_01.sitem 2"), LoginTests.Chat("/sys shwin PEQ_Equip on"),
+                new[] { "click " + Bag + "b1", "wait 1", "screen", "click " + C + "bquit", "wait 1", "click " + Tip + "button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it3", "wait 1",
+                    "screen", "click " + C + "lv0/b_send", "wait 20" }));
+            string[] s = LoginTests.Screens(h.Play(InChat("soc06", new[] { "wait 14", "screen", "click " + C + "sv1/ExUIGrid/duifang(Clone)/rl1/rt0", "wait 2", "screen" })));
+            string[] other = LoginTests.Screens(b.Result);
+            Assert.Contains(Tip + "button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it3  button  展示", Harness.Window(other[0], "PTi_Tips"));
+            Assert.Matches("Input/ss1  input  \"\\$\\d{6}\"", Harness.Window(other[1], "PC2_Chat"));
+            Assert.Contains("duifang(Clone)/rl1/rt0  label  【小喇叭】", Harness.Window(s[0], "PC2_Chat"));
+            Assert.Null(Harness.Window(s[0], "PTi_Tips"));
+            string tip = Harness.Window(s[1], "PTi_Tips");
+            Assert.Contains(Tip + "rl1/rt0  label  小喇叭", tip);
+            Assert.DoesNotContain("button/sv", tip);
         }
 
         // Refusals: a second world line within the speaking interval, a line on the team channel
