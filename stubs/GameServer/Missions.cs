@@ -52,16 +52,6 @@ namespace GameServer
             return p;
         }
 
-        /// <summary>The 1-based place of the character by a score among the shard's characters that have one; 0 without a score.</summary>
-        static int Place(Character ch, string leaf)
-        {
-            long score = ch.Info.GetValueOrDefault(leaf);
-            if (score <= 0)
-                return 0;
-            return 1 + Accounts.All.SelectMany(a => a.Characters).Count(o => o.Shard == ch.Shard && o != ch
-                && (o.Info.GetValueOrDefault(leaf) > score || (o.Info.GetValueOrDefault(leaf) == score && o.Id < ch.Id)));
-        }
-
         /// <summary>How far the character is: what it did, its level, VIP level or days of login; a rank mission counts its place.</summary>
         static int Count(Character ch, MissionInfo m)
         {
@@ -70,8 +60,8 @@ namespace GameServer
                 case "level": return (int)ch.Level;
                 case "vipLevel": return (int)ch.Info.GetValueOrDefault("VIP_LEVEL");
                 case "login": return sLogins.GetValueOrDefault(ch.Id).Days;
-                case "battleRank": return Place(ch, "BATTLE_SCORE");
-                case "pvpRank": return Place(ch, "PVP_SCORE");
+                case "battleRank": return Ranks.Place(ch, "BATTLE_SCORE");
+                case "pvpRank": return Ranks.Place(ch, "PVP_SCORE");
                 default: return Of(ch, m).Count;
             }
         }
@@ -115,7 +105,7 @@ namespace GameServer
         /// <summary>
         /// The daily tasks not handed in (MSG_Daily_RESPONSE, always the whole list), the VIP rewards
         /// in level order (MSG_QuestVIP_Response) and the others (MSG_QuestOther_Response), whole
-        /// (enINIT) or each one's new state (enMODIFY).
+        /// (enINIT) or each one's new state (enMODIFY); the daily and other lists with the quests' (Quests.Listed).
         /// </summary>
         static void SendAll(GameConnection c, enOpType op)
         {
@@ -134,6 +124,8 @@ namespace GameServer
                 else
                     (type == enQuestType.MISSION_TYPE_VIP ? vip : others).quest_list.Add(Quest(ch, m));
             }
+            daily.quest_list.AddRange(Quests.Listed(ch, true));
+            others.quest_list.AddRange(Quests.Listed(ch, false));
             c.SendProto(EDalrotecMessageId.MSG_Daily_RESPONSE, daily);
             c.SendProto(EDalrotecMessageId.MSG_QuestVIP_Response, vip);
             c.SendProto(EDalrotecMessageId.MSG_QuestOther_Response, others);

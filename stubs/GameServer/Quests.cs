@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the quests of the settings, each character's quest states (can accept, accepted, can hand in, handed in), sent as the can-accept, accepted, daily and other (achievement...) lists; accepting, handing in (refused while the goal is not reached; the quest's story told), giving up, awarding an other quest whose goal (a level, or a place by battle or PvP score) is reached, and the states that follow the character's level and places.
+// Stands in for the game's server (game server): the quests of the settings, each character's quest states (can accept, accepted, can hand in, handed in), sent as the can-accept and accepted lists and, with the missions' (Missions.SendAll), the daily and other (achievement...) lists; accepting, handing in (refused while the goal is not reached; the quest's story told), giving up, awarding an other quest whose goal is reached, and the states that follow the character's level.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -44,23 +44,6 @@ namespace GameServer
             return q.Type >= (uint)enQuestType.MISSION_TYPE_ACHIEVE && q.Type < (uint)enQuestType.MISSION_TYPE_UNKNOWN;
         }
 
-        /// <summary>The leaf that a rank quest ranks by (battle or PvP score), null for the others.</summary>
-        static string RankLeaf(QuestDef q)
-        {
-            return q.Type == (uint)enQuestType.MISSION_TYPE_BATTLE_RANK ? "BATTLE_SCORE" : q.Type == (uint)enQuestType.MISSION_TYPE_PVP_RANK ? "PVP_SCORE" : null;
-        }
-
-        /// <summary>How far the character is: its place for a rank quest (0: none), else its level.</summary>
-        static int Progress(Character ch, QuestDef q)
-        {
-            return RankLeaf(q) != null ? Ranks.Place(ch, RankLeaf(q)) : (int)ch.Level;
-        }
-
-        static bool Reached(Character ch, QuestDef q)
-        {
-            return RankLeaf(q) != null ? Progress(ch, q) > 0 && Progress(ch, q) <= q.Rank : ch.Level >= q.Level;
-        }
-
         /// <summary>The quests of the can-accept and accepted lists.</summary>
         static bool Main(QuestDef q)
         {
@@ -69,8 +52,8 @@ namespace GameServer
 
         /// <summary>
         /// The character's states, brought up to date: a quest whose first quest is handed in is
-        /// offered (a daily or other one runs at once), and a running quest whose goal is reached
-        /// is done (and a done one short of it runs again); an other quest done may be awarded.
+        /// offered (a daily or other one runs at once), and a running quest whose level is reached
+        /// is done (and a done one below it runs again); an other quest done may be awarded.
         /// </summary>
         static Dictionary<uint, uint> States(Character ch)
         {
@@ -81,7 +64,7 @@ namespace GameServer
                 if (!states.ContainsKey(q.Id) && (q.After == 0 || states.GetValueOrDefault(q.After) == HandedIn))
                     states[q.Id] = Main(q) ? CanAccept : Running;
                 if (states.TryGetValue(q.Id, out uint state) && (state == Running || state == Done))
-                    states[q.Id] = Reached(ch, q) ? Done : Running;
+                    states[q.Id] = ch.Level >= q.Level ? Done : Running;
             }
             return states;
         }
@@ -92,7 +75,7 @@ namespace GameServer
             {
                 quest_id = q.Id, quest_state = state, quest_type = q.Type, quest_title = q.Title, quest_desc = q.Desc,
                 npc_accept = q.NpcAccept, npc_commit = q.NpcCommit, may_giveup = q.MayGiveup, dlg_accept = q.DlgAccept ?? string.Empty, dlg_commit = q.DlgCommit ?? string.Empty,
-                goal = new PBGoal { dyn_str = new PBDynStr { str_name = q.Goal }, process_str = RankLeaf(q) != null ? Progress(ch, q) + "/" + q.Rank : System.Math.Min(ch.Level, (uint)q.Level) + "/" + q.Level },
+                goal = new PBGoal { dyn_str = new PBDynStr { str_name = q.Goal }, process_str = System.Math.Min(ch.Level, (uint)q.Level) + "/" + q.Level },
                 award_state = !Other(q) ? 0 : state == Done ? (uint)enOtherAwardState.enCanAward : state == HandedIn ? (uint)enOtherAwardState.enAwarded : 0,
             };
             foreach (StartingItem reward in q.Rewards ?? new StartingItem[0])
@@ -108,7 +91,7 @@ namespace GameServer
             c.SendProto(id, answer);
         }
 
-        /// <summary>The can-accept, accepted, daily and other lists (INIT).</summary>
+        /// <summary>The can-accept and accepted lists (INIT).</summary>
         static void SendAll(GameConnection c)
         {
             if (c.Character == null)
@@ -116,8 +99,14 @@ namespace GameServer
             Dictionary<uint, uint> states = States(c.Character);
             Send(c, EDalrotecMessageId.MSG_QuestCanAcc_Response, enOpType.enINIT, All.Where(q => Main(q) && states.GetValueOrDefault(q.Id) == CanAccept));
             Send(c, EDalrotecMessageId.MSG_QuestAccepted_Response, enOpType.enINIT, All.Where(q => Main(q) && (states.GetValueOrDefault(q.Id) == Running || states.GetValueOrDefault(q.Id) == Done)));
-            Send(c, EDalrotecMessageId.MSG_Daily_RESPONSE, enOpType.enINIT, All.Where(q => Daily(q) && (states.GetValueOrDefault(q.Id) == Running || states.GetValueOrDefault(q.Id) == Done)));
-            Send(c, EDalrotecMessageId.MSG_QuestOther_Response, enOpType.enINIT, All.Where(Other));
+        }
+
+        /// <summary>For the missions, which send the daily and other lists whole: the character's running or done daily quests, or its other quests.</summary>
+        public static IEnumerable<PBQuest> Listed(Character ch, bool daily)
+        {
+            Dictionary<uint, uint> states = States(ch);
+            return All.Where(q => daily ? Daily(q) && (states.GetValueOrDefault(q.Id) == Running || states.GetValueOrDefault(q.Id) == Done) : Other(q))
+                .Select(q => Pb(q, states.GetValueOrDefault(q.Id), ch)).ToList();
         }
 
         /// <summary>
@@ -178,14 +167,8 @@ namespace GameServer
                 return false;
             }
             states[q.Id] = HandedIn;
-            const int Money = (int)FenteDex.T3MoneyType.UNBOUND_MONEY;
             foreach (StartingItem reward in q.Rewards ?? new StartingItem[0])
-            {
-                if (reward.Sheet == "money.sitem")
-                    Items.SetMoney(c, Money, Items.Money(c.Character, Money) + reward.Quantity);
-                else
-                    Items.Give(c, World.SheetId(reward.Sheet), reward.Quantity);
-            }
+                Rewards.Give(c, reward.Sheet, reward.Quantity);
             return true;
         }
 

@@ -91,8 +91,7 @@ namespace GameServer
     /// goal, its goal (the level to reach), the quest that must be handed in first (0: none), the
     /// NPC aliases that give and take it, its rewards and whether it may be given up; the string
     /// keys of what the NPC says when giving it and when taking it, and of the story told when it
-    /// is handed in (none: null). A battle or PvP rank quest's goal is a place (Rank) on its shard
-    /// by battle or PvP score instead of the level.
+    /// is handed in (none: null).
     /// </summary>
     public class QuestDef
     {
@@ -110,7 +109,6 @@ namespace GameServer
         public string DlgAccept { get; set; }
         public string DlgCommit { get; set; }
         public string Story { get; set; }
-        public int Rank { get; set; }
     }
 
     /// <summary>A monster of a scene: its sheet, where it stands (millimetres), its hit points, attack and respawn time.</summary>

@@ -31,7 +31,8 @@ namespace Client.Tests
         }
 
         // A2: the server's daily tasks run until their goal is met (joining an activity), then are
-        // handed in for their reward; both count for the day's liveness, whose chests open at their
+        // handed in for their reward (those that can be handed in listed first: at level 20 the
+        // quests' daily quest too); both count for the day's liveness, whose chests open at their
         // points: one out of reach is refused, a reached one is taken once and shows taken; a new
         // day starts the tasks and the liveness again.
         [Fact]
@@ -42,9 +43,9 @@ namespace Client.Tests
                 Chat("/sys shwin PAT_Activity on"), JoinActivity, new[] { "click PAT_Activity/Anchor/Window/lv1/t_huoyuedu", "wait 1" }, Chest(2), new[] { "screen" },
                 new[] { "click " + Daily + "it1/b_ok", "wait 1" }, Chest(2), new[] { "screen" }, Chest(2), new[] { "screen" }, Chat("/sys day 1"), new[] { "screen" })));
             string daily = Harness.Window(s[0], "PDT_Dailytasks");
-            Assert.Contains(Daily + "it1/r_title/rt0  label  参加一次精彩活动", daily);
-            Assert.Contains(Daily + "it1/r_tg/rt0  label  进度：0/1", daily);
-            Assert.Contains(Daily + "it1/b_ok  button  进行中", daily);
+            Assert.Contains(Daily + "it2/r_title/rt0  label  参加一次精彩活动", daily);
+            Assert.Contains(Daily + "it2/r_tg/rt0  label  进度：0/1", daily);
+            Assert.Contains(Daily + "it2/b_ok  button  进行中", daily);
             Assert.Contains(Daily + "it1/b_ok  button  领取", Harness.Window(s[1], "PDT_Dailytasks"));
             string live = Harness.Window(s[1], "PAT_Activity");
             Assert.Contains(Live + "days/l1  label  30/100", live);

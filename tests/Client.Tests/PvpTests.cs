@@ -93,33 +93,32 @@ namespace Client.Tests
         const string Rows = "/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/";
 
         // G2 rank rewards: the new server's battle rank page shows the user's profession, battle
-        // score and rank, and its reward for the first place of the shard, which the lone
-        // character holds: the tab counts it and it is taken (its button gives way). The PvP rank
-        // page's reward is not reached with a PvP score of 0 (its button takes nothing), and its
-        // query opens the PvP rank list.
+        // score and rank, and its rewards for the first and the first ten places of the shard, both
+        // held by the lone character (the tab counts them; taking one is the activities' new server
+        // test). The PvP rank page's reward is not reached with a PvP score of 0 (its button takes
+        // nothing), and its query opens the PvP rank list.
         [Fact]
         public void RankRewardsAreTakenByTheirPlace()
         {
             using Harness h = new Harness().StartServer();
             string[] s = Screens(h.Play(Join(DungeonTests.InWorld("nsa001", "新服一", "/sys shwin PAs_NewServerActivity on"), new[]
             {
-                "click " + News + "item2", "wait 1", "screen", "click " + News + "r2" + Rows + "b_ok", "wait 1", "screen",
+                "click " + News + "item2", "wait 1", "screen",
                 "click " + News + "item3", "wait 1", "click " + News + "r3" + Rows + "b_ok", "wait 1", "screen", "click " + News + "r3/b_query", "wait 1", "screen",
             })));
             string fight = Harness.Window(s[0], "PAs_NewServerActivity");
-            Assert.Contains(News + "item2/prompt/l1  label  1", fight);
+            Assert.Contains(News + "item2/prompt/l1  label  2", fight);
             Assert.Contains(News + "r2/l1  label  仙医", fight);
             Assert.Contains(News + "r2/l3  label  未上榜", fight);
-            Assert.Contains(News + "r2" + Rows + "l1/rt0  label  战力排名第1名", fight);
-            Assert.Contains(News + "r2" + Rows + "it1/l_num  label  ×2000", fight);
+            Assert.Contains(News + "r2" + Rows + "l1/rt0  label  开服战力排行第1名", fight);
+            Assert.Contains(News + "r2" + Rows + "it1/l_num  label  ×200", fight);
             Assert.Contains(News + "r2" + Rows + "b_ok  button  领取", fight);
-            Assert.DoesNotContain(News + "r2" + Rows + "b_ok", Harness.Window(s[1], "PAs_NewServerActivity"));
-            string pvp = Harness.Window(s[2], "PAs_NewServerActivity");
+            string pvp = Harness.Window(s[1], "PAs_NewServerActivity");
             Assert.Contains(News + "r3/l2  label  0", pvp);
-            Assert.Contains(News + "r3" + Rows + "l1/rt0  label  竞技排名第1名", pvp);
+            Assert.Contains(News + "r3" + Rows + "l1/rt0  label  开服竞技排行第1名", pvp);
             Assert.Contains(News + "r3" + Rows + "b_ok  button  领取", pvp);
             Assert.DoesNotContain(News + "item3/prompt/l1", pvp);
-            string charts = Harness.Window(s[3], "PCh_charts");
+            string charts = Harness.Window(s[2], "PCh_charts");
             Assert.Contains("list_acc/it1/rl2/rt0  label  新服一", charts);
             Assert.Contains("PCh_charts/l1  label  当前排名：1", charts);
         }
