@@ -47,11 +47,11 @@ namespace Client.Tests
         const string Rank = "PLC_LuanWuCangQiong/Anchor/Window/lv0/";
         const string Result = "PCC_CangQiongCalculate/Anchor/Window/";
 
-        // The sky fight, the second row of the team activities, joined and confirmed.
+        // The sky fight, the third row of the team activities, joined and confirmed.
         static readonly string[] JoinSkyFight = Join(Chat("/sys shwin PAT_Activity on"), new[]
         {
             "click PAT_Activity/Anchor/Window/lv1/t_jigcai", "wait 1", "click PAT_Activity/Anchor/Window/jingcai/type/sv/ExUIGrid/3item", "wait 1",
-            "click PAT_Activity/Anchor/Window/jingcai/athletic/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it2/b2", "wait 1",
+            "click PAT_Activity/Anchor/Window/jingcai/athletic/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it3/b2", "wait 1",
             "click " + Details, "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen",
         });
 
