@@ -226,9 +226,9 @@ namespace Client.Tests
             string[] s = Screens(h.Play(Join(InWorld("war01", "/sys money 1 20000", "/sys shwin PCG_CreatGroup on"), new[] { "type PCG_CreatGroup/Anchor/Window/lv2/Input 青云门",
                 "click PCG_CreatGroup/Anchor/Window/lv1/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 2",
                 "click " + G + "massage/b_donate", "wait 1", "type " + D + "Input/ss1 500", "click " + D + "b3", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1",
-                "click " + G + "lv0/tabs/t_activity", "wait 1", "screen", "click " + G + "activity/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/b2", "wait 1", "screen",
+                "click " + G + "lv0/tabs/t_activity", "wait 1", "screen", "click " + G + "activity/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it2/b2", "wait 1", "screen",
                 "click PAT_Activitydetails/Anchor/Window/lv1/b3", "wait 1", "screen" }, bid("800"), bid("300"), Chat("/sys shwin PGR_Group on"), new[] { "click " + G + "lv0/tabs/t_massage", "wait 1", "screen" })));
-            const string L = G + "activity/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/";
+            const string L = G + "activity/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it2/";
             string group = Harness.Window(s[0], "PGR_Group");
             Assert.Contains(L + "l1  label  仙盟争霸", group);
             Assert.Contains(L + "rl1/rt0  label  0/1", group);

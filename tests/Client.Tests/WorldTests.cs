@@ -161,35 +161,29 @@ namespace Client.Tests
         const string Talk = "click PSB_SkillBar/Anchor/Window/city/it0/b1";
         const string Funcs = "PNP_NPC/Anchor/Window/ql/sv/ExUIGrid/ExUIDragPanelContents/list_quest/";
 
-        const string QuestOk = "click PNP_NPC/Anchor/Window/qi/b_accept";
-
         // W6: entering the scene, 土地公 shouts (PNT_NpcTalk), and the shout goes after a while.
-        // The skill bar's talk button talks to the nearest NPC of the scene, 土地公. While it
-        // has a quest to give or take (the first main quest to accept and hand in, the next to
-        // accept) its window shows the quest talk; then it lists the functions the server says are
-        // ready, and a function opens its window (the skill window; the NPC shop with the server's
-        // goods); the last entry takes leave.
+        // The skill bar's talk button talks to the nearest NPC of the scene, 土地公, which has no
+        // quest for a new character (the first main quest is 接引仙童's: QuestTests); its window
+        // lists the functions the server says are ready, and a function opens its window (the
+        // skill window; the NPC shop with the server's goods); the last entry takes leave.
         [Fact]
         public void NpcTalkListsItsFunctionsWhichOpenTheirWindows()
         {
             using Harness h = new Harness().StartServer();
-            string[] s = Screens(h.Play(Join(EnterWorld("wld006", "访客"), new[] { "screen", Talk, "wait 1", "screen", QuestOk, "wait 1",
-                Talk, "wait 1", QuestOk, "wait 1", Talk, "wait 1", QuestOk, "wait 1", Talk, "wait 1", "screen",
+            string[] s = Screens(h.Play(Join(EnterWorld("wld006", "访客"), new[] { "screen", Talk, "wait 3", "screen",
                 "click " + Funcs + "it2", "wait 0.5", "screen", "click PSi_Skill/Anchor/Window/lv0/back1/b1", "wait 0.3",
                 Talk, "wait 1", "click " + Funcs + "it1", "wait 1.5", "screen", Talk, "wait 1", "click " + Funcs + "it3", "wait 0.3", "screen" })));
             Assert.Contains("lv1/r_talk/rt0  label  新来的少侠，有空来老夫这里坐坐！", Harness.Window(s[0], "PNT_NpcTalk"));
-            Assert.Null(Harness.Window(s[2], "PNT_NpcTalk"));
-            Assert.Contains("qi/b_accept  button", Harness.Window(s[1], "PNP_NPC"));
-            Assert.DoesNotContain(Funcs, Harness.Window(s[1], "PNP_NPC"));
-            string npc = Harness.Window(s[2], "PNP_NPC");
+            Assert.Null(Harness.Window(s[1], "PNT_NpcTalk"));
+            string npc = Harness.Window(s[1], "PNP_NPC");
             Assert.Contains("r_name/rt0  label  土地公", npc);
             Assert.Contains(Funcs + "it1  button  购买物品", npc);
             Assert.Contains(Funcs + "it2  button  学习技能", npc);
             Assert.Contains(Funcs + "it3  button  告辞", npc);
-            Assert.NotNull(Harness.Window(s[3], "PSi_Skill"));
-            Assert.Null(Harness.Window(s[3], "PNP_NPC"));
-            Assert.Contains("lv1/l1  label  杂货铺", Harness.Window(s[4], "PNS_NPCShop"));
-            Assert.Null(Harness.Window(s[5], "PNP_NPC"));
+            Assert.NotNull(Harness.Window(s[2], "PSi_Skill"));
+            Assert.Null(Harness.Window(s[2], "PNP_NPC"));
+            Assert.Contains("lv1/l1  label  杂货铺", Harness.Window(s[3], "PNS_NPCShop"));
+            Assert.Null(Harness.Window(s[4], "PNP_NPC"));
         }
 
         // The fields of CONNECTION:USER_CHARS that the game server sends to a new login of account (on the server that the client chose).
