@@ -20,13 +20,13 @@ namespace GameServer
             GameConnection.OnProto(EDalrotecMessageId.MSG_SceneReady_Request, (c, pb) => SendBoss(c));
             Combat.MonsterKilled += (ch, sheet) =>
             {
-                GameConnection c = Of(ch);
+                GameConnection c = Friends.Session(ch.Id);
                 if (c != null && Scenes.IsDungeonMap(ch.Map))
                     Dungeons.MonsterKilled(c, Combat.Alive(ch.Map));
             };
             Combat.MonsterHit += (ch, sheet, damage) =>
             {
-                GameConnection c = Of(ch);
+                GameConnection c = Friends.Session(ch.Id);
                 if (c != null && ch.Map == Scenes.MapOf(Dungeons.Find(World.SheetId(WorldBoss.Boss))))
                     WorldBoss.Damage(c, damage);
             };
@@ -55,12 +55,6 @@ namespace GameServer
                     w.S64(leaf.Value);
                 }
             });
-        }
-
-        /// <summary>The session of the character, null when it is not logged in.</summary>
-        static GameConnection Of(Character ch)
-        {
-            return GameConnection.Sessions.FirstOrDefault(s => s.Character == ch);
         }
     }
 }

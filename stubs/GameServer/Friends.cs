@@ -79,7 +79,8 @@ namespace GameServer
             return Accounts.All.SelectMany(a => a.Characters).FirstOrDefault(ch => ch.Id == id);
         }
 
-        static GameConnection Session(uint id)
+        /// <summary>The session of the character (by id), null when it is not logged in.</summary>
+        public static GameConnection Session(uint id)
         {
             return GameConnection.Sessions.FirstOrDefault(s => s.Character != null && s.Character.Id == id);
         }

@@ -45,14 +45,9 @@ namespace GameServer
             return sTeams.GetValueOrDefault(id);
         }
 
-        static GameConnection Session(uint id)
-        {
-            return GameConnection.Sessions.FirstOrDefault(s => s.Character != null && s.Character.Id == id);
-        }
-
         static void Send(uint id, byte type, System.Action<BitWriter> fields)
         {
-            Session(id)?.SendGeneric("TEAM:TEAM_IMPULSE_EX", w => { w.U8(type); fields(w); });
+            Friends.Session(id)?.SendGeneric("TEAM:TEAM_IMPULSE_EX", w => { w.U8(type); fields(w); });
         }
 
         /// <summary>Every member: the team flag and leader's slot, then each taken slot's character.</summary>
@@ -95,7 +90,7 @@ namespace GameServer
             Team t = Of(me);
             if (to == me)
                 c.SendMsgKey("TEAM_INVITE_SELF");
-            else if (Session(to) == null)
+            else if (Friends.Session(to) == null)
                 c.SendMsgKey("FRIEND_OFFLINE");
             else if (Of(to) != null)
                 c.SendMsgKey("TEAM_OTHER_IN_TEAM");
@@ -175,7 +170,7 @@ namespace GameServer
             Send(c.Character.Id, ClearApplyer, w => w.U32(slot));
             if (!accept)
                 return;
-            if (Session(id) == null)
+            if (Friends.Session(id) == null)
                 c.SendMsgKey("FRIEND_OFFLINE");
             else if (Of(id) != null)
                 c.SendMsgKey("TEAM_OTHER_IN_TEAM");
