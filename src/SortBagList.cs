@@ -43,8 +43,8 @@ public class SortBagList
 
             TInvLocation location = new TInvLocation(TInventory.enBag, i);
 
-            // Insertion sort: the new location goes before the first entry whose weight is not
-            // lower, so equal weights keep slot order (e.g. weights 5,5 from slots 2 and 7 stay 2
+            // Insertion sort: the new location goes before the first entry whose weight is
+            // higher, so equal weights keep slot order (e.g. weights 5,5 from slots 2 and 7 stay 2
             // then 7).
             int count = mSortedBagList.Count;
             bool inserted = false;
@@ -61,7 +61,7 @@ public class SortBagList
                 if (slot1.GetSheet() == null)
                     continue;
 
-                if (slot1.GetSortWeight() < slot.GetSortWeight())
+                if (slot1.GetSortWeight() <= slot.GetSortWeight())
                     continue;
 
                 mSortedBagList.Insert(j, location);

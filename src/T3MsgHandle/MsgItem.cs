@@ -22,6 +22,8 @@ namespace T3MsgHandle
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_ItemMove_Response, OnItemMoveResponse);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Slot_Inform, OnSlotInform);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Money_Inform, OnMoneyInform);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_VitaInfo_Response, OnVitaInfoResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Vita_Response, OnVitaResponse);
         }
 
         private static void SerialLoc(BitMemStream msg, INVENTORY.TInvLocation loc)
@@ -265,6 +267,24 @@ namespace T3MsgHandle
         public static void OnMoneyInform(ref BitMemStream msg)
         {
             Singleton<MoneyManger>.GetInstance().OnMoneyInform(msg.ReadPB<PBMsgMoneyInform>());
+        }
+
+        public static void OnVitaInfoResponse(ref BitMemStream msg)
+        {
+            PBMsgVitInfoResponse pb = msg.ReadPB<PBMsgVitInfoResponse>();
+            if (VitalizeInvPc.Instance != null)
+            {
+                VitalizeInvPc.Instance.OnVitaInfoResponse(pb);
+            }
+        }
+
+        public static void OnVitaResponse(ref BitMemStream msg)
+        {
+            PBMsgVitResponse pb = msg.ReadPB<PBMsgVitResponse>();
+            if (VitalizeInvPc.Instance != null)
+            {
+                VitalizeInvPc.Instance.OnVitalizeResponse(pb);
+            }
         }
     }
 }

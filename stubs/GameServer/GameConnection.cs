@@ -75,6 +75,7 @@ namespace GameServer
             Friends.Register();
             Ranks.Register();
             Activities.Register();
+            EquipWork.Register();
             Thread thread = new Thread(() =>
             {
                 while (true)

@@ -12,6 +12,8 @@ namespace GameServer
             { "setLevel", SetLevel },
             { "addExp", AddExp },
             { "addMoney", AddMoney },
+            { "addLingQi", EquipWork.AddLingQi },
+            { "addItem", EquipWork.AddItem },
             { "lineNum", (c, args) => { c.SendGeneric("BRANCH:LINE_NUM", w => w.U32((uint)World.Settings.Lines)); return true; } },
         };
 

@@ -89,13 +89,13 @@ namespace GameServer
             return World.Settings.StartingItems.Where(item => item.Role == null || item.Role == ((Common.ERole)ch.Role).ToString());
         }
 
-        static List<PBMsgInvSlot> Inventory(Character ch, int inv)
+        internal static List<PBMsgInvSlot> Inventory(Character ch, int inv)
         {
             return inv == BagInv ? Bag(ch) : inv == EquipInv ? Equipment(ch) : null;
         }
 
         /// <summary>The equipment slot of an item, -1 when it is no equipment.</summary>
-        static int EquipSlot(PBMsgInvSlot item)
+        internal static int EquipSlot(PBMsgInvSlot item)
         {
             return World.Settings.EquipSlots.Where(e => World.SheetId(e.Key) == item.sheet_id).Select(e => e.Value).DefaultIfEmpty(-1).First();
         }

@@ -113,6 +113,8 @@ namespace GameServer
 
         public Shelf NpcShop { get; set; }
         public MallShop[] Mall { get; set; }
+        /// <summary>The soul balls of an equipment, in order, that strengthening fills one by one.</summary>
+        public VitalizeBall[] Vitalize { get; set; }
 
         public static Settings Load(string path)
         {

@@ -1,0 +1,128 @@
+// Stands in for the game's server (game server): equipment work on the character's items: strengthen (the soul balls of each equipment, from settings vitalize, paid in lingqi and money); keeps the character's lingqi (USER:POINTS1).
+using System.Collections.Generic;
+using System.Linq;
+using ZentaRix;
+
+namespace GameServer
+{
+    /// <summary>A soul ball: the value (%) it adds when full, what filling it costs and its success ratio (%).</summary>
+    public class VitalizeBall
+    {
+        public int Value { get; set; }
+        public int LingQi { get; set; }
+        public int Money { get; set; }
+        public int Ratio { get; set; }
+    }
+
+    public static class EquipWork
+    {
+        /// <summary>The full soul balls of each equipment (the item itself is the key, wherever it lies).</summary>
+        static readonly Dictionary<PBMsgInvSlot, int> sFullBalls = new Dictionary<PBMsgInvSlot, int>();
+        /// <summary>The lingqi of each character (by id).</summary>
+        static readonly Dictionary<uint, int> sLingQi = new Dictionary<uint, int>();
+        static readonly System.Random sRandom = new System.Random();
+        const int Done = 1, Refused = 0;
+
+        public static void Register()
+        {
+            GameConnection.OnGeneric("ITEM:VITA_INFO", (c, r) =>
+            {
+                int inv = r.S32(), slot = r.S32();
+                PBMsgVitaInfo info = VitaInfo(c.Character, inv, slot);
+                c.SendProto(EDalrotecMessageId.MSG_VitaInfo_Response, new PBMsgVitInfoResponse { ret_code = info == null ? Refused : Done, vita_info = info });
+            });
+            GameConnection.OnGeneric("ITEM:VITALIZE", Vitalize);
+        }
+
+        internal static int LingQi(Character ch)
+        {
+            return sLingQi.GetValueOrDefault(ch.Id);
+        }
+
+        /// <summary>Sets the character's lingqi and sends it (USER:POINTS1:POINTVALUE).</summary>
+        internal static void SetLingQi(GameConnection c, int value)
+        {
+            sLingQi[c.Character.Id] = value;
+            c.SendGeneric("DB:UPDATE", w =>
+            {
+                w.U16(1);
+                w.String("USER:POINTS1:POINTVALUE");
+                w.S64(value);
+            });
+        }
+
+        /// <summary>The equipment at (inventory, slot) of the bag or the worn items; null when there is none.</summary>
+        internal static PBMsgInvSlot Equipment(Character ch, int inv, int slot)
+        {
+            PBMsgInvSlot item = Items.Inventory(ch, inv)?.FirstOrDefault(s => s.slot == slot);
+            return item != null && Items.EquipSlot(item) >= 0 ? item : null;
+        }
+
+        /// <summary>
+        /// The item's soul balls: the full ones (state Full), then the one to fill (Normal) with its
+        /// costs, then the locked ones (NoCanVitalize).
+        /// </summary>
+        static PBMsgVitaInfo VitaInfo(Character ch, int inv, int slot)
+        {
+            PBMsgInvSlot item = Equipment(ch, inv, slot);
+            if (item == null)
+                return null;
+            int full = sFullBalls.GetValueOrDefault(item);
+            PBMsgVitaInfo info = new PBMsgVitaInfo { item_slot = new PBMsgSlot { inv_type = inv, slot = slot } };
+            VitalizeBall[] balls = World.Settings.Vitalize;
+            for (int i = 0; i < balls.Length; ++i)
+            {
+                TItemSoulState state = i < full ? TItemSoulState.Full : i == full ? TItemSoulState.Normal : TItemSoulState.NoCanVitalize;
+                info.ball_info.Add(new PBMsgVitBall { slot = i, state = (int)state, value = balls[i].Value, cost_lq = balls[i].LingQi, cost_my = balls[i].Money, sus_ration = balls[i].Ratio });
+            }
+            info.score = balls.Take(full).Sum(b => b.Value);
+            return info;
+        }
+
+        /// <summary>
+        /// s32 inventory, s32 slot, s32 ball: when the character has the lingqi and money of the ball to
+        /// fill (the first that is not full), they are paid and the ball is filled by its success
+        /// ratio; the balls go back.
+        /// </summary>
+        static void Vitalize(GameConnection c, BitReader r)
+        {
+            int inv = r.S32(), slot = r.S32(), ball = r.S32();
+            Character ch = c.Character;
+            PBMsgInvSlot item = Equipment(ch, inv, slot);
+            VitalizeBall[] balls = World.Settings.Vitalize;
+            int full = item == null ? -1 : sFullBalls.GetValueOrDefault(item);
+            int money = Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
+            if (item == null || ball != full || ball >= balls.Length || LingQi(ch) < balls[ball].LingQi || money < balls[ball].Money)
+            {
+                c.SendProto(EDalrotecMessageId.MSG_Vita_Response, new PBMsgVitResponse { ret_code = Refused, vit_slot = ball });
+                return;
+            }
+            SetLingQi(c, LingQi(ch) - balls[ball].LingQi);
+            Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - balls[ball].Money);
+            bool hit = sRandom.Next(100) < balls[ball].Ratio;
+            if (hit)
+                sFullBalls[item] = full + 1;
+            c.SendProto(EDalrotecMessageId.MSG_Vita_Response, new PBMsgVitResponse { ret_code = Done, vit_slot = ball, ration_hit = hit ? 1 : 0, vita_info = VitaInfo(ch, inv, slot) });
+        }
+
+        /// <summary>GM "addLingQi count": count added to the character's lingqi.</summary>
+        internal static bool AddLingQi(GameConnection c, string args)
+        {
+            if (!int.TryParse(args, out int count) || count <= 0)
+                return false;
+            SetLingQi(c, LingQi(c.Character) + count);
+            return true;
+        }
+
+        /// <summary>GM "addItem sheet count": count of the item (its sheet name) into a free bag slot.</summary>
+        internal static bool AddItem(GameConnection c, string args)
+        {
+            string[] a = args.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
+            if (a.Length != 2 || World.SheetId(a[0]) == 0 || !int.TryParse(a[1], out int count) || count <= 0)
+                return false;
+            if (!Items.Give(c, World.SheetId(a[0]), count))
+                c.SendMsgKey("BAG_FULL");
+            return true;
+        }
+    }
+}
