@@ -660,7 +660,8 @@ internal class UIGemPanel : GameUIPanelBase
     private void OnGemSlotEnchase(ClientEvent eve)
     {
         int gemUid = 0;
-        eve.GetParameterInt32(ref gemUid, 0);
+        // GemItem sends the bag (container) first, then the slot.
+        eve.GetParameterInt32(ref gemUid, 1);
 
         mCurrentGemItem = Singleton<PlayerInvManager>.GetInstance().GetItem(TInventory.enBag, gemUid);
 
@@ -693,8 +694,8 @@ internal class UIGemPanel : GameUIPanelBase
         {
             return;
         }
-        // The socket target is the type and index most recently given to SetCurGemSlot.
-        T3MsgHandle.MsgGem.SendGemEnchase((byte)mCurType, mCurIndex, mCurrentGemItem.GetSheet().sheetID.ID);
+        // The socket target is the one whose click (GemItem) opened the gem choice.
+        T3MsgHandle.MsgGem.SendGemEnchase(Singleton<GemSlotManager>.Instance.GetCurGemSlotType(), Singleton<GemSlotManager>.Instance.GetCurGemIndex(), mCurrentGemItem.GetSheet().sheetID.ID);
         mCurrentGemItem = null;
     }
 

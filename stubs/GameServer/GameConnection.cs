@@ -76,6 +76,7 @@ namespace GameServer
             Ranks.Register();
             Activities.Register();
             EquipWork.Register();
+            Gems.Register();
             Thread thread = new Thread(() =>
             {
                 while (true)

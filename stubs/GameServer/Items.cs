@@ -1,6 +1,8 @@
 // Stands in for the game's server (game server): keeps each character's bag, equipment (first filled from settings startingItems) and money; answers item info, use, sell, equip and unequip.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using ZentaRix;
 
 namespace GameServer
@@ -48,6 +50,47 @@ namespace GameServer
             bag.Add(item);
             c.SendProto(EDalrotecMessageId.MSG_ItemAdd_Response, new PBMsgItemAddInform { inv_type = BagInv, item_list = { item } });
             return true;
+        }
+
+        static XElement[] sSheets;
+
+        /// <summary>The rows of sheet.xml.</summary>
+        internal static XElement[] Sheets()
+        {
+            return sSheets ??= XDocument.Load(Path.Combine(World.DataDir, "sheet.ab", "data", "sheet.xml")).Root.Elements("sheet").ToArray();
+        }
+
+        /// <summary>The sheet name of an id of sheet_index.txt, null when there is none.</summary>
+        internal static string SheetName(uint id)
+        {
+            return id == 0 ? null : Sheets().Select(e => (string)e.Attribute("name")).FirstOrDefault(name => World.SheetId(name) == id);
+        }
+
+        /// <summary>How many of the item (sheet id) the bag holds.</summary>
+        internal static int Count(Character ch, uint sheet)
+        {
+            return Bag(ch).Where(s => s.sheet_id == sheet).Sum(s => s.quantity);
+        }
+
+        /// <summary>Whether the bag has a free slot.</summary>
+        internal static bool HasRoom(Character ch)
+        {
+            return Bag(ch).Count(s => s.slot < ch.BagOpen) < ch.BagOpen;
+        }
+
+        /// <summary>count of the item (sheet id) taken from the bag's stacks in slot order (sent); the caller checked Count.</summary>
+        internal static void TakeSheet(GameConnection c, uint sheet, int count)
+        {
+            PBMsgItemRemoveInform removed = new PBMsgItemRemoveInform { inv_type = BagInv };
+            foreach (PBMsgInvSlot stack in Bag(c.Character).Where(s => s.sheet_id == sheet).OrderBy(s => s.slot).ToList())
+            {
+                if (count == 0)
+                    break;
+                int n = System.Math.Min(count, stack.quantity);
+                removed.item_list.Add(Take(c.Character, stack.slot, n));
+                count -= n;
+            }
+            c.SendProto(EDalrotecMessageId.MSG_ItemRm_Response, removed);
         }
 
         static PBMsgInvSlot NewSlot(int slot, StartingItem item)

@@ -115,6 +115,8 @@ namespace GameServer
         public MallShop[] Mall { get; set; }
         /// <summary>The soul balls of an equipment, in order, that strengthening fills one by one.</summary>
         public VitalizeBall[] Vitalize { get; set; }
+        /// <summary>The gem types (Common.TGemType names) that the sockets of each place (Common.TGemSlotType name) take.</summary>
+        public Dictionary<string, string[]> GemSlotTypes { get; set; }
 
         public static Settings Load(string path)
         {

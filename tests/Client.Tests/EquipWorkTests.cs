@@ -38,5 +38,26 @@ namespace Client.Tests
             Assert.Contains(W + "zl/in/rl6/rt0  label  200\n  " + W + "zl/in/rl1/rt0  label  +5%", s[2]);
             Assert.DoesNotContain(W + "sv/ExUIGrid/it0/3  button  12%", s[2]);
         }
+
+        // I4 inlay and remove (PGe_GemSelf, its inlay tab's GemInlayPanel): the weapon's first socket
+        // refuses a life gem (not a weapon's type) and takes an attack gem, whose property shows; the
+        // socket's tooltip removes it again, back into the bag.
+        [Fact]
+        public void GemIsInlaidOnlyInASocketOfItsTypeAndRemoved()
+        {
+            const string G = "PGe_GemSelf/Anchor/Window/xiangqian/";
+            using Harness h = new Harness().StartServer();
+            string[] pick(string row) => new[] { "click " + G + "middle/it1/b1", "wait 1", "click " + Pick + row + "/ch_select", "click PSI_Sell/Anchor/Window/b2", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen" };
+            string[] s = Play(h, "work02", "t_ws", new[] { "/sys money 1 1000", "/sys lingqi 100", "/sys item g_bs_009_01.sitem 1", "/sys item g_bs_001_01.sitem 2", "/sys shwin PGe_GemSelf on" },
+                LoginTests.Join(pick("it1"), pick("it2"), new[] { "click " + G + "middle/it1/b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1",
+                "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen" }, LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" }));
+            Assert.Contains(G + "middle/it1/l_tips  label  点击镶嵌", s[0]);
+            Assert.DoesNotContain(G + "left/tips", s[0]);
+            Assert.Contains(G + "left/tips/rt0  label  物理攻击 +20", s[1]);
+            Assert.Contains(G + "middle/it1/$l1  label  1级攻击宝石", s[1]);
+            Assert.Contains(G + "middle/it1/l_tips  label  点击镶嵌", s[2]);
+            Assert.DoesNotContain(G + "left/tips", s[2]);
+            Assert.Contains("PEQ_Equip/Anchor/Window/lv1/pack/$l1  label  4/90", s[3]);
+        }
     }
 }

@@ -44,10 +44,10 @@ namespace Client.Tests
         {
             using Harness h = new Harness().StartServer();
             string[] s = Play(h, "t_ws", "screen", "click " + Slot + "b1", "wait 1", "click " + Tip + "it1", "wait 1", "screen",
-                "click " + Bag + "it1/b1", "wait 1", "screen", "click " + Tip + "it1", "wait 1", "screen");
+                "click " + Bag + "it2/b1", "wait 1", "screen", "click " + Tip + "it1", "wait 1", "screen");
             Assert.Contains(Slot + "l_name/rt0  label  青锋剑", s[0]);
             Assert.DoesNotContain(Slot + "l_name", s[1]);
-            Assert.Contains(Bag + "it1/l_name/rt0  label  青锋剑", s[1]);
+            Assert.Contains(Bag + "it2/l_name/rt0  label  青锋剑", s[1]);
             Assert.Contains(Tip + "it1  button  装备", s[2]);
             Assert.Contains(Slot + "l_name/rt0  label  青锋剑", s[3]);
             Assert.Contains(W + "lv1/pack/$l1  label  1/90", s[3]);

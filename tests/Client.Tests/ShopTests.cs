@@ -34,7 +34,8 @@ namespace Client.Tests
             Assert.Contains(Npc + "it1/l_name/rt0  label  1级生命宝石", s[0]);
             Assert.Contains(Buy + "lv2/Input/ss1  input  \"3\"", s[1]);
             Assert.Contains(Buy + "lv2/rl3/rt1  label  60", s[1]);
-            Assert.Contains(Bag + "it1/l_num  label  ×2\n  " + Bag + "it1/l_name/rt0  label  回春丹", s[2]);
+            // Stacks of equal sort weight keep their slot order: the starting five, then the two bought.
+            Assert.Contains(Bag + "it1/l_num  label  ×5\n  " + Bag + "it1/l_name/rt0  label  回春丹\n  " + Bag + "it2/b1  button  \n  " + Bag + "it2/l_num  label  ×2\n  " + Bag + "it2/l_name/rt0  label  回春丹", s[2]);
         }
 
         // I5 mall: a 2级攻击宝石 at 30 yuanbao is bought with 100; the yuanbao shown go down to 70 and
@@ -50,7 +51,7 @@ namespace Client.Tests
             Assert.Contains(Mall + "lv1/rl1/rt0  label  100", s[0]);
             Assert.Contains(Mall + "lv1/rl1/rt0  label  70", s[1]);
             Assert.Null(Harness.Window(s[1], "PMB_MallBuy"));
-            Assert.Contains(Bag + "it1/l_name/rt0  label  2级攻击宝石", s[2]);
+            Assert.Contains(Bag + "it2/l_name/rt0  label  2级攻击宝石", s[2]);
         }
 
         // I5 refused: without money the NPC buy box offers 0 and buying says 铜钱不足; in the mall, goods
