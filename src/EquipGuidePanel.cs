@@ -122,6 +122,8 @@ public class EquipGuidePanel : GameUIPanelBase
     /// </summary>
     public override void OnShow(object showParam = null)
     {
+        // The guide lists the equipment of the user's role.
+        FenteDex.Singleton<EquipeGuideManager>.GetInstance().initEquipGuide();
         // Paging is computed before the tab is pressed, using whatever mTabType is current;
         // pressing a tab later calls ComputePage again for the chosen tab.
         ComputePage();
