@@ -14,6 +14,7 @@ namespace GameServer
             { "addMoney", AddMoney },
             { "addLingQi", EquipWork.AddLingQi },
             { "addItem", EquipWork.AddItem },
+            { "addHonor", Shops.AddHonour },
             { "lineNum", (c, args) => { c.SendGeneric("BRANCH:LINE_NUM", w => w.U32((uint)World.Settings.Lines)); return true; } },
         };
 

@@ -15,6 +15,18 @@ namespace GameServer
             { "yuanbao.sitem", FenteDex.T3MoneyType.UNBOUND_YUANBAO },
         };
 
+        /// <summary>The price sheet of goods paid in honour.</summary>
+        const string Honour = "glory.sitem";
+
+        /// <summary>GM "addHonor count": count added to the character's honour.</summary>
+        internal static bool AddHonour(GameConnection c, string args)
+        {
+            if (!int.TryParse(args, out int count) || count <= 0)
+                return false;
+            Gm.Set(c, ("PVP_HONOR", c.Character.Info.GetValueOrDefault("PVP_HONOR") + count));
+            return true;
+        }
+
         public static void Register()
         {
             GameConnection.OnProto(EDalrotecMessageId.MSG_SceneReady_Request, (c, pb) => { if (c.Character != null) SendNpcShop(c); });
@@ -77,9 +89,16 @@ namespace GameServer
             return all;
         }
 
-        /// <summary>count of the goods, when the character has the money and a free bag slot.</summary>
+        /// <summary>count of the goods, when the character has the money (or the honour, CHARACTER_INFO:PVP_HONOR) and a free bag slot.</summary>
         static void Buy(GameConnection c, Goods goods, uint count)
         {
+            if (goods != null && count > 0 && goods.PriceType == Honour)
+            {
+                long honour = c.Character.Info.GetValueOrDefault("PVP_HONOR"), cost = (long)goods.Price * count;
+                if (cost <= honour && Items.Give(c, World.SheetId(goods.Sheet), (int)count))
+                    Gm.Set(c, ("PVP_HONOR", honour - cost));
+                return;
+            }
             if (goods == null || count == 0 || !sMoneyTypes.TryGetValue(goods.PriceType, out FenteDex.T3MoneyType type))
                 return;
             int money = Items.Money(c.Character, (int)type);

@@ -71,5 +71,24 @@ namespace Client.Tests
             Assert.DoesNotContain("灵兽经验丹", Harness.Window(s[3], "PEQ_Equip"));
             Assert.Contains("PEQ_Equip/Anchor/Window/lv1/pack/$l1  label  1/90", s[3]);
         }
+
+        // I5 honour shop: the mall's honour tab (its fifth shop) sells a 1级生命宝石 for 50 honour; with 80
+        // the honour shown goes down to 30 and the gem comes into the bag; a second one is refused.
+        [Fact]
+        public void HonourShopSellsForHonour()
+        {
+            const string Buy1 = "click " + Goods + "b_buy";
+            using Harness h = new Harness().StartServer();
+            string[] s = LoginTests.Screens(h.Play(LoginTests.Join(InWorld("shop04", new[] { "/sys honor 80", "/sys shwin PMl_Mall on" },
+                "click " + Mall + "lv0/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it5", "wait 1", "screen", Buy1, "wait 1", "click " + MallBuy + "lv1/b1", "wait 1", "screen",
+                Buy1, "wait 1", "click " + MallBuy + "lv1/b1", "wait 1", "screen"), LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" })));
+            Assert.Contains(Mall + "lv0/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it5/ExUIRichLabel/rt0  label  荣誉商城", s[0]);
+            Assert.Contains(Goods + "name/rt0  label  1级生命宝石\n  " + Goods + "price1/rt0  label  50", s[0]);
+            Assert.Contains(Mall + "lv1/rl3/rt0  label  80", s[0]);
+            Assert.Contains(Mall + "lv1/rl3/rt0  label  30", s[1]);
+            Assert.Contains(Mall + "lv1/rl3/rt0  label  30", s[2]);
+            Assert.Contains(Bag + "it2/l_name/rt0  label  1级生命宝石", s[3]);
+            Assert.Contains("PEQ_Equip/Anchor/Window/lv1/pack/$l1  label  2/90", s[3]);
+        }
     }
 }
