@@ -60,24 +60,31 @@ namespace Client.Tests
             Assert.Contains("PEQ_Equip/Anchor/Window/lv1/pack/$l1  label  4/90", s[3]);
         }
 
-        // I4 compose (the gem window's compose tab, GemComposePanel): four 1级攻击宝石 of the three needed
-        // are chosen; composing pays 1000 money and 10 lingqi, takes three and gives a 2级攻击宝石; the one
-        // left is too few for another compose, whose button then does nothing.
+        // I4 compose and transform (the gem window's tabs GemComposePanel and GemTransformPanel): four
+        // 1级攻击宝石 of the three needed are chosen; composing pays 1000 money and 10 lingqi, takes three and
+        // gives a 2级攻击宝石; the one left is too few for another compose, whose button then does nothing.
+        // That one is then transformed, for 500 money, into the other gem of its level, a 1级生命宝石.
         [Fact]
-        public void GemsAreComposedIntoOneOfTheNextLevel()
+        public void GemsAreComposedIntoOneOfTheNextLevelAndTransformed()
         {
             const string C = "PGe_GemSelf/Anchor/Window/hecheng/";
             const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/";
             using Harness h = new Harness().StartServer();
-            string[] s = Play(h, "work03", "t_ws", new[] { "/sys money 1 1000", "/sys lingqi 100", "/sys item g_bs_001_01.sitem 4", "/sys shwin PGe_GemSelf on" },
+            const string T = "PGe_GemSelf/Anchor/Window/lv2/";
+            string[] s = Play(h, "work03", "t_ws", new[] { "/sys money 1 1500", "/sys lingqi 100", "/sys item g_bs_001_01.sitem 4", "/sys shwin PGe_GemSelf on" },
                 LoginTests.Join(new[] { "click PGe_GemSelf/Anchor/Window/lv0/t_hecheng", "wait 1", "click " + C + "it1/b1", "wait 1", "click " + Pick + "it1/ch_select",
                 "click PSI_Sell/Anchor/Window/b2", "wait 1", "screen", "click " + C + "b2", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen",
-                "click " + C + "b2", "wait 1" }, LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" }));
+                "click " + C + "b2", "wait 1", "click PGe_GemSelf/Anchor/Window/lv0/t_zhuanhuan", "wait 1", "click " + T + "item/b1", "wait 1", "click " + Pick + "it1/ch_select",
+                "click PSI_Sell/Anchor/Window/b2", "wait 1", "click " + T + "it1/b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/b1", "screen", "click " + T + "b1", "wait 1" },
+                LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" }));
             Assert.Contains(C + "it1/l_num  label  4/3\n  " + C + "l1/rt0  label  10\n  " + C + "l2/rt0  label  1000", s[0]);
             Assert.Contains(C + "it1/l_num  label  1/3", s[1]);
             Assert.Null(Harness.Window(s[2], "PAF_Affirm"));
-            Assert.Contains(Bag + "it2/l_name/rt0  label  1级攻击宝石", s[2]);
-            Assert.Contains(Bag + "it3/l_name/rt0  label  2级攻击宝石", s[2]);
+            Assert.Contains(T + "item/l2  label  1", s[2]);
+            Assert.Contains(T + "rl4/rt0  label  500", s[2]);
+            Assert.Contains(Bag + "it2/l_name/rt0  label  1级生命宝石", s[3]);
+            Assert.Contains(Bag + "it3/l_name/rt0  label  2级攻击宝石", s[3]);
+            Assert.DoesNotContain("1级攻击宝石", Harness.Window(s[3], "PEQ_Equip"));
         }
     }
 }
