@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the gem sockets of each character's equipment places (the places and the costs of the sheet gem.gem_rule, the gem types each place takes from settings gemSlotTypes): inlay, remove, open a socket, compose and transform gems, another character's gems.
+// Stands in for the game's server (game server): the gem sockets of each character's equipment places (the places and the costs of the sheet gem.gem_rule, the gem types each place takes from settings gemSlotTypes): inlay, remove, open a socket, compose and transform gems; Of gives a character's sockets to other parts (another character's information).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,13 +26,6 @@ namespace GameServer
             GameConnection.OnGeneric("GEM:UNLOCK", Unlock);
             GameConnection.OnProto(EDalrotecMessageId.MSG_GemCompose_Request, Compose);
             GameConnection.OnGeneric("GEM:TRANSFORM", Transform);
-            GameConnection.OnGeneric("GEM:OBOTHER", (c, r) =>
-            {
-                ulong id = r.U64();
-                Character other = Accounts.All.SelectMany(a => a.Characters).FirstOrDefault(ch => ch.Id == id);
-                if (other != null)
-                    c.SendProto(EDalrotecMessageId.MSG_GemState_Response, All(other));
-            });
         }
 
         /// <summary>
@@ -55,10 +48,16 @@ namespace GameServer
             return sockets;
         }
 
+        /// <summary>The character's sockets, in place and index order.</summary>
+        internal static IEnumerable<PBGemState> Of(Character ch)
+        {
+            return Sockets(ch).Values.OrderBy(s => s.gem_type).ThenBy(s => s.gem_index);
+        }
+
         static PBGemStateResponse All(Character ch)
         {
             PBGemStateResponse all = new PBGemStateResponse();
-            all.statelist.AddRange(Sockets(ch).Values.OrderBy(s => s.gem_type).ThenBy(s => s.gem_index));
+            all.statelist.AddRange(Of(ch));
             return all;
         }
 
