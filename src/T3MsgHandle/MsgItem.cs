@@ -24,6 +24,7 @@ namespace T3MsgHandle
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Money_Inform, OnMoneyInform);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_VitaInfo_Response, OnVitaInfoResponse);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Vita_Response, OnVitaResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Combine_Response, OnCombineResponse);
         }
 
         private static void SerialLoc(BitMemStream msg, INVENTORY.TInvLocation loc)
@@ -275,6 +276,15 @@ namespace T3MsgHandle
             if (VitalizeInvPc.Instance != null)
             {
                 VitalizeInvPc.Instance.OnVitaInfoResponse(pb);
+            }
+        }
+
+        public static void OnCombineResponse(ref BitMemStream msg)
+        {
+            ClientEvent eve = RealSingleton<ClientEventManager>.GetInstance().AddEvent(Common.GameEventID.GEComposeSuccess);
+            if (eve != null)
+            {
+                eve.AddParameter(msg.ReadPB<PBMsgCombineResponse>());
             }
         }
 

@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): equipment work on the character's items: strengthen (the soul balls of each equipment, from settings vitalize, paid in lingqi and money); keeps the character's lingqi (USER:POINTS1).
+// Stands in for the game's server (game server): equipment work on the character's items: strengthen (the soul balls of each equipment, from settings vitalize, paid in lingqi and money), compose (the rows of the sheet ItemCombineListSheet2); keeps the character's lingqi (USER:POINTS1).
 using System.Collections.Generic;
 using System.Linq;
 using ZentaRix;
@@ -32,6 +32,7 @@ namespace GameServer
                 c.SendProto(EDalrotecMessageId.MSG_VitaInfo_Response, new PBMsgVitInfoResponse { ret_code = info == null ? Refused : Done, vita_info = info });
             });
             GameConnection.OnGeneric("ITEM:VITALIZE", Vitalize);
+            GameConnection.OnGeneric("ITEM:COMPOSE", Compose);
         }
 
         internal static int LingQi(Character ch)
@@ -103,6 +104,39 @@ namespace GameServer
             if (hit)
                 sFullBalls[item] = full + 1;
             c.SendProto(EDalrotecMessageId.MSG_Vita_Response, new PBMsgVitResponse { ret_code = Done, vit_slot = ball, ration_hit = hit ? 1 : 0, vita_info = VitaInfo(ch, inv, slot) });
+        }
+
+        /// <summary>
+        /// u32 count, then the design's and the inherited item's places: the combine row of the bag's
+        /// design makes its target when the bag holds the row's materials and the character its cost
+        /// (unbound money), which are taken with the design; MSG_Combine_Response says whether.
+        /// </summary>
+        static void Compose(GameConnection c, BitReader r)
+        {
+            uint count = r.U32();
+            int inv = r.S32(), slot = r.S32();
+            for (uint i = 1; i < count; ++i)
+            {
+                r.S32();
+                r.S32();
+            }
+            Character ch = c.Character;
+            PBMsgInvSlot design = inv == (int)INVENTORY.TInventory.enBag ? Items.Bag(ch).FirstOrDefault(s => s.slot == slot) : null;
+            string name = design == null ? null : Items.SheetName(design.sheet_id);
+            System.Xml.Linq.XElement row = name == null ? null : Items.Sheets().Where(e => (string)e.Attribute("class") == "ItemCombineListSheet2")
+                .SelectMany(e => e.Elements("Combines")).FirstOrDefault(e => (string)e.Attribute("Designer") == name);
+            int money = Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY), cost = row == null ? 0 : (int)row.Attribute("Cost");
+            var materials = row == null ? null : row.Elements("MaterialInfoList").Select(m => (Sheet: World.SheetId((string)m.Attribute("Material")), Count: (int)m.Attribute("Count"))).ToList();
+            bool done = row != null && money >= cost && materials.All(m => Items.Count(ch, m.Sheet) >= m.Count);
+            if (done)
+            {
+                Items.TakeSheet(c, design.sheet_id, 1);
+                foreach (var m in materials)
+                    Items.TakeSheet(c, m.Sheet, m.Count);
+                Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - cost);
+                Items.Give(c, World.SheetId((string)row.Attribute("Target")), 1);
+            }
+            c.SendProto(EDalrotecMessageId.MSG_Combine_Response, new PBMsgCombineResponse { ret_code = done ? Done : Refused });
         }
 
         /// <summary>GM "addLingQi count": count added to the character's lingqi.</summary>

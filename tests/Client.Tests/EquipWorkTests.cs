@@ -86,5 +86,29 @@ namespace Client.Tests
             Assert.Contains(Bag + "it3/l_name/rt0  label  2级攻击宝石", s[3]);
             Assert.DoesNotContain("1级攻击宝石", Harness.Window(s[3], "PEQ_Equip"));
         }
+
+        // I3 compose: PEP_EquipPolish's compose tab (PEC_EquipCompose) shows what the chosen design makes,
+        // its material (5 of 5 玄铁) and cost (500); with 400 money making it is refused and nothing
+        // changes; with 200 more it is made: the design and material go, the sword comes into the bag.
+        [Fact]
+        public void EquipmentIsComposedFromItsDesignWhenItsCostIsThere()
+        {
+            const string E = "PEC_EquipCompose/Anchor/Window/hc/";
+            const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/";
+            using Harness h = new Harness().StartServer();
+            string[] s = Play(h, "work04", "t_ws", new[] { "/sys money 1 400", "/sys item d_ws_001_01.sitem 1", "/sys item m_xt_001_01.sitem 5", "/sys shwin PEP_EquipPolish on" },
+                LoginTests.Join(new[] { "click PEP_EquipPolish/Anchor/Window/process/t_compose", "wait 1", "click " + E + "it0/b1", "wait 1", "click " + Pick + "it1/ch_select",
+                "click PSI_Sell/Anchor/Window/b2", "wait 1", "screen", "click " + E + "lv2/b_Compose", "wait 1", "screen" }, LoginTests.Chat("/sys money 1 200"),
+                new[] { "click " + E + "lv2/b_Compose", "wait 1", "screen" }, LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" }));
+            Assert.Contains(E + "it0/l_name/rt0  label  青锋剑图谱\n  " + E + "lv1/hecheng/it0/l_name/rt0  label  青锋剑", s[0]);
+            Assert.Contains(E + "lv1/hecheng/cailiao/it2/l_name/rt0  label  玄铁\n  " + E + "lv1/hecheng/cailiao/it2/l_num  label  5/5", s[0]);
+            Assert.Contains(E + "lv1/hecheng/rl1/rt0  label  500", s[0]);
+            Assert.Contains(E + "it0/l_name/rt0  label  青锋剑图谱", s[1]);
+            Assert.DoesNotContain(E + "it0/l_name", s[2]);
+            string bag = Harness.Window(s[3], "PEQ_Equip");
+            Assert.Contains(Bag + "it2/l_name/rt0  label  青锋剑", bag);
+            Assert.DoesNotContain("玄铁", bag);
+            Assert.DoesNotContain("青锋剑图谱", bag);
+        }
     }
 }
