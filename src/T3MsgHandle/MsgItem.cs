@@ -22,6 +22,9 @@ namespace T3MsgHandle
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_ItemMove_Response, OnItemMoveResponse);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Slot_Inform, OnSlotInform);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Money_Inform, OnMoneyInform);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_VitaInfo_Response, OnVitaInfoResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Vita_Response, OnVitaResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Combine_Response, OnCombineResponse);
         }
 
         private static void SerialLoc(BitMemStream msg, INVENTORY.TInvLocation loc)
@@ -265,6 +268,33 @@ namespace T3MsgHandle
         public static void OnMoneyInform(ref BitMemStream msg)
         {
             Singleton<MoneyManger>.GetInstance().OnMoneyInform(msg.ReadPB<PBMsgMoneyInform>());
+        }
+
+        public static void OnVitaInfoResponse(ref BitMemStream msg)
+        {
+            PBMsgVitInfoResponse pb = msg.ReadPB<PBMsgVitInfoResponse>();
+            if (VitalizeInvPc.Instance != null)
+            {
+                VitalizeInvPc.Instance.OnVitaInfoResponse(pb);
+            }
+        }
+
+        public static void OnCombineResponse(ref BitMemStream msg)
+        {
+            ClientEvent eve = RealSingleton<ClientEventManager>.GetInstance().AddEvent(Common.GameEventID.GEComposeSuccess);
+            if (eve != null)
+            {
+                eve.AddParameter(msg.ReadPB<PBMsgCombineResponse>());
+            }
+        }
+
+        public static void OnVitaResponse(ref BitMemStream msg)
+        {
+            PBMsgVitResponse pb = msg.ReadPB<PBMsgVitResponse>();
+            if (VitalizeInvPc.Instance != null)
+            {
+                VitalizeInvPc.Instance.OnVitalizeResponse(pb);
+            }
         }
     }
 }

@@ -89,6 +89,8 @@ namespace GameServer
             Fights.Register();
             Sweep.Register();
             SkyFight.Register();
+            EquipWork.Register();
+            Gems.Register();
             Thread thread = new Thread(() =>
             {
                 while (true)

@@ -323,6 +323,10 @@ namespace GameServer
         /// <summary>The seconds that one sweep of a dungeon takes.</summary>
         public int SweepSeconds { get; set; }
         public PayRespawnSetting PayRespawn { get; set; }
+        /// <summary>The soul balls of an equipment, in order, that strengthening fills one by one.</summary>
+        public VitalizeBall[] Vitalize { get; set; }
+        /// <summary>The gem types (Common.TGemType names) that the sockets of each place (Common.TGemSlotType name) take.</summary>
+        public Dictionary<string, string[]> GemSlotTypes { get; set; }
 
         public static Settings Load(string path)
         {

@@ -34,7 +34,8 @@ namespace Client.Tests
             Assert.Contains(Npc + "it1/l_name/rt0  label  1级生命宝石", s[0]);
             Assert.Contains(Buy + "lv2/Input/ss1  input  \"3\"", s[1]);
             Assert.Contains(Buy + "lv2/rl3/rt1  label  60", s[1]);
-            Assert.Contains(Bag + "it1/l_num  label  ×2\n  " + Bag + "it1/l_name/rt0  label  回春丹", s[2]);
+            // Stacks of equal sort weight keep their slot order: the starting five, then the two bought.
+            Assert.Contains(Bag + "it1/l_num  label  ×5\n  " + Bag + "it1/l_name/rt0  label  回春丹\n  " + Bag + "it2/b1  button  \n  " + Bag + "it2/l_num  label  ×2\n  " + Bag + "it2/l_name/rt0  label  回春丹", s[2]);
         }
 
         // I5 mall: a 2级攻击宝石 at 30 yuanbao is bought with 100; the yuanbao shown go down to 70 and
@@ -50,7 +51,7 @@ namespace Client.Tests
             Assert.Contains(Mall + "lv1/rl1/rt0  label  100", s[0]);
             Assert.Contains(Mall + "lv1/rl1/rt0  label  70", s[1]);
             Assert.Null(Harness.Window(s[1], "PMB_MallBuy"));
-            Assert.Contains(Bag + "it1/l_name/rt0  label  2级攻击宝石", s[2]);
+            Assert.Contains(Bag + "it2/l_name/rt0  label  2级攻击宝石", s[2]);
         }
 
         // I5 refused: without money the NPC buy box offers 0 and buying says 铜钱不足; in the mall, goods
@@ -69,6 +70,25 @@ namespace Client.Tests
             Assert.Contains(Goods + "name/rt0  label  灵兽经验丹", s[2]);
             Assert.DoesNotContain("灵兽经验丹", Harness.Window(s[3], "PEQ_Equip"));
             Assert.Contains("PEQ_Equip/Anchor/Window/lv1/pack/$l1  label  1/90", s[3]);
+        }
+
+        // I5 honour shop: the mall's honour tab (its fifth shop) sells a 1级生命宝石 for 50 honour; with 80
+        // the honour shown goes down to 30 and the gem comes into the bag; a second one is refused.
+        [Fact]
+        public void HonourShopSellsForHonour()
+        {
+            const string Buy1 = "click " + Goods + "b_buy";
+            using Harness h = new Harness().StartServer();
+            string[] s = LoginTests.Screens(h.Play(LoginTests.Join(InWorld("shop04", new[] { "/sys honor 80", "/sys shwin PMl_Mall on" },
+                "click " + Mall + "lv0/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it5", "wait 1", "screen", Buy1, "wait 1", "click " + MallBuy + "lv1/b1", "wait 1", "screen",
+                Buy1, "wait 1", "click " + MallBuy + "lv1/b1", "wait 1", "screen"), LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" })));
+            Assert.Contains(Mall + "lv0/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it5/ExUIRichLabel/rt0  label  荣誉商城", s[0]);
+            Assert.Contains(Goods + "name/rt0  label  1级生命宝石\n  " + Goods + "price1/rt0  label  50", s[0]);
+            Assert.Contains(Mall + "lv1/rl3/rt0  label  80", s[0]);
+            Assert.Contains(Mall + "lv1/rl3/rt0  label  30", s[1]);
+            Assert.Contains(Mall + "lv1/rl3/rt0  label  30", s[2]);
+            Assert.Contains(Bag + "it2/l_name/rt0  label  1级生命宝石", s[3]);
+            Assert.Contains("PEQ_Equip/Anchor/Window/lv1/pack/$l1  label  2/90", s[3]);
         }
     }
 }

@@ -1,0 +1,114 @@
+using System.Linq;
+using Xunit;
+
+namespace Client.Tests
+{
+    /// <summary>The items part's equipment work (I3) and gems (I4), through the Player against the server stand-in.</summary>
+    public class EquipWorkTests
+    {
+        const string Pick = "PSI_Sell/Anchor/Window/lv1/sv/ExUIGrid/ExUIDragPanelContents/list/";
+
+        // A new character of the role tab t_xx (t_ws WuSheng...) in the world, GM lines typed in chat, then the commands.
+        internal static string[] Play(Harness h, string account, string role, string[] gm, params string[] commands)
+        {
+            return LoginTests.Screens(h.Play(LoginTests.Join(LoginTests.EnterWorld(account, "工" + account.Substring(4)).Select(c => c.Replace("t_xy", role)).ToArray(),
+                new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" }, LoginTests.Join(gm.Select(LoginTests.Chat).ToArray()), commands)));
+        }
+
+        // I3 strengthen: PEP_EquipPolish's first tab opens PES_EquipStrengthen; the worn sword chosen in
+        // PSI_Sell shows its soul balls and the first one's costs (10 lingqi, 100 money). Strengthening it
+        // fills it (+5%) and offers the second at 200 money; with the 50 money left that one is refused
+        // and nothing changes.
+        [Fact]
+        public void StrengthenFillsTheSoulBallsWhileTheMoneyLasts()
+        {
+            const string W = "PES_EquipStrengthen/Anchor/Window/zl/";
+            using Harness h = new Harness().StartServer();
+            string[] s = Play(h, "work01", "t_ws", new[] { "/sys money 1 150", "/sys lingqi 100", "/sys shwin PEP_EquipPolish on" },
+                "click PEP_EquipPolish/Anchor/Window/process/t_equippolish", "wait 1", "click " + W + "zl/in/it1/b1", "wait 1",
+                "click " + Pick + "it1/ch_select", "click PSI_Sell/Anchor/Window/b2", "wait 1", "screen",
+                "click " + W + "zl/in/b_zhuling", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen",
+                "click " + W + "zl/in/b_zhuling", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen");
+            Assert.Contains(W + "sv/ExUIGrid/it0/1  button  5%", s[0]);
+            Assert.Contains(W + "zl/in/it1/l_name/rt0  label  青锋剑", s[0]);
+            Assert.Contains(W + "zl/in/l3/rt0  label  10\n  " + W + "zl/in/rl6/rt0  label  100\n  " + W + "zl/in/rl1/rt0  label  +0%", s[0]);
+            Assert.Contains("铸灵成功", s[1]);
+            Assert.Contains(W + "sv/ExUIGrid/it0/2  button  8%", s[1]);
+            Assert.Contains(W + "zl/in/rl6/rt0  label  200\n  " + W + "zl/in/rl1/rt0  label  +5%", s[1]);
+            Assert.Contains(W + "zl/in/rl6/rt0  label  200\n  " + W + "zl/in/rl1/rt0  label  +5%", s[2]);
+            Assert.DoesNotContain(W + "sv/ExUIGrid/it0/3  button  12%", s[2]);
+        }
+
+        // I4 inlay and remove (PGe_GemSelf, its inlay tab's GemInlayPanel): the weapon's first socket
+        // refuses a life gem (not a weapon's type) and takes an attack gem, whose property shows; the
+        // socket's tooltip removes it again, back into the bag.
+        [Fact]
+        public void GemIsInlaidOnlyInASocketOfItsTypeAndRemoved()
+        {
+            const string G = "PGe_GemSelf/Anchor/Window/xiangqian/";
+            using Harness h = new Harness().StartServer();
+            string[] pick(string row) => new[] { "click " + G + "middle/it1/b1", "wait 1", "click " + Pick + row + "/ch_select", "click PSI_Sell/Anchor/Window/b2", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen" };
+            string[] s = Play(h, "work02", "t_ws", new[] { "/sys money 1 1000", "/sys lingqi 100", "/sys item g_bs_009_01.sitem 1", "/sys item g_bs_001_01.sitem 2", "/sys shwin PGe_GemSelf on" },
+                LoginTests.Join(pick("it1"), pick("it2"), new[] { "click " + G + "middle/it1/b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1",
+                "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen" }, LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" }));
+            Assert.Contains(G + "middle/it1/l_tips  label  点击镶嵌", s[0]);
+            Assert.DoesNotContain(G + "left/tips", s[0]);
+            Assert.Contains(G + "left/tips/rt0  label  物理攻击 +20", s[1]);
+            Assert.Contains(G + "middle/it1/$l1  label  1级攻击宝石", s[1]);
+            Assert.Contains(G + "middle/it1/l_tips  label  点击镶嵌", s[2]);
+            Assert.DoesNotContain(G + "left/tips", s[2]);
+            Assert.Contains("PEQ_Equip/Anchor/Window/lv1/pack/$l1  label  4/90", s[3]);
+        }
+
+        // I4 compose and transform (the gem window's tabs GemComposePanel and GemTransformPanel): four
+        // 1级攻击宝石 of the three needed are chosen; composing pays 1000 money and 10 lingqi, takes three and
+        // gives a 2级攻击宝石; the one left is too few for another compose, whose button then does nothing.
+        // That one is then transformed, for 500 money, into the other gem of its level, a 1级生命宝石.
+        [Fact]
+        public void GemsAreComposedIntoOneOfTheNextLevelAndTransformed()
+        {
+            const string C = "PGe_GemSelf/Anchor/Window/hecheng/";
+            const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/";
+            using Harness h = new Harness().StartServer();
+            const string T = "PGe_GemSelf/Anchor/Window/lv2/";
+            string[] s = Play(h, "work03", "t_ws", new[] { "/sys money 1 1500", "/sys lingqi 100", "/sys item g_bs_001_01.sitem 4", "/sys shwin PGe_GemSelf on" },
+                LoginTests.Join(new[] { "click PGe_GemSelf/Anchor/Window/lv0/t_hecheng", "wait 1", "click " + C + "it1/b1", "wait 1", "click " + Pick + "it1/ch_select",
+                "click PSI_Sell/Anchor/Window/b2", "wait 1", "screen", "click " + C + "b2", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen",
+                "click " + C + "b2", "wait 1", "click PGe_GemSelf/Anchor/Window/lv0/t_zhuanhuan", "wait 1", "click " + T + "item/b1", "wait 1", "click " + Pick + "it1/ch_select",
+                "click PSI_Sell/Anchor/Window/b2", "wait 1", "click " + T + "it1/b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/b1", "screen", "click " + T + "b1", "wait 1" },
+                LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" }));
+            Assert.Contains(C + "it1/l_num  label  4/3\n  " + C + "l1/rt0  label  10\n  " + C + "l2/rt0  label  1000", s[0]);
+            Assert.Contains(C + "it1/l_num  label  1/3", s[1]);
+            Assert.Null(Harness.Window(s[2], "PAF_Affirm"));
+            Assert.Contains(T + "item/l2  label  1", s[2]);
+            Assert.Contains(T + "rl4/rt0  label  500", s[2]);
+            Assert.Contains(Bag + "it2/l_name/rt0  label  1级生命宝石", s[3]);
+            Assert.Contains(Bag + "it3/l_name/rt0  label  2级攻击宝石", s[3]);
+            Assert.DoesNotContain("1级攻击宝石", Harness.Window(s[3], "PEQ_Equip"));
+        }
+
+        // I3 compose: PEP_EquipPolish's compose tab (PEC_EquipCompose) shows what the chosen design makes,
+        // its material (5 of 5 玄铁) and cost (500); with 400 money making it is refused and nothing
+        // changes; with 200 more it is made: the design and material go, the sword comes into the bag.
+        [Fact]
+        public void EquipmentIsComposedFromItsDesignWhenItsCostIsThere()
+        {
+            const string E = "PEC_EquipCompose/Anchor/Window/hc/";
+            const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/";
+            using Harness h = new Harness().StartServer();
+            string[] s = Play(h, "work04", "t_ws", new[] { "/sys money 1 400", "/sys item d_ws_001_01.sitem 1", "/sys item m_xt_001_01.sitem 5", "/sys shwin PEP_EquipPolish on" },
+                LoginTests.Join(new[] { "click PEP_EquipPolish/Anchor/Window/process/t_compose", "wait 1", "click " + E + "it0/b1", "wait 1", "click " + Pick + "it1/ch_select",
+                "click PSI_Sell/Anchor/Window/b2", "wait 1", "screen", "click " + E + "lv2/b_Compose", "wait 1", "screen" }, LoginTests.Chat("/sys money 1 200"),
+                new[] { "click " + E + "lv2/b_Compose", "wait 1", "screen" }, LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" }));
+            Assert.Contains(E + "it0/l_name/rt0  label  青锋剑图谱\n  " + E + "lv1/hecheng/it0/l_name/rt0  label  青锋剑", s[0]);
+            Assert.Contains(E + "lv1/hecheng/cailiao/it2/l_name/rt0  label  玄铁\n  " + E + "lv1/hecheng/cailiao/it2/l_num  label  5/5", s[0]);
+            Assert.Contains(E + "lv1/hecheng/rl1/rt0  label  500", s[0]);
+            Assert.Contains(E + "it0/l_name/rt0  label  青锋剑图谱", s[1]);
+            Assert.DoesNotContain(E + "it0/l_name", s[2]);
+            string bag = Harness.Window(s[3], "PEQ_Equip");
+            Assert.Contains(Bag + "it2/l_name/rt0  label  青锋剑", bag);
+            Assert.DoesNotContain("玄铁", bag);
+            Assert.DoesNotContain("青锋剑图谱", bag);
+        }
+    }
+}
