@@ -81,21 +81,6 @@ namespace GameServer
             return Bag(ch).Count(s => s.slot < ch.BagOpen) < ch.BagOpen;
         }
 
-        /// <summary>count of the item (sheet id) taken from the bag's stacks in slot order (sent); the caller checked Count.</summary>
-        internal static void TakeSheet(GameConnection c, uint sheet, int count)
-        {
-            PBMsgItemRemoveInform removed = new PBMsgItemRemoveInform { inv_type = BagInv };
-            foreach (PBMsgInvSlot stack in Bag(c.Character).Where(s => s.sheet_id == sheet).OrderBy(s => s.slot).ToList())
-            {
-                if (count == 0)
-                    break;
-                int n = System.Math.Min(count, stack.quantity);
-                removed.item_list.Add(Take(c.Character, stack.slot, n));
-                count -= n;
-            }
-            c.SendProto(EDalrotecMessageId.MSG_ItemRm_Response, removed);
-        }
-
         static PBMsgInvSlot NewSlot(int slot, StartingItem item)
         {
             return new PBMsgInvSlot
