@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): equipment work on the character's items: strengthen (the soul balls of each equipment, from settings vitalize, paid in lingqi and money), compose (the rows of the sheet ItemCombineListSheet2); keeps the character's lingqi (USER:POINTS1).
+// Stands in for the game's server (game server): equipment work on the character's items: strengthen (the soul balls of each equipment, from settings vitalize, paid in lingqi (the pets' store of it, USER:POINTS1) and money), compose (the rows of the sheet ItemCombineListSheet2).
 using System.Collections.Generic;
 using System.Linq;
 using ZentaRix;
@@ -18,8 +18,6 @@ namespace GameServer
     {
         /// <summary>The full soul balls of each equipment (the item itself is the key, wherever it lies).</summary>
         static readonly Dictionary<PBMsgInvSlot, int> sFullBalls = new Dictionary<PBMsgInvSlot, int>();
-        /// <summary>The lingqi of each character (by id).</summary>
-        static readonly Dictionary<uint, int> sLingQi = new Dictionary<uint, int>();
         static readonly System.Random sRandom = new System.Random();
         const int Done = 1, Refused = 0;
 
@@ -33,23 +31,6 @@ namespace GameServer
             });
             GameConnection.OnGeneric("ITEM:VITALIZE", Vitalize);
             GameConnection.OnGeneric("ITEM:COMPOSE", Compose);
-        }
-
-        internal static int LingQi(Character ch)
-        {
-            return sLingQi.GetValueOrDefault(ch.Id);
-        }
-
-        /// <summary>Sets the character's lingqi and sends it (USER:POINTS1:POINTVALUE).</summary>
-        internal static void SetLingQi(GameConnection c, int value)
-        {
-            sLingQi[c.Character.Id] = value;
-            c.SendGeneric("DB:UPDATE", w =>
-            {
-                w.U16(1);
-                w.String("USER:POINTS1:POINTVALUE");
-                w.S64(value);
-            });
         }
 
         /// <summary>The equipment at (inventory, slot) of the bag or the worn items; null when there is none.</summary>
@@ -93,12 +74,12 @@ namespace GameServer
             VitalizeBall[] balls = World.Settings.Vitalize;
             int full = item == null ? -1 : sFullBalls.GetValueOrDefault(item);
             int money = Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
-            if (item == null || ball != full || ball >= balls.Length || LingQi(ch) < balls[ball].LingQi || money < balls[ball].Money)
+            if (item == null || ball != full || ball >= balls.Length || Pets.LingQi(ch) < balls[ball].LingQi || money < balls[ball].Money)
             {
                 c.SendProto(EDalrotecMessageId.MSG_Vita_Response, new PBMsgVitResponse { ret_code = Refused, vit_slot = ball });
                 return;
             }
-            SetLingQi(c, LingQi(ch) - balls[ball].LingQi);
+            Pets.SpendLingQi(c, balls[ball].LingQi);
             Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - balls[ball].Money);
             bool hit = sRandom.Next(100) < balls[ball].Ratio;
             if (hit)
@@ -144,18 +125,7 @@ namespace GameServer
         {
             if (!int.TryParse(args, out int count) || count <= 0)
                 return false;
-            SetLingQi(c, LingQi(c.Character) + count);
-            return true;
-        }
-
-        /// <summary>GM "addItem sheet count": count of the item (its sheet name) into a free bag slot.</summary>
-        internal static bool AddItem(GameConnection c, string args)
-        {
-            string[] a = args.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
-            if (a.Length != 2 || World.SheetId(a[0]) == 0 || !int.TryParse(a[1], out int count) || count <= 0)
-                return false;
-            if (!Items.Give(c, World.SheetId(a[0]), count))
-                c.SendMsgKey("BAG_FULL");
+            Pets.SpendLingQi(c, -count);
             return true;
         }
     }

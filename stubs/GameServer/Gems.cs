@@ -102,14 +102,14 @@ namespace GameServer
                 return false;
             int type = MoneyType((string)rule.Attribute("moneyType"));
             int cost = (int)rule.Attribute("cost") * times, lingQi = (int)rule.Attribute("lingQi") * times;
-            int money = Items.Money(c.Character, type), have = EquipWork.LingQi(c.Character);
+            int money = Items.Money(c.Character, type), have = (int)Pets.LingQi(c.Character);
             if (money < cost || have < lingQi)
             {
                 c.SendMsgKey("TRADE_NOT_ENOUGH_MONEY");
                 return false;
             }
             Items.SetMoney(c, type, money - cost);
-            EquipWork.SetLingQi(c, have - lingQi);
+            Pets.SpendLingQi(c, lingQi);
             return true;
         }
 
