@@ -25,6 +25,8 @@ namespace T3MsgHandle
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_VitaInfo_Response, OnVitaInfoResponse);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Vita_Response, OnVitaResponse);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Combine_Response, OnCombineResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_EchInfo_Response, OnEchInfoResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Enchant_Response, OnEnchantResponse);
         }
 
         private static void SerialLoc(BitMemStream msg, INVENTORY.TInvLocation loc)
@@ -286,6 +288,26 @@ namespace T3MsgHandle
             {
                 eve.AddParameter(msg.ReadPB<PBMsgCombineResponse>());
             }
+        }
+
+        /// <summary>Raises the event with the answer as its parameter, for the window that listens to it.</summary>
+        private static void Raise(Common.GameEventID id, object pb)
+        {
+            ClientEvent eve = RealSingleton<ClientEventManager>.GetInstance().AddEvent(id);
+            if (eve != null)
+            {
+                eve.AddParameter(pb);
+            }
+        }
+
+        public static void OnEchInfoResponse(ref BitMemStream msg)
+        {
+            Raise(Common.GameEventID.enGEItemEchInfoRet, msg.ReadPB<PBMsgEchInfoResponse>());
+        }
+
+        public static void OnEnchantResponse(ref BitMemStream msg)
+        {
+            Raise(Common.GameEventID.enGEItemEchRet, msg.ReadPB<PBMsgEchResponse>());
         }
 
         public static void OnVitaResponse(ref BitMemStream msg)

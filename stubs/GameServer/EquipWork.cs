@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): equipment work on the character's items: strengthen (the soul balls of each equipment, from settings vitalize, paid in lingqi (the pets' store of it, USER:POINTS1) and money), compose (the rows of the sheet ItemCombineListSheet2).
+// Stands in for the game's server (game server): equipment work on the character's items: strengthen (the soul balls of each equipment, from settings vitalize, paid in lingqi (the pets' store of it, USER:POINTS1) and money), compose (the rows of the sheet ItemCombineListSheet2), baptize (the additional properties of each equipment, rolled from settings enchant).
 using System.Collections.Generic;
 using System.Linq;
 using ZentaRix;
@@ -14,10 +14,28 @@ namespace GameServer
         public int Ratio { get; set; }
     }
 
+    /// <summary>An additional property that a baptize rolls: the battle property's index and the range of its value.</summary>
+    public class EnchantProp
+    {
+        public int Index { get; set; }
+        public int Min { get; set; }
+        public int Max { get; set; }
+    }
+
+    /// <summary>What a baptize costs (lingqi and unbound money) and the properties it rolls, each once.</summary>
+    public class EnchantSetting
+    {
+        public int LingQi { get; set; }
+        public int Money { get; set; }
+        public EnchantProp[] Props { get; set; }
+    }
+
     public static class EquipWork
     {
         /// <summary>The full soul balls of each equipment (the item itself is the key, wherever it lies).</summary>
         static readonly Dictionary<PBMsgInvSlot, int> sFullBalls = new Dictionary<PBMsgInvSlot, int>();
+        /// <summary>The additional properties of each equipment (the item is the key) and the ones rolled by its last baptize.</summary>
+        static readonly Dictionary<PBMsgInvSlot, List<PBMsgProp>> sProps = new Dictionary<PBMsgInvSlot, List<PBMsgProp>>(), sRolled = new Dictionary<PBMsgInvSlot, List<PBMsgProp>>();
         static readonly System.Random sRandom = new System.Random();
         const int Done = 1, Refused = 0;
 
@@ -31,6 +49,12 @@ namespace GameServer
             });
             GameConnection.OnGeneric("ITEM:VITALIZE", Vitalize);
             GameConnection.OnGeneric("ITEM:COMPOSE", Compose);
+            GameConnection.OnGeneric("ITEM:ENCHANT_INFO", (c, r) =>
+            {
+                PBMsgEchInfo info = EchInfo(c.Character, r.S32(), r.S32());
+                c.SendProto(EDalrotecMessageId.MSG_EchInfo_Response, new PBMsgEchInfoResponse { ret_code = info == null ? Refused : Done, ech_info = info });
+            });
+            GameConnection.OnGeneric("ITEM:ENCHANT", Enchant);
         }
 
         /// <summary>The equipment at (inventory, slot) of the bag or the worn items; null when there is none.</summary>
@@ -85,6 +109,49 @@ namespace GameServer
             if (hit)
                 sFullBalls[item] = full + 1;
             c.SendProto(EDalrotecMessageId.MSG_Vita_Response, new PBMsgVitResponse { ret_code = Done, vit_slot = ball, ration_hit = hit ? 1 : 0, vita_info = VitaInfo(ch, inv, slot) });
+        }
+
+        /// <summary>The equipment's properties, the ones rolled, their scores (sums of the values) and what a baptize costs; null when there is no equipment there.</summary>
+        static PBMsgEchInfo EchInfo(Character ch, int inv, int slot)
+        {
+            PBMsgInvSlot item = Equipment(ch, inv, slot);
+            if (item == null)
+                return null;
+            EnchantSetting enchant = World.Settings.Enchant;
+            PBMsgEchInfo info = new PBMsgEchInfo { item_slot = new PBMsgSlot { inv_type = inv, slot = slot }, cost_lq = enchant.LingQi, cost_my = enchant.Money };
+            info.pro_cur.AddRange(sProps.GetValueOrDefault(item) ?? new List<PBMsgProp>());
+            info.pro_ech.AddRange(sRolled.GetValueOrDefault(item) ?? new List<PBMsgProp>());
+            info.score_cur = info.pro_cur.Sum(p => p.value);
+            info.score_ech = info.pro_ech.Sum(p => p.value);
+            return info;
+        }
+
+        /// <summary>
+        /// s32 inventory, s32 slot, s32 operation: 1 rolls the properties of settings enchant anew when
+        /// the character pays its lingqi and money; 2 puts the rolled ones in place of the item's own.
+        /// MSG_Enchant_Response gives the item's state afterwards, refused for no item, too little
+        /// lingqi or money, or nothing rolled to put in place.
+        /// </summary>
+        static void Enchant(GameConnection c, BitReader r)
+        {
+            int inv = r.S32(), slot = r.S32(), op = r.S32();
+            Character ch = c.Character;
+            PBMsgInvSlot item = Equipment(ch, inv, slot);
+            EnchantSetting enchant = World.Settings.Enchant;
+            int money = Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
+            bool done = item != null && (op == 1 ? Pets.LingQi(ch) >= enchant.LingQi && money >= enchant.Money : op == 2 && sRolled.ContainsKey(item));
+            if (done && op == 1)
+            {
+                Pets.SpendLingQi(c, enchant.LingQi);
+                Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - enchant.Money);
+                sRolled[item] = enchant.Props.Select(p => new PBMsgProp { prop_id = (ulong)p.Index, value = sRandom.Next(p.Min, p.Max + 1), max_value = p.Max, is_fixed = 1 }).ToList();
+            }
+            else if (done)
+            {
+                sProps[item] = sRolled[item];
+                sRolled.Remove(item);
+            }
+            c.SendProto(EDalrotecMessageId.MSG_Enchant_Response, new PBMsgEchResponse { ret_code = done ? Done : Refused, oper = op, ech_info = done ? EchInfo(ch, inv, slot) : null });
         }
 
         /// <summary>

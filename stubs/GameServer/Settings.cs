@@ -327,6 +327,8 @@ namespace GameServer
         public VitalizeBall[] Vitalize { get; set; }
         /// <summary>The gem types (Common.TGemType names) that the sockets of each place (Common.TGemSlotType name) take.</summary>
         public Dictionary<string, string[]> GemSlotTypes { get; set; }
+        /// <summary>What a baptize of an equipment costs and the additional properties that it rolls.</summary>
+        public EnchantSetting Enchant { get; set; }
 
         public static Settings Load(string path)
         {

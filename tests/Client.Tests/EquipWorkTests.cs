@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Client.Tests
@@ -109,6 +110,37 @@ namespace Client.Tests
             Assert.Contains(Bag + "it2/l_name/rt0  label  青锋剑", bag);
             Assert.DoesNotContain("玄铁", bag);
             Assert.DoesNotContain("青锋剑图谱", bag);
+        }
+
+        // I3 baptize: PEP_EquipPolish's tab t_xilian opens PEB_EquipBaptize; the worn sword shows what a
+        // roll costs (20 lingqi, 300 money) and no properties yet. A roll (affirmed) gives the two
+        // properties of the server's baptize as the ones rolled; replacing puts them in place of the
+        // sword's own (its score their sum); with the 100 money left the next roll is refused and nothing
+        // changes.
+        [Fact]
+        public void BaptizeRollsPropertiesThatReplacingPutsInPlace()
+        {
+            const string X = "PEB_EquipBaptize/Anchor/Window/xl/";
+            using Harness h = new Harness().StartServer();
+            string[] roll = { "click " + X + "xl/in/b_xilian", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen" };
+            string[] s = Play(h, "work05", "t_ws", new[] { "/sys money 1 400", "/sys shwin PEP_EquipPolish on" },
+                LoginTests.Join(new[] { "click PEP_EquipPolish/Anchor/Window/process/t_xilian", "wait 1", "click " + X + "xl/in/it1/b1", "wait 1",
+                "click " + Pick + "it1/ch_select", "click PSI_Sell/Anchor/Window/b2", "wait 1", "screen" }, roll,
+                new[] { "click " + X + "xl/in/b_tihuan", "wait 1", "screen" }, roll));
+            Assert.Contains(X + "l3/rt0  label  20\n  " + X + "rl3/rt0  label  300", s[0]);
+            Assert.Contains(X + "xl/in/it1/l_name/rt0  label  青锋剑", s[0]);
+            Assert.DoesNotContain("shuxing", s[0]);
+            Assert.Contains("洗练成功", s[1]);
+            Match rolled = Regex.Match(s[1], @"shuxing/l21/rt0  label  物理命中 \+(\d+)\n.*shuxing/l22/rt0  label  法术命中 \+(\d+)");
+            Assert.True(rolled.Success, s[1]);
+            Assert.DoesNotContain("shuxing/l11", s[1]);
+            string current = "shuxing/l11/rt0  label  物理命中 +" + rolled.Groups[1].Value + "\n  " + X + "xl/in/shuxing/l12/rt0  label  法术命中 +" + rolled.Groups[2].Value;
+            Assert.Contains(current, s[2]);
+            Assert.Contains(X + "xl/in/rl4/rt0  label  " + (int.Parse(rolled.Groups[1].Value) + int.Parse(rolled.Groups[2].Value)), s[2]);
+            Assert.DoesNotContain("shuxing/l21", s[2]);
+            Assert.Contains("PBB_BulletinBoard/Anchor/Window/rl1/rt0  label  Unknow Error [0]", s[3]);
+            Assert.Contains(current, s[3]);
+            Assert.DoesNotContain("shuxing/l21", s[3]);
         }
     }
 }
