@@ -27,6 +27,7 @@ namespace T3MsgHandle
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Combine_Response, OnCombineResponse);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_EchInfo_Response, OnEchInfoResponse);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Enchant_Response, OnEnchantResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_EchOne_Response, OnEchOneResponse);
         }
 
         private static void SerialLoc(BitMemStream msg, INVENTORY.TInvLocation loc)
@@ -308,6 +309,11 @@ namespace T3MsgHandle
         public static void OnEnchantResponse(ref BitMemStream msg)
         {
             Raise(Common.GameEventID.enGEItemEchRet, msg.ReadPB<PBMsgEchResponse>());
+        }
+
+        public static void OnEchOneResponse(ref BitMemStream msg)
+        {
+            Raise(Common.GameEventID.enGEItemEchOneRet, msg.ReadPB<PBMsgEchOneResponse>());
         }
 
         public static void OnVitaResponse(ref BitMemStream msg)

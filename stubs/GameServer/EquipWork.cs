@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): equipment work on the character's items: strengthen (the soul balls of each equipment, from settings vitalize, paid in lingqi (the pets' store of it, USER:POINTS1) and money), compose (the rows of the sheet ItemCombineListSheet2), baptize (the additional properties of each equipment, rolled from settings enchant).
+// Stands in for the game's server (game server): equipment work on the character's items: strengthen (the soul balls of each equipment, from settings vitalize, paid in lingqi (the pets' store of it, USER:POINTS1) and money), compose (the rows of the sheet ItemCombineListSheet2), baptize (the additional properties of each equipment, rolled from settings enchant) and single baptize (some of them rolled anew against enchant stones).
 using System.Collections.Generic;
 using System.Linq;
 using ZentaRix;
@@ -55,6 +55,7 @@ namespace GameServer
                 c.SendProto(EDalrotecMessageId.MSG_EchInfo_Response, new PBMsgEchInfoResponse { ret_code = info == null ? Refused : Done, ech_info = info });
             });
             GameConnection.OnGeneric("ITEM:ENCHANT", Enchant);
+            GameConnection.OnGeneric("ITEM:SINGLE_ENCHANT", EnchantOne);
         }
 
         /// <summary>The equipment at (inventory, slot) of the bag or the worn items; null when there is none.</summary>
@@ -144,7 +145,7 @@ namespace GameServer
             {
                 Pets.SpendLingQi(c, enchant.LingQi);
                 Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - enchant.Money);
-                sRolled[item] = enchant.Props.Select(p => new PBMsgProp { prop_id = (ulong)p.Index, value = sRandom.Next(p.Min, p.Max + 1), max_value = p.Max, is_fixed = 1 }).ToList();
+                sRolled[item] = enchant.Props.Select(Roll).ToList();
             }
             else if (done)
             {
@@ -152,6 +153,42 @@ namespace GameServer
                 sRolled.Remove(item);
             }
             c.SendProto(EDalrotecMessageId.MSG_Enchant_Response, new PBMsgEchResponse { ret_code = done ? Done : Refused, oper = op, ech_info = done ? EchInfo(ch, inv, slot) : null });
+        }
+
+        /// <summary>
+        /// s32 inventory, s32 slot, s32 stone (1 the lock stone s_xl_201, 2 the unlock stone s_xl_101):
+        /// the lock stone rolls the equipment's leading properties anew, as many as its quality locks
+        /// (Common.ItemCommonConf.GetAddPrpLockCount), the unlock stone the ones after them; the others
+        /// stay as they are among the ones rolled, which ITEM:ENCHANT 2 puts in place. It takes the
+        /// stones that the equipment's sheet asks (LockCostCount, UnLockCostCount) and the baptize's
+        /// money; refused when there are fewer or no property to roll (MSG_EchOne_Response).
+        /// </summary>
+        static void EnchantOne(GameConnection c, BitReader r)
+        {
+            int inv = r.S32(), slot = r.S32(), op = r.S32();
+            Character ch = c.Character;
+            PBMsgInvSlot item = Equipment(ch, inv, slot);
+            System.Xml.Linq.XElement sheet = item == null ? null : Items.Sheets().FirstOrDefault(e => (string)e.Attribute("name") == Items.SheetName(item.sheet_id));
+            List<PBMsgProp> props = item == null ? null : sProps.GetValueOrDefault(item);
+            int locked = sheet == null ? 0 : Common.ItemCommonConf.GetAddPrpLockCount(System.Enum.Parse<Common.TItemClass>((string)sheet.Attribute("ItemClass")));
+            uint stone = World.SheetId(op == 1 ? "s_xl_201.sitem" : "s_xl_101.sitem");
+            int stones = sheet == null ? 0 : (int?)sheet.Attribute(op == 1 ? "LockCostCount" : "UnLockCostCount") ?? 0;
+            int money = Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY), cost = World.Settings.Enchant.Money;
+            bool Rolls(int i) => op == 1 ? i < locked : i >= locked;
+            bool done = props != null && (op == 1 || op == 2) && Enumerable.Range(0, props.Count).Any(Rolls) && money >= cost && Items.Count(ch, stone) >= stones;
+            if (done)
+            {
+                Items.TakeSheet(c, stone, stones);
+                Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - cost);
+                sRolled[item] = props.Select((p, i) => Rolls(i) ? Roll(World.Settings.Enchant.Props.FirstOrDefault(e => (ulong)e.Index == p.prop_id)) ?? p : p).ToList();
+            }
+            c.SendProto(EDalrotecMessageId.MSG_EchOne_Response, new PBMsgEchOneResponse { ret_code = done ? Done : Refused, ech_info = done ? EchInfo(ch, inv, slot) : null });
+        }
+
+        /// <summary>A value of the property drawn from its range; null for none.</summary>
+        static PBMsgProp Roll(EnchantProp p)
+        {
+            return p == null ? null : new PBMsgProp { prop_id = (ulong)p.Index, value = sRandom.Next(p.Min, p.Max + 1), max_value = p.Max, is_fixed = 1 };
         }
 
         /// <summary>

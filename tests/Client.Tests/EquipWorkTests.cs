@@ -142,5 +142,34 @@ namespace Client.Tests
             Assert.Contains(current, s[3]);
             Assert.DoesNotContain("shuxing/l21", s[3]);
         }
+
+        // I3 single baptize: after a baptize put two properties on the sword, PEP_EquipPolish's tab
+        // t_duanzao opens PSB_SingleBaptize with the sword and the bag's lock stone (锁灵石); a roll with
+        // it takes the stone and rolls the properties that a green equipment locks (both) anew, which
+        // replacing puts in place; without a stone the next roll is refused.
+        [Fact]
+        public void SingleBaptizeRollsTheLockedPropertiesAgainstAStone()
+        {
+            const string X = "PEB_EquipBaptize/Anchor/Window/xl/xl/in/", S = "PSB_SingleBaptize/Anchor/Window/lock/xl/in/";
+            using Harness h = new Harness().StartServer();
+            string[] s = Play(h, "work06", "t_ws", new[] { "/sys money 1 1000", "/sys item s_xl_201.sitem 1", "/sys shwin PEP_EquipPolish on" },
+                "click PEP_EquipPolish/Anchor/Window/process/t_xilian", "wait 1", "click " + X + "it1/b1", "wait 1", "click " + Pick + "it1/ch_select",
+                "click PSI_Sell/Anchor/Window/b2", "wait 1", "click " + X + "b_xilian", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1",
+                "click " + X + "b_tihuan", "wait 1", "click PEP_EquipPolish/Anchor/Window/process/t_duanzao", "wait 1", "screen",
+                "click " + S + "b_xilian", "wait 1", "screen", "click " + S + "b_tihuan", "wait 1", "screen", "click " + S + "b_xilian", "wait 1", "screen");
+            Assert.Contains(S + "it1/l_name/rt0  label  青锋剑", s[0]);
+            Assert.Contains(S + "it2/l_name/rt0  label  锁灵石\n  " + S + "it2/l_num  label  1/1", s[0]);
+            Assert.Contains("PSB_SingleBaptize/Anchor/Window/lock/rl3/rt0  label  300", s[0]);
+            Assert.Contains(S + "shuxing/l12/rt0  label  法术命中 +", s[0]);
+            Assert.DoesNotContain("shuxing/l21", s[0]);
+            Match rolled = Regex.Match(s[1], @"shuxing/l21/rt0  label  (物理命中 \+\d+)\n.*shuxing/l22/rt0  label  (法术命中 \+\d+)");
+            Assert.True(rolled.Success, s[1]);
+            string current = S + "shuxing/l11/rt0  label  " + rolled.Groups[1].Value + "\n  " + S + "shuxing/l12/rt0  label  " + rolled.Groups[2].Value;
+            Assert.Contains(current, s[2]);
+            Assert.DoesNotContain("shuxing/l21", s[2]);
+            Assert.Contains("PBB_BulletinBoard/Anchor/Window/rl1/rt0  label  Unknow Error [0]", s[3]);
+            Assert.Contains(current, s[3]);
+            Assert.DoesNotContain("shuxing/l21", s[3]);
+        }
     }
 }
