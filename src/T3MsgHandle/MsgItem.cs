@@ -28,6 +28,8 @@ namespace T3MsgHandle
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_EchInfo_Response, OnEchInfoResponse);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Enchant_Response, OnEnchantResponse);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_EchOne_Response, OnEchOneResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_EvaInfo_Response, OnEvaInfoResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Evaluate_Response, OnEvaluateResponse);
         }
 
         private static void SerialLoc(BitMemStream msg, INVENTORY.TInvLocation loc)
@@ -314,6 +316,24 @@ namespace T3MsgHandle
         public static void OnEchOneResponse(ref BitMemStream msg)
         {
             Raise(Common.GameEventID.enGEItemEchOneRet, msg.ReadPB<PBMsgEchOneResponse>());
+        }
+
+        public static void OnEvaInfoResponse(ref BitMemStream msg)
+        {
+            PBMsgEvaInfoResponse pb = msg.ReadPB<PBMsgEvaInfoResponse>();
+            if (EvaluateInvPc.GetInstance() != null)
+            {
+                EvaluateInvPc.GetInstance().OnEvaInfoResponse(pb);
+            }
+        }
+
+        public static void OnEvaluateResponse(ref BitMemStream msg)
+        {
+            PBMsgEvaResponse pb = msg.ReadPB<PBMsgEvaResponse>();
+            if (EvaluateInvPc.GetInstance() != null)
+            {
+                EvaluateInvPc.GetInstance().OnEvaResponse(pb);
+            }
         }
 
         public static void OnVitaResponse(ref BitMemStream msg)

@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): equipment work on the character's items: strengthen (the soul balls of each equipment, from settings vitalize, paid in lingqi (the pets' store of it, USER:POINTS1) and money), compose (the rows of the sheet ItemCombineListSheet2), baptize (the additional properties of each equipment, rolled from settings enchant) and single baptize (some of them rolled anew against enchant stones).
+// Stands in for the game's server (game server): equipment work on the character's items: strengthen (the soul balls of each equipment, from settings vitalize, paid in lingqi (the pets' store of it, USER:POINTS1) and money), compose (the rows of the sheet ItemCombineListSheet2), baptize (the additional properties of each equipment, rolled from settings enchant) single baptize (some of them rolled anew against enchant stones) and appraisal (the static properties of each equipment, rolled within the maxima of its sheet, MaxStaticProp).
 using System.Collections.Generic;
 using System.Linq;
 using ZentaRix;
@@ -22,11 +22,16 @@ namespace GameServer
         public int Max { get; set; }
     }
 
-    /// <summary>What a baptize costs (lingqi and unbound money) and the properties it rolls, each once.</summary>
-    public class EnchantSetting
+    /// <summary>What a work on an equipment costs: lingqi and unbound money.</summary>
+    public class WorkCost
     {
         public int LingQi { get; set; }
         public int Money { get; set; }
+    }
+
+    /// <summary>What a baptize costs and the properties it rolls, each once.</summary>
+    public class EnchantSetting : WorkCost
+    {
         public EnchantProp[] Props { get; set; }
     }
 
@@ -36,6 +41,8 @@ namespace GameServer
         static readonly Dictionary<PBMsgInvSlot, int> sFullBalls = new Dictionary<PBMsgInvSlot, int>();
         /// <summary>The additional properties of each equipment (the item is the key) and the ones rolled by its last baptize.</summary>
         static readonly Dictionary<PBMsgInvSlot, List<PBMsgProp>> sProps = new Dictionary<PBMsgInvSlot, List<PBMsgProp>>(), sRolled = new Dictionary<PBMsgInvSlot, List<PBMsgProp>>();
+        /// <summary>The static properties of each appraised equipment and the ones rolled by its last appraisal.</summary>
+        static readonly Dictionary<PBMsgInvSlot, List<PBMsgProp>> sStatic = new Dictionary<PBMsgInvSlot, List<PBMsgProp>>(), sAppraised = new Dictionary<PBMsgInvSlot, List<PBMsgProp>>();
         static readonly System.Random sRandom = new System.Random();
         const int Done = 1, Refused = 0;
 
@@ -56,6 +63,12 @@ namespace GameServer
             });
             GameConnection.OnGeneric("ITEM:ENCHANT", Enchant);
             GameConnection.OnGeneric("ITEM:SINGLE_ENCHANT", EnchantOne);
+            GameConnection.OnGeneric("ITEM:EVA_INFO", (c, r) =>
+            {
+                PBMsgEvaInfo info = EvaInfo(c.Character, r.S32(), r.S32());
+                c.SendProto(EDalrotecMessageId.MSG_EvaInfo_Response, new PBMsgEvaInfoResponse { ret_code = info == null ? Refused : Done, eva_info = info });
+            });
+            GameConnection.OnGeneric("ITEM:EVALUATE", Evaluate);
         }
 
         /// <summary>The equipment at (inventory, slot) of the bag or the worn items; null when there is none.</summary>
@@ -118,7 +131,7 @@ namespace GameServer
             PBMsgInvSlot item = Equipment(ch, inv, slot);
             if (item == null)
                 return null;
-            EnchantSetting enchant = World.Settings.Enchant;
+            WorkCost enchant = World.Settings.Enchant;
             PBMsgEchInfo info = new PBMsgEchInfo { item_slot = new PBMsgSlot { inv_type = inv, slot = slot }, cost_lq = enchant.LingQi, cost_my = enchant.Money };
             info.pro_cur.AddRange(sProps.GetValueOrDefault(item) ?? new List<PBMsgProp>());
             info.pro_ech.AddRange(sRolled.GetValueOrDefault(item) ?? new List<PBMsgProp>());
@@ -183,6 +196,54 @@ namespace GameServer
                 sRolled[item] = props.Select((p, i) => Rolls(i) ? Roll(World.Settings.Enchant.Props.FirstOrDefault(e => (ulong)e.Index == p.prop_id)) ?? p : p).ToList();
             }
             c.SendProto(EDalrotecMessageId.MSG_EchOne_Response, new PBMsgEchOneResponse { ret_code = done ? Done : Refused, ech_info = done ? EchInfo(ch, inv, slot) : null });
+        }
+
+        /// <summary>The equipment's static properties, the ones rolled, their scores (sums of the values) and what an appraisal costs; null when there is no equipment there.</summary>
+        static PBMsgEvaInfo EvaInfo(Character ch, int inv, int slot)
+        {
+            PBMsgInvSlot item = Equipment(ch, inv, slot);
+            if (item == null)
+                return null;
+            PBMsgEvaInfo info = new PBMsgEvaInfo { item_slot = new PBMsgSlot { inv_type = inv, slot = slot }, cost_lq = World.Settings.Evaluate.LingQi, cost_my = World.Settings.Evaluate.Money };
+            info.pro_cur.AddRange(sStatic.GetValueOrDefault(item) ?? new List<PBMsgProp>());
+            info.pro_ech.AddRange(sAppraised.GetValueOrDefault(item) ?? new List<PBMsgProp>());
+            info.score_cur = info.pro_cur.Sum(p => p.value);
+            info.score_ech = info.pro_ech.Sum(p => p.value);
+            return info;
+        }
+
+        /// <summary>
+        /// s32 inventory, s32 slot, s32 operation: 1 rolls the static properties of the equipment's
+        /// sheet (MaxStaticProp: an attack from half its Modifier up to it, its maximum from there up
+        /// to mMaxValue; the others up to mMaxValue) when the character pays the appraisal; 2 puts the
+        /// rolled ones in place. MSG_Evaluate_Response gives the item's state, refused for too little
+        /// lingqi or money or nothing rolled to put in place.
+        /// </summary>
+        static void Evaluate(GameConnection c, BitReader r)
+        {
+            int inv = r.S32(), slot = r.S32(), op = r.S32();
+            Character ch = c.Character;
+            PBMsgInvSlot item = Equipment(ch, inv, slot);
+            WorkCost cost = World.Settings.Evaluate;
+            int money = Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
+            bool done = item != null && (op == 1 ? Pets.LingQi(ch) >= cost.LingQi && money >= cost.Money : op == 2 && sAppraised.ContainsKey(item));
+            if (done && op == 1)
+            {
+                Pets.SpendLingQi(c, cost.LingQi);
+                Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - cost.Money);
+                sAppraised[item] = Items.Sheets().First(e => (string)e.Attribute("name") == Items.SheetName(item.sheet_id)).Elements("MaxStaticProp").Select(e =>
+                {
+                    int index = (int)e.Attribute("TypeIndex"), max = (int)e.Attribute("mMaxValue"), modifier = (int?)e.Element("mModifierValue")?.Attribute("Modifier") ?? max;
+                    int value = index == 1 || index == 2 ? sRandom.Next(modifier / 2, modifier + 1) : sRandom.Next(1, max + 1);
+                    return new PBMsgProp { prop_id = (ulong)index, value = value, max_value = index == 1 || index == 2 ? sRandom.Next(value, max + 1) : max, is_fixed = 1 };
+                }).ToList();
+            }
+            else if (done)
+            {
+                sStatic[item] = sAppraised[item];
+                sAppraised.Remove(item);
+            }
+            c.SendProto(EDalrotecMessageId.MSG_Evaluate_Response, new PBMsgEvaResponse { ret_code = done ? Done : Refused, oper = op, eva_info = EvaInfo(ch, inv, slot) });
         }
 
         /// <summary>A value of the property drawn from its range; null for none.</summary>

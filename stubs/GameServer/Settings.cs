@@ -329,6 +329,8 @@ namespace GameServer
         public Dictionary<string, string[]> GemSlotTypes { get; set; }
         /// <summary>What a baptize of an equipment costs and the additional properties that it rolls.</summary>
         public EnchantSetting Enchant { get; set; }
+        /// <summary>What an appraisal of an equipment costs.</summary>
+        public WorkCost Evaluate { get; set; }
 
         public static Settings Load(string path)
         {

@@ -171,5 +171,36 @@ namespace Client.Tests
             Assert.Contains(current, s[3]);
             Assert.DoesNotContain("shuxing/l21", s[3]);
         }
+
+        // I3 appraisal: PEP_EquipPolish's tab t_jianding opens PEA_EquipAppraisal; the unappraised sword
+        // shows what an appraisal costs (10 lingqi, 200 money) and no static property. Appraising rolls
+        // its attack within the sheet's maxima (from 10 of 20 up to 30); replacing puts it in place,
+        // its score the attack's minimum; with the 100 money left the next appraisal is refused.
+        [Fact]
+        public void AppraisalRollsTheStaticPropertiesWithinTheSheetsMaxima()
+        {
+            const string X = "PEA_EquipAppraisal/Anchor/Window/jd/";
+            using Harness h = new Harness().StartServer();
+            string[] s = Play(h, "work07", "t_ws", new[] { "/sys money 1 300", "/sys shwin PEP_EquipPolish on" },
+                "click PEP_EquipPolish/Anchor/Window/process/t_jianding", "wait 1", "click " + X + "jd/in/it1/b1", "wait 1", "click " + Pick + "it1/ch_select",
+                "click PSI_Sell/Anchor/Window/b2", "wait 1", "screen", "click " + X + "jd/in/b_jianding", "wait 1", "screen",
+                "click " + X + "jd/in/b_tihuan", "wait 1", "screen", "click " + X + "jd/in/b_jianding", "wait 1", "screen");
+            Assert.Contains(X + "l3/rt0  label  10\n  " + X + "l6/rt0  label  200", s[0]);
+            Assert.Contains(X + "jd/in/equip/rl1/rt0  label  青锋剑", s[0]);
+            Assert.DoesNotContain("shuxing", s[0]);
+            Assert.Contains("鉴定成功", s[1]);
+            Match rolled = Regex.Match(s[1], @"shuxing/l21/rt0  label  物理攻击: (\d+)-(\d+)\n");
+            Assert.True(rolled.Success, s[1]);
+            int min = int.Parse(rolled.Groups[1].Value), max = int.Parse(rolled.Groups[2].Value);
+            Assert.InRange(min, 10, 20);
+            Assert.InRange(max, min, 30);
+            Assert.DoesNotContain("shuxing/l11", s[1]);
+            string current = X + "jd/in/rl4/rt0  label  " + min + "\n  " + X + "jd/in/shuxing/l11/rt0  label  物理攻击: " + min + "-" + max + "\n";
+            Assert.Contains(current, s[2]);
+            Assert.DoesNotContain("shuxing/l21", s[2]);
+            Assert.Contains("PBB_BulletinBoard/Anchor/Window/rl1/rt0  label  Unknow Error [0]", s[3]);
+            Assert.Contains(current, s[3]);
+            Assert.DoesNotContain("shuxing/l21", s[3]);
+        }
     }
 }
