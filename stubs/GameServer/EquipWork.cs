@@ -149,23 +149,32 @@ namespace GameServer
         static void Enchant(GameConnection c, BitReader r)
         {
             int inv = r.S32(), slot = r.S32(), op = r.S32();
-            Character ch = c.Character;
-            PBMsgInvSlot item = Equipment(ch, inv, slot);
-            EnchantSetting enchant = World.Settings.Enchant;
-            int money = Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
-            bool done = item != null && (op == 1 ? Pets.LingQi(ch) >= enchant.LingQi && money >= enchant.Money : op == 2 && sRolled.ContainsKey(item));
+            bool done = RollOrPut(c, Equipment(c.Character, inv, slot), op, World.Settings.Enchant, sProps, sRolled, item => World.Settings.Enchant.Props.Select(Roll).ToList());
+            c.SendProto(EDalrotecMessageId.MSG_Enchant_Response, new PBMsgEchResponse { ret_code = done ? Done : Refused, oper = op, ech_info = done ? EchInfo(c.Character, inv, slot) : null });
+        }
+
+        /// <summary>
+        /// Operation 1 pays the cost (lingqi, unbound money) and keeps what roll gives as the item's
+        /// rolled properties; 2 puts the rolled ones in place of its own. False, doing nothing, for no
+        /// item, too little lingqi or money, or nothing rolled.
+        /// </summary>
+        static bool RollOrPut(GameConnection c, PBMsgInvSlot item, int op, WorkCost cost, Dictionary<PBMsgInvSlot, List<PBMsgProp>> props,
+            Dictionary<PBMsgInvSlot, List<PBMsgProp>> rolled, System.Func<PBMsgInvSlot, List<PBMsgProp>> roll)
+        {
+            int money = Items.Money(c.Character, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
+            bool done = item != null && (op == 1 ? Pets.LingQi(c.Character) >= cost.LingQi && money >= cost.Money : op == 2 && rolled.ContainsKey(item));
             if (done && op == 1)
             {
-                Pets.SpendLingQi(c, enchant.LingQi);
-                Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - enchant.Money);
-                sRolled[item] = enchant.Props.Select(Roll).ToList();
+                Pets.SpendLingQi(c, cost.LingQi);
+                Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - cost.Money);
+                rolled[item] = roll(item);
             }
             else if (done)
             {
-                sProps[item] = sRolled[item];
-                sRolled.Remove(item);
+                props[item] = rolled[item];
+                rolled.Remove(item);
             }
-            c.SendProto(EDalrotecMessageId.MSG_Enchant_Response, new PBMsgEchResponse { ret_code = done ? Done : Refused, oper = op, ech_info = done ? EchInfo(ch, inv, slot) : null });
+            return done;
         }
 
         /// <summary>
@@ -222,28 +231,14 @@ namespace GameServer
         static void Evaluate(GameConnection c, BitReader r)
         {
             int inv = r.S32(), slot = r.S32(), op = r.S32();
-            Character ch = c.Character;
-            PBMsgInvSlot item = Equipment(ch, inv, slot);
-            WorkCost cost = World.Settings.Evaluate;
-            int money = Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
-            bool done = item != null && (op == 1 ? Pets.LingQi(ch) >= cost.LingQi && money >= cost.Money : op == 2 && sAppraised.ContainsKey(item));
-            if (done && op == 1)
-            {
-                Pets.SpendLingQi(c, cost.LingQi);
-                Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - cost.Money);
-                sAppraised[item] = Items.Sheets().First(e => (string)e.Attribute("name") == Items.SheetName(item.sheet_id)).Elements("MaxStaticProp").Select(e =>
+            bool done = RollOrPut(c, Equipment(c.Character, inv, slot), op, World.Settings.Evaluate, sStatic, sAppraised, item =>
+                Items.Sheets().First(e => (string)e.Attribute("name") == Items.SheetName(item.sheet_id)).Elements("MaxStaticProp").Select(e =>
                 {
                     int index = (int)e.Attribute("TypeIndex"), max = (int)e.Attribute("mMaxValue"), modifier = (int?)e.Element("mModifierValue")?.Attribute("Modifier") ?? max;
                     int value = index == 1 || index == 2 ? sRandom.Next(modifier / 2, modifier + 1) : sRandom.Next(1, max + 1);
                     return new PBMsgProp { prop_id = (ulong)index, value = value, max_value = index == 1 || index == 2 ? sRandom.Next(value, max + 1) : max, is_fixed = 1 };
-                }).ToList();
-            }
-            else if (done)
-            {
-                sStatic[item] = sAppraised[item];
-                sAppraised.Remove(item);
-            }
-            c.SendProto(EDalrotecMessageId.MSG_Evaluate_Response, new PBMsgEvaResponse { ret_code = done ? Done : Refused, oper = op, eva_info = EvaInfo(ch, inv, slot) });
+                }).ToList());
+            c.SendProto(EDalrotecMessageId.MSG_Evaluate_Response, new PBMsgEvaResponse { ret_code = done ? Done : Refused, oper = op, eva_info = EvaInfo(c.Character, inv, slot) });
         }
 
         /// <summary>A value of the property drawn from its range; null for none.</summary>
