@@ -30,6 +30,7 @@ namespace T3MsgHandle
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_EchOne_Response, OnEchOneResponse);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_EvaInfo_Response, OnEvaInfoResponse);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Evaluate_Response, OnEvaluateResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Legacy_Response, OnLegacyResponse);
         }
 
         private static void SerialLoc(BitMemStream msg, INVENTORY.TInvLocation loc)
@@ -316,6 +317,11 @@ namespace T3MsgHandle
         public static void OnEchOneResponse(ref BitMemStream msg)
         {
             Raise(Common.GameEventID.enGEItemEchOneRet, msg.ReadPB<PBMsgEchOneResponse>());
+        }
+
+        public static void OnLegacyResponse(ref BitMemStream msg)
+        {
+            Raise(Common.GameEventID.enGEItemLegacyRet, msg.ReadPB<PBMsgLegacyResponse>());
         }
 
         public static void OnEvaInfoResponse(ref BitMemStream msg)

@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): equipment work on the character's items: strengthen (the soul balls of each equipment, from settings vitalize, paid in lingqi (the pets' store of it, USER:POINTS1) and money), compose (the rows of the sheet ItemCombineListSheet2), baptize (the additional properties of each equipment, rolled from settings enchant) single baptize (some of them rolled anew against enchant stones) and appraisal (the static properties of each equipment, rolled within the maxima of its sheet, MaxStaticProp).
+// Stands in for the game's server (game server): equipment work on the character's items: strengthen (the soul balls of each equipment, from settings vitalize, paid in lingqi (the pets' store of it, USER:POINTS1) and money), compose (the rows of the sheet ItemCombineListSheet2), baptize (the additional properties of each equipment, rolled from settings enchant) single baptize (some of them rolled anew against enchant stones) appraisal (the static properties of each equipment, rolled within the maxima of its sheet, MaxStaticProp) and inherit (the strengthening passed on to another equipment, priced by the sheet LegacyCostSheet).
 using System.Collections.Generic;
 using System.Linq;
 using ZentaRix;
@@ -69,6 +69,7 @@ namespace GameServer
                 c.SendProto(EDalrotecMessageId.MSG_EvaInfo_Response, new PBMsgEvaInfoResponse { ret_code = info == null ? Refused : Done, eva_info = info });
             });
             GameConnection.OnGeneric("ITEM:EVALUATE", Evaluate);
+            GameConnection.OnGeneric("ITEM:LEGACY", Legacy);
         }
 
         /// <summary>The equipment at (inventory, slot) of the bag or the worn items; null when there is none.</summary>
@@ -121,7 +122,12 @@ namespace GameServer
             Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - balls[ball].Money);
             bool hit = sRandom.Next(100) < balls[ball].Ratio;
             if (hit)
+            {
                 sFullBalls[item] = full + 1;
+                item.enchant_lv = full + 1;
+                item.prop_up_total = balls.Take(full + 1).Sum(b => b.Value);
+                c.SendProto(EDalrotecMessageId.MSG_Slot_Inform, new PBMsgSlotInform { inv_type = inv, slot_info = item });
+            }
             c.SendProto(EDalrotecMessageId.MSG_Vita_Response, new PBMsgVitResponse { ret_code = Done, vit_slot = ball, ration_hit = hit ? 1 : 0, vita_info = VitaInfo(ch, inv, slot) });
         }
 
@@ -239,6 +245,56 @@ namespace GameServer
                     return new PBMsgProp { prop_id = (ulong)index, value = value, max_value = index == 1 || index == 2 ? sRandom.Next(value, max + 1) : max, is_fixed = 1 };
                 }).ToList());
             c.SendProto(EDalrotecMessageId.MSG_Evaluate_Response, new PBMsgEvaResponse { ret_code = done ? Done : Refused, oper = op, eva_info = EvaInfo(c.Character, inv, slot) });
+        }
+
+        /// <summary>The item at a place with its static and additional properties.</summary>
+        internal static PBMsgItem Describe(int inv, PBMsgInvSlot item)
+        {
+            PBMsgItem described = new PBMsgItem { inv_id = (uint)inv, slot_info = item };
+            described.stat_prop.AddRange(sStatic.GetValueOrDefault(item) ?? new List<PBMsgProp>());
+            described.add_prop.AddRange(sProps.GetValueOrDefault(item) ?? new List<PBMsgProp>());
+            return described;
+        }
+
+        /// <summary>
+        /// u32 count, then the old and the new equipment's places: the old one's strengthening (its
+        /// level, full soul balls and what they add) passes to the new one, of the same type, no
+        /// lower quality or level and a lower strengthening, for the product of LegacyCostSheet's
+        /// factors of the old one's type, the new one's quality and the old one's level in unbound
+        /// money; the old one is left unstrengthened. MSG_Legacy_Response gives both, refused when
+        /// one of those does not hold.
+        /// </summary>
+        static void Legacy(GameConnection c, BitReader r)
+        {
+            uint count = r.U32();
+            var places = Enumerable.Range(0, (int)count).Select(i => (Inv: r.S32(), Slot: r.S32())).ToArray();
+            Character ch = c.Character;
+            PBMsgInvSlot old = count == 2 ? Equipment(ch, places[0].Inv, places[0].Slot) : null, heir = count == 2 ? Equipment(ch, places[1].Inv, places[1].Slot) : null;
+            System.Xml.Linq.XElement oldSheet = old == null ? null : Pets.Sheet(Items.SheetName(old.sheet_id)), newSheet = heir == null ? null : Pets.Sheet(Items.SheetName(heir.sheet_id));
+            System.Xml.Linq.XElement costs = Pets.Sheet("legacy.legacy_cost");
+            int Factor(string list, int index) => ((string)costs.Attribute(list)).Split(',').Select(int.Parse).ElementAtOrDefault(index);
+            int Class(System.Xml.Linq.XElement sheet) => (int)System.Enum.Parse<Common.TItemClass>((string)sheet.Attribute("ItemClass"));
+            bool fits = old != null && heir != null && old != heir && old.enchant_lv > 0 && heir.enchant_lv < old.enchant_lv
+                && (string)oldSheet.Attribute("m_ItemType") == (string)newSheet.Attribute("m_ItemType") && Class(newSheet) >= Class(oldSheet)
+                && ((int?)newSheet.Attribute("userMinLevel") ?? 0) >= ((int?)oldSheet.Attribute("userMinLevel") ?? 0);
+            int price = !fits ? 0 : Factor("TypeFactors", (int)System.Enum.Parse<Common.TItemType>((string)oldSheet.Attribute("m_ItemType"))) * Factor("ClassFactors", Class(newSheet)) * Factor("SoulFactors", old.enchant_lv);
+            int money = Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
+            bool done = fits && money >= price;
+            if (done)
+            {
+                Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - price);
+                sFullBalls[heir] = sFullBalls.GetValueOrDefault(old);
+                sFullBalls.Remove(old);
+                (heir.enchant_lv, heir.prop_up_total, old.enchant_lv, old.prop_up_total) = (old.enchant_lv, old.prop_up_total, 0, 0);
+                c.SendProto(EDalrotecMessageId.MSG_Slot_Inform, new PBMsgSlotInform { inv_type = places[0].Inv, slot_info = old });
+                c.SendProto(EDalrotecMessageId.MSG_Slot_Inform, new PBMsgSlotInform { inv_type = places[1].Inv, slot_info = heir });
+            }
+            c.SendProto(EDalrotecMessageId.MSG_Legacy_Response, new PBMsgLegacyResponse
+            {
+                ret_code = done ? Done : Refused,
+                old_item = done ? Describe(places[0].Inv, old) : null,
+                new_item = done ? Describe(places[1].Inv, heir) : null,
+            });
         }
 
         /// <summary>A value of the property drawn from its range; null for none.</summary>

@@ -263,7 +263,7 @@ namespace GameServer
                 int inv = r.S32(), slot = r.S32();
                 PBMsgInvSlot found = ch == null ? null : Inventory(ch, inv)?.FirstOrDefault(s => s.slot == slot);
                 if (found != null)
-                    answer.item_list.Add(new PBMsgItem { inv_id = (uint)inv, slot_info = found });
+                    answer.item_list.Add(EquipWork.Describe(inv, found));
             }
             c.SendProto(EDalrotecMessageId.MSG_Item_Response, answer);
         }

@@ -202,5 +202,33 @@ namespace Client.Tests
             Assert.Contains(current, s[3]);
             Assert.DoesNotContain("shuxing/l21", s[3]);
         }
+
+        // I3 inherit: the worn sword strengthened once (+1, 5%), PEP_EquipPolish's tab t_jicheng opens
+        // PEI_EquipInherit; the old one chosen among the strengthened, the new one among the others of its
+        // type (the second sword), the price is LegacyCostSheet's sword, green and level-1 factors
+        // (10 x 2 x 2 = 40). With the 30 money left the inherit is refused and nothing changes; with 10
+        // more the strengthening passes to the new sword.
+        [Fact]
+        public void InheritPassesTheStrengtheningOnForItsPrice()
+        {
+            const string Z = "PES_EquipStrengthen/Anchor/Window/zl/zl/in/", J = "PEI_EquipInherit/Anchor/Window/jc/";
+            using Harness h = new Harness().StartServer();
+            string[] pick = { "click " + Pick + "it1/ch_select", "click PSI_Sell/Anchor/Window/b2", "wait 1" };
+            string[] s = Play(h, "work08", "t_ws", new[] { "/sys money 1 130", "/sys item e_ws_001_01.sitem 1", "/sys shwin PEP_EquipPolish on" },
+                LoginTests.Join(new[] { "click PEP_EquipPolish/Anchor/Window/process/t_equippolish", "wait 1", "click " + Z + "it1/b1", "wait 1" }, pick,
+                new[] { "click " + Z + "b_zhuling", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "click PEP_EquipPolish/Anchor/Window/process/t_jicheng", "wait 1",
+                "click " + J + "zb/it0/b1", "wait 1" }, pick, new[] { "click " + J + "zb/it1/b1", "wait 1" }, pick,
+                new[] { "screen", "click " + J + "b_jicheng", "wait 1", "screen" }, LoginTests.Chat("/sys money 1 10"), new[] { "click " + J + "b_jicheng", "wait 1", "screen" }));
+            string before = J + "zb/equip0/rl1/rt0  label  青锋剑 +1\n  " + J + "zb/it1/b1  button  \n  " + J + "zb/equip1/rl1/rt0  label  青锋剑\n  "
+                + J + "lv1/equip1/rl5/rt0  label  激活 +5%";
+            Assert.Contains(J + "rl1/rt0  label  40", s[0]);
+            Assert.Contains(before, s[0]);
+            Assert.Contains("PBB_BulletinBoard/Anchor/Window/rl1/rt0  label  Unknow Error [0]", s[1]);
+            Assert.Contains(before, s[1]);
+            Assert.Contains("传承成功", s[2]);
+            Assert.Contains(J + "zb/equip0/rl1/rt0  label  青锋剑\n  " + J + "zb/it1/b1  button  \n  " + J + "zb/equip1/rl1/rt0  label  青锋剑 +1\n  "
+                + J + "lv1/equip2/rl5/rt0  label  激活 +5%", s[2]);
+            Assert.DoesNotContain("equip1/rl5", s[2]);
+        }
     }
 }
