@@ -31,6 +31,7 @@ namespace T3MsgHandle
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_EvaInfo_Response, OnEvaInfoResponse);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Evaluate_Response, OnEvaluateResponse);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Legacy_Response, OnLegacyResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_ItemDis_Response, OnItemDisResponse);
         }
 
         private static void SerialLoc(BitMemStream msg, INVENTORY.TInvLocation loc)
@@ -322,6 +323,11 @@ namespace T3MsgHandle
         public static void OnLegacyResponse(ref BitMemStream msg)
         {
             Raise(Common.GameEventID.enGEItemLegacyRet, msg.ReadPB<PBMsgLegacyResponse>());
+        }
+
+        public static void OnItemDisResponse(ref BitMemStream msg)
+        {
+            Raise(Common.GameEventID.enGEItemDisRet, msg.ReadPB<PBMsgItemDisResponse>());
         }
 
         public static void OnEvaInfoResponse(ref BitMemStream msg)

@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): equipment work on the character's items: strengthen (the soul balls of each equipment, from settings vitalize, paid in lingqi (the pets' store of it, USER:POINTS1) and money), compose (the rows of the sheet ItemCombineListSheet2), baptize (the additional properties of each equipment, rolled from settings enchant) single baptize (some of them rolled anew against enchant stones) appraisal (the static properties of each equipment, rolled within the maxima of its sheet, MaxStaticProp) and inherit (the strengthening passed on to another equipment, priced by the sheet LegacyCostSheet).
+// Stands in for the game's server (game server): equipment work on the character's items: strengthen (the soul balls of each equipment, from settings vitalize, paid in lingqi (the pets' store of it, USER:POINTS1) and money), compose (the rows of the sheet ItemCombineListSheet2), baptize (the additional properties of each equipment, rolled from settings enchant) single baptize (some of them rolled anew against enchant stones) appraisal (the static properties of each equipment, rolled within the maxima of its sheet, MaxStaticProp) inherit (the strengthening passed on to another equipment, priced by the sheet LegacyCostSheet) and split (bag equipment broken into lingqi by its sheet and the config lingqi_back).
 using System.Collections.Generic;
 using System.Linq;
 using ZentaRix;
@@ -70,6 +70,7 @@ namespace GameServer
             });
             GameConnection.OnGeneric("ITEM:EVALUATE", Evaluate);
             GameConnection.OnGeneric("ITEM:LEGACY", Legacy);
+            GameConnection.OnGeneric("ITEM:DISINTEGRATE", Disintegrate);
         }
 
         /// <summary>The equipment at (inventory, slot) of the bag or the worn items; null when there is none.</summary>
@@ -295,6 +296,38 @@ namespace GameServer
                 old_item = done ? Describe(places[0].Inv, old) : null,
                 new_item = done ? Describe(places[1].Inv, heir) : null,
             });
+        }
+
+        /// <summary>
+        /// u32 count, then bag places: the equipment there is broken up when the character pays the
+        /// sum of their sheets' DisintegrateCost (unbound money); it gives their DisintegrateZQ and the
+        /// lingqi that the config lingqi_back returns for their strengthening level.
+        /// MSG_ItemDis_Response says whether, with the lingqi gained and each slot.
+        /// </summary>
+        static void Disintegrate(GameConnection c, BitReader r)
+        {
+            uint count = r.U32();
+            var places = Enumerable.Range(0, (int)count).Select(i => (Inv: r.S32(), Slot: r.S32())).ToArray();
+            Character ch = c.Character;
+            PBMsgInvSlot[] items = places.Select(p => p.Inv == (int)INVENTORY.TInventory.enBag ? Equipment(ch, p.Inv, p.Slot) : null).ToArray();
+            System.Xml.Linq.XElement[] sheets = items.Select(item => item == null ? null : Pets.Sheet(Items.SheetName(item.sheet_id))).ToArray();
+            System.Xml.Linq.XElement backs = System.Xml.Linq.XDocument.Load(System.IO.Path.Combine(World.DataDir, "config.ab", "data", "lingqi_back.xml")).Root;
+            int cost = sheets.Sum(e => (int?)e?.Attribute("DisintegrateCost") ?? 0), money = Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
+            int gain = items.Zip(sheets, (item, e) => item == null ? 0 : ((int?)e.Attribute("DisintegrateZQ") ?? 0)
+                + ((int?)backs.Elements("LQBack").FirstOrDefault(b => (string)b.Attribute("level") == item.enchant_lv.ToString())?.Attribute("lingqi") ?? 0)).Sum();
+            bool done = count > 0 && items.All(item => item != null) && money >= cost;
+            PBMsgItemDisResponse answer = new PBMsgItemDisResponse { ret_code = done ? Done : Refused, gain_lq = done ? gain : 0 };
+            if (done)
+            {
+                Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - cost);
+                foreach (PBMsgInvSlot item in items)
+                {
+                    Items.Consume(c, item.slot, item.quantity);
+                    answer.ret_list.Add(new PBMsgItemDisRet { slot = item.slot });
+                }
+                Pets.SpendLingQi(c, -gain);
+            }
+            c.SendProto(EDalrotecMessageId.MSG_ItemDis_Response, answer);
         }
 
         /// <summary>A value of the property drawn from its range; null for none.</summary>

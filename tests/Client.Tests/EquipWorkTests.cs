@@ -230,5 +230,27 @@ namespace Client.Tests
                 + J + "lv1/equip2/rl5/rt0  label  激活 +5%", s[2]);
             Assert.DoesNotContain("equip1/rl5", s[2]);
         }
+
+        // I3 split: PEP_EquipPolish's tab t_lianhua opens PES_EquipSplit; its green button puts in the bag's
+        // green sword, whose sheet's price (100) and lingqi (20) show. With 50 money the split is refused
+        // and the sword stays; with 60 more it is broken up and leaves the bag.
+        [Fact]
+        public void SplitBreaksTheEquipmentUpForItsPrice()
+        {
+            const string F = "PES_EquipSplit/Anchor/Window/fj/";
+            using Harness h = new Harness().StartServer();
+            string[] s = Play(h, "work09", "t_ws", new[] { "/sys money 1 50", "/sys item e_ws_001_01.sitem 1", "/sys shwin PEP_EquipPolish on" },
+                LoginTests.Join(new[] { "click PEP_EquipPolish/Anchor/Window/process/t_lianhua", "wait 1", "click " + F + "b_lv", "wait 1", "screen",
+                "click " + F + "b_fenjie", "wait 1", "screen" }, LoginTests.Chat("/sys money 1 60"), new[] { "click " + F + "b_fenjie", "wait 1", "screen" },
+                LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" }));
+            string chosen = F + "rl1/rt0  label  100\n  " + F + "hj/l2  label  1\n  " + F + "hj/rl3/rt0  label  20\n  " + F + "zb/it0/b1  button  \n  "
+                + F + "zb/it0/l_name/rt0  label  青锋剑";
+            Assert.Contains(chosen, s[0]);
+            Assert.Contains("PBB_BulletinBoard/Anchor/Window/rl1/rt0  label  Unknow Error [0]", s[1]);
+            Assert.Contains(chosen, s[1]);
+            Assert.DoesNotContain(F + "zb/it0/l_name", s[2]);
+            Assert.DoesNotContain(F + "rl1", s[2]);
+            Assert.DoesNotMatch(@"list_quest/it\d+/l_name/rt0  label  青锋剑", Harness.Window(s[3], "PEQ_Equip"));
+        }
     }
 }
