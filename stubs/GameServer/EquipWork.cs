@@ -140,11 +140,17 @@ namespace GameServer
                 return null;
             WorkCost enchant = World.Settings.Enchant;
             PBMsgEchInfo info = new PBMsgEchInfo { item_slot = new PBMsgSlot { inv_type = inv, slot = slot }, cost_lq = enchant.LingQi, cost_my = enchant.Money };
-            info.pro_cur.AddRange(sProps.GetValueOrDefault(item) ?? new List<PBMsgProp>());
-            info.pro_ech.AddRange(sRolled.GetValueOrDefault(item) ?? new List<PBMsgProp>());
-            info.score_cur = info.pro_cur.Sum(p => p.value);
-            info.score_ech = info.pro_ech.Sum(p => p.value);
+            (info.score_cur, info.score_ech) = Fill(item, sProps, sRolled, info.pro_cur, info.pro_ech);
             return info;
+        }
+
+        /// <summary>The item's properties and the ones rolled, copied into cur and next; their scores, the sums of their values.</summary>
+        static (int, int) Fill(PBMsgInvSlot item, Dictionary<PBMsgInvSlot, List<PBMsgProp>> props, Dictionary<PBMsgInvSlot, List<PBMsgProp>> rolled,
+            List<PBMsgProp> cur, List<PBMsgProp> next)
+        {
+            cur.AddRange(props.GetValueOrDefault(item) ?? new List<PBMsgProp>());
+            next.AddRange(rolled.GetValueOrDefault(item) ?? new List<PBMsgProp>());
+            return (cur.Sum(p => p.value), next.Sum(p => p.value));
         }
 
         /// <summary>
@@ -221,10 +227,7 @@ namespace GameServer
             if (item == null)
                 return null;
             PBMsgEvaInfo info = new PBMsgEvaInfo { item_slot = new PBMsgSlot { inv_type = inv, slot = slot }, cost_lq = World.Settings.Evaluate.LingQi, cost_my = World.Settings.Evaluate.Money };
-            info.pro_cur.AddRange(sStatic.GetValueOrDefault(item) ?? new List<PBMsgProp>());
-            info.pro_ech.AddRange(sAppraised.GetValueOrDefault(item) ?? new List<PBMsgProp>());
-            info.score_cur = info.pro_cur.Sum(p => p.value);
-            info.score_ech = info.pro_ech.Sum(p => p.value);
+            (info.score_cur, info.score_ech) = Fill(item, sStatic, sAppraised, info.pro_cur, info.pro_ech);
             return info;
         }
 

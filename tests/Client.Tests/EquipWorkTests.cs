@@ -16,6 +16,13 @@ namespace Client.Tests
                 new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" }, LoginTests.Join(gm.Select(LoginTests.Chat).ToArray()), commands)));
         }
 
+        // The server's refusal shows (its code 0, which no text of the client's names) and what the window showed stays.
+        static void AssertRefused(string screen, string unchanged)
+        {
+            Assert.Contains("PBB_BulletinBoard/Anchor/Window/rl1/rt0  label  Unknow Error [0]", screen);
+            Assert.Contains(unchanged, screen);
+        }
+
         // I3 strengthen: PEP_EquipPolish's first tab opens PES_EquipStrengthen; the worn sword chosen in
         // PSI_Sell shows its soul balls and the first one's costs (10 lingqi, 100 money). Strengthening it
         // fills it (+5%) and offers the second at 200 money; with the 50 money left that one is refused
@@ -138,8 +145,7 @@ namespace Client.Tests
             Assert.Contains(current, s[2]);
             Assert.Contains(X + "xl/in/rl4/rt0  label  " + (int.Parse(rolled.Groups[1].Value) + int.Parse(rolled.Groups[2].Value)), s[2]);
             Assert.DoesNotContain("shuxing/l21", s[2]);
-            Assert.Contains("PBB_BulletinBoard/Anchor/Window/rl1/rt0  label  Unknow Error [0]", s[3]);
-            Assert.Contains(current, s[3]);
+            AssertRefused(s[3], current);
             Assert.DoesNotContain("shuxing/l21", s[3]);
         }
 
@@ -167,8 +173,7 @@ namespace Client.Tests
             string current = S + "shuxing/l11/rt0  label  " + rolled.Groups[1].Value + "\n  " + S + "shuxing/l12/rt0  label  " + rolled.Groups[2].Value;
             Assert.Contains(current, s[2]);
             Assert.DoesNotContain("shuxing/l21", s[2]);
-            Assert.Contains("PBB_BulletinBoard/Anchor/Window/rl1/rt0  label  Unknow Error [0]", s[3]);
-            Assert.Contains(current, s[3]);
+            AssertRefused(s[3], current);
             Assert.DoesNotContain("shuxing/l21", s[3]);
         }
 
@@ -198,8 +203,7 @@ namespace Client.Tests
             string current = X + "jd/in/rl4/rt0  label  " + min + "\n  " + X + "jd/in/shuxing/l11/rt0  label  物理攻击: " + min + "-" + max + "\n";
             Assert.Contains(current, s[2]);
             Assert.DoesNotContain("shuxing/l21", s[2]);
-            Assert.Contains("PBB_BulletinBoard/Anchor/Window/rl1/rt0  label  Unknow Error [0]", s[3]);
-            Assert.Contains(current, s[3]);
+            AssertRefused(s[3], current);
             Assert.DoesNotContain("shuxing/l21", s[3]);
         }
 
@@ -223,8 +227,7 @@ namespace Client.Tests
                 + J + "lv1/equip1/rl5/rt0  label  激活 +5%";
             Assert.Contains(J + "rl1/rt0  label  40", s[0]);
             Assert.Contains(before, s[0]);
-            Assert.Contains("PBB_BulletinBoard/Anchor/Window/rl1/rt0  label  Unknow Error [0]", s[1]);
-            Assert.Contains(before, s[1]);
+            AssertRefused(s[1], before);
             Assert.Contains("传承成功", s[2]);
             Assert.Contains(J + "zb/equip0/rl1/rt0  label  青锋剑\n  " + J + "zb/it1/b1  button  \n  " + J + "zb/equip1/rl1/rt0  label  青锋剑 +1\n  "
                 + J + "lv1/equip2/rl5/rt0  label  激活 +5%", s[2]);
@@ -246,8 +249,7 @@ namespace Client.Tests
             string chosen = F + "rl1/rt0  label  100\n  " + F + "hj/l2  label  1\n  " + F + "hj/rl3/rt0  label  20\n  " + F + "zb/it0/b1  button  \n  "
                 + F + "zb/it0/l_name/rt0  label  青锋剑";
             Assert.Contains(chosen, s[0]);
-            Assert.Contains("PBB_BulletinBoard/Anchor/Window/rl1/rt0  label  Unknow Error [0]", s[1]);
-            Assert.Contains(chosen, s[1]);
+            AssertRefused(s[1], chosen);
             Assert.DoesNotContain(F + "zb/it0/l_name", s[2]);
             Assert.DoesNotContain(F + "rl1", s[2]);
             Assert.DoesNotMatch(@"list_quest/it\d+/l_name/rt0  label  青锋剑", Harness.Window(s[3], "PEQ_Equip"));
