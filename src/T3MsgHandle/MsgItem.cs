@@ -25,13 +25,14 @@ namespace T3MsgHandle
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_VitaInfo_Response, OnVitaInfoResponse);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Vita_Response, OnVitaResponse);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Combine_Response, OnCombineResponse);
-            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_EchInfo_Response, OnEchInfoResponse);
-            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Enchant_Response, OnEnchantResponse);
-            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_EchOne_Response, OnEchOneResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_EchInfo_Response, RaiseOn<PBMsgEchInfoResponse>(Common.GameEventID.enGEItemEchInfoRet));
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Enchant_Response, RaiseOn<PBMsgEchResponse>(Common.GameEventID.enGEItemEchRet));
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_EchOne_Response, RaiseOn<PBMsgEchOneResponse>(Common.GameEventID.enGEItemEchOneRet));
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_EvaInfo_Response, OnEvaInfoResponse);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Evaluate_Response, OnEvaluateResponse);
-            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Legacy_Response, OnLegacyResponse);
-            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_ItemDis_Response, OnItemDisResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Legacy_Response, RaiseOn<PBMsgLegacyResponse>(Common.GameEventID.enGEItemLegacyRet));
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_ItemDis_Response, RaiseOn<PBMsgItemDisResponse>(Common.GameEventID.enGEItemDisRet));
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_MatComb_Response, RaiseOn<PBMsgMatComResponse>(Common.GameEventID.enGEItemPropComRet));
         }
 
         private static void SerialLoc(BitMemStream msg, INVENTORY.TInvLocation loc)
@@ -295,39 +296,17 @@ namespace T3MsgHandle
             }
         }
 
-        /// <summary>Raises the event with the answer as its parameter, for the window that listens to it.</summary>
-        private static void Raise(Common.GameEventID id, object pb)
+        /// <summary>A handler that raises the event with the answer (a T) as its parameter, for the window that listens to it.</summary>
+        private static MsgHeaderDelegate RaiseOn<T>(Common.GameEventID id)
         {
-            ClientEvent eve = RealSingleton<ClientEventManager>.GetInstance().AddEvent(id);
-            if (eve != null)
+            return (ref BitMemStream msg) =>
             {
-                eve.AddParameter(pb);
-            }
-        }
-
-        public static void OnEchInfoResponse(ref BitMemStream msg)
-        {
-            Raise(Common.GameEventID.enGEItemEchInfoRet, msg.ReadPB<PBMsgEchInfoResponse>());
-        }
-
-        public static void OnEnchantResponse(ref BitMemStream msg)
-        {
-            Raise(Common.GameEventID.enGEItemEchRet, msg.ReadPB<PBMsgEchResponse>());
-        }
-
-        public static void OnEchOneResponse(ref BitMemStream msg)
-        {
-            Raise(Common.GameEventID.enGEItemEchOneRet, msg.ReadPB<PBMsgEchOneResponse>());
-        }
-
-        public static void OnLegacyResponse(ref BitMemStream msg)
-        {
-            Raise(Common.GameEventID.enGEItemLegacyRet, msg.ReadPB<PBMsgLegacyResponse>());
-        }
-
-        public static void OnItemDisResponse(ref BitMemStream msg)
-        {
-            Raise(Common.GameEventID.enGEItemDisRet, msg.ReadPB<PBMsgItemDisResponse>());
+                ClientEvent eve = RealSingleton<ClientEventManager>.GetInstance().AddEvent(id);
+                if (eve != null)
+                {
+                    eve.AddParameter(msg.ReadPB<T>());
+                }
+            };
         }
 
         public static void OnEvaInfoResponse(ref BitMemStream msg)

@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): equipment work on the character's items: strengthen (the soul balls of each equipment, from settings vitalize, paid in lingqi (the pets' store of it, USER:POINTS1) and money), compose (the rows of the sheet ItemCombineListSheet2), baptize (the additional properties of each equipment, rolled from settings enchant) single baptize (some of them rolled anew against enchant stones) appraisal (the static properties of each equipment, rolled within the maxima of its sheet, MaxStaticProp) inherit (the strengthening passed on to another equipment, priced by the sheet LegacyCostSheet) and split (bag equipment broken into lingqi by its sheet and the config lingqi_back).
+// Stands in for the game's server (game server): equipment work on the character's items: strengthen (the soul balls of each equipment, from settings vitalize, paid in lingqi (the pets' store of it, USER:POINTS1) and money), compose of equipment and of items (the rows of the sheet ItemCombineListSheet2), baptize (the additional properties of each equipment, rolled from settings enchant) single baptize (some of them rolled anew against enchant stones) appraisal (the static properties of each equipment, rolled within the maxima of its sheet, MaxStaticProp) inherit (the strengthening passed on to another equipment, priced by the sheet LegacyCostSheet) and split (bag equipment broken into lingqi by its sheet and the config lingqi_back).
 using System.Collections.Generic;
 using System.Linq;
 using ZentaRix;
@@ -56,6 +56,7 @@ namespace GameServer
             });
             GameConnection.OnGeneric("ITEM:VITALIZE", Vitalize);
             GameConnection.OnGeneric("ITEM:COMPOSE", Compose);
+            GameConnection.OnGeneric("ITEM:COMPOSE_PROP", (c, r) => c.SendProto(EDalrotecMessageId.MSG_MatComb_Response, new PBMsgMatComResponse { ret_code = Combine(c, r.S32(), r.S32()) ? Done : Refused }));
             GameConnection.OnGeneric("ITEM:ENCHANT_INFO", (c, r) =>
             {
                 PBMsgEchInfo info = EchInfo(c.Character, r.S32(), r.S32());
@@ -340,9 +341,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// u32 count, then the design's and the inherited item's places: the combine row of the bag's
-        /// design makes its target when the bag holds the row's materials and the character its cost
-        /// (unbound money), which are taken with the design; MSG_Combine_Response says whether.
+        /// u32 count, then the design's and the inherited item's places: the design is combined
+        /// (Combine); MSG_Combine_Response says whether.
         /// </summary>
         static void Compose(GameConnection c, BitReader r)
         {
@@ -353,6 +353,16 @@ namespace GameServer
                 r.S32();
                 r.S32();
             }
+            c.SendProto(EDalrotecMessageId.MSG_Combine_Response, new PBMsgCombineResponse { ret_code = Combine(c, inv, slot) ? Done : Refused });
+        }
+
+        /// <summary>
+        /// The combine row of the bag's design (at inv, slot) makes its target when the bag holds the
+        /// row's materials and the character its cost (unbound money), which are taken with the
+        /// design; false, taking nothing, when one of them is not there.
+        /// </summary>
+        static bool Combine(GameConnection c, int inv, int slot)
+        {
             Character ch = c.Character;
             PBMsgInvSlot design = inv == (int)INVENTORY.TInventory.enBag ? Items.Bag(ch).FirstOrDefault(s => s.slot == slot) : null;
             string name = design == null ? null : Items.SheetName(design.sheet_id);
@@ -369,7 +379,7 @@ namespace GameServer
                 Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - cost);
                 Items.Give(c, World.SheetId((string)row.Attribute("Target")), 1);
             }
-            c.SendProto(EDalrotecMessageId.MSG_Combine_Response, new PBMsgCombineResponse { ret_code = done ? Done : Refused });
+            return done;
         }
 
         /// <summary>GM "addLingQi count": count added to the character's lingqi.</summary>

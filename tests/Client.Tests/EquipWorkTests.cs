@@ -254,5 +254,28 @@ namespace Client.Tests
             Assert.DoesNotContain(F + "rl1", s[2]);
             Assert.DoesNotMatch(@"list_quest/it\d+/l_name/rt0  label  青锋剑", Harness.Window(s[3], "PEQ_Equip"));
         }
+
+        // I3 item compose: using the bag's medicine design (its tooltip's 使用) opens PIC_ItemCompose with
+        // what it makes (回春丹), its material (2 of 2 灵草) and cost (50). With 40 money it is refused and
+        // nothing changes; with 10 more the design and herbs go and a 回春丹 comes into the bag.
+        [Fact]
+        public void ItemIsComposedFromItsDesignWhenItsCostIsThere()
+        {
+            const string C = "PIC_ItemCompose/Anchor/Window/hc/";
+            const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/";
+            using Harness h = new Harness().StartServer();
+            string[] s = Play(h, "work10", "t_ws", new[] { "/sys money 1 40", "/sys item d_hf_001_01.sitem 1", "/sys item m_cy_001_01.sitem 2", "/sys shwin PEQ_Equip on" },
+                LoginTests.Join(new[] { "click " + Bag + "it2/b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1", "screen",
+                "click " + C + "sm/b_Compose", "wait 1", "screen" }, LoginTests.Chat("/sys money 1 10"), new[] { "click " + C + "sm/b_Compose", "wait 1", "screen" }));
+            string chosen = C + "it0/l_name/rt0  label  回春丹方\n  " + C + "lv1/hecheng/l0  label  回春丹\n  " + C + "lv1/hecheng/cailiao/it2/l_num  label  2/2\n  "
+                + C + "lv1/hecheng/cailiao/l2  label  灵草\n  " + C + "lv1/hecheng/rl1/rt0  label  50";
+            Assert.Contains(chosen, s[0]);
+            AssertRefused(s[1], chosen);
+            Assert.Contains(Bag + "it3/l_name/rt0  label  灵草", s[1]);
+            Assert.DoesNotContain(C + "it0/l_name", s[2]);
+            Assert.Contains(Bag + "it2/l_name/rt0  label  回春丹", s[2]);
+            Assert.DoesNotContain("灵草", s[2]);
+            Assert.DoesNotContain("回春丹方", s[2]);
+        }
     }
 }
