@@ -42,14 +42,15 @@ namespace GameServer
         /// <summary>The cause (op_type) of items given: the client's AddItemTips config names how it tells the user.</summary>
         public const int GivenOp = 1;
 
-        /// <summary>count of an item into the first free bag slot (sent, op the client's item notice of it); false when the bag is full.</summary>
+        /// <summary>count of an item into the first free bag slot (sent, op the client's item notice of it), a time-limited one (its sheet's Limit, in seconds) lasting that long from now; false when the bag is full.</summary>
         internal static bool Give(GameConnection c, uint sheet, int count, int op = GivenOp)
         {
             List<PBMsgInvSlot> bag = Bag(c.Character);
             int free = Enumerable.Range(0, c.Character.BagOpen).Where(s => bag.All(i => i.slot != s)).DefaultIfEmpty(-1).First();
             if (free < 0)
                 return false;
-            PBMsgInvSlot item = new PBMsgInvSlot { slot = free, sheet_id = sheet, quantity = count };
+            uint limit = (uint?)Pets.SheetById(sheet)?.Attribute("Limit") ?? 0;
+            PBMsgInvSlot item = new PBMsgInvSlot { slot = free, sheet_id = sheet, quantity = count, expired_time = limit == 0 ? 0 : (uint)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + limit };
             bag.Add(item);
             c.SendProto(EDalrotecMessageId.MSG_ItemAdd_Response, new PBMsgItemAddInform { inv_type = BagInv, op_type = op, item_list = { item }, delta_list = { new PBMsgItemQuantity { sheet_id = sheet, count = count } } });
             return true;

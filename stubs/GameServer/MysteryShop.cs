@@ -28,7 +28,7 @@ namespace GameServer
 
         /// <summary>
         /// The mystery shop's rare goods (sheet names, comma separated), its buys a day and the
-        /// unbound yuanbao of a new shelf; no renew prices and no pet skill counts yet.
+        /// unbound yuanbao of a new shelf; the renewal prices (Shops); no pet skill counts yet.
         /// </summary>
         static void SendBasicInfo(GameConnection c)
         {
@@ -38,7 +38,7 @@ namespace GameServer
                 w.String(string.Join(",", m.Lucky));
                 w.U32((uint)m.MaxBuy);
                 w.S32(m.RefreshPrice);
-                w.S32(0);
+                Shops.WriteRenewPrices(w);
                 for (int i = 0; i < 10; ++i)
                     w.S32(0);
             });

@@ -331,6 +331,8 @@ namespace GameServer
         public EnchantSetting Enchant { get; set; }
         /// <summary>What an appraisal of an equipment costs.</summary>
         public WorkCost Evaluate { get; set; }
+        /// <summary>What a day's renewal of each time-limited equipment (by sheet name) costs.</summary>
+        public Dictionary<string, RenewPrice> Renew { get; set; }
 
         public static Settings Load(string path)
         {

@@ -1,10 +1,17 @@
-// Stands in for the game's server (game server): the NPC shop (its goods in the database's TRADING:SHOP0 branch) and the mall, both from settings; a purchase pays the price from the character's money and puts the items into the bag.
+// Stands in for the game's server (game server): the NPC shop (its goods in the database's TRADING:SHOP0 branch) and the mall, both from settings; a purchase pays the price from the character's money and puts the items into the bag; the renewal of time-limited equipment for honour and money a day (settings renew).
 using System.Collections.Generic;
 using System.Linq;
 using ZentaRix;
 
 namespace GameServer
 {
+    /// <summary>What a day's renewal of a time-limited equipment costs: honour and unbound money.</summary>
+    public class RenewPrice
+    {
+        public uint Honor { get; set; }
+        public int Money { get; set; }
+    }
+
     public static class Shops
     {
         /// <summary>The money (T3MoneyType) of each price sheet.</summary>
@@ -37,6 +44,7 @@ namespace GameServer
                 Goods[] goods = World.Settings.NpcShop.Goods;
                 Buy(c, id > 0 && id <= (ulong)goods.Length ? goods[id - 1] : null, r.U32());
             });
+            GameConnection.OnGeneric("ITEM:RENEW", Renew);
             GameConnection.OnGeneric("BOTCHAT:SUPER_BUY", (c, r) =>
             {
                 int type = r.S32();
@@ -48,6 +56,43 @@ namespace GameServer
                 }
                 Buy(c, MallGoods().ElementAtOrDefault(id - 1), r.U32());
             });
+        }
+
+        /// <summary>The renewal prices of the basic config (CONF:BASIC_INFO): s32 count, then each sheet id (u32), honour (u32) and money (s32) a day.</summary>
+        internal static void WriteRenewPrices(BitWriter w)
+        {
+            w.S32(World.Settings.Renew.Count);
+            foreach (var renew in World.Settings.Renew)
+            {
+                w.U32(World.SheetId(renew.Key));
+                w.U32(renew.Value.Honor);
+                w.S32(renew.Value.Money);
+            }
+        }
+
+        /// <summary>
+        /// u32 bag slot, s32 days (1 to 30): the time-limited equipment there lasts that many days
+        /// longer when the character pays its renewal price for them (honour, PVP_HONOR, and unbound
+        /// money); its new state goes back. Refused with NO_PVP_HONOR or TRADE_NOT_ENOUGH_MONEY.
+        /// </summary>
+        static void Renew(GameConnection c, BitReader r)
+        {
+            int slot = (int)r.U32(), days = r.S32();
+            PBMsgInvSlot item = Items.Bag(c.Character).FirstOrDefault(s => s.slot == slot);
+            RenewPrice price = item == null || item.expired_time == 0 || days < 1 || days > 30 ? null : World.Settings.Renew.GetValueOrDefault(Items.SheetName(item.sheet_id));
+            if (price == null)
+                return;
+            long honour = c.Character.Info.GetValueOrDefault("PVP_HONOR"), honourCost = (long)price.Honor * days;
+            int money = Items.Money(c.Character, (int)FenteDex.T3MoneyType.UNBOUND_MONEY), moneyCost = price.Money * days;
+            if (honour < honourCost || money < moneyCost)
+            {
+                c.SendMsgKey(honour < honourCost ? "NO_PVP_HONOR" : "TRADE_NOT_ENOUGH_MONEY");
+                return;
+            }
+            Gm.Set(c, ("PVP_HONOR", honour - honourCost));
+            Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - moneyCost);
+            item.expired_time += (uint)days * 86400;
+            c.SendProto(EDalrotecMessageId.MSG_Slot_Inform, new PBMsgSlotInform { inv_type = (int)INVENTORY.TInventory.enBag, slot_info = item });
         }
 
         /// <summary>The NPC shop's name and its goods: goods i at TRADING:SHOP0:i, goods id i + 1.</summary>

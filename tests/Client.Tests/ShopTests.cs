@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Client.Tests
@@ -89,6 +91,33 @@ namespace Client.Tests
             Assert.Contains(Mall + "lv1/rl3/rt0  label  30", s[2]);
             Assert.Contains(Bag + "it2/l_name/rt0  label  1级生命宝石", s[3]);
             Assert.Contains("PEQ_Equip/Anchor/Window/lv1/pack/$l1  label  2/90", s[3]);
+        }
+
+        // I5 renew: the honour equipment choice (PES_EquipmentSelect) opens with no equipment to choose and closes; PER_EquipmentRenew's
+        // item button chooses the bag's time-limited 荣誉之剑, whose day of renewal costs 10 honour and 100
+        // money (the basic config's price) and shows the day it then lasts to. Two days want 20 honour
+        // of the 15 there and are refused (荣誉不足); one day is paid and the sword lasts a day longer.
+        [Fact]
+        public void TimeLimitedEquipmentIsRenewedForHonourAndMoney()
+        {
+            const string R = "PER_EquipmentRenew/Anchor/Window/lv2/";
+            using Harness h = new Harness().StartServer();
+            string[] s = LoginTests.Screens(h.Play(InWorld("shop05", new[] { "/sys honor 15", "/sys money 1 300", "/sys item e_ws_002_01.sitem 1", "/sys shwin PES_EquipmentSelect on" },
+                LoginTests.Join(new[] { "screen", "click PES_EquipmentSelect/Anchor/Window/pack/b_quxiao", "wait 1" }, LoginTests.Chat("/sys shwin PER_EquipmentRenew on"),
+                new[] { "click " + R + "it0/b1", "wait 1", "click PSI_Sell/Anchor/Window/lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it1/ch_select",
+                "click PSI_Sell/Anchor/Window/b2", "wait 1", "screen", "click " + R + "b+", "wait 1", "click " + R + "b1", "wait 1", "screen",
+                "click " + R + "b-", "wait 1", "click " + R + "b1", "wait 1", "screen" }))));
+            Assert.Contains("[PES_EquipmentSelect]\n  PES_EquipmentSelect/Anchor/Window/pack/b_quxiao  button  \n  PES_EquipmentSelect/Anchor/Window/pack/b_sell  button  \n", s[0]);
+            Assert.Null(Harness.Window(s[1], "PES_EquipmentSelect"));
+            DateTime Lasts(string screen) => DateTime.Parse(Regex.Match(screen, R + @"rl3/rt0  label  (\S+)").Groups[1].Value);
+            Assert.Contains(R + "it0/l_name/rt0  label  荣誉之剑", s[1]);
+            Assert.Contains(R + "rl1/rt0  label  10\n  " + R + "rl2/rt0  label  100", s[1]);
+            Assert.Contains("荣誉不足", s[2]);
+            Assert.Contains(R + "rl1/rt0  label  20\n  " + R + "rl2/rt0  label  200", s[2]);
+            Assert.Equal(Lasts(s[1]).AddDays(1), Lasts(s[2]));
+            Assert.Null(Harness.Window(s[3], "PBB_BulletinBoard"));
+            Assert.Contains(R + "rl1/rt0  label  10\n  " + R + "rl2/rt0  label  100", s[3]);
+            Assert.Equal(Lasts(s[1]).AddDays(1), Lasts(s[3]));
         }
     }
 }
