@@ -50,7 +50,7 @@ namespace GameServer
             });
         }
 
-        /// <summary>A character's level, looks and attributes by its full id; an unknown id gets ret_code 1 and no information.</summary>
+        /// <summary>A character's level, looks, attributes and gems by its full id; an unknown id gets ret_code 1 and no information.</summary>
         static void CharInfo(GameConnection c, MemoryStream pb)
         {
             // the client's full id: the role id above bit 24
@@ -68,7 +68,7 @@ namespace GameServer
             prop.character_battle_pro.AddRange(Values(ch, "BATTLEPROPERTY{0}:VALUE", 15));
             prop.character_special_froce.AddRange(Values(ch, "SPECIALPROPERTY:FORCE{0}:VALUE", 16));
             prop.character_special_fend.AddRange(Values(ch, "SPECIALPROPERTY:FENDFORCE{0}:VALUE", 18));
-            c.SendProto(EDalrotecMessageId.MSG_CharInfo_Response, new PBMsgCharInfoResponse
+            PBMsgCharInfoResponse answer = new PBMsgCharInfoResponse
             {
                 char_info = new PBMsgCharInfo
                 {
@@ -83,7 +83,9 @@ namespace GameServer
                     },
                     prop_info = prop,
                 },
-            });
+            };
+            answer.char_info.gem_info.AddRange(Gems.Of(ch));
+            c.SendProto(EDalrotecMessageId.MSG_CharInfo_Response, answer);
         }
 
         static IEnumerable<int> Values(Character ch, string leaf, int count)

@@ -277,5 +277,27 @@ namespace Client.Tests
             Assert.DoesNotContain("灵草", s[2]);
             Assert.DoesNotContain("回春丹方", s[2]);
         }
+
+        // I4 another's gems: a WuSheng inlays an attack gem in its weapon's first socket; another user
+        // finds it by id in the friend window, looks at it from the player menu (PEO_EquipOthers) and
+        // opens its gems (b_gem, PGe_GemOthers2): the weapon's first socket holds the gem, whose
+        // property shows.
+        [Fact]
+        public void AnotherCharactersGemsAreShown()
+        {
+            const string G = "PGe_GemSelf/Anchor/Window/xiangqian/", F = "PFR_Frinends/Anchor/Window/examin/", O = "PGe_GemOthers2/Anchor/Window/lv1/";
+            using Harness h = new Harness().StartServer();
+            Play(h, "work11", "t_ws", new[] { "/sys money 1 1000", "/sys item g_bs_001_01.sitem 1", "/sys shwin PGe_GemSelf on" }, "click " + G + "middle/it1/b1", "wait 1",
+                "click " + Pick + "it1/ch_select", "click PSI_Sell/Anchor/Window/b2", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1");
+            System.IO.Directory.Delete(h.Persistent, true); // another install
+            string[] s = Play(h, "work12", "t_xy", new[] { "/sys shwin PFR_Frinends on" }, "click PFR_Frinends/Anchor/Window/lv0/tabs/t_examin", "type " + F + "Nameinput 1",
+                "click " + F + "b_make", "wait 1", "click " + F + "sv2/ExUIGrid/it0(Clone)/it1/b1", "wait 1",
+                "click FM_FunctionMenu/Anchor/Window/b_help/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it3", "wait 1",
+                "click PEO_EquipOthers/Anchor/Window/lv1/equip/b_gem", "wait 1", "screen");
+            string gems = Harness.Window(s[0], "PGe_GemOthers2");
+            Assert.Contains(O + "left/tips/rt0  label  物理攻击 +20", gems);
+            Assert.Contains(O + "middle/it1/$l1  label  1级攻击宝石", gems);
+            Assert.DoesNotContain(O + "middle/it2/$l1", gems);
+        }
     }
 }
