@@ -91,6 +91,7 @@ namespace GameServer
             SkyFight.Register();
             EquipWork.Register();
             Gems.Register();
+            Consignment.Register();
             Thread thread = new Thread(() =>
             {
                 while (true)

@@ -333,6 +333,8 @@ namespace GameServer
         public WorkCost Evaluate { get; set; }
         /// <summary>What a day's renewal of each time-limited equipment (by sheet name) costs.</summary>
         public Dictionary<string, RenewPrice> Renew { get; set; }
+        /// <summary>The consignment market's rules.</summary>
+        public ConsignSetting Consign { get; set; }
 
         public static Settings Load(string path)
         {

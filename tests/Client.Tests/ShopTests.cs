@@ -119,5 +119,40 @@ namespace Client.Tests
             Assert.Contains(R + "rl1/rt0  label  10\n  " + R + "rl2/rt0  label  100", s[3]);
             Assert.Equal(Lasts(s[1]).AddDays(1), Lasts(s[3]));
         }
+
+        // I5 consignment: 甲 offers two of its three attack gems (PIN_InputNum counts the stack) at 100
+        // yuanbao for the 3000 fee; 乙 finds them under the market's other goods, is refused with 60 yuanbao
+        // and buys them with 50 more, and they come into its bag; 甲, back, sees them sold and collects
+        // the 100 yuanbao.
+        [Fact]
+        public void ConsignedGoodsAreBoughtAndTheirYuanbaoCollected()
+        {
+            const string C = "PCn_Consignment/Anchor/Window/lv1/", L = "PLo_Login/Anchor_Login/Window/denglu/";
+            const string Mine = C + "shangjia/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1/", Found = C + "goumai/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1/";
+            using Harness h = new Harness().StartServer();
+            string offered = LoginTests.Screens(h.Play(InWorld("shop06", new[] { "/sys money 1 5000", "/sys item g_bs_001_01.sitem 3", "/sys shwin PCn_Consignment on" },
+                "click PCn_Consignment/Anchor/Window/lv0/t2", "wait 1", "click " + C + "shangjia/it1/b1", "wait 1",
+                "click PSI_Sell/Anchor/Window/lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it1/ch_select", "click PSI_Sell/Anchor/Window/b2", "wait 1",
+                "click PIN_InputNum/Anchor/Window/lv2/b+", "click PIN_InputNum/Anchor/Window/lv1/b1", "wait 1", "type " + C + "shangjia/jiage/ss1 100",
+                "click " + C + "shangjia/b1", "wait 1", "screen")))[0];
+            string[] bought = LoginTests.Screens(h.Play(LoginTests.Join(InWorld("shop07", new[] { "/sys money 3 60", "/sys shwin PCn_Consignment on" },
+                "click " + C + "goumai/t_other", "wait 1", "screen", "click " + Found + "b1", "wait 1", "screen").SelectMany(c => c.EndsWith("choose/b2") ? new[] { c, "click " + L + "b2" } : new[] { c }).ToArray(),
+                LoginTests.Chat("/sys money 3 50"), new[] { "click " + Found + "b1", "wait 1", "screen" }, LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" })));
+            string[] collected = LoginTests.Screens(h.Play(LoginTests.Join(new[] { "wait 3", "click PLo_Login/Anchor_Login/Window/choose/b2", "type " + L + "AccountInput/ss2 shop06",
+                "type " + L + "PasswdInput/ss2 abc123", "click " + L + "b3", "wait 3", "click PCP_CharSelect/Anchor_right/Window/$b_ok", "wait 3", "click PCh_Chat/Anchor/Window/b1", "wait 1" },
+                LoginTests.Chat("/sys shwin PCn_Consignment on"), new[] { "click PCn_Consignment/Anchor/Window/lv0/t2", "wait 1", "screen", "click " + Mine + "b1", "wait 1", "screen" },
+                LoginTests.Chat("/sys shwin PMl_Mall on"), new[] { "screen" })));
+            Assert.Contains("寄售成功", offered);
+            Assert.Contains(Mine + "l2  label  2\n  " + Mine + "rl1/rt0  label  100\n  " + Mine + "l3  label  2", offered);
+            Assert.Matches(@"l3  label  2[34]:\d\d:\d\d\n  " + Mine + "b1  button  下架", offered);
+            Assert.Contains(Found + "l1  label  <S=TipNameLv1>1级攻击宝石</S>\n  " + Found + "l2  label  2\n  " + Found + "rl1/rt0  label  100", bought[0]);
+            Assert.Contains("元宝不足", bought[1]);
+            Assert.Contains(Found + "b1", bought[1]);
+            Assert.DoesNotContain(Found, bought[2]);
+            Assert.Contains(Bag + "it2/l_num  label  ×2\n  " + Bag + "it2/l_name/rt0  label  1级攻击宝石", bought[3]);
+            Assert.Contains(Mine + "l3  label  已售出\n  " + Mine + "b1  button  收取", collected[0]);
+            Assert.DoesNotContain(Mine, collected[1]);
+            Assert.Contains(Mall + "lv1/rl1/rt0  label  100", collected[2]);
+        }
     }
 }
