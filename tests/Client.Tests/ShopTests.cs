@@ -154,5 +154,21 @@ namespace Client.Tests
             Assert.DoesNotContain(Mine, collected[1]);
             Assert.Contains(Mall + "lv1/rl1/rt0  label  100", collected[2]);
         }
+
+        // I5 exchange: the pet bag's exchange row (PPB_PetBag) gets the 小狐 item for its 30 fragments; with
+        // 29 in the bag nothing happens; with one more they go and the item comes into the bag.
+        [Fact]
+        public void PetItemIsExchangedForItsFragments()
+        {
+            const string P = "PPB_PetBag/Anchor/Window/baoguo/";
+            using Harness h = new Harness().StartServer();
+            string[] s = LoginTests.Screens(h.Play(LoginTests.Join(InWorld("shop08", new[] { "/sys item f_sp_001_03.sitem 29", "/sys shwin PPB_PetBag on" },
+                "click " + P + "duihuan/sv/ExUIGrid/ExUIDragPanelContents/mission/it1/b_ok", "wait 1", "screen"), LoginTests.Chat("/sys item f_sp_001_03.sitem 1"),
+                new[] { "click " + P + "duihuan/sv/ExUIGrid/ExUIDragPanelContents/mission/it1/b_ok", "wait 1", "screen" }, LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" })));
+            Assert.Contains(P + "bg/it1/l_num  label  ×29", s[0]);
+            Assert.Contains(P + "bg/it1/l_num  label  ×0", s[1]);
+            Assert.Contains(Bag + "it2/l_name/rt0  label  小狐", s[2]);
+            Assert.DoesNotContain("小狐碎片", Harness.Window(s[2], "PEQ_Equip"));
+        }
     }
 }
