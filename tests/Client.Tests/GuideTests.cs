@@ -29,5 +29,21 @@ namespace Client.Tests
             Assert.Contains(M + "tips/rt0  label  玄铁", material);
             Assert.Contains(M + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it1/name/rt0  label  仙女的馈赠\n  " + M + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it1/level  label  20级", material);
         }
+
+        // I6 suggestion: a blue 荣誉之剑 coming into the bag of a WuSheng who wears the green 青锋剑 is
+        // suggested (PES_EquipSuggestion); its b2 puts it on, which ends the suggestion, and the green one
+        // goes into the bag.
+        [Fact]
+        public void BetterEquipmentIsSuggestedAndPutOn()
+        {
+            const string W = "PEQ_Equip/Anchor/Window/lv1/";
+            using Harness h = new Harness().StartServer();
+            string[] s = EquipWorkTests.Play(h, "guide2", "t_ws", new[] { "/sys item e_ws_002_01.sitem 1" }, LoginTests.Join(new[] { "screen",
+                "click PES_EquipSuggestion/Anchor/Window/b2", "wait 1" }, LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" }));
+            Assert.Contains("PES_EquipSuggestion/Anchor/Window/it1/l_name/rt0  label  荣誉之剑", s[0]);
+            Assert.Null(Harness.Window(s[1], "PES_EquipSuggestion"));
+            Assert.Contains(W + "equip/t1/it1/l_name/rt0  label  荣誉之剑", s[1]);
+            Assert.Contains(W + "pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/it2/l_name/rt0  label  青锋剑", s[1]);
+        }
     }
 }
