@@ -52,5 +52,22 @@ namespace Client.Tests
             Assert.Contains(Slot + "l_name/rt0  label  青锋剑", s[3]);
             Assert.Contains(W + "lv1/pack/$l1  label  1/90", s[3]);
         }
+
+        // The full bag: with the medicine and 39 玄铁 given one slot each, the 40 open slots are taken;
+        // taking off the sword is refused (BAG_FULL) and it stays worn.
+        [Fact]
+        public void FullBagRefusesWhatComesIntoIt()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] fill = Enumerable.Repeat(new[] { "type PC2_Chat/Anchor/Window/Input/ss1 /sys item m_xt_001_01.sitem 1", "click PC2_Chat/Anchor/Window/lv0/b_send" }, 39)
+                .SelectMany(c => c).ToArray();
+            string[] s = LoginTests.Screens(h.Play(LoginTests.Join(LoginTests.EnterWorld("item02", "满包").Select(c => c.Replace("t_xy", "t_ws")).ToArray(),
+                new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" }, fill, new[] { "wait 2" }, LoginTests.Chat("/sys shwin PEQ_Equip on"),
+                new[] { "screen", "click " + Slot + "b1", "wait 1", "click " + Tip + "it1", "wait 1", "screen" })));
+            Assert.Contains(W + "lv1/pack/$l1  label  40/90", s[0]);
+            Assert.Contains(Bag + "it40/l_name/rt0  label  玄铁", s[0]);
+            Assert.Contains("背包已满", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.Contains(Slot + "l_name/rt0  label  青锋剑", s[1]);
+        }
     }
 }
