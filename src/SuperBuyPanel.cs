@@ -754,6 +754,7 @@ class CSuperShop
         {
             _TabSuperGoodList.Clear();
         }
+        _SuperGoodList.Clear();
 
         for (int m = 0; m < mGoodsShopType.shelf_list.Count; m++)
         {
@@ -772,6 +773,7 @@ class CSuperShop
                 if (superGood._TimeLimited && (superGood._EndTime < ClientTime.GetSecondsSince1970()))
                     continue;
                 tmpSuperGoodsList.Add(superGood);
+                _SuperGoodList.Add(superGood);
             }
             if (tmpSuperGoodsList != null)
             {

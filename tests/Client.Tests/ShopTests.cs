@@ -170,5 +170,19 @@ namespace Client.Tests
             Assert.Contains(Bag + "it2/l_name/rt0  label  小狐", s[2]);
             Assert.DoesNotContain("小狐碎片", Harness.Window(s[2], "PEQ_Equip"));
         }
+
+        // I5 honour shop window: after the mall's honour tab was looked at, PHS_HorShop lists that shop's
+        // goods (the 1级生命宝石 at 50) with the user's honour; its buy (PMB_MallBuy) takes 50 of the 80.
+        [Fact]
+        public void HonourShopWindowListsAndSellsTheHonourGoods()
+        {
+            const string H = "PHS_HorShop/Anchor/Window/", Row = H + "sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/";
+            using Harness h = new Harness().StartServer();
+            string[] s = LoginTests.Screens(h.Play(LoginTests.Join(InWorld("shop09", new[] { "/sys honor 80", "/sys shwin PMl_Mall on" },
+                "click " + Mall + "lv0/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it5", "wait 1", "click " + Mall + "lv0/b_back", "wait 1"),
+                LoginTests.Chat("/sys shwin PHS_HorShop on"), new[] { "wait 1", "screen", "click " + Row + "b_buy", "wait 1", "click " + MallBuy + "lv1/b1", "wait 1", "screen" })));
+            Assert.Contains(H + "rl1/rt0  label  80\n  " + H + "l1  label  1/1\n  " + Row + "name/rt0  label  1级生命宝石\n  " + Row + "price1/rt0  label  50", s[0]);
+            Assert.Contains(H + "rl1/rt0  label  30", s[1]);
+        }
     }
 }
