@@ -22,6 +22,17 @@ namespace T3MsgHandle
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_ItemMove_Response, OnItemMoveResponse);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Slot_Inform, OnSlotInform);
             AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Money_Inform, OnMoneyInform);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_VitaInfo_Response, OnVitaInfoResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Vita_Response, OnVitaResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Combine_Response, OnCombineResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_EchInfo_Response, RaiseOn<PBMsgEchInfoResponse>(Common.GameEventID.enGEItemEchInfoRet));
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Enchant_Response, RaiseOn<PBMsgEchResponse>(Common.GameEventID.enGEItemEchRet));
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_EchOne_Response, RaiseOn<PBMsgEchOneResponse>(Common.GameEventID.enGEItemEchOneRet));
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_EvaInfo_Response, OnEvaInfoResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Evaluate_Response, OnEvaluateResponse);
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_Legacy_Response, RaiseOn<PBMsgLegacyResponse>(Common.GameEventID.enGEItemLegacyRet));
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_ItemDis_Response, RaiseOn<PBMsgItemDisResponse>(Common.GameEventID.enGEItemDisRet));
+            AddDalrotecMessageHandler(EDalrotecMessageId.MSG_MatComb_Response, RaiseOn<PBMsgMatComResponse>(Common.GameEventID.enGEItemPropComRet));
         }
 
         private static void SerialLoc(BitMemStream msg, INVENTORY.TInvLocation loc)
@@ -265,6 +276,64 @@ namespace T3MsgHandle
         public static void OnMoneyInform(ref BitMemStream msg)
         {
             Singleton<MoneyManger>.GetInstance().OnMoneyInform(msg.ReadPB<PBMsgMoneyInform>());
+        }
+
+        public static void OnVitaInfoResponse(ref BitMemStream msg)
+        {
+            PBMsgVitInfoResponse pb = msg.ReadPB<PBMsgVitInfoResponse>();
+            if (VitalizeInvPc.Instance != null)
+            {
+                VitalizeInvPc.Instance.OnVitaInfoResponse(pb);
+            }
+        }
+
+        public static void OnCombineResponse(ref BitMemStream msg)
+        {
+            ClientEvent eve = RealSingleton<ClientEventManager>.GetInstance().AddEvent(Common.GameEventID.GEComposeSuccess);
+            if (eve != null)
+            {
+                eve.AddParameter(msg.ReadPB<PBMsgCombineResponse>());
+            }
+        }
+
+        /// <summary>A handler that raises the event with the answer (a T) as its parameter, for the window that listens to it.</summary>
+        private static MsgHeaderDelegate RaiseOn<T>(Common.GameEventID id)
+        {
+            return (ref BitMemStream msg) =>
+            {
+                ClientEvent eve = RealSingleton<ClientEventManager>.GetInstance().AddEvent(id);
+                if (eve != null)
+                {
+                    eve.AddParameter(msg.ReadPB<T>());
+                }
+            };
+        }
+
+        public static void OnEvaInfoResponse(ref BitMemStream msg)
+        {
+            PBMsgEvaInfoResponse pb = msg.ReadPB<PBMsgEvaInfoResponse>();
+            if (EvaluateInvPc.GetInstance() != null)
+            {
+                EvaluateInvPc.GetInstance().OnEvaInfoResponse(pb);
+            }
+        }
+
+        public static void OnEvaluateResponse(ref BitMemStream msg)
+        {
+            PBMsgEvaResponse pb = msg.ReadPB<PBMsgEvaResponse>();
+            if (EvaluateInvPc.GetInstance() != null)
+            {
+                EvaluateInvPc.GetInstance().OnEvaResponse(pb);
+            }
+        }
+
+        public static void OnVitaResponse(ref BitMemStream msg)
+        {
+            PBMsgVitResponse pb = msg.ReadPB<PBMsgVitResponse>();
+            if (VitalizeInvPc.Instance != null)
+            {
+                VitalizeInvPc.Instance.OnVitalizeResponse(pb);
+            }
         }
     }
 }

@@ -89,6 +89,9 @@ namespace GameServer
             Fights.Register();
             Sweep.Register();
             SkyFight.Register();
+            EquipWork.Register();
+            Gems.Register();
+            Consignment.Register();
             Thread thread = new Thread(() =>
             {
                 while (true)

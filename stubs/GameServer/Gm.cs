@@ -18,6 +18,8 @@ namespace GameServer
             { "addItem", AddItem },
             { "addDay", AddDay },
             { "addBuff", Combat.GmAddBuff },
+            { "addLingQi", EquipWork.AddLingQi },
+            { "addHonor", Shops.AddHonour },
             { "lineNum", (c, args) => { c.SendGeneric("BRANCH:LINE_NUM", w => w.U32((uint)World.Settings.Lines)); return true; } },
             { "setEnergy", (c, args) => { if (!int.TryParse(args, out int energy) || energy < 0) return false; Set(c, ("ENERGY", energy)); return true; } },
         };

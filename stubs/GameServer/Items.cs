@@ -1,6 +1,8 @@
 // Stands in for the game's server (game server): keeps each character's bag, equipment (first filled from settings startingItems) and money; answers item info, use, sell, equip and unequip.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using ZentaRix;
 
 namespace GameServer
@@ -40,17 +42,44 @@ namespace GameServer
         /// <summary>The cause (op_type) of items given: the client's AddItemTips config names how it tells the user.</summary>
         public const int GivenOp = 1;
 
-        /// <summary>count of an item into the first free bag slot (sent, op the client's item notice of it); false when the bag is full.</summary>
+        /// <summary>count of an item into the first free bag slot (sent, op the client's item notice of it), a time-limited one (its sheet's Limit, in seconds) lasting that long from now; false when the bag is full.</summary>
         internal static bool Give(GameConnection c, uint sheet, int count, int op = GivenOp)
         {
             List<PBMsgInvSlot> bag = Bag(c.Character);
             int free = Enumerable.Range(0, c.Character.BagOpen).Where(s => bag.All(i => i.slot != s)).DefaultIfEmpty(-1).First();
             if (free < 0)
                 return false;
-            PBMsgInvSlot item = new PBMsgInvSlot { slot = free, sheet_id = sheet, quantity = count };
+            uint limit = (uint?)Pets.SheetById(sheet)?.Attribute("Limit") ?? 0;
+            PBMsgInvSlot item = new PBMsgInvSlot { slot = free, sheet_id = sheet, quantity = count, expired_time = limit == 0 ? 0 : (uint)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + limit };
             bag.Add(item);
             c.SendProto(EDalrotecMessageId.MSG_ItemAdd_Response, new PBMsgItemAddInform { inv_type = BagInv, op_type = op, item_list = { item }, delta_list = { new PBMsgItemQuantity { sheet_id = sheet, count = count } } });
             return true;
+        }
+
+        static XElement[] sSheets;
+
+        /// <summary>The rows of sheet.xml.</summary>
+        internal static XElement[] Sheets()
+        {
+            return sSheets ??= XDocument.Load(Path.Combine(World.DataDir, "sheet.ab", "data", "sheet.xml")).Root.Elements("sheet").ToArray();
+        }
+
+        /// <summary>The sheet name of an id of sheet_index.txt, null when there is none.</summary>
+        internal static string SheetName(uint id)
+        {
+            return id == 0 ? null : Sheets().Select(e => (string)e.Attribute("name")).FirstOrDefault(name => World.SheetId(name) == id);
+        }
+
+        /// <summary>How many of the item (sheet id) the bag holds.</summary>
+        internal static int Count(Character ch, uint sheet)
+        {
+            return Bag(ch).Where(s => s.sheet_id == sheet).Sum(s => s.quantity);
+        }
+
+        /// <summary>Whether the bag has a free slot.</summary>
+        internal static bool HasRoom(Character ch)
+        {
+            return Bag(ch).Count(s => s.slot < ch.BagOpen) < ch.BagOpen;
         }
 
         static PBMsgInvSlot NewSlot(int slot, StartingItem item)
@@ -92,13 +121,13 @@ namespace GameServer
             return World.Settings.StartingItems.Where(item => item.Role == null || item.Role == ((Common.ERole)ch.Role).ToString());
         }
 
-        static List<PBMsgInvSlot> Inventory(Character ch, int inv)
+        internal static List<PBMsgInvSlot> Inventory(Character ch, int inv)
         {
             return inv == BagInv ? Bag(ch) : inv == EquipInv ? Equipment(ch) : null;
         }
 
         /// <summary>The equipment slot of an item, -1 when it is no equipment.</summary>
-        static int EquipSlot(PBMsgInvSlot item)
+        internal static int EquipSlot(PBMsgInvSlot item)
         {
             return World.Settings.EquipSlots.Where(e => World.SheetId(e.Key) == item.sheet_id).Select(e => e.Value).DefaultIfEmpty(-1).First();
         }
@@ -235,7 +264,7 @@ namespace GameServer
                 int inv = r.S32(), slot = r.S32();
                 PBMsgInvSlot found = ch == null ? null : Inventory(ch, inv)?.FirstOrDefault(s => s.slot == slot);
                 if (found != null)
-                    answer.item_list.Add(new PBMsgItem { inv_id = (uint)inv, slot_info = found });
+                    answer.item_list.Add(EquipWork.Describe(inv, found));
             }
             c.SendProto(EDalrotecMessageId.MSG_Item_Response, answer);
         }

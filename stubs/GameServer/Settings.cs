@@ -321,6 +321,18 @@ namespace GameServer
         /// <summary>The seconds that one sweep of a dungeon takes.</summary>
         public int SweepSeconds { get; set; }
         public PayRespawnSetting PayRespawn { get; set; }
+        /// <summary>The soul balls of an equipment, in order, that strengthening fills one by one.</summary>
+        public VitalizeBall[] Vitalize { get; set; }
+        /// <summary>The gem types (Common.TGemType names) that the sockets of each place (Common.TGemSlotType name) take.</summary>
+        public Dictionary<string, string[]> GemSlotTypes { get; set; }
+        /// <summary>What a baptize of an equipment costs and the additional properties that it rolls.</summary>
+        public EnchantSetting Enchant { get; set; }
+        /// <summary>What an appraisal of an equipment costs.</summary>
+        public WorkCost Evaluate { get; set; }
+        /// <summary>What a day's renewal of each time-limited equipment (by sheet name) costs.</summary>
+        public Dictionary<string, RenewPrice> Renew { get; set; }
+        /// <summary>The consignment market's rules.</summary>
+        public ConsignSetting Consign { get; set; }
 
         public static Settings Load(string path)
         {

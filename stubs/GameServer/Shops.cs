@@ -1,10 +1,17 @@
-// Stands in for the game's server (game server): the NPC shop (its goods in the database's TRADING:SHOP0 branch) and the mall, both from settings; a purchase pays the price from the character's money and puts the items into the bag.
+// Stands in for the game's server (game server): the NPC shop (its goods in the database's TRADING:SHOP0 branch) and the mall, both from settings; a purchase pays the price from the character's money and puts the items into the bag; the renewal of time-limited equipment for honour and money a day (settings renew); pet items exchanged for their fragments (the sheet ExchangeSheetList).
 using System.Collections.Generic;
 using System.Linq;
 using ZentaRix;
 
 namespace GameServer
 {
+    /// <summary>What a day's renewal of a time-limited equipment costs: honour and unbound money.</summary>
+    public class RenewPrice
+    {
+        public uint Honor { get; set; }
+        public int Money { get; set; }
+    }
+
     public static class Shops
     {
         /// <summary>The money (T3MoneyType) of each price sheet.</summary>
@@ -14,6 +21,18 @@ namespace GameServer
             { "bangdingyuanbao.sitem", FenteDex.T3MoneyType.BOUND_YUANBAO },
             { "yuanbao.sitem", FenteDex.T3MoneyType.UNBOUND_YUANBAO },
         };
+
+        /// <summary>The price sheet of goods paid in honour.</summary>
+        const string Honour = "glory.sitem";
+
+        /// <summary>GM "addHonor count": count added to the character's honour.</summary>
+        internal static bool AddHonour(GameConnection c, string args)
+        {
+            if (!int.TryParse(args, out int count) || count <= 0)
+                return false;
+            Gm.Set(c, ("PVP_HONOR", c.Character.Info.GetValueOrDefault("PVP_HONOR") + count));
+            return true;
+        }
 
         public static void Register()
         {
@@ -25,6 +44,8 @@ namespace GameServer
                 Goods[] goods = World.Settings.NpcShop.Goods;
                 Buy(c, id > 0 && id <= (ulong)goods.Length ? goods[id - 1] : null, r.U32());
             });
+            GameConnection.OnGeneric("ITEM:RENEW", Renew);
+            GameConnection.OnGeneric("PET:EXCHANGE", Exchange);
             GameConnection.OnGeneric("BOTCHAT:SUPER_BUY", (c, r) =>
             {
                 int type = r.S32();
@@ -35,6 +56,72 @@ namespace GameServer
                     return;
                 }
                 Buy(c, MallGoods().ElementAtOrDefault(id - 1), r.U32());
+            });
+        }
+
+        /// <summary>The renewal prices of the basic config (CONF:BASIC_INFO): s32 count, then each sheet id (u32), honour (u32) and money (s32) a day.</summary>
+        internal static void WriteRenewPrices(BitWriter w)
+        {
+            w.S32(World.Settings.Renew.Count);
+            foreach (var renew in World.Settings.Renew)
+            {
+                w.U32(World.SheetId(renew.Key));
+                w.U32(renew.Value.Honor);
+                w.S32(renew.Value.Money);
+            }
+        }
+
+        /// <summary>
+        /// u32 bag slot, s32 days (1 to 30): the time-limited equipment there lasts that many days
+        /// longer when the character pays its renewal price for them (honour, PVP_HONOR, and unbound
+        /// money); its new state goes back. Refused with NO_PVP_HONOR or TRADE_NOT_ENOUGH_MONEY.
+        /// </summary>
+        static void Renew(GameConnection c, BitReader r)
+        {
+            int slot = (int)r.U32(), days = r.S32();
+            PBMsgInvSlot item = Items.Bag(c.Character).FirstOrDefault(s => s.slot == slot);
+            RenewPrice price = item == null || item.expired_time == 0 || days < 1 || days > 30 ? null : World.Settings.Renew.GetValueOrDefault(Items.SheetName(item.sheet_id));
+            if (price == null)
+                return;
+            long honour = c.Character.Info.GetValueOrDefault("PVP_HONOR"), honourCost = (long)price.Honor * days;
+            int money = Items.Money(c.Character, (int)FenteDex.T3MoneyType.UNBOUND_MONEY), moneyCost = price.Money * days;
+            if (honour < honourCost || money < moneyCost)
+            {
+                c.SendMsgKey(honour < honourCost ? "NO_PVP_HONOR" : "TRADE_NOT_ENOUGH_MONEY");
+                return;
+            }
+            Gm.Set(c, ("PVP_HONOR", honour - honourCost));
+            Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - moneyCost);
+            item.expired_time += (uint)days * 86400;
+            c.SendProto(EDalrotecMessageId.MSG_Slot_Inform, new PBMsgSlotInform { inv_type = (int)INVENTORY.TInventory.enBag, slot_info = item });
+        }
+
+        /// <summary>
+        /// u32 pet item sheet: the exchange list's row of the item takes its fragments (DebrisCount
+        /// of Debris) from the bag and gives the item; PET:EXCHANGE_SUCCESS then gives the fragments
+        /// of each row that the bag holds (s32 count, then u32 sheet and s32 count each) and the
+        /// item. Nothing when the bag holds fewer or has no room.
+        /// </summary>
+        static void Exchange(GameConnection c, BitReader r)
+        {
+            uint item = r.U32();
+            System.Xml.Linq.XElement[] rows = Items.Sheets().Where(e => (string)e.Attribute("class") == "ExchangeSheetList").SelectMany(e => e.Elements("Pets")).ToArray();
+            System.Xml.Linq.XElement row = rows.FirstOrDefault(e => World.SheetId((string)e.Attribute("Item")) == item);
+            uint debris = row == null ? 0 : World.SheetId((string)row.Attribute("Debris"));
+            int count = row == null ? 0 : (int)row.Attribute("DebrisCount");
+            if (row == null || !Items.HasRoom(c.Character) || !Items.TakeSheet(c, debris, count))
+                return;
+            Items.Give(c, item, 1);
+            uint[] kinds = rows.Select(e => World.SheetId((string)e.Attribute("Debris"))).Distinct().ToArray();
+            c.SendGeneric("PET:EXCHANGE_SUCCESS", w =>
+            {
+                w.S32(kinds.Length);
+                foreach (uint kind in kinds)
+                {
+                    w.U32(kind);
+                    w.S32(Items.Count(c.Character, kind));
+                }
+                w.U32(item);
             });
         }
 
@@ -82,9 +169,16 @@ namespace GameServer
             return all;
         }
 
-        /// <summary>count of the goods, when the character has the money and a free bag slot.</summary>
+        /// <summary>count of the goods, when the character has the money (or the honour, CHARACTER_INFO:PVP_HONOR) and a free bag slot.</summary>
         static void Buy(GameConnection c, Goods goods, uint count)
         {
+            if (goods != null && count > 0 && goods.PriceType == Honour)
+            {
+                long honour = c.Character.Info.GetValueOrDefault("PVP_HONOR"), cost = (long)goods.Price * count;
+                if (cost <= honour && Items.Give(c, World.SheetId(goods.Sheet), (int)count))
+                    Gm.Set(c, ("PVP_HONOR", honour - cost));
+                return;
+            }
             if (goods == null || count == 0 || !sMoneyTypes.TryGetValue(goods.PriceType, out FenteDex.T3MoneyType type))
                 return;
             int money = Items.Money(c.Character, (int)type);
