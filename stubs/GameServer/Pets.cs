@@ -711,7 +711,7 @@ namespace GameServer
         /// <summary>The character whose house an id names: the role id, or a friend's full id (role id above bit 24).</summary>
         static Character HouseOwner(ulong id)
         {
-            uint owner = (uint)(id > uint.MaxValue ? id >> 24 : id);
+            uint owner = (uint)(id >= 1UL << 24 ? id >> 24 : id);
             return Accounts.All.SelectMany(a => a.Characters).FirstOrDefault(ch => ch.Id == owner);
         }
 
