@@ -122,7 +122,8 @@ namespace GameServer
 
         /// <summary>
         /// After a level change: the running or done quests whose state changed (MODIFY), and the
-        /// can-accept list again when it changed.
+        /// can-accept list again when it changed; a quest's goal reached is told (QUEST_GOAL_REACHED,
+        /// the target complete notice).
         /// </summary>
         public static void Update(GameConnection c)
         {
@@ -136,6 +137,8 @@ namespace GameServer
             Send(c, EDalrotecMessageId.MSG_QuestAccepted_Response, enOpType.enMODIFY, changed.Where(Main));
             Send(c, EDalrotecMessageId.MSG_Daily_RESPONSE, enOpType.enMODIFY, changed.Where(Daily));
             Send(c, EDalrotecMessageId.MSG_QuestOther_Response, enOpType.enMODIFY, changed.Where(Other));
+            if (changed.Any(q => !Other(q) && before.GetValueOrDefault(q.Id) == Running && after.GetValueOrDefault(q.Id) == Done))
+                c.SendMsgKey("QUEST_GOAL_REACHED");
         }
 
         static void Accept(GameConnection c, uint id)

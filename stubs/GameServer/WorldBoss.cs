@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the world boss of each shard: the characters that join it enter its dungeon (WB_START), the damage that the fights report (DMG_LIST: the boss's hp, one's own damage, the top five), and when it falls the result to each (WB_RESULT: oneself, the top five, the lucky one) with money and zhenqi by damage.
+// Stands in for the game's server (game server): the world boss of each shard: its fight starts with the first to join (WB_START to the shard) and ends when it falls (MULTI_ACTIVITY_END to the shard); the characters that join it enter its dungeon (WB_START), the damage that the fights report (DMG_LIST: the boss's hp, one's own damage, the top five), and when it falls the result to each (WB_RESULT: oneself, the top five, the lucky one) with money and zhenqi by damage.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -37,11 +37,19 @@ namespace GameServer
             Dungeons.Dungeon boss = Dungeons.Find(World.SheetId(Boss));
             if (c.Character == null || boss == null)
                 return;
-            if (!sFights.TryGetValue(c.Character.Shard, out Fight fight))
+            bool started = !sFights.TryGetValue(c.Character.Shard, out Fight fight);
+            if (started)
                 sFights[c.Character.Shard] = fight = new Fight();
             fight.Damage.TryAdd(c, 0);
             Dungeons.Start(c, boss);
-            c.SendGeneric("DUNGN:WB_START", w => w.U32(World.SheetId(Activity)));
+            foreach (GameConnection one in started ? Shard(c.Character.Shard) : new List<GameConnection> { c })
+                one.SendGeneric("DUNGN:WB_START", w => w.U32(World.SheetId(Activity)));
+        }
+
+        /// <summary>The characters in the world on that shard.</summary>
+        static List<GameConnection> Shard(int shard)
+        {
+            return GameConnection.Sessions.Where(s => s.Character != null && s.Character.Shard == shard).ToList();
         }
 
         /// <summary>For the fights: the character hit the boss of its shard for that damage (no more than the hit points left to it).</summary>
@@ -76,10 +84,12 @@ namespace GameServer
             return fight.Damage.Where(d => d.Key.Character != null).OrderByDescending(d => d.Value);
         }
 
-        /// <summary>The boss fell: each gets its money (damage / 10) and zhenqi (damage / 20) and the result.</summary>
+        /// <summary>The boss fell: the shard is told that its fight is over, each gets its money (damage / 10) and zhenqi (damage / 20) and the result.</summary>
         static void End(int shard, Fight fight)
         {
             sFights.Remove(shard);
+            foreach (GameConnection one in Shard(shard))
+                one.SendGeneric("DUNGN:MULTI_ACTIVITY_END", w => w.U32(World.SheetId(Activity)));
             const int Money = (int)FenteDex.T3MoneyType.UNBOUND_MONEY;
             List<KeyValuePair<GameConnection, int>> ranked = Ranked(fight).ToList();
             foreach (var d in ranked)
