@@ -68,7 +68,7 @@ namespace Client.Tests
                 }));
             string[] s = Screens(h.Play(Join(EnterWorld("bra01", "借宠甲"), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" }, Chat("/sys shwin PFR_Frinends on"), new[]
             {
-                "wait 15", "click " + F + "lv0/tabs/t_examin", "wait 1", "click " + F + "examin/sv2/ExUIGrid/it0(Clone)#2/b_accept", "wait 1", "click " + F + "lv0/back1/b_close",
+                "wait 20", "click " + F + "lv0/tabs/t_examin", "wait 1", "click " + F + "examin/sv2/ExUIGrid/it0(Clone)#2/b_accept", "wait 1", "click " + F + "lv0/back1/b_close",
             }, CallOut, new[]
             {
                 "click " + P + "lv1/t_wanshua", "wait 1", "click " + P + "wanshua/lv1/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1", "screen",

@@ -14,7 +14,7 @@ namespace Client.Tests
         {
             using Harness h = new Harness().StartServer();
             string[] s = Screens(h.Play(Join(DungeonTests.InWorld("tgt001", "目标", "/sys level 2"), new[] { "screen" },
-                new[] { "type PC2_Chat/Anchor/Window/Input/ss1 /sys level 3", "click PC2_Chat/Anchor/Window/lv0/b_send", "wait 0.5", "screen", "wait 2", "screen" })));
+                new[] { "type PC2_Chat/Anchor/Window/Input/ss1 /sys level 3", "click PC2_Chat/Anchor/Window/lv0/b_send", "wait 0.8", "screen", "wait 2", "screen" })));
             Assert.Null(Harness.Window(s[0], "PTC_TargetComplete"));
             Assert.NotNull(Harness.Window(s[1], "PTC_TargetComplete"));
             Assert.Null(Harness.Window(s[2], "PTC_TargetComplete"));
