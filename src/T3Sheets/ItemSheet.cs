@@ -89,7 +89,7 @@ namespace T3Sheets
 
         /// <summary>
         /// The equipment slots an item of this type goes in (both hands' slots for rings and
-        /// bracelets); null for what is not worn.
+        /// bracelets); none for what is not worn, which EquipSuggestionManager then never suggests.
         /// </summary>
         public List<INVENTORY.TInvLocation> GetEquipLocation()
         {
@@ -105,7 +105,7 @@ namespace T3Sheets
             else if (m_ItemType == TItemType.Belt) slots = new TSlotEquipment[] { TSlotEquipment.Legs };
             else if (m_ItemType == TItemType.Boots) slots = new TSlotEquipment[] { TSlotEquipment.Feet };
             else if (ItemTypeSupport.isFashion(m_ItemType)) slots = new TSlotEquipment[] { TSlotEquipment.Fashion_Headgear + (m_ItemType - TItemType.Fashion_Headgear) };
-            else return null;
+            else slots = new TSlotEquipment[0];
             List<INVENTORY.TInvLocation> list = new List<INVENTORY.TInvLocation>();
             foreach (TSlotEquipment slot in slots)
             {

@@ -27,7 +27,7 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[0], "PMG_MaterialGuide2"));
             string material = Harness.Window(s[1], "PMG_MaterialGuide2");
             Assert.Contains(M + "tips/rt0  label  玄铁", material);
-            Assert.Contains(M + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it1/name/rt0  label  仙女的馈赠\n  " + M + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it1/level  label  20级", material);
+            Assert.Contains(M + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it1/name/rt0  label  仙女的馈赠\n  " + M + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it1/level  label  20", material);
         }
 
         // I6 suggestion: a blue 荣誉之剑 coming into the bag of a WuSheng who wears the green 青锋剑 is

@@ -9,7 +9,7 @@ namespace Client.Tests
     {
         const string P = "PPe_Pet/Anchor/Window/";
         const string S = "PPS_PetSelect/Anchor/Window/";
-        const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/it1/";
+        const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/it2/";
         const string Tip = "PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/";
         const string F = "PFR_Frinends/Anchor/Window/";
         const string D = "PDS_DungeonInformation/Anchor/Window/";

@@ -68,7 +68,7 @@ namespace Client.Tests
         [Fact]
         public void AHornLineReachesEveryoneAndAnEmptyOneIsNotSent()
         {
-            const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/it1/";
+            const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/it2/";
             const string H = "PHE_HornEnter/Anchor/Window/lv1/";
             using Harness h = new Harness().StartServer();
             Task<string> b = h.PlayBeside(InChat("soc05", new[] { "wait 22", "screen" }));
@@ -94,7 +94,7 @@ namespace Client.Tests
         [Fact]
         public void AnItemShownInChatOpensItsTooltipForAnother()
         {
-            const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/it1/";
+            const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/it2/";
             const string Tip = "PTi_Tips/Anchor/Window/it0/";
             using Harness h = new Harness().StartServer();
             Task<string> b = h.PlayBeside(InChat("soc07", LoginTests.Chat("/sys item h_lb_001_01.sitem 2"), LoginTests.Chat("/sys shwin PEQ_Equip on"),
