@@ -135,7 +135,7 @@ namespace Client.Tests
             const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/", Gold = "PGB_GoldBag/Anchor/Window/", Power = "PGP_GainPower/Anchor/Window/";
             using Harness h = new Harness().StartServer();
             string[] s = Screens(h.Play(Join(InWorld("award01", "/sys level 10", "/sys shwin PAw_Award on"), new[] { "screen", "click " + W + "lv3/dailyaward" + M + "it1/b_ok", "wait 1",
-                "click " + G + "3it0", "wait 1", "click " + W + "lv3/growup" + M + "it1/b_ok", "wait 1", "screen" }, Chat("/sys shwin PEQ_Equip on"), new[] { "click " + Bag + "it1/b1", "wait 1",
+                "click " + G + "3it0", "wait 1", "click " + W + "lv3/growup" + M + "it1/b_ok", "wait 1", "screen" }, Chat("/sys shwin PEQ_Equip on"), new[] { "click " + Bag + "it3/b1", "wait 1",
                 "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1", "screen", "click " + Gold + "lv3/b1", "wait 1", "screen" },
                 Chat("/sys shwin PXY_XianYun on"), new[] { "click PXY_XianYun/Anchor1/Window/b_add", "wait 1", "screen" }, Chat("/sys shwin PGP_GainPower on"),
                 new[] { "click " + Power + "lv2/b1", "wait 1", "screen" }, Chat("/sys money 3 100"), new[] { "click " + Power + "lv2/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen" })));
