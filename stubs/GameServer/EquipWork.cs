@@ -204,7 +204,7 @@ namespace GameServer
             int inv = r.S32(), slot = r.S32(), op = r.S32();
             Character ch = c.Character;
             PBMsgInvSlot item = Equipment(ch, inv, slot);
-            System.Xml.Linq.XElement sheet = item == null ? null : Items.Sheets().FirstOrDefault(e => (string)e.Attribute("name") == Items.SheetName(item.sheet_id));
+            System.Xml.Linq.XElement sheet = item == null ? null : Pets.SheetById(item.sheet_id);
             List<PBMsgProp> props = item == null ? null : sProps.GetValueOrDefault(item);
             int locked = sheet == null ? 0 : Common.ItemCommonConf.GetAddPrpLockCount(System.Enum.Parse<Common.TItemClass>((string)sheet.Attribute("ItemClass")));
             uint stone = World.SheetId(op == 1 ? "s_xl_201.sitem" : "s_xl_101.sitem");
@@ -243,7 +243,7 @@ namespace GameServer
         {
             int inv = r.S32(), slot = r.S32(), op = r.S32();
             bool done = RollOrPut(c, Equipment(c.Character, inv, slot), op, World.Settings.Evaluate, sStatic, sAppraised, item =>
-                Items.Sheets().First(e => (string)e.Attribute("name") == Items.SheetName(item.sheet_id)).Elements("MaxStaticProp").Select(e =>
+                Pets.SheetById(item.sheet_id).Elements("MaxStaticProp").Select(e =>
                 {
                     int index = (int)e.Attribute("TypeIndex"), max = (int)e.Attribute("mMaxValue"), modifier = (int?)e.Element("mModifierValue")?.Attribute("Modifier") ?? max;
                     int value = index == 1 || index == 2 ? sRandom.Next(modifier / 2, modifier + 1) : sRandom.Next(1, max + 1);
@@ -275,7 +275,7 @@ namespace GameServer
             var places = Enumerable.Range(0, (int)count).Select(i => (Inv: r.S32(), Slot: r.S32())).ToArray();
             Character ch = c.Character;
             PBMsgInvSlot old = count == 2 ? Equipment(ch, places[0].Inv, places[0].Slot) : null, heir = count == 2 ? Equipment(ch, places[1].Inv, places[1].Slot) : null;
-            System.Xml.Linq.XElement oldSheet = old == null ? null : Pets.Sheet(Items.SheetName(old.sheet_id)), newSheet = heir == null ? null : Pets.Sheet(Items.SheetName(heir.sheet_id));
+            System.Xml.Linq.XElement oldSheet = old == null ? null : Pets.SheetById(old.sheet_id), newSheet = heir == null ? null : Pets.SheetById(heir.sheet_id);
             System.Xml.Linq.XElement costs = Pets.Sheet("legacy.legacy_cost");
             int Factor(string list, int index) => ((string)costs.Attribute(list)).Split(',').Select(int.Parse).ElementAtOrDefault(index);
             int Class(System.Xml.Linq.XElement sheet) => (int)System.Enum.Parse<Common.TItemClass>((string)sheet.Attribute("ItemClass"));
@@ -314,7 +314,7 @@ namespace GameServer
             var places = Enumerable.Range(0, (int)count).Select(i => (Inv: r.S32(), Slot: r.S32())).ToArray();
             Character ch = c.Character;
             PBMsgInvSlot[] items = places.Select(p => p.Inv == (int)INVENTORY.TInventory.enBag ? Equipment(ch, p.Inv, p.Slot) : null).ToArray();
-            System.Xml.Linq.XElement[] sheets = items.Select(item => item == null ? null : Pets.Sheet(Items.SheetName(item.sheet_id))).ToArray();
+            System.Xml.Linq.XElement[] sheets = items.Select(item => item == null ? null : Pets.SheetById(item.sheet_id)).ToArray();
             System.Xml.Linq.XElement backs = System.Xml.Linq.XDocument.Load(System.IO.Path.Combine(World.DataDir, "config.ab", "data", "lingqi_back.xml")).Root;
             int cost = sheets.Sum(e => (int?)e?.Attribute("DisintegrateCost") ?? 0), money = Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
             int gain = items.Zip(sheets, (item, e) => item == null ? 0 : ((int?)e.Attribute("DisintegrateZQ") ?? 0)
