@@ -1,7 +1,8 @@
-// Stands in for the game's server (game server): keeps each character's friends and applicants; answers find, apply, approve, refuse, delete, energy gifts, flowers given and the recent chat.
+// Stands in for the game's server (game server): keeps each character's friends and applicants; answers find, apply, approve, refuse, delete, energy gifts (up to the VIP level's limit), flowers given and the recent chat.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
 using ZentaRix;
 
 namespace GameServer
@@ -113,15 +114,21 @@ namespace GameServer
                 Send(c, Energy, w => { w.U64((ulong)friend << 24); EnergyOf(w, friend, c.Character.Id); });
         }
 
-        /// <summary>Once to each friend.</summary>
+        /// <summary>Once to each friend, and no more gifts than the giver's VIP level gives (the VIP limit table's GiveEnergyValue).</summary>
         static void Give(GameConnection c, BitReader r)
         {
             uint me = c.Character?.Id ?? 0, friend = (uint)(r.U64() >> 24);
-            if (!Of(sFriends, me).Contains(friend) || !sGiven.Add((me, friend)))
+            if (!Of(sFriends, me).Contains(friend) || c.Character.Info.GetValueOrDefault("GIVE_ENERGY_NUM") >= GiveLimit(c.Character) || !sGiven.Add((me, friend)))
                 return;
             Gm.Set(c, ("GIVE_ENERGY_NUM", c.Character.Info.GetValueOrDefault("GIVE_ENERGY_NUM") + 1));
             SendEnergy(c, friend);
             SendEnergy(Session(friend), me);
+        }
+
+        static long GiveLimit(Character ch)
+        {
+            XElement row = Pets.Sheet("vip_limit.vip_limit_table").Elements("Table").ElementAtOrDefault((int)ch.Info.GetValueOrDefault("VIP_LEVEL"));
+            return (long?)row?.Attribute("GiveEnergyValue") ?? 0;
         }
 
         /// <summary>Energy a friend gave, taken once.</summary>

@@ -61,7 +61,7 @@ namespace Client.Tests
 
         // C2 energy: 乙 (id 2) applies to 甲 (id 1), both playing; 甲 approves and gives 乙 energy; 乙's
         // row of 甲 offers to take it, takes it, and 乙's energy window counts one taken of five a day;
-        // 甲's counts one given.
+        // 甲's counts one given of five (the VIP limit table's GiveEnergyValue).
         [Fact]
         public void EnergyGivenToAFriendIsTakenAndCounted()
         {
@@ -74,13 +74,13 @@ namespace Client.Tests
                 "wait 12", "click " + F + "lv0/tabs/t_examin", "wait 1", "click " + F + "examin/sv2/ExUIGrid/it0(Clone)#2/b_accept", "wait 1",
                 "click " + F + "lv0/tabs/t_list", "wait 1", "click " + Row + "b_power", "wait 1",
             }, Power, new[] { "wait 8" })));
-            Assert.Contains("rl2/rt0  label  1/", Harness.Window(a[0], "PPL_PowerList"));
+            Assert.Contains("rl2/rt0  label  1/5", Harness.Window(a[0], "PPL_PowerList"));
             string[] s = Screens(b.Result);
             Assert.Contains(Row + "l1/rt0  label  体力甲 (ID:1)", Harness.Window(s[1], "PFR_Frinends"));
             Assert.Contains(Row + "b_power  button  领取体力", Harness.Window(s[1], "PFR_Frinends"));
             Assert.Contains(Row + "b_power  button  赠送体力", Harness.Window(s[2], "PFR_Frinends"));
             Assert.Contains("rl1/rt0  label  1/5", Harness.Window(s[3], "PPL_PowerList"));
-            Assert.Contains("rl2/rt0  label  0/", Harness.Window(s[3], "PPL_PowerList"));
+            Assert.Contains("rl2/rt0  label  0/5", Harness.Window(s[3], "PPL_PowerList"));
         }
 
         // C6: 甲 (account 1) makes its invite code on the friend window's invite tab, sees it with its
