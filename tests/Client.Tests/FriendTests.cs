@@ -84,7 +84,8 @@ namespace Client.Tests
         }
 
         // C6: 甲 (account 1) makes its invite code on the friend window's invite tab, sees it with its
-        // expiry and shares it (the share SDK stand-in logs it); 甲's own code is refused to 甲. 乙,
+        // expiry and shares it: the share SDK stand-in logs the title and text of the platform config,
+        // with the code and the download link; 甲's own code is refused to 甲. 乙,
         // beside, is refused an unknown code, takes the gift of 甲's code, and is refused it a second time.
         [Fact]
         public void AnInviteCodeIsMadeSharedAndTakenOnceByAnother()
@@ -106,7 +107,7 @@ namespace Client.Tests
             Assert.Contains("it0(Clone)/l2  label  邀请1位好友", invite);
             Assert.Contains(I + "get/l1  label  YQ00000001", Harness.Window(a[1], "PFR_Frinends"));
             Assert.Contains(I + "get/l5  label  " + System.DateTime.Now.AddDays(7).ToString("yyyy-MM-dd"), Harness.Window(a[1], "PFR_Frinends"));
-            Assert.Contains("&cid=wx&iid=YQ00000001", h.Log);
+            Assert.Contains("share to UMShareToWechatSession, UMShareToWechatTimeline: 好友邀请 输入我的邀请码YQ00000001，领取邀请礼包。下载：http://x.download.example/dl.php?uid=lk&cid=wx&iid=YQ00000001", h.Log);
             Assert.Contains("不能使用自己的邀请码", Harness.Window(a[2], "PBB_BulletinBoard"));
             string[] s = Screens(b.Result);
             Assert.Contains("邀请码无效", Harness.Window(s[0], "PBB_BulletinBoard"));
