@@ -292,10 +292,6 @@ public class UITeamPanel : GameUIPanelBase
         SetButtonState();
     }
 
-    /// <summary>
-    /// Unlike deny, kick and set leader, this does not check IsChecked, so every present applicant
-    /// shown is accepted.
-    /// </summary>
     void OnBtnAcceptClicked()
     {
         if(mLisApplyers == null)
@@ -306,6 +302,11 @@ public class UITeamPanel : GameUIPanelBase
         for(int i = 0; i < mLisApplyers.Count; i++)
         {
             if(mLisApplyers[i] == null)
+            {
+                continue;
+            }
+
+            if(mLisApplyers[i].IsChecked() == false)
             {
                 continue;
             }

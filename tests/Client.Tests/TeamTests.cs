@@ -64,9 +64,10 @@ namespace Client.Tests
         }
 
         // C3 apply and accept through a name link: 乙 (id 1) invites 甲, who declines, so 乙 leads a team
-        // of one; 乙's world line carries its team; 甲 clicks 乙's name in the chat window, and the
-        // player menu's team entry applies to that team. 乙's applicants tab lists 甲, and accepting
-        // puts 甲 in the team. 甲, in it, applying again is refused.
+        // of one; 乙's world line carries its team; 甲, then 丙, click 乙's name in the chat window, and
+        // the player menu's team entry applies to that team. 乙's applicants tab lists both; accepting
+        // with 甲 ticked and 丙 not puts 甲 alone in the team, 丙 stays an applicant. 甲, in it, applying
+        // again is refused.
         [Fact]
         public void AnApplicantFromAChatNameLinkIsAccepted()
         {
@@ -75,8 +76,10 @@ namespace Client.Tests
             using Harness h = new Harness().StartServer();
             Task<string> b = h.PlayBeside(Join(After(0, "tpb01", "申请乙"), Chat("/sys shwin PFR_Frinends on"), new[] { "click " + F + "lv0/tabs/t_examin", "wait 12" },
                 Invite(2), new[] { "wait 3" }, OpenChat, Chat("组队打副本"), new[] { "wait 15" }, Chat("/sys shwin PTM_Team on"),
-                new[] { "click PTM_Team/Anchor/Window/lv0/tabs/t_examin", "wait 1", "screen", "click PTM_Team/Anchor/Window/examin/b_accept", "wait 2",
-                    "click PTM_Team/Anchor/Window/lv0/tabs/t_list", "wait 1", "screen", "wait 25" }));
+                new[] { "click PTM_Team/Anchor/Window/lv0/tabs/t_examin", "wait 1", "screen", "click PTM_Team/Anchor/Window/examin/sv2/ExUIGrid/it1/fuxuankuang",
+                    "click PTM_Team/Anchor/Window/examin/b_accept", "wait 2", "click PTM_Team/Anchor/Window/lv0/tabs/t_list", "wait 1", "screen",
+                    "click PTM_Team/Anchor/Window/lv0/tabs/t_examin", "wait 1", "screen", "wait 25" }));
+            Task<string> c = h.PlayBeside(Join(After(13, "tpc01", "申请丙"), new[] { "wait 13", Link, "wait 1", Apply, "wait 30" }));
             string[] a = Screens(h.Play(Join(After(8, "tpa01", "申请甲"), new[] { "wait 8", "click PAF_Affirm/Anchor/Window/b3", "wait 5",
                 Link, "wait 1", "screen", Apply, "wait 1", "screen", "wait 25" }, OpenChat, Chat("/sys shwin PTM_Team on"),
                 new[] { "screen", Link, "wait 1", Apply, "wait 1", "screen" })));
@@ -84,13 +87,16 @@ namespace Client.Tests
             Assert.Contains("it4  button  邀请组队", Harness.Window(a[0], "FM_FunctionMenu"));
             Assert.Contains("已申请入队，请等待队长同意", Harness.Window(a[1], "PBB_BulletinBoard"));
             string applicants = Harness.Window(s[0], "PTM_Team");
-            Assert.Contains("lv0/tabs/l1  label  1", applicants);
+            Assert.Contains("lv0/tabs/l1  label  2", applicants);
             Assert.Contains("examin/sv2/ExUIGrid/it1/l1/rt0  label  申请甲", applicants);
             Assert.Contains("examin/sv2/ExUIGrid/it1/l4  label  仙医", applicants);
+            Assert.Contains("examin/sv2/ExUIGrid/it2/l1/rt0  label  申请丙", applicants);
             Assert.Equal(new[] { "申请乙", "申请甲" }, Names(Harness.Window(s[1], "PTM_Team")));
-            Assert.DoesNotContain("lv0/tabs/l1", Harness.Window(s[1], "PTM_Team"));
+            Assert.Contains("lv0/tabs/l1  label  1", Harness.Window(s[1], "PTM_Team"));
+            Assert.Equal(new[] { "申请丙" }, Names(Harness.Window(s[2], "PTM_Team")));
             Assert.Equal(new[] { "申请乙", "申请甲" }, Names(Harness.Window(a[2], "PTM_Team")));
             Assert.Contains("你已在队伍中", Harness.Window(a[3], "PBB_BulletinBoard"));
+            c.Wait();
         }
 
         static string[] Names(string window)
