@@ -26,9 +26,11 @@ namespace FenteDex
             mJoystickMoving = false;
         }
 
+        /// <summary>Touching the ground moves instead of the joystick; kept in PlayerPrefs (T3.PLAYERTOUCHMOVE).</summary>
         public void SetTouchMove(bool touchMove)
         {
             mTouchMove = touchMove;
+            Singleton<SysSetPlayerPrefsManager>.GetInstance().SetSysConfigBool(SysSetPlayerPrefsManager.T3PlayerTouchMoveKey, touchMove.ToString());
             if (CustomJoystickInput != null)
             {
                 CustomJoystickInput.ResetJoystickPos();

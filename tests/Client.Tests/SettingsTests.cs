@@ -18,27 +18,33 @@ namespace Client.Tests
             return LoginTests.Join(new[] { "click PCh_Chat/Anchor/Window/b1" }, LoginTests.Chat("/sys shwin " + window + " on"));
         }
 
-        // S3: in the settings that `shwin` opens, a lower quality is told in the bulletin board; the
-        // options and the players seen are kept in PlayerPrefs and shown again after a restart.
+        // S3: in the settings that `shwin` opens, a lower quality is told in the bulletin board, and
+        // so are + at the highest and - at the lowest; the options, the players seen and moving by
+        // touch are kept in PlayerPrefs and shown again after a restart.
         [Fact]
         public void SettingsAreThereAgainAfterARestart()
         {
             using Harness h = new Harness().StartServer();
             string[] s = LoginTests.Screens(h.Play(LoginTests.Join(LoginTests.EnterWorld("sys001", "设置"), Shwin("PAb_About"), new[]
             {
-                "click " + A + "xianshi/b6/b-", "click " + A + "xianshi/b1", "click " + A + "xianshi/b3", "click " + A + "xianshi/b4",
-                "click " + A + "xianshi/b5", "click " + A + "xianshi/b2/b-", "screen", "click " + A + "lv0/bqiut", "wait 1",
+                "click " + A + "xianshi/b6/b+", "screen", "click " + A + "xianshi/b6/b-", "click " + A + "xianshi/b1", "click " + A + "xianshi/b3",
+                "click " + A + "xianshi/b4", "click " + A + "xianshi/b5", "click " + A + "xianshi/b2/b-", "click " + A + "setting/b7/t_type2", "screen",
+                "click " + A + "lv0/bqiut", "wait 1",
             })));
-            Assert.Contains("画面质量已改变", Harness.Window(s[0], "PBB_BulletinBoard"));
-            string again = Harness.Window(h.Play(LoginTests.Join(new[] { "wait 3", "click PLo_Login/Anchor_Login/Window/choose/b2",
+            Assert.Contains("画面质量已是最高", Harness.Window(s[0], "PBB_BulletinBoard"));
+            Assert.Contains("画面质量已改变", Harness.Window(s[1], "PBB_BulletinBoard"));
+            string[] again = LoginTests.Screens(h.Play(LoginTests.Join(new[] { "wait 3", "click PLo_Login/Anchor_Login/Window/choose/b2",
                 "click PLo_Login/Anchor_Login/Window/denglu/b3", "wait 3", "click PCP_CharSelect/Anchor_right/Window/$b_ok", "wait 3" },
-                Shwin("PAb_About"), new[] { "screen" })), "PAb_About");
+                Shwin("PAb_About"), new[] { "screen", "click " + A + "xianshi/b6/b-", "click " + A + "xianshi/b6/b-", "click " + A + "xianshi/b6/b-", "screen" })));
             foreach (string line in new[] { "xianshi/b1  checkbox  [x]", "xianshi/b3  checkbox  [ ]", "xianshi/b4  checkbox  [x]",
-                "xianshi/b5  checkbox  [x]", "xianshi/b6  checkbox  [ ] 中", "xianshi/b2/l1  label  25" })
+                "xianshi/b5  checkbox  [x]", "xianshi/b6  checkbox  [ ] 中", "xianshi/b2/l1  label  25", "setting/b7/t_type1  checkbox  [ ]",
+                "setting/b7/t_type2  checkbox  [x]" })
             {
-                Assert.Contains(line, Harness.Window(s[0], "PAb_About"));
-                Assert.Contains(line, again);
+                Assert.Contains(line, Harness.Window(s[1], "PAb_About"));
+                Assert.Contains(line, Harness.Window(again[0], "PAb_About"));
             }
+            Assert.Contains("xianshi/b6  checkbox  [ ] 极低", Harness.Window(again[1], "PAb_About"));
+            Assert.Contains("画面质量已是最低", Harness.Window(again[1], "PBB_BulletinBoard"));
         }
 
         // S5: from the settings' GM button, a question of the bug type goes to the GM service; the
