@@ -184,10 +184,15 @@ namespace Client.Tests
             Assert.Contains("it1/nomal/$rcname/rt0  label  吉娜", list);
         }
 
+        // Female FeiYu chosen in the change job window, and confirmed.
+        static readonly string[] ChangeJob = { "click PCJ_ChangeJob/Anchor/Window/lv4/b2", "click PCJ_ChangeJob/Anchor/Window/lv0/b1", "wait 0.5",
+            "click PCM_ChangeJobMessage/Anchor/Window/b1", "wait 0.5" };
+
         // L6: the server's announcements scroll by in PGI_GMInformation when the character enters;
         // from the HUD's chat, the server's GM command "line" opens the line window on the lines it
         // has, and the line chosen there is the ticked one when `shwin` opens it again; an
-        // activation code is taken once; a change of job needs its card.
+        // activation code is taken once; a change of job is refused without its card, and with the card
+        // (GM item) the character is the new role when the user, taken back to login, logs in again.
         [Fact]
         public void AnnouncementsLineActivationCodeAndChangeJobFromTheWorld()
         {
@@ -202,14 +207,15 @@ namespace Client.Tests
                 Chat("/sys shwin PBa_branch on"), new[] { "screen", "click " + B + "lv1/b2" },
                 Chat("/sys shwin PAC_ActivationCode on"), new[] { "type PAC_ActivationCode/Nameinput/ss1 XYJ2015A", "click PAC_ActivationCode/b_make", "wait 1", "screen",
                     "click PAC_ActivationCode/b_make", "wait 1", "screen" },
-                Chat("/sys shwin PCJ_ChangeJob on"), new[] { "click PCJ_ChangeJob/Anchor/Window/lv4/b2", "click PCJ_ChangeJob/Anchor/Window/lv0/b1", "wait 0.5",
-                    "click PCM_ChangeJobMessage/Anchor/Window/b1", "wait 0.5", "screen" })));
+                Chat("/sys shwin PCJ_ChangeJob on"), ChangeJob, new[] { "screen" }, Chat("/sys item g_zz_001.sitem 1"),
+                Chat("/sys shwin PCJ_ChangeJob on"), ChangeJob, new[] { "wait 3", "click " + W + "choose/b2" }, Login, new[] { "screen" })));
             Assert.Contains("rl1/rt0  label  " + text, Harness.Window(screens[0], "PGI_GMInformation"));
             Assert.Matches(@"\[x\] \n[^\n]*label  1线\n[^\n]*\[ \] \n[^\n]*label  2线\n[^\n]*\[ \] \n[^\n]*label  3线", Harness.Window(screens[1], "PBa_branch"));
             Assert.Matches(@"\[x\] \n[^\n]*label  2线", Harness.Window(screens[2], "PBa_branch"));
             Assert.Contains("激活成功", Harness.Window(screens[3], "PBB_BulletinBoard"));
             Assert.Contains("该激活码已使用过", Harness.Window(screens[4], "PBB_BulletinBoard"));
             Assert.Contains("缺少转职道具", Harness.Window(screens[5], "PBB_BulletinBoard"));
+            Assert.Contains("it1/nomal/$rczhiye/rt0  label  飞羽", Harness.Window(screens[6], "PCP_CharSelect"));
         }
     }
 }
