@@ -20,28 +20,33 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[2], "PTC_TargetComplete"));
         }
 
-        // U2 state tips with G3: joining the world boss starts its fight, which the HUD's state
-        // tips (PHP_HudPromopt) show; the tip opens the boss's details. The boss felled, the fight
-        // is over and the tip is gone.
+        // U2 state tips with G3: on day 0 of the server's calendar the HUD's state tips
+        // (PHP_HudPromopt) show the festival, whose tip opens the festival window; joining the world
+        // boss starts its fight, which the second tip shows when the tips are opened out; that tip
+        // opens the boss's details. The boss felled, the fight is over and its tip is gone.
         [Fact]
         public void WorldBossFightShowsAStateTipUntilItFalls()
         {
             using Harness h = new Harness().StartServer();
-            const string Tip = "PHP_HudPromopt/Anchor/Window/b1", Details = "PAT_Activitydetails/Anchor/Window/";
+            const string Hud = "PHP_HudPromopt/Anchor/Window/", Tip = Hud + "b2", Details = "PAT_Activitydetails/Anchor/Window/";
             const string Attack = "click PSB_SkillBar/Anchor/Window/dungeon/it0/b1";
             string[] s = Screens(h.Play(Join(DungeonTests.InWorld("tip001", "状态", "/sys openfunc 22", "/sys level 30"), new[] { "screen" },
                 Chat("/sys shwin PWD_WorldDungeon on"), new[]
                 {
                     "wait 1", "click PWD_WorldDungeon/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it2/b2", "wait 1", "click " + Details + "lv1/b3", "wait 3",
-                    "click " + Details + "lv0/bquit", "wait 0.5", "screen", "click " + Tip, "wait 1", "screen", "click " + Details + "lv0/bquit",
-                    Attack, "wait 1.3", Attack, "wait 1.3", "click PAE_WorldbossCalculate/Anchor/Window/lv1/b_enter", "wait 3", "screen",
+                    "click " + Details + "lv0/bquit", "wait 0.5", "click " + Hud + "b_open", "wait 0.5", "screen", "click " + Tip, "wait 1", "screen",
+                    "click " + Details + "lv0/bquit", Attack, "wait 1.3", Attack, "wait 1.3", "click PAE_WorldbossCalculate/Anchor/Window/lv1/b_enter", "wait 3",
+                    "screen", "click " + Hud + "b1", "wait 1", "screen",
                 })));
+            Assert.Contains(Hud + "b1  button  节日活动", Harness.Window(s[0], "PHP_HudPromopt"));
             Assert.DoesNotContain(Tip, Harness.Window(s[0], "PHP_HudPromopt"));
             Assert.Contains(Tip + "  button  活动进行中", Harness.Window(s[1], "PHP_HudPromopt"));
             Assert.Null(Harness.Window(s[1], "PAT_Activitydetails"));
             Assert.Contains(Details + "lv0/$l4  label  世界首领", Harness.Window(s[2], "PAT_Activitydetails"));
             Assert.Null(Harness.Window(s[3], "PAE_WorldbossCalculate"));
             Assert.DoesNotContain(Tip, Harness.Window(s[3], "PHP_HudPromopt"));
+            Assert.Contains(Hud + "b1  button  节日活动", Harness.Window(s[3], "PHP_HudPromopt"));
+            Assert.NotNull(Harness.Window(s[4], "PAs_HolidayActivity"));
         }
 
         // U2 box: the NPC window's quest (a character of level 10 or less) starts the guide
