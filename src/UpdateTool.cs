@@ -51,6 +51,11 @@ public class UpdateTool : MonoBehaviour
     IEnumerator DownLoadData()
     {
         string root = PluginTool.instance.GetAndroidResPath();
+        // The local file list that UpdateControllerEx compares with the server's: each file written
+        // is recorded in it with the server's MD5, so a later version that lists it unchanged
+        // does not download it again.
+        string listPath = StreamingLoader.GetBasePath(StreamingLoader.PathType.Type_WriteLocalNoWWW) + "/FileList.t3lk";
+        DataListInfo localList = File.Exists(listPath) ? LitJson.JsonMapper.ToObject<DataListInfo>(File.ReadAllText(listPath)) : new DataListInfo();
         bool ok = true;
         int done = 0;
         List<KeyValuePair<DataInfo, WWW>> loading = new List<KeyValuePair<DataInfo, WWW>>();
@@ -84,6 +89,10 @@ public class UpdateTool : MonoBehaviour
                     File.WriteAllBytes(temp, item.Value.bytes);
                     File.Copy(temp, target, true);
                     File.Delete(temp);
+                    DataInfo info = localList.AddDataInfo(item.Key.mType, item.Key.mDataPath, item.Key.mDataMD5);
+                    info.mSize = item.Key.mSize;
+                    info.mStreamFile = false;
+                    File.WriteAllText(listPath, LitJson.JsonMapper.ToJson(localList));
                 }
                 item.Value.Dispose();
                 ++done;

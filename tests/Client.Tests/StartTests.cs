@@ -34,7 +34,8 @@ namespace Client.Tests
         // S1, the update: the service's data version has a newer string file. At the start the
         // client fetches the data list, downloads that one file into local storage, reads it (the
         // refusal of two passwords shows its new text) and shows the new resource version; at the
-        // next start the version is current and nothing is fetched.
+        // next start the version is current and nothing is fetched. A later version that lists the
+        // same file again downloads nothing, since the file is in the local file list.
         [Fact]
         public void TheUpdateDownloadsTheNewerFileOnce()
         {
@@ -60,6 +61,10 @@ namespace Client.Tests
             Assert.DoesNotContain("LoadFileListFromServer", h.Log);
             Assert.Contains("l2  label  资源版本: V1.0.0.1", Harness.Window(second, "PLo_Login"));
             Assert.Contains("rl1/rt0  label  两次输入的密码不同", Harness.Window(second, "PBB_BulletinBoard"));
+
+            Publish(h, 10000003, "DataAndroid/lang_cn.ab", newer);
+            Assert.Contains("l2  label  资源版本: V1.0.0.3", Harness.Window(h.Play("wait 5", "screen"), "PLo_Login"));
+            Assert.Contains("Begin Download Diff Resouce,  count 0", h.Log);
         }
 
         // S1, an update with nothing newer: the service's new data version lists only the files
