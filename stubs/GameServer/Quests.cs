@@ -141,8 +141,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Handing in a quest whose goal is reached: its rewards, the quest gone from its list, its
-        /// story told and the quests that it opens offered. One not done is refused (QUEST_NOT_DONE).
+        /// Handing in a quest whose goal is reached: its rewards, the quest gone from its list (a daily
+        /// one counts for the day's liveness), its story told and the quests that it opens offered.
+        /// One not done is refused (QUEST_NOT_DONE).
         /// </summary>
         static void HandIn(GameConnection c, uint id, bool daily)
         {
@@ -151,6 +152,8 @@ namespace GameServer
                 return;
             Dictionary<uint, uint> states = States(c.Character);
             Send(c, daily ? EDalrotecMessageId.MSG_Daily_RESPONSE : EDalrotecMessageId.MSG_QuestAccepted_Response, enOpType.enDELETE, new[] { q });
+            if (daily)
+                Liveness.Done(c, "PDT_Dailytasks");
             if (q.Story != null)
                 c.SendMsgKey(q.Story);
             List<QuestDef> opened = All.Where(d => d.After == id && Main(d)).ToList();

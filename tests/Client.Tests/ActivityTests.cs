@@ -34,14 +34,15 @@ namespace Client.Tests
         // handed in for their reward (those that can be handed in listed first: at level 20 the
         // quests' daily quest too); both count for the day's liveness, whose chests open at their
         // points: one out of reach is refused, a reached one is taken once and shows taken; a new
-        // day starts the tasks and the liveness again.
+        // day starts the tasks and the liveness again, where the daily quest 每日修炼 handed in counts.
         [Fact]
         public void DailyTasksAndLivenessChests()
         {
             using Harness h = new Harness().StartServer();
             string[] s = Screens(h.Play(Join(InWorld("daily01", "/sys level 20", "/sys shwin PDT_Dailytasks on"), new[] { "screen" },
                 Chat("/sys shwin PAT_Activity on"), JoinActivity, new[] { "click PAT_Activity/Anchor/Window/lv1/t_huoyuedu", "wait 1" }, Chest(2), new[] { "screen" },
-                new[] { "click " + Daily + "it1/b_ok", "wait 1" }, Chest(2), new[] { "screen" }, Chest(2), new[] { "screen" }, Chat("/sys day 1"), new[] { "screen" })));
+                new[] { "click " + Daily + "it1/b_ok", "wait 1" }, Chest(2), new[] { "screen" }, Chest(2), new[] { "screen" }, Chat("/sys day 1"), new[] { "screen",
+                "click " + Daily + "it3/b_ok", "wait 1", "screen" })));
             string daily = Harness.Window(s[0], "PDT_Dailytasks");
             Assert.Contains(Daily + "it2/r_title/rt0  label  参加一次精彩活动", daily);
             Assert.Contains(Daily + "it2/r_tg/rt0  label  进度：0/1", daily);
@@ -62,6 +63,12 @@ namespace Client.Tests
             Assert.Contains(Live + "days/l1  label  0/100", live);
             Assert.DoesNotContain("o_ic_2/ss5", live);
             Assert.Contains("r_title/rt0  label  参加一次精彩活动", Harness.Window(s[4], "PDT_Dailytasks"));
+            Assert.Contains(Daily + "it3/r_title/rt0  label  每日修炼", Harness.Window(s[4], "PDT_Dailytasks"));
+            Assert.DoesNotContain("每日修炼", Harness.Window(s[5], "PDT_Dailytasks"));
+            live = Harness.Window(s[5], "PAT_Activity");
+            Assert.Contains(Live + "days/l1  label  40/100", live);
+            Assert.Contains("it3/rl1/rt0  label  日常任务", live);
+            Assert.Contains("it3/rl3/rt0  label  1/1", live);
         }
 
         // A3: the new server rewards of login days and of the battle score rank are taken once each
