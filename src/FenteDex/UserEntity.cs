@@ -176,9 +176,9 @@ namespace FenteDex
                     case "ENERGY":
                     case "MAX_ENERGY":
                     case "BUY_ENERGY_PRICE":
-                    case "BUY_ENERGY_TIMES":
                         PostEvent(GameEventID.GEEnergyChanged, null);
                         break;
+                    case "BUY_ENERGY_TIMES": PostEvent(GameEventID.GEBugEnergyTimesChanged, null); break;
                     case "FRIEND_GET_ENERGY_TIMES":
                     case "GIVE_ENERGY_NUM":
                         PostEvent(GameEventID.GEFriendEnergyChange, null);

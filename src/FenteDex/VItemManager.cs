@@ -60,7 +60,8 @@ namespace FenteDex
 
         bool CanAfford(TConsumeFunction function, int value, VoidDelegate onCanNotAfford)
         {
-            if (value <= GetBalance(GetConsumeType(function)))
+            TConsumeType type = GetConsumeType(function);
+            if (value <= GetBalance(type))
             {
                 return true;
             }
@@ -70,9 +71,25 @@ namespace FenteDex
             }
             else
             {
-                RSingleton<MessageCodeMgr>.GetInstance().ShowMessage("TRADE_NOT_ENOUGH_MONEY");
+                RSingleton<MessageCodeMgr>.GetInstance().ShowMessage(GetShortMessage(type));
             }
             return false;
+        }
+
+        /// <summary>The message that names the currency that is short.</summary>
+        static string GetShortMessage(TConsumeType type)
+        {
+            switch (type)
+            {
+                case TConsumeType.LingQi:
+                    return "NO_LINGQI";
+                case TConsumeType.BoundYuanBao:
+                    return "GAMBLE_BOUNDYUANBAO";
+                case TConsumeType.UnBoundMoney:
+                    return "TRADE_NOT_ENOUGH_MONEY";
+                default:
+                    return "NO_UNBOUND_YUANBAO";
+            }
         }
 
         static TConsumeType GetConsumeType(TConsumeFunction function)

@@ -27,7 +27,7 @@ namespace GameServer
                 Gm.Set(c, ("BUY_ENERGY_TIMES", Left(c.Character)), ("BUY_ENERGY_PRICE", World.Settings.EnergyBuy.Price));
         }
 
-        /// <summary>Refused without times left (ENERGY_BUY_TIMES_OUT) or unbound yuanbao (TRADE_NOT_ENOUGH_MONEY); else the energy is added.</summary>
+        /// <summary>Refused without times left (ENERGY_BUY_TIMES_OUT) or unbound yuanbao (NO_UNBOUND_YUANBAO); else the energy is added.</summary>
         static void Fill(GameConnection c, BitReader r)
         {
             Character ch = c.Character;
@@ -37,7 +37,7 @@ namespace GameServer
             if (left <= 0)
                 c.SendMsgKey("ENERGY_BUY_TIMES_OUT");
             else if (yuanbao < World.Settings.EnergyBuy.Price)
-                c.SendMsgKey("TRADE_NOT_ENOUGH_MONEY");
+                c.SendMsgKey("NO_UNBOUND_YUANBAO");
             else
             {
                 Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_YUANBAO, yuanbao - World.Settings.EnergyBuy.Price);

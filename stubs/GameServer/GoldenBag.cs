@@ -38,7 +38,7 @@ namespace GameServer
         /// <summary>
         /// The golden bag at the request's bag slot: refused when it is none, the day's openings are
         /// used up (GOLDEN_BAG_UPPER_LIMIT) or a paid one finds too little unbound yuanbao
-        /// (TRADE_NOT_ENOUGH_MONEY); else the bag is used up and its loot and the day's openings go back.
+        /// (NO_UNBOUND_YUANBAO); else the bag is used up and its loot and the day's openings go back.
         /// </summary>
         static void Open(GameConnection c, MemoryStream pb)
         {
@@ -61,7 +61,7 @@ namespace GameServer
             }
             if (used >= limit.Free && yuanbao < price)
             {
-                c.SendMsgKey("TRADE_NOT_ENOUGH_MONEY");
+                c.SendMsgKey("NO_UNBOUND_YUANBAO");
                 return;
             }
             if (used >= limit.Free)

@@ -113,7 +113,7 @@ namespace GameServer
         /// <summary>
         /// One of the goods of id (the shop's only quantity): refused when it is sold
         /// (MYSTERY_SOLD_OUT), the day's buys are used up (MYSTERY_BUY_LIMIT) or the money is short
-        /// (TRADE_NOT_ENOUGH_MONEY); else paid, given, told sold (BOTCHAT:MYSTERY_INFO) and the
+        /// (the message that names it: Short); else paid, given, told sold (BOTCHAT:MYSTERY_INFO) and the
         /// shelf sent again, which the shop's window shows.
         /// </summary>
         public static void Buy(GameConnection c, int id)
@@ -129,7 +129,7 @@ namespace GameServer
             else if (s.Bought >= World.Settings.Mystery.MaxBuy)
                 c.SendMsgKey("MYSTERY_BUY_LIMIT");
             else if (money < g.Price)
-                c.SendMsgKey("TRADE_NOT_ENOUGH_MONEY");
+                c.SendMsgKey(Short(type));
             else if (!Items.Give(c, World.SheetId(g.Sheet), 1))
                 c.SendMsgKey("BAG_FULL");
             else
@@ -140,6 +140,13 @@ namespace GameServer
                 c.SendGeneric("BOTCHAT:MYSTERY_INFO", w => { w.S32(OnSold); w.S32(id); w.U32((uint)s.Bought); });
                 Send(c);
             }
+        }
+
+        /// <summary>The message that names the money (T3MoneyType) that is short.</summary>
+        static string Short(int type)
+        {
+            return type == (int)FenteDex.T3MoneyType.UNBOUND_YUANBAO ? "NO_UNBOUND_YUANBAO"
+                : type == (int)FenteDex.T3MoneyType.BOUND_YUANBAO ? "GAMBLE_BOUNDYUANBAO" : "TRADE_NOT_ENOUGH_MONEY";
         }
 
         /// <summary>A new shelf for the unbound yuanbao of settings "mystery" refreshPrice; refused without them (NO_UNBOUND_YUANBAO).</summary>

@@ -133,8 +133,9 @@ namespace Client.Tests
 
         // A5: the award window opens on the login day rewards, which are taken; the grow-up reward
         // of level 10 gives golden bags, told by the award tips, one of which the bag's tooltip
-        // opens for its loot (the free opening then used); the gamble's reward preview; energy
-        // bought for unbound yuanbao.
+        // opens for its loot (the free opening then used, a paid one refused without unbound
+        // yuanbao); the gamble's reward preview; energy bought for unbound yuanbao (refused without
+        // them), the day's buys counted down.
         [Fact]
         public void AwardsGoldenBagAndEnergy()
         {
@@ -143,9 +144,10 @@ namespace Client.Tests
             using Harness h = new Harness().StartServer();
             string[] s = Screens(h.Play(Join(InWorld("award01", "/sys level 10", "/sys shwin PAw_Award on"), new[] { "screen", "click " + W + "lv3/dailyaward" + M + "it1/b_ok", "wait 1",
                 "click " + G + "3it0", "wait 1", "click " + W + "lv3/growup" + M + "it1/b_ok", "wait 1", "screen" }, Chat("/sys shwin PEQ_Equip on"), new[] { "click " + Bag + "it3/b1", "wait 1",
-                "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1", "screen", "click " + Gold + "lv3/b1", "wait 1", "screen" },
+                "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1", "screen", "click " + Gold + "lv3/b1", "wait 1", "click " + Gold + "lv3/b1", "wait 1", "screen" },
                 Chat("/sys shwin PXY_XianYun on"), new[] { "click PXY_XianYun/Anchor1/Window/b_add", "wait 1", "screen" }, Chat("/sys shwin PGP_GainPower on"),
-                new[] { "click " + Power + "lv2/b1", "wait 1", "screen" }, Chat("/sys money 3 100"), new[] { "click " + Power + "lv2/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen" })));
+                new[] { "click " + Power + "lv2/b1", "wait 1", "screen" }, Chat("/sys money 3 100"), new[] { "click " + Power + "lv2/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1",
+                "click " + Power + "lv2/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen" })));
             string award = Harness.Window(s[0], "PAw_Award");
             Assert.Contains(G + "1it0  sprite  tab_p", award);
             Assert.Contains(G + "1it0/l1  label  1", award);
@@ -161,17 +163,21 @@ namespace Client.Tests
             Assert.Contains(Gold + "lv2/count2/rt0  label  0/1", gold);
             Assert.Contains(Gold + "sv/ExUIGrid/ExUIDragPanelContents/list/it1/l_num  label  ×5000", gold);
             Assert.Contains(Gold + "sv/ExUIGrid/ExUIDragPanelContents/list/it2/l_name/rt0  label  1级攻击宝石", gold);
+            Assert.Contains("label  元宝不足", Harness.Window(s[3], "PBB_BulletinBoard"));
             string preview = Harness.Window(s[4], "PRD_RewardDetails");
             Assert.Contains("lv2/rl1/rt0  label  仙运抽奖可能获得以下奖励", preview);
             Assert.Contains("list_acc/it3/it0/l_name/rt0  label  1级生命宝石", preview);
-            Assert.Contains("label  铜钱不足", Harness.Window(s[5], "PBB_BulletinBoard"));
+            Assert.Contains("label  元宝不足", Harness.Window(s[5], "PBB_BulletinBoard"));
             Assert.Contains(Power + "lv1/pb2/l1/rt0  label  100/100", s[5]);
-            Assert.Contains(Power + "lv1/pb2/l1/rt0  label  150/100", s[6]);
+            Assert.Contains(Power + "lv1/l3  label  3次", s[5]);
+            Assert.Contains(Power + "lv1/pb2/l1/rt0  label  200/100", s[6]);
+            Assert.Contains(Power + "lv1/l3  label  1次", s[6]);
         }
 
-        // A5: the mystery shop lays a shelf of goods from the server, each sold once: one bought
-        // for bound yuanbao, one short of its money refused; a new shelf is paid in yuanbao (refused
-        // without them), and the day's buys run out at the shop's limit until the next day.
+        // A5: the mystery shop lays a shelf of goods from the server, each sold once: one short of
+        // bound yuanbao refused, then bought with them, one short of its money refused; a new shelf
+        // is paid in yuanbao (refused without them), and the day's buys run out at the shop's limit
+        // until the next day.
         [Fact]
         public void MysteryShopShelfAndBuys()
         {
@@ -179,7 +185,7 @@ namespace Client.Tests
             string[] buy(int n) => new[] { "click " + L + "it" + n + "/b5", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1" };
             string[] refresh = { "click " + W + "lv0/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1" };
             using Harness h = new Harness().StartServer();
-            string output = h.Play(Join(InWorld("myst01", "/sys money 2 100", "/sys shwin PMM_MysteriousMall on"), new[] { "screen" }, buy(1), new[] { "screen" }, buy(2), new[] { "screen" },
+            string output = h.Play(Join(InWorld("myst01", "/sys shwin PMM_MysteriousMall on"), new[] { "screen" }, buy(1), new[] { "screen" }, Chat("/sys money 2 100"), buy(1), new[] { "screen" }, buy(2), new[] { "screen" },
                 refresh, new[] { "screen" }, Chat("/sys money 3 100"), refresh, new[] { "screen" }, buy(2), buy(3), new[] { "screen" }, Chat("/sys day 1"), buy(3), new[] { "screen" }));
             string[] s = Screens(output);
             string shop = Harness.Window(s[0], "PMM_MysteriousMall");
@@ -188,15 +194,17 @@ namespace Client.Tests
             Assert.Contains(L + "it1/rl1/rt0  label  1级生命宝石", shop);
             Assert.Contains(L + "it1/group1/rl2/rt0  label  50", shop);
             Assert.Contains(L + "it3/rl1/rt0  label  2级攻击宝石", shop);
-            Assert.Contains(W + "lv0/l4  label  1/2", Harness.Window(s[1], "PMM_MysteriousMall"));
-            Assert.Contains("label  铜钱不足", Harness.Window(s[2], "PBB_BulletinBoard"));
-            Assert.Contains("label  元宝不足", Harness.Window(s[3], "PBB_BulletinBoard"));
-            shop = Harness.Window(s[4], "PMM_MysteriousMall");
+            Assert.Contains("label  绑定元宝不足", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.Contains(W + "lv0/l4  label  0/2", Harness.Window(s[1], "PMM_MysteriousMall"));
+            Assert.Contains(W + "lv0/l4  label  1/2", Harness.Window(s[2], "PMM_MysteriousMall"));
+            Assert.Contains("label  铜钱不足", Harness.Window(s[3], "PBB_BulletinBoard"));
+            Assert.Contains("label  元宝不足", Harness.Window(s[4], "PBB_BulletinBoard"));
+            shop = Harness.Window(s[5], "PMM_MysteriousMall");
             Assert.Contains(L + "it1/rl1/rt0  label  灵兽经验丹", shop);
             Assert.Contains(L + "it3/rl1/rt0  label  回春丹", shop);
-            Assert.Contains("label  今日神秘商店购买次数已用完", Harness.Window(s[5], "PBB_BulletinBoard"));
-            Assert.Contains(W + "lv0/l4  label  2/2", Harness.Window(s[5], "PMM_MysteriousMall"));
-            Assert.Contains("label  铜钱不足", Harness.Window(s[6], "PBB_BulletinBoard"));
+            Assert.Contains("label  今日神秘商店购买次数已用完", Harness.Window(s[6], "PBB_BulletinBoard"));
+            Assert.Contains(W + "lv0/l4  label  2/2", Harness.Window(s[6], "PMM_MysteriousMall"));
+            Assert.Contains("label  铜钱不足", Harness.Window(s[7], "PBB_BulletinBoard"));
         }
 
         // A5: the weekend's gamble activity leads to the gamble dungeon's notice, whose entry the
