@@ -209,7 +209,8 @@ namespace Client.Tests
 
         // A5: the weekend's gamble activity leads to the gamble dungeon's notice, whose entry the
         // server refuses below the dungeon's level; the gamble draws for bound yuanbao, each giving
-        // the next loot, which the spoils window lists, until the yuanbao run short.
+        // the next loot, which the spoils window lists, until the yuanbao run short; the price chosen
+        // in friend points instead holds alone and is refused for too few of them.
         [Fact]
         public void GambleNoticeDrawsAndSpoils()
         {
@@ -218,7 +219,8 @@ namespace Client.Tests
             string[] s = Screens(h.Play(Join(InWorld("gamb01", "/sys level 12", "/sys shwin PAT_Activity on"), new[] { "click " + W + "lv1/t_zhoumo", "wait 1",
                 "click " + W + "weekend/tese/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/b2", "wait 1", "click PAT_Activitydetails/Anchor/Window/lv1/b3", "wait 1", "screen",
                 "click PXN_XianyunNotice/Anchor/Window/b1", "wait 1", "screen" }, Chat("/sys money 2 50"), Chat("/sys shwin PXY_XianYun on"),
-                new[] { "click " + X + "b1", "wait 1", "click " + X + "b1", "wait 1", "click " + X + "b1", "wait 1", "screen", "click " + X + "b2", "wait 1", "screen" })));
+                new[] { "click " + X + "b1", "wait 1", "click " + X + "b1", "wait 1", "click " + X + "b1", "wait 1", "screen", "click " + X + "b2", "wait 1", "screen",
+                "click " + X + "lv2/ro3", "click " + X + "b1", "wait 1", "screen" })));
             Assert.Contains("PXN_XianyunNotice/Anchor/Window/b1  button", Harness.Window(s[0], "PXN_XianyunNotice"));
             Assert.Contains("label  等级不足，无法进入副本", Harness.Window(s[1], "PBB_BulletinBoard"));
             Assert.Contains("label  绑定元宝不足", Harness.Window(s[2], "PBB_BulletinBoard"));
@@ -227,6 +229,11 @@ namespace Client.Tests
             Assert.Contains(C + "l1  label  铜钱", spoils);
             Assert.Contains(C + "l4  label  1000", spoils);
             Assert.DoesNotContain("1级攻击宝石", spoils);
+            string gamble = Harness.Window(s[4], "PXY_XianYun");
+            Assert.Contains(X + "lv2/ro1  checkbox  [ ]", gamble);
+            Assert.Contains(X + "lv2/ro3  checkbox  [x]", gamble);
+            Assert.Contains(X + "lv2/l3/rt0  label  消耗100", gamble);
+            Assert.Contains("label  友情点不足", Harness.Window(s[4], "PBB_BulletinBoard"));
         }
 
         // A4, A5: a new group's activity tab lists the group's activities from the server; the group
