@@ -466,6 +466,11 @@ class QuestMgrEx : Singleton<QuestMgrEx>
             evt.AddParameter(op);
             evt.AddParameter(angerList);
         }
+        // The new server rewards (login days, fight and pvp ranks) are other quests: the new server
+        // windows' badges and pages refresh on these.
+        RealSingleton<ClientEventManager>.GetInstance().AddEvent(GameEventID.GENewServerChange);
+        RealSingleton<ClientEventManager>.GetInstance().AddEvent(GameEventID.GENewServeFightStateChange);
+        RealSingleton<ClientEventManager>.GetInstance().AddEvent(GameEventID.GENewServePvpStateChange);
     }
 
     public void OnVIPQuestResponse(PBQuestChangeResponse pbResponse)

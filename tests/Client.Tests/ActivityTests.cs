@@ -72,7 +72,8 @@ namespace Client.Tests
         }
 
         // A3: the new server rewards of login days and of the battle score rank are taken once each
-        // while the server is new; one reached after the new server days is refused.
+        // while the server is new, each take counted off its tab's badge; one reached after the new
+        // server days is refused.
         [Fact]
         public void NewServerRewardsWithinTheirDays()
         {
@@ -87,7 +88,10 @@ namespace Client.Tests
             Assert.Contains(Login + "it1/s1/l  label  已领取", boon);
             Assert.Contains(Login + "it2/it1/l_num  label  ×50", boon);
             Assert.DoesNotContain("it2/s1", boon);
+            Assert.DoesNotContain(W + "item1/prompt/l1", boon);
+            Assert.Contains(W + "item2/prompt/l1  label  2", boon);
             boon = Harness.Window(s[1], "PAs_NewServerActivity");
+            Assert.Contains(W + "item2/prompt/l1  label  1", boon);
             Assert.Contains(Fight + "it2/l1/rt0  label  开服战力排行第1名", boon);
             Assert.Contains(Fight + "it2/s1/l  label  已领取", boon);
             Assert.DoesNotContain("it1/s1", boon.Substring(boon.IndexOf(Fight)));
