@@ -16,14 +16,14 @@ namespace Client.Tests
         }
 
         // A7: the offers of the charge config; buying one, the store answers unpaid, the user is
-        // told so, and the first top-up gifts are still offered.
+        // told so, and the first top-up gifts are still offered; the charge window's b7 opens the awards.
         [Fact]
         public void ChargeIsUnpaid()
         {
             using Harness h = new Harness().StartServer();
             string[] s = Play(h, "charge01", new[] { "click PPH_PlayerHead/Anchor/Window/b_chongzhi", "wait 1",
                 "click " + Cz + "sv/ExUIGrid/ExUIDragPanelContents/list_acc/it2/b1", "wait 1", "click " + Cz + "b5", "wait 1", "screen",
-                "click " + Cz + "b6", "click PPH_PlayerHead/Anchor/Window/b_vip", "wait 1", "click " + Tabs + "it1", "wait 1", "screen" });
+                "click " + Cz + "b7", "wait 1", "click " + Cz + "b6", "click PPH_PlayerHead/Anchor/Window/b_vip", "wait 1", "click " + Tabs + "it1", "wait 1", "screen" });
             string cz = Harness.Window(s[0], "PCZ_ChongZhi");
             Assert.Contains("list_acc/it1/rl2/rt0  label  6元", cz);
             Assert.Contains(Cz + "rl30/rt3  label  充值30元获得300元宝", cz);
@@ -32,6 +32,7 @@ namespace Client.Tests
             Assert.Contains(Tabs + "it1/rl1/rt0  label  首充礼包", pa);
             Assert.Contains(Pa + "shouchong/it0/l_name/rt0  label  绑定元宝", pa);
             Assert.Null(Harness.Window(s[1], "PCZ_ChongZhi"));
+            Assert.Contains("PAw_Award/Anchor/Window/lv2/sv/ExUIGrid/1it0/rl/rt0  label  每日登录", Harness.Window(s[1], "PAw_Award"));
         }
 
         // A6: the VIP page shows the character's VIP_EXP against the next level and each level's
