@@ -34,14 +34,15 @@ namespace Client.Tests
         // handed in for their reward (those that can be handed in listed first: at level 20 the
         // quests' daily quest too); both count for the day's liveness, whose chests open at their
         // points: one out of reach is refused, a reached one is taken once and shows taken; a new
-        // day starts the tasks and the liveness again.
+        // day starts the tasks and the liveness again, where the daily quest 每日修炼 handed in counts.
         [Fact]
         public void DailyTasksAndLivenessChests()
         {
             using Harness h = new Harness().StartServer();
             string[] s = Screens(h.Play(Join(InWorld("daily01", "/sys level 20", "/sys shwin PDT_Dailytasks on"), new[] { "screen" },
                 Chat("/sys shwin PAT_Activity on"), JoinActivity, new[] { "click PAT_Activity/Anchor/Window/lv1/t_huoyuedu", "wait 1" }, Chest(2), new[] { "screen" },
-                new[] { "click " + Daily + "it1/b_ok", "wait 1" }, Chest(2), new[] { "screen" }, Chest(2), new[] { "screen" }, Chat("/sys day 1"), new[] { "screen" })));
+                new[] { "click " + Daily + "it1/b_ok", "wait 1" }, Chest(2), new[] { "screen" }, Chest(2), new[] { "screen" }, Chat("/sys day 1"), new[] { "screen",
+                "click " + Daily + "it3/b_ok", "wait 1", "screen" })));
             string daily = Harness.Window(s[0], "PDT_Dailytasks");
             Assert.Contains(Daily + "it2/r_title/rt0  label  参加一次精彩活动", daily);
             Assert.Contains(Daily + "it2/r_tg/rt0  label  进度：0/1", daily);
@@ -62,10 +63,17 @@ namespace Client.Tests
             Assert.Contains(Live + "days/l1  label  0/100", live);
             Assert.DoesNotContain("o_ic_2/ss5", live);
             Assert.Contains("r_title/rt0  label  参加一次精彩活动", Harness.Window(s[4], "PDT_Dailytasks"));
+            Assert.Contains(Daily + "it3/r_title/rt0  label  每日修炼", Harness.Window(s[4], "PDT_Dailytasks"));
+            Assert.DoesNotContain("每日修炼", Harness.Window(s[5], "PDT_Dailytasks"));
+            live = Harness.Window(s[5], "PAT_Activity");
+            Assert.Contains(Live + "days/l1  label  40/100", live);
+            Assert.Contains("it3/rl1/rt0  label  日常任务", live);
+            Assert.Contains("it3/rl3/rt0  label  1/1", live);
         }
 
         // A3: the new server rewards of login days and of the battle score rank are taken once each
-        // while the server is new; one reached after the new server days is refused.
+        // while the server is new, each take counted off its tab's badge; one reached after the new
+        // server days is refused.
         [Fact]
         public void NewServerRewardsWithinTheirDays()
         {
@@ -80,7 +88,10 @@ namespace Client.Tests
             Assert.Contains(Login + "it1/s1/l  label  已领取", boon);
             Assert.Contains(Login + "it2/it1/l_num  label  ×50", boon);
             Assert.DoesNotContain("it2/s1", boon);
+            Assert.DoesNotContain(W + "item1/prompt/l1", boon);
+            Assert.Contains(W + "item2/prompt/l1  label  2", boon);
             boon = Harness.Window(s[1], "PAs_NewServerActivity");
+            Assert.Contains(W + "item2/prompt/l1  label  1", boon);
             Assert.Contains(Fight + "it2/l1/rt0  label  开服战力排行第1名", boon);
             Assert.Contains(Fight + "it2/s1/l  label  已领取", boon);
             Assert.DoesNotContain("it1/s1", boon.Substring(boon.IndexOf(Fight)));
@@ -126,8 +137,9 @@ namespace Client.Tests
 
         // A5: the award window opens on the login day rewards, which are taken; the grow-up reward
         // of level 10 gives golden bags, told by the award tips, one of which the bag's tooltip
-        // opens for its loot (the free opening then used); the gamble's reward preview; energy
-        // bought for unbound yuanbao.
+        // opens for its loot (the free opening then used, a paid one refused without unbound
+        // yuanbao); the gamble's reward preview; energy bought for unbound yuanbao (refused without
+        // them), the day's buys counted down.
         [Fact]
         public void AwardsGoldenBagAndEnergy()
         {
@@ -136,9 +148,10 @@ namespace Client.Tests
             using Harness h = new Harness().StartServer();
             string[] s = Screens(h.Play(Join(InWorld("award01", "/sys level 10", "/sys shwin PAw_Award on"), new[] { "screen", "click " + W + "lv3/dailyaward" + M + "it1/b_ok", "wait 1",
                 "click " + G + "3it0", "wait 1", "click " + W + "lv3/growup" + M + "it1/b_ok", "wait 1", "screen" }, Chat("/sys shwin PEQ_Equip on"), new[] { "click " + Bag + "it3/b1", "wait 1",
-                "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1", "screen", "click " + Gold + "lv3/b1", "wait 1", "screen" },
+                "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1", "screen", "click " + Gold + "lv3/b1", "wait 1", "click " + Gold + "lv3/b1", "wait 1", "screen" },
                 Chat("/sys shwin PXY_XianYun on"), new[] { "click PXY_XianYun/Anchor1/Window/b_add", "wait 1", "screen" }, Chat("/sys shwin PGP_GainPower on"),
-                new[] { "click " + Power + "lv2/b1", "wait 1", "screen" }, Chat("/sys money 3 100"), new[] { "click " + Power + "lv2/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen" })));
+                new[] { "click " + Power + "lv2/b1", "wait 1", "screen" }, Chat("/sys money 3 100"), new[] { "click " + Power + "lv2/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1",
+                "click " + Power + "lv2/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen" })));
             string award = Harness.Window(s[0], "PAw_Award");
             Assert.Contains(G + "1it0  sprite  tab_p", award);
             Assert.Contains(G + "1it0/l1  label  1", award);
@@ -154,17 +167,21 @@ namespace Client.Tests
             Assert.Contains(Gold + "lv2/count2/rt0  label  0/1", gold);
             Assert.Contains(Gold + "sv/ExUIGrid/ExUIDragPanelContents/list/it1/l_num  label  ×5000", gold);
             Assert.Contains(Gold + "sv/ExUIGrid/ExUIDragPanelContents/list/it2/l_name/rt0  label  1级攻击宝石", gold);
+            Assert.Contains("label  元宝不足", Harness.Window(s[3], "PBB_BulletinBoard"));
             string preview = Harness.Window(s[4], "PRD_RewardDetails");
             Assert.Contains("lv2/rl1/rt0  label  仙运抽奖可能获得以下奖励", preview);
             Assert.Contains("list_acc/it3/it0/l_name/rt0  label  1级生命宝石", preview);
-            Assert.Contains("label  铜钱不足", Harness.Window(s[5], "PBB_BulletinBoard"));
+            Assert.Contains("label  元宝不足", Harness.Window(s[5], "PBB_BulletinBoard"));
             Assert.Contains(Power + "lv1/pb2/l1/rt0  label  100/100", s[5]);
-            Assert.Contains(Power + "lv1/pb2/l1/rt0  label  150/100", s[6]);
+            Assert.Contains(Power + "lv1/l3  label  3次", s[5]);
+            Assert.Contains(Power + "lv1/pb2/l1/rt0  label  200/100", s[6]);
+            Assert.Contains(Power + "lv1/l3  label  1次", s[6]);
         }
 
-        // A5: the mystery shop lays a shelf of goods from the server, each sold once: one bought
-        // for bound yuanbao, one short of its money refused; a new shelf is paid in yuanbao (refused
-        // without them), and the day's buys run out at the shop's limit until the next day.
+        // A5: the mystery shop lays a shelf of goods from the server, each sold once: one short of
+        // bound yuanbao refused, then bought with them, one short of its money refused; a new shelf
+        // is paid in yuanbao (refused without them), and the day's buys run out at the shop's limit
+        // until the next day.
         [Fact]
         public void MysteryShopShelfAndBuys()
         {
@@ -172,7 +189,7 @@ namespace Client.Tests
             string[] buy(int n) => new[] { "click " + L + "it" + n + "/b5", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1" };
             string[] refresh = { "click " + W + "lv0/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1" };
             using Harness h = new Harness().StartServer();
-            string output = h.Play(Join(InWorld("myst01", "/sys money 2 100", "/sys shwin PMM_MysteriousMall on"), new[] { "screen" }, buy(1), new[] { "screen" }, buy(2), new[] { "screen" },
+            string output = h.Play(Join(InWorld("myst01", "/sys shwin PMM_MysteriousMall on"), new[] { "screen" }, buy(1), new[] { "screen" }, Chat("/sys money 2 100"), buy(1), new[] { "screen" }, buy(2), new[] { "screen" },
                 refresh, new[] { "screen" }, Chat("/sys money 3 100"), refresh, new[] { "screen" }, buy(2), buy(3), new[] { "screen" }, Chat("/sys day 1"), buy(3), new[] { "screen" }));
             string[] s = Screens(output);
             string shop = Harness.Window(s[0], "PMM_MysteriousMall");
@@ -181,20 +198,23 @@ namespace Client.Tests
             Assert.Contains(L + "it1/rl1/rt0  label  1级生命宝石", shop);
             Assert.Contains(L + "it1/group1/rl2/rt0  label  50", shop);
             Assert.Contains(L + "it3/rl1/rt0  label  2级攻击宝石", shop);
-            Assert.Contains(W + "lv0/l4  label  1/2", Harness.Window(s[1], "PMM_MysteriousMall"));
-            Assert.Contains("label  铜钱不足", Harness.Window(s[2], "PBB_BulletinBoard"));
-            Assert.Contains("label  元宝不足", Harness.Window(s[3], "PBB_BulletinBoard"));
-            shop = Harness.Window(s[4], "PMM_MysteriousMall");
+            Assert.Contains("label  绑定元宝不足", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.Contains(W + "lv0/l4  label  0/2", Harness.Window(s[1], "PMM_MysteriousMall"));
+            Assert.Contains(W + "lv0/l4  label  1/2", Harness.Window(s[2], "PMM_MysteriousMall"));
+            Assert.Contains("label  铜钱不足", Harness.Window(s[3], "PBB_BulletinBoard"));
+            Assert.Contains("label  元宝不足", Harness.Window(s[4], "PBB_BulletinBoard"));
+            shop = Harness.Window(s[5], "PMM_MysteriousMall");
             Assert.Contains(L + "it1/rl1/rt0  label  灵兽经验丹", shop);
             Assert.Contains(L + "it3/rl1/rt0  label  回春丹", shop);
-            Assert.Contains("label  今日神秘商店购买次数已用完", Harness.Window(s[5], "PBB_BulletinBoard"));
-            Assert.Contains(W + "lv0/l4  label  2/2", Harness.Window(s[5], "PMM_MysteriousMall"));
-            Assert.Contains("label  铜钱不足", Harness.Window(s[6], "PBB_BulletinBoard"));
+            Assert.Contains("label  今日神秘商店购买次数已用完", Harness.Window(s[6], "PBB_BulletinBoard"));
+            Assert.Contains(W + "lv0/l4  label  2/2", Harness.Window(s[6], "PMM_MysteriousMall"));
+            Assert.Contains("label  铜钱不足", Harness.Window(s[7], "PBB_BulletinBoard"));
         }
 
         // A5: the weekend's gamble activity leads to the gamble dungeon's notice, whose entry the
         // server refuses below the dungeon's level; the gamble draws for bound yuanbao, each giving
-        // the next loot, which the spoils window lists, until the yuanbao run short.
+        // the next loot, which the spoils window lists, until the yuanbao run short; the price chosen
+        // in friend points instead holds alone and is refused for too few of them.
         [Fact]
         public void GambleNoticeDrawsAndSpoils()
         {
@@ -203,7 +223,8 @@ namespace Client.Tests
             string[] s = Screens(h.Play(Join(InWorld("gamb01", "/sys level 12", "/sys shwin PAT_Activity on"), new[] { "click " + W + "lv1/t_zhoumo", "wait 1",
                 "click " + W + "weekend/tese/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/b2", "wait 1", "click PAT_Activitydetails/Anchor/Window/lv1/b3", "wait 1", "screen",
                 "click PXN_XianyunNotice/Anchor/Window/b1", "wait 1", "screen" }, Chat("/sys money 2 50"), Chat("/sys shwin PXY_XianYun on"),
-                new[] { "click " + X + "b1", "wait 1", "click " + X + "b1", "wait 1", "click " + X + "b1", "wait 1", "screen", "click " + X + "b2", "wait 1", "screen" })));
+                new[] { "click " + X + "b1", "wait 1", "click " + X + "b1", "wait 1", "click " + X + "b1", "wait 1", "screen", "click " + X + "b2", "wait 1", "screen",
+                "click " + X + "lv2/ro3", "click " + X + "b1", "wait 1", "screen" })));
             Assert.Contains("PXN_XianyunNotice/Anchor/Window/b1  button", Harness.Window(s[0], "PXN_XianyunNotice"));
             Assert.Contains("label  等级不足，无法进入副本", Harness.Window(s[1], "PBB_BulletinBoard"));
             Assert.Contains("label  绑定元宝不足", Harness.Window(s[2], "PBB_BulletinBoard"));
@@ -212,6 +233,11 @@ namespace Client.Tests
             Assert.Contains(C + "l1  label  铜钱", spoils);
             Assert.Contains(C + "l4  label  1000", spoils);
             Assert.DoesNotContain("1级攻击宝石", spoils);
+            string gamble = Harness.Window(s[4], "PXY_XianYun");
+            Assert.Contains(X + "lv2/ro1  checkbox  [ ]", gamble);
+            Assert.Contains(X + "lv2/ro3  checkbox  [x]", gamble);
+            Assert.Contains(X + "lv2/l3/rt0  label  消耗100", gamble);
+            Assert.Contains("label  友情点不足", Harness.Window(s[4], "PBB_BulletinBoard"));
         }
 
         // A4, A5: a new group's activity tab lists the group's activities from the server; the group
