@@ -312,7 +312,8 @@ internal class UIFashionAdvance : GameUIPanelBase
 		if(mMoneySpendLabel != null)
 		{
 			mStrBuilder.Length = 0;
-			mStrBuilder.AppendFormat("{0}{1}",mainFashion.FashionComsumeMoney.ToString(),"<I=1,30,30>#item_1:tongqian</I>");
+			int finalcost = mainFashion.FashionComsumeMoney + Singleton<FashionAdvanceManager>.GetInstance().LegacyCost;
+			mStrBuilder.AppendFormat("{0}{1}",finalcost.ToString(),"<I=1,30,30>#item_1:tongqian</I>");
 			string str = mStrBuilder.ToString();
 			ClientCommon.DrawStrWithEnable(ref str,moneyEnable);
 			mMoneySpendLabel.text = str;

@@ -23,6 +23,7 @@ class UIPetAdvanceFXPanel : GameUIPanelBase
 
     public override void OnShow( object showParam = null )
     {
+        mTotalTime = 0.0f;
         if (mParticleAdvance != null) {
             mParticleAdvance.Play();
         }
@@ -38,8 +39,7 @@ class UIPetAdvanceFXPanel : GameUIPanelBase
     }
 
     /// <summary>
-    /// mTotalTime is never reset, so after the first timeout every later frame requests the close
-    /// again, including after a reopen.
+    /// Closes the window once the interval has passed since OnShow, which resets mTotalTime.
     /// </summary>
     void  Update()
     {

@@ -425,7 +425,7 @@ class UIPetSelectPanel : GameUIPanelBase
     /// </summary>
     private String getResolvePrice()
     {
-        // resNum is never added to in the loop, so the returned text is always "0".
+        // The sum of the picked pets' resolve costs, as PetResolvePanel charges them.
         int resNum = 0;
         if (mPetIndexList != null && mMagicWeaponList != null)
         {
@@ -439,10 +439,11 @@ class UIPetSelectPanel : GameUIPanelBase
                 }
 
                 MagicWeapon mw = mMagicWeaponList[index];
-                if (mw == null)
+                if (mw == null || mw.GetSheet() == null)
                 {
                     continue;
                 }
+                resNum += mw.GetSheet().GetResolveCost();
             }
         }
 

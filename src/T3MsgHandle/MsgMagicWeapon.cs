@@ -21,6 +21,7 @@ namespace T3MsgHandle
             AddMessageHandler("PET:EXPENSIVE_TIP", Singleton<CallPetManager>.GetInstance().GetExpensiveTip);
             AddMessageHandler("PET:CALL_SUCCESS", Singleton<CallPetManager>.GetInstance().GetCallPetSuccess);
             AddMessageHandler("PET:EXCHANGE_SUCCESS", Singleton<PetBagManager>.GetInstance().ExchangeSuccess);
+            AddMessageHandler("PET:REQUEST_DEBRIS_INFO", Singleton<PetBagManager>.GetInstance().LoadData);
             AddMessageHandler("PET:RESOLVE_RESULT", Singleton<MagicWeaponManager>.GetInstance().ResolveReuslt);
             AddMessageHandler("PET:FORMATION_INFO", Singleton<FormationManager>.GetInstance().GetFormationInfo);
             AddMessageHandler("PET:SWALLOW_PREVIEW", SwallowPreview);

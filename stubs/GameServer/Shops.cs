@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the NPC shop (its goods in the database's TRADING:SHOP0 branch) and the mall, both from settings; a purchase pays the price from the character's money and puts the items into the bag; the renewal of time-limited equipment for honour and money a day (settings renew); pet items exchanged for their fragments (the sheet ExchangeSheetList).
+// Stands in for the game's server (game server): the NPC shop (its goods in the database's TRADING:SHOP0 branch) and the mall, both from settings; a purchase pays the price from the character's money and puts the items into the bag; the renewal of time-limited equipment for honour and money a day (settings renew); pet items exchanged for their fragments (the sheet ExchangeSheetList), and the fragments held that the pet window asks for.
 using System.Collections.Generic;
 using System.Linq;
 using ZentaRix;
@@ -46,6 +46,7 @@ namespace GameServer
             });
             GameConnection.OnGeneric("ITEM:RENEW", Renew);
             GameConnection.OnGeneric("PET:EXCHANGE", Exchange);
+            GameConnection.OnGeneric("PET:REQUEST_DEBRIS_INFO", (c, r) => c.SendGeneric("PET:REQUEST_DEBRIS_INFO", w => WriteDebris(c, w)));
             GameConnection.OnGeneric("BOTCHAT:SUPER_BUY", (c, r) =>
             {
                 int type = r.S32();
@@ -96,31 +97,42 @@ namespace GameServer
             c.SendProto(EDalrotecMessageId.MSG_Slot_Inform, new PBMsgSlotInform { inv_type = (int)INVENTORY.TInventory.enBag, slot_info = item });
         }
 
+        /// <summary>The rows of the exchange list (ExchangeSheetList): each pet item, its fragments and their counts.</summary>
+        static System.Xml.Linq.XElement[] ExchangeRows()
+        {
+            return Items.Sheets().Where(e => (string)e.Attribute("class") == "ExchangeSheetList").SelectMany(e => e.Elements("Pets")).ToArray();
+        }
+
+        /// <summary>The fragments of each exchange row that the bag holds: s32 count, then u32 sheet and s32 count each.</summary>
+        static void WriteDebris(GameConnection c, BitWriter w)
+        {
+            uint[] kinds = ExchangeRows().Select(e => World.SheetId((string)e.Attribute("Debris"))).Distinct().ToArray();
+            w.S32(kinds.Length);
+            foreach (uint kind in kinds)
+            {
+                w.U32(kind);
+                w.S32(Items.Count(c.Character, kind));
+            }
+        }
+
         /// <summary>
         /// u32 pet item sheet: the exchange list's row of the item takes its fragments (DebrisCount
         /// of Debris) from the bag and gives the item; PET:EXCHANGE_SUCCESS then gives the fragments
-        /// of each row that the bag holds (s32 count, then u32 sheet and s32 count each) and the
-        /// item. Nothing when the bag holds fewer or has no room.
+        /// that the bag holds (WriteDebris) and the item. Nothing when the bag holds fewer or has no
+        /// room.
         /// </summary>
         static void Exchange(GameConnection c, BitReader r)
         {
             uint item = r.U32();
-            System.Xml.Linq.XElement[] rows = Items.Sheets().Where(e => (string)e.Attribute("class") == "ExchangeSheetList").SelectMany(e => e.Elements("Pets")).ToArray();
-            System.Xml.Linq.XElement row = rows.FirstOrDefault(e => World.SheetId((string)e.Attribute("Item")) == item);
+            System.Xml.Linq.XElement row = ExchangeRows().FirstOrDefault(e => World.SheetId((string)e.Attribute("Item")) == item);
             uint debris = row == null ? 0 : World.SheetId((string)row.Attribute("Debris"));
             int count = row == null ? 0 : (int)row.Attribute("DebrisCount");
             if (row == null || !Items.HasRoom(c.Character) || !Items.TakeSheet(c, debris, count))
                 return;
             Items.Give(c, item, 1);
-            uint[] kinds = rows.Select(e => World.SheetId((string)e.Attribute("Debris"))).Distinct().ToArray();
             c.SendGeneric("PET:EXCHANGE_SUCCESS", w =>
             {
-                w.S32(kinds.Length);
-                foreach (uint kind in kinds)
-                {
-                    w.U32(kind);
-                    w.S32(Items.Count(c.Character, kind));
-                }
+                WriteDebris(c, w);
                 w.U32(item);
             });
         }

@@ -11,10 +11,10 @@ namespace Client.Tests
         const string Pick = "click " + S + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it1/fuxuankuang";
         const string Affirm = "click PAF_Affirm/Anchor/Window/b2";
 
-        // A new character in the world with the pet window open (GM shwin from chat).
-        static string[] PetWindow(string account, string name)
+        // A new character in the world, after the GM lines (in chat), with the pet window open (GM shwin).
+        static string[] PetWindow(string account, string name, params string[] gm)
         {
-            return Join(EnterWorld(account, name), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" }, Chat("/sys shwin PPe_Pet on"));
+            return Join(EnterWorld(account, name), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" }, gm.SelectMany(Chat).ToArray(), Chat("/sys shwin PPe_Pet on"));
         }
 
         // A new character with unbound money and a GM pet of that level beside its first one (both in
@@ -30,12 +30,13 @@ namespace Client.Tests
         // the window shows it and the picker no longer offers it. P2 show: the call tab's free call
         // shows the pet item called (PPS_PetShow) and waits for the next; another call would cost
         // the sheet's 50 bound yuanbao, which the user lacks: not offered. The pet bag lists the pet
-        // to get for fragments.
+        // to get for fragments with the 35 fragments in the bag (asked for as the pet window opened),
+        // and the bag's fragments and 灵兽精华.
         [Fact]
         public void PetIsPickedCalledOutAndThePetBagShows()
         {
             using Harness h = new Harness().StartServer();
-            string[] s = Screens(h.Play(Join(PetWindow("pet001", "灵宠"), new[]
+            string[] s = Screens(h.Play(Join(PetWindow("pet001", "灵宠", "/sys item f_sp_001_03.sitem 35"), new[]
             {
                 "screen", "click " + P + "zhuchong/lv1/b1", "wait 1", Pick, "screen", "click " + S + "b1", "wait 1", "screen",
                 "click " + P + "zhuchong/lv1/b1", "wait 1", "screen", "click " + S + "b_close",
@@ -63,12 +64,16 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[6], "PPS_PetShow"));
             string bag = Harness.Window(s[7], "PPB_PetBag");
             Assert.Contains("it1/l1/rt0  label  小狐", bag);
-            Assert.Contains("it1/pb1/l1  label  0/30", bag);
+            Assert.Contains("it1/pb1/l1  label  35/30", bag);
             Assert.Contains("bg/it1/l_name/rt0  label  小狐碎片", bag);
+            Assert.Contains("bg/it1/l_num  label  ×35", bag);
+            Assert.Contains("bg/it2/l_name/rt0  label  灵兽精华", bag);
+            Assert.Contains("bg/it2/l_num  label  ×0", bag);
         }
 
         // OK with no pet picked calls nothing out and keeps the picker open. P2 play: the play tab
-        // shows the user's own pet house (its owner, its pets), with no play on its own pets.
+        // shows the user's own pet house (its owner, its pets), with no play on its own pets. With no
+        // formation in use, the deputy tab's change and attributes buttons say so.
         [Fact]
         public void OkWithNoPetPickedCallsNothingOut()
         {
@@ -77,6 +82,7 @@ namespace Client.Tests
             {
                 "click " + P + "zhuchong/lv1/b1", "wait 1", "click " + S + "b1", "wait 1", "screen", "click " + S + "b_close",
                 "click " + P + "lv1/t_wanshua", "wait 1", "screen",
+                "click " + P + "lv1/t_fuchong", "wait 1", "click " + P + "fuchong/lv1/b2", "wait 1", "screen", "click " + P + "fuchong/lv1/b3", "wait 1", "screen",
             })));
             Assert.Contains("lv1/l2  label  0/1", Harness.Window(s[0], "PPS_PetSelect"));
             Assert.DoesNotContain("lv1/l3", Harness.Window(s[0], "PPe_Pet"));
@@ -85,6 +91,8 @@ namespace Client.Tests
             Assert.Contains("mission/it1/name/rt0  label  小狐", house);
             Assert.Contains("mission/it1/zhandouli/rt0  label  61", house);
             Assert.DoesNotContain("b_ok", house);
+            Assert.Contains("当前未启用阵法", Harness.Window(s[2], "PBB_BulletinBoard"));
+            Assert.Contains("当前未启用阵法，没有阵法属性", Harness.Window(s[3], "PBB_BulletinBoard"));
         }
     
 
@@ -119,9 +127,9 @@ namespace Client.Tests
         // P2 advance and resolve, the top level and too few materials: the pet at its top level (30)
         // cannot eat (the server refuses, it needs an advance) nor advance without two essences (the
         // server refuses, the pet stays 小狐); the first pet, still there (the picker's row keeps the
-        // name it2 that the list gave it before), resolved gives
-        // them, for its resolve cost; then the advance takes them, its money and lingqi, the effect
-        // window shows and the pet out is 灵狐.
+        // name it2 that the list gave it before), picked shows its resolve cost and resolved gives
+        // them, for that cost; then the advance takes them, its money and lingqi, the effect
+        // window shows and the pet out is 灵狐. A second pet's advance shows the effect again.
         [Fact]
         public void AdvanceNeedsTheEssencesThatResolveGives()
         {
@@ -132,9 +140,13 @@ namespace Client.Tests
                 "click " + P + "lv1/t_shengji", "wait 1", "click " + P + "shengji/sucai/it1/b1", "wait 1", Pick, "click " + S + "b1", "wait 1",
                 "click " + P + "shengji/b2", "wait 1", Affirm, "wait 1", "screen",
                 "click " + P + "lv1/t_jinjie", "wait 1", "screen", "click " + J + "b1", "wait 1", Affirm, "wait 1", "screen",
-                "click " + P + "lv1/t_fenjie", "wait 1", "click " + F + "zb/it0/b1", "wait 1", "click " + S + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it2/fuxuankuang", "click " + S + "b1", "wait 1", "screen",
+                "click " + P + "lv1/t_fenjie", "wait 1", "click " + F + "zb/it0/b1", "wait 1", "click " + S + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it2/fuxuankuang", "screen", "click " + S + "b1", "wait 1", "screen",
                 "click " + F + "b_fenjie", "wait 1", Affirm, "wait 1", "click " + P + "lv1/t_jinjie", "wait 1", "screen",
                 "click " + J + "b1", "wait 1", Affirm, "wait 0.5", "screen", "wait 2", "click " + P + "lv1/t_zhuchong", "wait 1", "screen",
+            }, Chat("/sys money 1 1000"), Chat("/sys pet pet_xh_001.magic_weapon 30"), Chat("/sys item f_jh_001_01.sitem 2"), new[]
+            {
+                "click " + P + "zhuchong/lv1/b1", "wait 1", Pick, "click " + S + "b1", "wait 1", "click " + P + "lv1/t_jinjie", "wait 1",
+                "click " + J + "b1", "wait 1", Affirm, "wait 0.5", "screen",
             })));
             Assert.Contains("灵兽需要进阶", Harness.Window(s[0], "PBB_BulletinBoard"));
             s = s.Skip(1).ToArray();
@@ -146,13 +158,15 @@ namespace Client.Tests
             Assert.Contains(J + "xiangqing/shuxing2/l2  label  69", ready);
             Assert.Contains("材料一不足", Harness.Window(s[1], "PBB_BulletinBoard"));
             Assert.Contains(J + "xiangqing/rl1/rt0  label  小狐", Harness.Window(s[1], "PPe_Pet"));
-            string resolve = Harness.Window(s[2], "PPe_Pet");
+            Assert.Contains(S + "rl1/rt0  label  500", Harness.Window(s[2], "PPS_PetSelect"));
+            string resolve = Harness.Window(s[3], "PPe_Pet");
             Assert.Contains(F + "rl1/rt0  label  500", resolve);
             Assert.Contains(F + "hj/it0/l_psh  label  2", resolve);
-            Assert.Contains(J + "sucai/it4/l1/rt0  label  2/2", Harness.Window(s[3], "PPe_Pet"));
-            Assert.NotNull(Harness.Window(s[4], "PPE_PetEffect"));
-            Assert.Null(Harness.Window(s[5], "PPE_PetEffect"));
-            Assert.Contains("zhuchong/lv1/lr1/rt0  label  灵狐", Harness.Window(s[5], "PPe_Pet"));
+            Assert.Contains(J + "sucai/it4/l1/rt0  label  2/2", Harness.Window(s[4], "PPe_Pet"));
+            Assert.NotNull(Harness.Window(s[5], "PPE_PetEffect"));
+            Assert.Null(Harness.Window(s[6], "PPE_PetEffect"));
+            Assert.Contains("zhuchong/lv1/lr1/rt0  label  灵狐", Harness.Window(s[6], "PPe_Pet"));
+            Assert.NotNull(Harness.Window(s[7], "PPE_PetEffect"));
         }
     
 
@@ -253,9 +267,10 @@ namespace Client.Tests
         }
 
         // P4 fashion advance and transform, too few materials: two 青衫 with one 时尚符 of two are
-        // refused (材料一不足); with the second, the advance (its costs shown) makes the main 青衫·灵
-        // and uses up the other, so the bag's fashions are 青衫·灵 alone; then 青衫·灵 (series place
-        // 1) joins 紫霞衣's series for place 1's price and becomes 紫霞衣·青.
+        // refused (材料一不足); with the second, the advance (its costs shown, the money's with the
+        // legacy cost after a change of money) makes the main 青衫·灵 and uses up the other, so the
+        // bag's fashions are 青衫·灵 alone; then 青衫·灵 (series place 1) joins 紫霞衣's series for
+        // place 1's price and becomes 紫霞衣·青.
         [Fact]
         public void FashionAdvancesAndTransforms()
         {
@@ -267,8 +282,10 @@ namespace Client.Tests
                 Chat("/sys item m_xt_001_01.sitem 1"), Chat("/sys shwin PSJ_ShizhuangJJ on"), new[]
                 {
                     "click " + J + "lv1/it1/b1", "wait 1", "click " + List + "it1/ch_select", "click " + Sell + "b2", "wait 1",
-                    "click " + J + "lv1/it2/b1", "wait 1", "click " + List + "it2/ch_select", "click " + Sell + "b2", "wait 1", "screen",
-                    "click " + J + "lv0/b1", "wait 1", "screen",
+                    "click " + J + "lv1/it2/b1", "wait 1", "click " + List + "it2/ch_select", "click " + Sell + "b2", "wait 1",
+                }, Chat("/sys money 1 100"), new[]
+                {
+                    "screen", "click " + J + "lv0/b1", "wait 1", "screen",
                 }, Chat("/sys item m_ss_001_01.sitem 1"), new[]
                 {
                     "click " + J + "lv0/b1", "wait 1", Affirm, "wait 1", "click " + J + "lv1/it1/b1", "wait 1", "screen",
