@@ -221,9 +221,9 @@ class RankManager : FenteDex.Singleton<RankManager> {
         }
         if (mPVPRank == 1 || mPVPRank == 2 || mPVPRank == 3 || mPVPRank == 4) {
             int rank = 1;
-            // Walks indices 3 down to 0, so it needs at least four top entries even when the
-            // player is first; index 3 gets shown rank 1 and index 0 gets shown rank 4.
-            for (int i = 3; i >= 0; i--) {
+            // Walks the top entries that are there (at most four) from the last to the first; the
+            // list and mAroundPlayerIndex then run from the lowest shown rank to the first place.
+            for (int i = System.Math.Min(3, mRankLists[(byte)TRankType.RANK_PVP].Count - 1); i >= 0; i--) {
                 mAroundFourPlayers.Add(mRankLists[(byte)TRankType.RANK_PVP][i]);
                 mAroundPlayerIndex[i] = rank++;
                 if (mAroundFourPlayers.Count >= 4) {

@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the rank lists (RANK:*), made from the characters of the asker's shard.
+// Stands in for the game's server (game server): the rank lists (RANK:*), made from the characters of the asker's shard. Registers the presents (the rank rewards).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -13,6 +13,7 @@ namespace GameServer
         public static void Register()
         {
             GameConnection.OnGeneric("RANK:REQUIRE", Require);
+            Presents.Register();
         }
 
         /// <summary>

@@ -43,6 +43,30 @@ namespace Client.Tests
             Assert.Contains("竞技二", charts);
         }
 
+        // G2 arena rank: with a second character ranked before it (both at score 0, the older
+        // first), the arena shows the user's rank (2); closed and reopened after a level up it shows
+        // the new level. Its reward is the rank reward of the server's presents, the first place's
+        // while the user has no place (荣誉 500, 铜钱 10000), whose button is refused (尚未达成领取条件).
+        [Fact]
+        public void ArenaShowsTheRankAmongTwoRankedAndItsReward()
+        {
+            using Harness h = new Harness().StartServer();
+            Task<string> beside = h.PlayBeside(DungeonTests.InWorld("pvp012", "竞技乙"));
+            string[] s = Screens(h.Play(Join(new[] { "wait 5" }, DungeonTests.InWorld("pvp011", "竞技甲", "/sys shwin PAl_Athletics on"), new[] { "wait 1", "screen", "click " + W + "lv0/b1", "wait 1" },
+                Chat("/sys level 8"), Chat("/sys shwin PAl_Athletics on"), new[] { "wait 1", "screen", "click " + W + "lv3/b_reward", "wait 1", "screen" })));
+            beside.Wait();
+            string first = Harness.Window(s[0], "PAl_Athletics");
+            Assert.Contains(W + "lv1/rl1/rt0  label  当前排名：2", first);
+            Assert.Contains(W + "lv1/head/l2  label  Lv.1", first);
+            Assert.Contains(W + "lv1/rl2/rt0  label  荣誉", first);
+            Assert.Contains(W + "lv1/it0/l_num  label  500", first);
+            Assert.Contains(W + "lv1/it1/l_num  label  10000", first);
+            string again = Harness.Window(s[1], "PAl_Athletics");
+            Assert.Contains(W + "lv1/head/l2  label  Lv.8", again);
+            Assert.Contains(W + "lv1/rl1/rt0  label  当前排名：2", again);
+            Assert.Contains("尚未达成领取条件", Harness.Window(s[2], "PBB_BulletinBoard"));
+        }
+
         const string Details = "PAT_Activitydetails/Anchor/Window/lv1/b3";
         const string Rank = "PLC_LuanWuCangQiong/Anchor/Window/lv0/";
         const string Result = "PCC_CangQiongCalculate/Anchor/Window/";
