@@ -493,8 +493,10 @@ namespace FenteDex
         #region fight
         /// <summary>
         /// Casts the skill of that phrase slot (the default attack when none) on the selection; a
-        /// selection that cannot be attacked gives way to the nearest monster. Without a target,
-        /// or while the skill cools down, nothing is cast; a cast starts the skill's cooldown.
+        /// selection that cannot be attacked gives way to the nearest monster, or to the nearest
+        /// player in a dungeon where players fight each other (DungeonManager.CanAttackPlayer).
+        /// Without a target, or while the skill cools down, nothing is cast; a cast starts the
+        /// skill's cooldown.
         /// </summary>
         public void AttackImpl(int phraseSlot = 0, int level = 0, bool xpSkill = false)
         {
@@ -502,7 +504,9 @@ namespace FenteDex
             CharacterEntity target = Singleton<EntityManager>.GetInstance().GetEntity(Selection) as CharacterEntity;
             if (target == null || target == this || !target.CanBeAttack())
             {
-                target = controller.GetNearAuthenticMonsterEntity();
+                target = Singleton<DungeonManager>.GetInstance().CanAttackPlayer()
+                    ? AttackModeManager.Instance.GetNearestCanAttackEntity(TAttactMode.AllKill, TAttactTargetType.AttactPlayers)
+                    : controller.GetNearAuthenticMonsterEntity();
                 if (target != null)
                 {
                     Selection = target.GetSlot();

@@ -220,40 +220,15 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The scene is loaded: the user's entity in slot 0 with its position (centimetres, x in the
-        /// low 32 bits and the ground's y in the high ones), mode, bars, looks and name; then the
-        /// CHARACTER_INFO leaves and the inventory.
+        /// The scene is loaded: the user's entity in slot 0; then the CHARACTER_INFO leaves and the
+        /// inventory.
         /// </summary>
         static void SceneReady(GameConnection c, MemoryStream pb)
         {
             Character ch = c.Character;
             if (ch == null)
                 return;
-            var props = new (SpeedGameRT_VProperty Prop, long Value, string Text)[]
-            {
-                (SpeedGameRT_VProperty.RTVP_PositionX, ((long)(ch.Y / 10) << 32) | (uint)(ch.X / 10), string.Empty),
-                (SpeedGameRT_VProperty.RTVP_Mode, (long)MBEHAV.EMode.NORMAL, string.Empty),
-                (SpeedGameRT_VProperty.RTVP_Bars, ((long)ch.Hp << 32) | (uint)ch.MaxHp, string.Empty),
-                (SpeedGameRT_VProperty.RTVP_VPA, (long)ch.VPA, string.Empty),
-                (SpeedGameRT_VProperty.RTVP_VPB, (long)ch.VPB, string.Empty),
-                (SpeedGameRT_VProperty.RTVP_VPC, (long)ch.VPC, string.Empty),
-                (SpeedGameRT_VProperty.RTVP_Name, 0, ch.Name),
-            };
-            c.SendVpTree(1 + props.Length, w =>
-            {
-                w.U8(0);
-                w.U16(Change.AddNewEntity);
-                w.U32(ch.Sheet);
-                w.U32(ch.Id);
-                w.U32(0);
-                foreach (var p in props)
-                {
-                    w.U8(0);
-                    w.U16((ushort)p.Prop);
-                    w.S64(p.Value);
-                    w.String(p.Text);
-                }
-            });
+            SendEntity(c, 0, ch);
             c.SendGeneric("DB:UPDATE", w =>
             {
                 w.U16((ushort)ch.Info.Count);
@@ -267,6 +242,40 @@ namespace GameServer
             inventory.bag.AddRange(Items.Bag(ch));
             inventory.equip.AddRange(Items.Equipment(ch));
             c.SendProto(EDalrotecMessageId.MSG_Inv_Response, inventory);
+        }
+
+        /// <summary>
+        /// A character's entity into the client's slot (0 its user, others another player's) with its
+        /// position (centimetres, x in the low 32 bits and the ground's y in the high ones), mode,
+        /// bars, looks and name.
+        /// </summary>
+        public static void SendEntity(GameConnection c, byte slot, Character ch)
+        {
+            var props = new (SpeedGameRT_VProperty Prop, long Value, string Text)[]
+            {
+                (SpeedGameRT_VProperty.RTVP_PositionX, ((long)(ch.Y / 10) << 32) | (uint)(ch.X / 10), string.Empty),
+                (SpeedGameRT_VProperty.RTVP_Mode, (long)MBEHAV.EMode.NORMAL, string.Empty),
+                (SpeedGameRT_VProperty.RTVP_Bars, ((long)ch.Hp << 32) | (uint)ch.MaxHp, string.Empty),
+                (SpeedGameRT_VProperty.RTVP_VPA, (long)ch.VPA, string.Empty),
+                (SpeedGameRT_VProperty.RTVP_VPB, (long)ch.VPB, string.Empty),
+                (SpeedGameRT_VProperty.RTVP_VPC, (long)ch.VPC, string.Empty),
+                (SpeedGameRT_VProperty.RTVP_Name, 0, ch.Name),
+            };
+            c.SendVpTree(1 + props.Length, w =>
+            {
+                w.U8(slot);
+                w.U16(Change.AddNewEntity);
+                w.U32(ch.Sheet);
+                w.U32(ch.Id);
+                w.U32(0);
+                foreach (var p in props)
+                {
+                    w.U8(slot);
+                    w.U16((ushort)p.Prop);
+                    w.S64(p.Value);
+                    w.String(p.Text);
+                }
+            });
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the monsters of each scene (settings monsters), skills cast on them (PHRASE:EXECUTE), the blows both ways, deaths, the monsters' respawn and the character's (ENTITY:POINT_RESPAWN, the paid one ENTITY:PAY_RESPAWN), the windows open to the user (USER:WINDOW_STATE, DEBUG:OPEN_FUNC) and the character's buffs (MODIFIERS:BONUS).
+// Stands in for the game's server (game server): the monsters of each scene (settings monsters), skills cast on them (PHRASE:EXECUTE) and on the other players of a sky fight, the blows both ways, deaths, the monsters' respawn and the character's (ENTITY:POINT_RESPAWN, the paid one ENTITY:PAY_RESPAWN), the windows open to the user (USER:WINDOW_STATE, DEBUG:OPEN_FUNC) and the character's buffs (MODIFIERS:BONUS).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -170,26 +170,47 @@ namespace GameServer
             w.String(string.Empty);
         }
 
-        /// <summary>The changes of one slot to every character in the map (slot 0 goes to c alone).</summary>
+        /// <summary>
+        /// The changes of one slot to every character in the map (slot 0 goes to c alone, and to
+        /// those that see c as another player, in its slot there).
+        /// </summary>
         static void Send(GameConnection c, int map, int slot, params (SpeedGameRT_VProperty Prop, long Value)[] props)
         {
             foreach (GameConnection s in slot == 0 ? new[] { c } : InMap(map))
                 s.SendVpTree(props.Length, w => { foreach (var p in props) Property(w, slot, p.Prop, p.Value); });
+            if (slot == 0)
+            {
+                foreach (var v in SkyFight.Viewers(c))
+                    v.Viewer.SendVpTree(props.Length, w => { foreach (var p in props) Property(w, v.Slot, p.Prop, p.Value); });
+            }
         }
 
         /// <summary>
         /// u8 phrase slot, u8 target slot, u8 level, bool xp skill: a learnt skill of a living
-        /// character on a living monster of its scene.
+        /// character on a living monster of its scene, or on another living player of its sky
+        /// fight, whose death at the blow is the caster's kill.
         /// </summary>
         static void Execute(GameConnection c, BitReader r)
         {
             int phrase = r.U8(), target = r.U8();
             Character ch = c.Character;
-            List<Monster> scene = ch == null ? null : Scene(ch.Map);
-            if (ch == null || ch.Hp <= 0 || !Phrases.Learnt(ch, phrase) || target < 1 || target > scene.Count || scene[target - 1].Mode == MBEHAV.EMode.DEATH)
+            if (ch == null || ch.Hp <= 0 || !Phrases.Learnt(ch, phrase))
+                return;
+            int damage = (int)Math.Max(1, ch.Info.GetValueOrDefault("BATTLEPROPERTY0:VALUE"));
+            GameConnection player = SkyFight.InSlot(c, target);
+            if (player != null)
+            {
+                if (player.Character.Hp <= 0)
+                    return;
+                SetHp(player, player.Character.Hp - damage);
+                if (player.Character.Hp == 0)
+                    SkyFight.Kill(c, player);
+                return;
+            }
+            List<Monster> scene = Scene(ch.Map);
+            if (target < 1 || target > scene.Count || scene[target - 1].Mode == MBEHAV.EMode.DEATH)
                 return;
             Monster m = scene[target - 1];
-            int damage = (int)Math.Max(1, ch.Info.GetValueOrDefault("BATTLEPROPERTY0:VALUE"));
             m.Hp = Math.Max(0, m.Hp - damage);
             MonsterHit?.Invoke(ch, m.Spawn.Sheet, damage);
             if (m.Hp == 0)

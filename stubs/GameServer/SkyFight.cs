@@ -1,8 +1,10 @@
-// Stands in for the game's server (game server): the sky fight (苍穹乱斗, DUNGN:CQ_*): characters that join its activity wait for others of their shard (CQ_STATE), then fight in its field for the settings' skyFightSeconds with the kills ranked (CQ_KILL, and the killer's kills in a row: CQ_DEATH_NUMBER), and at the end each gets the result (CQ_REWARD) with exp and honour by rank.
+// Stands in for the game's server (game server): the sky fight (苍穹乱斗, DUNGN:CQ_*): characters that join its activity wait for others of their shard (CQ_STATE) unless they cancel (ACTIVITY:CANCEL_TEAMPVE), then fight in its field for the settings' skyFightSeconds, each seeing the others as players that its blows land on (Combat), with the kills ranked (CQ_KILL, and the killer's kills in a row: CQ_DEATH_NUMBER), and at the end each gets the result (CQ_REWARD) with exp and honour by rank.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using Common;
+using ZentaRix;
 
 namespace GameServer
 {
@@ -12,12 +14,17 @@ namespace GameServer
         const string Field = "cangqiong_01.dungeon";
         /// <summary>How many of a shard start a fight.</summary>
         const int Players = 2;
+        /// <summary>The fighters are in the clients' slots from FirstSlot on, by their place in the fight.</summary>
+        const int FirstSlot = 150;
 
         class Fighter
         {
             public GameConnection C;
             public string Name;
             public int Kills, Deaths, InARow;
+            public byte Slot;
+            /// <summary>Its client has the field's scene.</summary>
+            public bool Ready;
         }
 
         class Fight
@@ -32,6 +39,8 @@ namespace GameServer
         public static void Register()
         {
             Activities.Joined += Join;
+            GameConnection.OnGeneric("ACTIVITY:CANCEL_TEAMPVE", Cancel);
+            GameConnection.OnProto(EDalrotecMessageId.MSG_SceneReady_Request, SceneReady);
         }
 
         static uint Sheet { get { return World.SheetId(Activity); } }
@@ -66,7 +75,7 @@ namespace GameServer
             foreach (GameConnection one in shard)
             {
                 sWaiting.Remove(one);
-                fight.Fighters.Add(new Fighter { C = one, Name = one.Character.Name });
+                fight.Fighters.Add(new Fighter { C = one, Name = one.Character.Name, Slot = (byte)(FirstSlot + fight.Fighters.Count) });
                 State(one, TCangQiongState.MatchSuccess);
                 if (field != null)
                     Dungeons.Start(one, field, TDungeonType.CangQiongPK);
@@ -80,9 +89,52 @@ namespace GameServer
             }, null, World.Settings.SkyFightSeconds * 1000L, Timeout.Infinite);
         }
 
+        /// <summary>u32 activity sheet id: one waiting for the sky fight waits no more (CQ_STATE Unknown).</summary>
+        static void Cancel(GameConnection c, BitReader r)
+        {
+            if (r.U32() == Sheet && sWaiting.Remove(c))
+                State(c, TCangQiongState.Unknown);
+        }
+
         static Fight Find(GameConnection c)
         {
             return sFights.FirstOrDefault(f => f.Fighters.Any(o => o.C == c));
+        }
+
+        /// <summary>The other fighters of c's fight whose clients are in the field; me is c's fighter, null when c fights in none.</summary>
+        static List<Fighter> Others(GameConnection c, out Fighter me)
+        {
+            Fight fight = Find(c);
+            Fighter self = fight?.Fighters.First(o => o.C == c);
+            me = self;
+            return fight == null ? new List<Fighter>() : fight.Fighters.Where(o => o != self && o.Ready && o.C.Character != null).ToList();
+        }
+
+        /// <summary>A fighter's client has the field: it and the others there see each other.</summary>
+        static void SceneReady(GameConnection c, MemoryStream pb)
+        {
+            List<Fighter> others = Others(c, out Fighter me);
+            if (me == null || c.Character == null || c.Character.Map != Scenes.MapOf(Dungeons.Find(World.SheetId(Field))))
+                return;
+            me.Ready = true;
+            foreach (Fighter o in others)
+            {
+                Characters.SendEntity(c, o.Slot, o.C.Character);
+                Characters.SendEntity(o.C, me.Slot, c.Character);
+            }
+        }
+
+        /// <summary>For the fights: the other fighter that c sees in that slot, null when none.</summary>
+        public static GameConnection InSlot(GameConnection c, int slot)
+        {
+            return Others(c, out _).FirstOrDefault(o => o.Slot == slot)?.C;
+        }
+
+        /// <summary>For the fights: the clients that see c's character, each with the slot that it is in there.</summary>
+        public static IEnumerable<(GameConnection Viewer, byte Slot)> Viewers(GameConnection c)
+        {
+            List<Fighter> others = Others(c, out Fighter me);
+            return me == null || !me.Ready ? Enumerable.Empty<(GameConnection, byte)>() : others.Select(o => (o.C, me.Slot)).ToList();
         }
 
         /// <summary>Most kills first, then fewest deaths.</summary>
@@ -142,6 +194,11 @@ namespace GameServer
                 return;
             fight.Timer.Dispose();
             List<Fighter> ranked = Ranked(fight).Where(o => o.C.Character != null).ToList();
+            foreach (Fighter me in ranked.Where(o => o.Ready))
+            {
+                List<Fighter> others = ranked.Where(o => o != me && o.Ready).ToList();
+                me.C.SendVpTree(others.Count, w => { foreach (Fighter o in others) { w.U8(o.Slot); w.U16(ZenraLix.Change.RemoveOldEntity); } });
+            }
             int Exp(Fighter o) => 100 * (ranked.Count - ranked.IndexOf(o));
             int Honour(Fighter o) => 10 * o.Kills + 20;
             Fighter mostDead = ranked.OrderByDescending(o => o.Deaths).FirstOrDefault();

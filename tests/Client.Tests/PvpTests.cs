@@ -79,35 +79,42 @@ namespace Client.Tests
             "click " + Details, "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen",
         });
 
-        // G2 sky fight: one who joins 苍穹乱斗 waits (报名成功, the button cancels) until a second of the
-        // shard joins; both are then in its field, with the kill rank (PLC_LuanWuCangQiong, opened
-        // from chat) listing them; when its time is out each gets the result by rank
-        // (PCC_CangQiongCalculate: exp 200 for the first, 100 for the second, honour 20), and its
-        // button leaves the field.
+        // G2 sky fight: one who joins 苍穹乱斗 waits (报名成功, the button cancels); cancelled and
+        // confirmed, it waits no more (参加), and joins again until a second of the shard joins; both
+        // are then in its field, each seeing the other as a player: the skill bar's blow (1000 at
+        // level 120) kills the other, which counts in the kills in a row (PLZ_LuanWuZhan) and in the
+        // kill rank (PLC_LuanWuCangQiong, opened from chat), listing them; when its time is out each
+        // gets the result by rank (PCC_CangQiongCalculate: exp 200 for the first, 100 for the second,
+        // honour 20 and 10 a kill), and its button leaves the field.
         [Fact]
         public void SkyFightRanksItsFightersAndRewardsThemWhenItsTimeIsOut()
         {
+            string[] again = { "click " + Details, "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen" };
             using Harness h = new Harness().StartServer();
-            Task<string> beside = h.PlayBeside(Join(DungeonTests.InWorld("sky002", "苍穹二"), new[] { "wait 3" }, JoinSkyFight, new[] { "wait 15", "screen" }));
-            string[] s = Screens(h.Play(Join(DungeonTests.InWorld("sky001", "苍穹一", "/sys shwin PLC_LuanWuCangQiong on"), JoinSkyFight,
-                new[] { "wait 8", "screen", "wait 10", "screen", "click " + Result + "lv1/b_enter", "wait 1", "screen" })));
+            Task<string> beside = h.PlayBeside(Join(DungeonTests.InWorld("sky002", "苍穹二"), new[] { "wait 11" }, JoinSkyFight, new[] { "wait 15", "screen" }));
+            string[] s = Screens(h.Play(Join(DungeonTests.InWorld("sky001", "苍穹一", "/sys shwin PLC_LuanWuCangQiong on", "/sys openfunc 22", "/sys level 120"), JoinSkyFight,
+                again, again, new[] { "wait 4", "click PSB_SkillBar/Anchor/Window/dungeon/it0/b1", "wait 1", "screen", "wait 10", "screen", "click " + Result + "lv1/b_enter", "wait 1", "screen" })));
             string[] b = Screens(beside.Result);
             Assert.Contains("报名成功", Harness.Window(s[0], "PBB_BulletinBoard"));
             Assert.Contains(Details + "  button  取消报名", s[0]);
             Assert.DoesNotContain(Rank + "player_self/rl1", Harness.Window(s[0], "PLC_LuanWuCangQiong"));
-            string rank = Harness.Window(s[1], "PLC_LuanWuCangQiong");
+            Assert.Contains(Details + "  button  参加", s[1]);
+            Assert.Contains(Details + "  button  取消报名", s[2]);
+            string rank = Harness.Window(s[3], "PLC_LuanWuCangQiong");
             Assert.Contains(Rank + "player_self/rl1/rt0  label  苍穹一", rank);
             Assert.Contains(Rank + "player1/rl1/rt0  label  苍穹一", rank);
+            Assert.Contains(Rank + "player1/rl2/rt0  label  1", rank);
             Assert.Contains(Rank + "player2/l1  label  2", rank);
             Assert.Contains(Rank + "player2/rl1/rt0  label  苍穹二", rank);
             Assert.Contains(Rank + "player2/rl2/rt0  label  0", rank);
-            Assert.Contains(Details + "  button  参加", s[1]);
-            string result = Harness.Window(s[2], "PCC_CangQiongCalculate");
+            Assert.Contains("l1/rt0  label  1", Harness.Window(s[3], "PLZ_LuanWuZhan"));
+            Assert.Contains(Details + "  button  参加", s[3]);
+            string result = Harness.Window(s[4], "PCC_CangQiongCalculate");
             Assert.Contains(Result + "lv2/player_self/rl5/rt1  label  x200", result);
-            Assert.Contains(Result + "lv2/player_self/rl5/rt3  label  x20", result);
+            Assert.Contains(Result + "lv2/player_self/rl5/rt3  label  x30", result);
             Assert.Contains(Result + "lv2/player2/rl1/rt0  label  苍穹二", result);
             Assert.Contains(Result + "lv2/player2/rl5/rt1  label  x100", result);
-            Assert.Null(Harness.Window(s[3], "PCC_CangQiongCalculate"));
+            Assert.Null(Harness.Window(s[5], "PCC_CangQiongCalculate"));
             string other = Harness.Window(b[1], "PCC_CangQiongCalculate");
             Assert.Contains(Result + "lv2/player_self/l1  label  2", other);
             Assert.Contains(Result + "lv2/player_self/rl1/rt0  label  苍穹二", other);
