@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the activities of the ActivitySheet rows, with each character's times joined today, sent as the Activity leaves of the database for those of limited times (the others the client lists from its sheets); joining (ACTIVITY:JOIN_ACTIVITY) counts a time, for the day's missions and liveness too. Registers the part's other server files.
+// Stands in for the game's server (game server): the activities of the ActivitySheet rows, with each character's times joined today, sent as the Activity leaves of the database for those of limited times (the others the client lists from its sheets; the world boss goes as a team activity, Fights); joining (ACTIVITY:JOIN_ACTIVITY) counts a time, for the day's missions and liveness too. Registers the part's other server files.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -48,6 +48,12 @@ namespace GameServer
             return times.Times;
         }
 
+        /// <summary>Whether the activity of that slot is sent as Activity leaves.</summary>
+        static bool Sent(int i)
+        {
+            return sActivities[i].MaxTimes > 0 && sActivities[i].Sheet != World.SheetId(WorldBoss.Activity);
+        }
+
         static void SendLeaves(GameConnection c, IEnumerable<int> slots)
         {
             int[] times = Times(c.Character);
@@ -73,7 +79,7 @@ namespace GameServer
         static void SceneReady(GameConnection c, MemoryStream pb)
         {
             if (c.Character != null)
-                SendLeaves(c, Enumerable.Range(0, sActivities.Count).Where(i => sActivities[i].MaxTimes > 0));
+                SendLeaves(c, Enumerable.Range(0, sActivities.Count).Where(Sent));
         }
 
         /// <summary>u32 activity sheet id; refused below its open level (ACTIVITY_LEVEL_LIMIT) or with no times left of limited ones (ACTIVITY_TIMES_OUT).</summary>
@@ -91,7 +97,7 @@ namespace GameServer
             else
             {
                 ++times[i];
-                if (sActivities[i].MaxTimes > 0)
+                if (Sent(i))
                     SendLeaves(c, new[] { i });
                 Missions.Did(c, "join");
                 Liveness.Done(c, "PAT_Activity");

@@ -57,17 +57,22 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[5], "POp_Option"));
         }
 
-        // G3: the world boss window lists the world boss activity of the server's activities with
-        // its level and the times joined today.
+        // G3: the world boss window lists the world boss activity of the server's activities once,
+        // with its level and the times joined today; its details' join below that level is refused
+        // by the client with the level it asks.
         [Fact]
         public void WorldBossActivityIsListed()
         {
             using Harness h = new Harness().StartServer();
-            string boss = Harness.Window(h.Play(Join(InWorld("wbs001", "首领一", "/sys shwin PWD_WorldDungeon on"), new[] { "wait 1", "screen" })), "PWD_WorldDungeon");
             const string L = "PWD_WorldDungeon/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/";
+            string[] s = Screens(h.Play(Join(InWorld("wbs001", "首领一", "/sys shwin PWD_WorldDungeon on"), new[] { "wait 1", "screen",
+                "click " + L + "b2", "wait 1", "click PAT_Activitydetails/Anchor/Window/lv1/b3", "wait 1", "screen" })));
+            string boss = Harness.Window(s[0], "PWD_WorldDungeon");
             Assert.Contains(L + "l1  label  世界首领", boss);
             Assert.Contains(L + "l2  label  30级", boss);
             Assert.Contains(L + "rl1/rt0  label  0/1", boss);
+            Assert.DoesNotContain("list_acc/it2", boss);
+            Assert.Contains("等级达到30级才能参加该活动", Harness.Window(s[1], "PBB_BulletinBoard"));
         }
 
         // G1 rules: without the energy that the dungeon costs the client asks to get energy and

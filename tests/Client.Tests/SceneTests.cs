@@ -97,7 +97,7 @@ namespace Client.Tests
             const string Boss = "PAE_WorldbossCalculate/Anchor/Window/";
             string[] s = Screens(h.Play(Join(DungeonTests.InWorld("scn004", "屠龙", "/sys openfunc 22", "/sys level 30", "/sys shwin PWD_WorldDungeon on"), new[]
             {
-                "wait 1", "click PWD_WorldDungeon/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it2/b2", "wait 1", "screen",
+                "wait 1", "click PWD_WorldDungeon/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/b2", "wait 1", "screen",
                 "click PAT_Activitydetails/Anchor/Window/lv1/b3", "wait 3", Talk, "wait 1", "screen",
                 Attack, "wait 1.3", Attack, "wait 1.3", "screen", "click " + Boss + "lv1/b_enter", "wait 3", Talk, "wait 1", "screen",
             })));

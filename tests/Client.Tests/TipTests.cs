@@ -32,7 +32,7 @@ namespace Client.Tests
             string[] s = Screens(h.Play(Join(DungeonTests.InWorld("tip001", "状态", "/sys openfunc 22", "/sys level 30"), new[] { "screen" },
                 Chat("/sys shwin PWD_WorldDungeon on"), new[]
                 {
-                    "wait 1", "click PWD_WorldDungeon/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it2/b2", "wait 1", "click " + Details + "lv1/b3", "wait 3",
+                    "wait 1", "click PWD_WorldDungeon/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/b2", "wait 1", "click " + Details + "lv1/b3", "wait 3",
                     "click " + Details + "lv0/bquit", "wait 0.5", "screen", "click " + Tip, "wait 1", "screen", "click " + Details + "lv0/bquit",
                     Attack, "wait 1.3", Attack, "wait 1.3", "click PAE_WorldbossCalculate/Anchor/Window/lv1/b_enter", "wait 3", "screen",
                 })));
