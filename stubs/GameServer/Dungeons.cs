@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the dungeons of the DungeonSheet rows: each character's records (clears, best star), entering (refused below the dungeon's level or without the energy it costs), the run with its time limit, leaving (a run left before it is cleared fails), the time left told at half of it, once more, and the clear that the fights bring (MonsterKilled).
+// Stands in for the game's server (game server): the dungeons of the DungeonSheet rows: each character's records (clears, best star), entering (refused below the dungeon's level or without the energy it costs), the run with its time limit, leaving (a run left before it is cleared fails), the time left told at half of it, once more, and the clear that the fights bring (MonsterKilled). Registers the trial.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -38,6 +38,9 @@ namespace GameServer
         static readonly Dictionary<uint, Dictionary<uint, Record>> sRecords = new Dictionary<uint, Dictionary<uint, Record>>();
         static readonly Dictionary<uint, Run> sRuns = new Dictionary<uint, Run>();
 
+        /// <summary>A character cleared a dungeon (a run or a sweep).</summary>
+        public static event System.Action<GameConnection, Dungeon> DungeonCleared;
+
         public static void Register()
         {
             foreach (XElement e in XDocument.Load(Path.Combine(World.DataDir, "sheet.ab", "data", "sheet.xml")).Root.Elements("sheet").Where(e => (string)e.Attribute("class") == "DungeonSheet"))
@@ -54,6 +57,7 @@ namespace GameServer
             GameConnection.OnGeneric("DUNGN:ENTER", Enter);
             GameConnection.OnGeneric("DUNGN:LEAVE", (c, r) => Leave(c));
             GameConnection.OnProto(EDalrotecMessageId.MSG_DungeonRestart_Request, OnceMore);
+            Trial.Register();
         }
 
         public static Dungeon Find(uint sheet)
@@ -232,6 +236,7 @@ namespace GameServer
             if (d.Exp > 0)
                 Gm.AddExp(c, d.Exp.ToString());
             c.SendProto(EDalrotecMessageId.MSG_DungeonState_Response, new PBDungeonState { sheet_id = d.Sheet, best_star = record.Star, clear_times = record.Clears, reward_got = true });
+            DungeonCleared?.Invoke(c, d);
         }
     }
 }

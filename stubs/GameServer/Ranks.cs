@@ -6,14 +6,22 @@ namespace GameServer
 {
     public static class Ranks
     {
-        /// <summary>The CHARACTER_INFO leaf that each rank type ranks by; other types are empty lists.</summary>
-        static readonly Dictionary<byte, string> sLeaves = new Dictionary<byte, string> { { 0, "LEVEL" }, { 1, "BATTLE_SCORE" }, { 2, "PVP_SCORE" } };
+        /// <summary>What each rank type ranks by: a CHARACTER_INFO leaf, or the trial's highest floor (4); other types are empty lists.</summary>
+        static readonly Dictionary<byte, System.Func<Character, long>> sValues = new Dictionary<byte, System.Func<Character, long>>
+        {
+            { 0, Leaf("LEVEL") }, { 1, Leaf("BATTLE_SCORE") }, { 2, Leaf("PVP_SCORE") }, { 4, Trial.Floor },
+        };
         const int Top = 50, Peers = 2;
 
         public static void Register()
         {
             GameConnection.OnGeneric("RANK:REQUIRE", Require);
             Presents.Register();
+        }
+
+        static System.Func<Character, long> Leaf(string leaf)
+        {
+            return ch => ch.Info.GetValueOrDefault(leaf);
         }
 
         /// <summary>
@@ -26,39 +34,39 @@ namespace GameServer
             if (c.Character == null || type >= 9)
                 return;
             List<Character> list = new List<Character>();
-            if (sLeaves.TryGetValue(type, out string leaf))
-                list = Ranked(c.Character, leaf);
+            if (sValues.TryGetValue(type, out System.Func<Character, long> value))
+                list = Ranked(c.Character, value);
             int mine = list.IndexOf(c.Character), begin = System.Math.Max(0, mine - Peers);
             List<Character> top = list.Take(Top).ToList(), peers = mine < 0 ? new List<Character>() : list.Skip(begin).Take(2 * Peers + 1).ToList();
             c.SendGeneric("RANK:LIST", w =>
             {
                 w.U8(type);
                 w.U32(0);
-                Nodes(w, top, leaf);
+                Nodes(w, top, value);
             });
             c.SendGeneric("RANK:PEER_LIST", w =>
             {
                 w.U8(type);
                 w.U32((uint)System.Math.Max(0, mine));
                 w.U32((uint)begin);
-                Nodes(w, peers, leaf);
+                Nodes(w, peers, value);
             });
         }
 
-        /// <summary>The characters of ch's shard, highest value of the leaf first.</summary>
-        static List<Character> Ranked(Character ch, string leaf)
+        /// <summary>The characters of ch's shard, highest value first.</summary>
+        static List<Character> Ranked(Character ch, System.Func<Character, long> value)
         {
             return Accounts.All.SelectMany(a => a.Characters).Where(o => o.Shard == ch.Shard)
-                .OrderByDescending(o => o.Info.GetValueOrDefault(leaf)).ThenBy(o => o.Id).ToList();
+                .OrderByDescending(value).ThenBy(o => o.Id).ToList();
         }
 
         /// <summary>The character's place (from 1) on its shard by the leaf; 0 while its value is 0.</summary>
         public static int Place(Character ch, string leaf)
         {
-            return ch.Info.GetValueOrDefault(leaf) <= 0 ? 0 : Ranked(ch, leaf).IndexOf(ch) + 1;
+            return ch.Info.GetValueOrDefault(leaf) <= 0 ? 0 : Ranked(ch, Leaf(leaf)).IndexOf(ch) + 1;
         }
 
-        static void Nodes(BitWriter w, List<Character> list, string leaf)
+        static void Nodes(BitWriter w, List<Character> list, System.Func<Character, long> value)
         {
             w.S32(list.Count);
             foreach (Character ch in list)
@@ -68,7 +76,7 @@ namespace GameServer
                 w.U8(ch.Role);
                 w.U8(ch.Sex);
                 w.S32((int)ch.Level);
-                w.S32((int)ch.Info.GetValueOrDefault(leaf));
+                w.S32((int)(value == null ? 0 : value(ch)));
             }
         }
     }
