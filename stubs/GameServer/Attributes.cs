@@ -16,16 +16,23 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Sets each attribute leaf of settings' Attributes to its base plus its growth a level,
-        /// and BATTLE_SCORE to their sum; gives the leaves that changed.
+        /// Sets each attribute leaf of settings' Attributes to its base plus its growth a level plus
+        /// what the worn items (Adds) and the inlaid gems (settings gemLeaves) add to it, and
+        /// BATTLE_SCORE to their sum; gives the leaves that changed.
         /// </summary>
         static Dictionary<string, long> Compute(Character ch)
         {
             Dictionary<string, long> changed = new Dictionary<string, long>();
+            Dictionary<string, long> worn = new Dictionary<string, long>();
+            foreach (KeyValuePair<string, long> add in Items.Equipment(ch).SelectMany(Adds))
+                worn[add.Key] = worn.GetValueOrDefault(add.Key) + add.Value;
+            foreach (System.Xml.Linq.XElement gem in Gems.Of(ch).Where(s => s.gem_sheet != 0).Select(s => Pets.SheetById(s.gem_sheet)))
+                foreach (string leaf in World.Settings.GemLeaves.GetValueOrDefault((string)gem.Attribute("gemType")) ?? new string[0])
+                    worn[leaf] = worn.GetValueOrDefault(leaf) + (int)gem.Attribute("gemValue");
             long score = 0;
             foreach (KeyValuePair<string, int[]> a in World.Settings.Attributes)
             {
-                long value = a.Value[0] + a.Value[1] * (long)ch.Level;
+                long value = a.Value[0] + a.Value[1] * (long)ch.Level + worn.GetValueOrDefault(a.Key);
                 score += value;
                 if (!ch.Info.TryGetValue(a.Key, out long old) || old != value)
                     changed[a.Key] = ch.Info[a.Key] = value;
@@ -35,7 +42,30 @@ namespace GameServer
             return changed;
         }
 
-        /// <summary>Recomputes the user's attributes (after its level changed) and sends those that changed (DB:UPDATE).</summary>
+        /// <summary>
+        /// What an equipment adds to the attribute leaves (settings propLeaves): its static properties
+        /// (EquipWork.StaticProps) raised by its strengthening (prop_up_total, %), and its additional
+        /// ones; each property's value to its first leaf, its maximum to its second.
+        /// </summary>
+        internal static IEnumerable<KeyValuePair<string, long>> Adds(PBMsgInvSlot item)
+        {
+            IEnumerable<(PBMsgProp Prop, long Percent)> props = EquipWork.StaticProps(item).Select(p => (p, 100L + item.prop_up_total))
+                .Concat(EquipWork.AddProps(item).Select(p => (p, 100L)));
+            foreach ((PBMsgProp prop, long percent) in props)
+            {
+                string[] leaves = World.Settings.PropLeaves.GetValueOrDefault((int)prop.prop_id) ?? new string[0];
+                for (int i = 0; i < leaves.Length && i < 2; ++i)
+                    yield return new KeyValuePair<string, long>(leaves[i], (i == 0 ? prop.value : prop.max_value) * percent / 100);
+            }
+        }
+
+        /// <summary>An item's own score: the sum of what it adds to the attributes (0 for what is no equipment).</summary>
+        internal static int ItemScore(PBMsgInvSlot item)
+        {
+            return (int)Adds(item).Sum(a => a.Value);
+        }
+
+        /// <summary>Recomputes the user's attributes (after its level, what it wears or its gems changed) and sends those that changed (DB:UPDATE).</summary>
         public static void Update(GameConnection c)
         {
             Dictionary<string, long> changed = Compute(c.Character);

@@ -44,7 +44,12 @@ namespace GameServer
         /// <summary>The static properties of each appraised equipment and the ones rolled by its last appraisal.</summary>
         static readonly Dictionary<PBMsgInvSlot, List<PBMsgProp>> sStatic = new Dictionary<PBMsgInvSlot, List<PBMsgProp>>(), sAppraised = new Dictionary<PBMsgInvSlot, List<PBMsgProp>>();
         static readonly System.Random sRandom = new System.Random();
-        const int Done = 1, Refused = 0;
+        /// <summary>
+        /// The answers' ret_code: done, or the cause of a refusal, which the windows show by that key
+        /// of the client's string_cache_ex_cn.xml: no equipment there or none that fits the work, too
+        /// little money, lingqi, materials or stones, too low a level.
+        /// </summary>
+        const int Done = 1, Unfit = 1100, NoMoney = 1101, NoLingQi = 1102, NoMaterial = 1103, NoStone = 1104, LowLevel = 1105;
 
         public static void Register()
         {
@@ -52,22 +57,22 @@ namespace GameServer
             {
                 int inv = r.S32(), slot = r.S32();
                 PBMsgVitaInfo info = VitaInfo(c.Character, inv, slot);
-                c.SendProto(EDalrotecMessageId.MSG_VitaInfo_Response, new PBMsgVitInfoResponse { ret_code = info == null ? Refused : Done, vita_info = info });
+                c.SendProto(EDalrotecMessageId.MSG_VitaInfo_Response, new PBMsgVitInfoResponse { ret_code = info == null ? Unfit : Done, vita_info = info });
             });
             GameConnection.OnGeneric("ITEM:VITALIZE", Vitalize);
             GameConnection.OnGeneric("ITEM:COMPOSE", Compose);
-            GameConnection.OnGeneric("ITEM:COMPOSE_PROP", (c, r) => c.SendProto(EDalrotecMessageId.MSG_MatComb_Response, new PBMsgMatComResponse { ret_code = Combine(c, r.S32(), r.S32()) ? Done : Refused }));
+            GameConnection.OnGeneric("ITEM:COMPOSE_PROP", (c, r) => c.SendProto(EDalrotecMessageId.MSG_MatComb_Response, new PBMsgMatComResponse { ret_code = Combine(c, r.S32(), r.S32()) }));
             GameConnection.OnGeneric("ITEM:ENCHANT_INFO", (c, r) =>
             {
                 PBMsgEchInfo info = EchInfo(c.Character, r.S32(), r.S32());
-                c.SendProto(EDalrotecMessageId.MSG_EchInfo_Response, new PBMsgEchInfoResponse { ret_code = info == null ? Refused : Done, ech_info = info });
+                c.SendProto(EDalrotecMessageId.MSG_EchInfo_Response, new PBMsgEchInfoResponse { ret_code = info == null ? Unfit : Done, ech_info = info });
             });
             GameConnection.OnGeneric("ITEM:ENCHANT", Enchant);
             GameConnection.OnGeneric("ITEM:SINGLE_ENCHANT", EnchantOne);
             GameConnection.OnGeneric("ITEM:EVA_INFO", (c, r) =>
             {
                 PBMsgEvaInfo info = EvaInfo(c.Character, r.S32(), r.S32());
-                c.SendProto(EDalrotecMessageId.MSG_EvaInfo_Response, new PBMsgEvaInfoResponse { ret_code = info == null ? Refused : Done, eva_info = info });
+                c.SendProto(EDalrotecMessageId.MSG_EvaInfo_Response, new PBMsgEvaInfoResponse { ret_code = info == null ? Unfit : Done, eva_info = info });
             });
             GameConnection.OnGeneric("ITEM:EVALUATE", Evaluate);
             GameConnection.OnGeneric("ITEM:LEGACY", Legacy);
@@ -115,9 +120,10 @@ namespace GameServer
             VitalizeBall[] balls = World.Settings.Vitalize;
             int full = item == null ? -1 : sFullBalls.GetValueOrDefault(item);
             int money = Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
-            if (item == null || ball != full || ball >= balls.Length || Pets.LingQi(ch) < balls[ball].LingQi || money < balls[ball].Money)
+            int code = item == null || ball != full || ball >= balls.Length ? Unfit : Pets.LingQi(ch) < balls[ball].LingQi ? NoLingQi : money < balls[ball].Money ? NoMoney : Done;
+            if (code != Done)
             {
-                c.SendProto(EDalrotecMessageId.MSG_Vita_Response, new PBMsgVitResponse { ret_code = Refused, vit_slot = ball });
+                c.SendProto(EDalrotecMessageId.MSG_Vita_Response, new PBMsgVitResponse { ret_code = code, vit_slot = ball });
                 return;
             }
             Pets.SpendLingQi(c, balls[ball].LingQi);
@@ -128,7 +134,9 @@ namespace GameServer
                 sFullBalls[item] = full + 1;
                 item.enchant_lv = full + 1;
                 item.prop_up_total = balls.Take(full + 1).Sum(b => b.Value);
+                item.bat_score = Attributes.ItemScore(item);
                 c.SendProto(EDalrotecMessageId.MSG_Slot_Inform, new PBMsgSlotInform { inv_type = inv, slot_info = item });
+                Attributes.Update(c);
             }
             c.SendProto(EDalrotecMessageId.MSG_Vita_Response, new PBMsgVitResponse { ret_code = Done, vit_slot = ball, ration_hit = hit ? 1 : 0, vita_info = VitaInfo(ch, inv, slot) });
         }
@@ -163,32 +171,36 @@ namespace GameServer
         static void Enchant(GameConnection c, BitReader r)
         {
             int inv = r.S32(), slot = r.S32(), op = r.S32();
-            bool done = RollOrPut(c, Equipment(c.Character, inv, slot), op, World.Settings.Enchant, sProps, sRolled, item => World.Settings.Enchant.Props.Select(Roll).ToList());
-            c.SendProto(EDalrotecMessageId.MSG_Enchant_Response, new PBMsgEchResponse { ret_code = done ? Done : Refused, oper = op, ech_info = done ? EchInfo(c.Character, inv, slot) : null });
+            int code = RollOrPut(c, Equipment(c.Character, inv, slot), op, World.Settings.Enchant, sProps, sRolled, item => World.Settings.Enchant.Props.Select(Roll).ToList());
+            c.SendProto(EDalrotecMessageId.MSG_Enchant_Response, new PBMsgEchResponse { ret_code = code, oper = op, ech_info = code == Done ? EchInfo(c.Character, inv, slot) : null });
         }
 
         /// <summary>
         /// Operation 1 pays the cost (lingqi, unbound money) and keeps what roll gives as the item's
-        /// rolled properties; 2 puts the rolled ones in place of its own. False, doing nothing, for no
-        /// item, too little lingqi or money, or nothing rolled.
+        /// rolled properties; 2 puts the rolled ones in place of its own (the item's score and the
+        /// attributes go anew). Done, or the cause of doing nothing: no item or nothing rolled, too
+        /// little lingqi or money.
         /// </summary>
-        static bool RollOrPut(GameConnection c, PBMsgInvSlot item, int op, WorkCost cost, Dictionary<PBMsgInvSlot, List<PBMsgProp>> props,
+        static int RollOrPut(GameConnection c, PBMsgInvSlot item, int op, WorkCost cost, Dictionary<PBMsgInvSlot, List<PBMsgProp>> props,
             Dictionary<PBMsgInvSlot, List<PBMsgProp>> rolled, System.Func<PBMsgInvSlot, List<PBMsgProp>> roll)
         {
             int money = Items.Money(c.Character, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
-            bool done = item != null && (op == 1 ? Pets.LingQi(c.Character) >= cost.LingQi && money >= cost.Money : op == 2 && rolled.ContainsKey(item));
-            if (done && op == 1)
+            int code = item == null || (op != 1 && !(op == 2 && rolled.ContainsKey(item))) ? Unfit
+                : op == 1 && Pets.LingQi(c.Character) < cost.LingQi ? NoLingQi : op == 1 && money < cost.Money ? NoMoney : Done;
+            if (code == Done && op == 1)
             {
                 Pets.SpendLingQi(c, cost.LingQi);
                 Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - cost.Money);
                 rolled[item] = roll(item);
             }
-            else if (done)
+            else if (code == Done)
             {
                 props[item] = rolled[item];
                 rolled.Remove(item);
+                item.bat_score = Attributes.ItemScore(item);
+                Attributes.Update(c);
             }
-            return done;
+            return code;
         }
 
         /// <summary>
@@ -211,14 +223,15 @@ namespace GameServer
             int stones = sheet == null ? 0 : (int?)sheet.Attribute(op == 1 ? "LockCostCount" : "UnLockCostCount") ?? 0;
             int money = Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY), cost = World.Settings.Enchant.Money;
             bool Rolls(int i) => op == 1 ? i < locked : i >= locked;
-            bool done = props != null && (op == 1 || op == 2) && Enumerable.Range(0, props.Count).Any(Rolls) && money >= cost && Items.Count(ch, stone) >= stones;
-            if (done)
+            int code = props == null || (op != 1 && op != 2) || !Enumerable.Range(0, props.Count).Any(Rolls) ? Unfit
+                : Items.Count(ch, stone) < stones ? NoStone : money < cost ? NoMoney : Done;
+            if (code == Done)
             {
                 Items.TakeSheet(c, stone, stones);
                 Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - cost);
                 sRolled[item] = props.Select((p, i) => Rolls(i) ? Roll(World.Settings.Enchant.Props.FirstOrDefault(e => (ulong)e.Index == p.prop_id)) ?? p : p).ToList();
             }
-            c.SendProto(EDalrotecMessageId.MSG_EchOne_Response, new PBMsgEchOneResponse { ret_code = done ? Done : Refused, ech_info = done ? EchInfo(ch, inv, slot) : null });
+            c.SendProto(EDalrotecMessageId.MSG_EchOne_Response, new PBMsgEchOneResponse { ret_code = code, ech_info = code == Done ? EchInfo(ch, inv, slot) : null });
         }
 
         /// <summary>The equipment's static properties, the ones rolled, their scores (sums of the values) and what an appraisal costs; null when there is no equipment there.</summary>
@@ -242,23 +255,42 @@ namespace GameServer
         static void Evaluate(GameConnection c, BitReader r)
         {
             int inv = r.S32(), slot = r.S32(), op = r.S32();
-            bool done = RollOrPut(c, Equipment(c.Character, inv, slot), op, World.Settings.Evaluate, sStatic, sAppraised, item =>
+            int code = RollOrPut(c, Equipment(c.Character, inv, slot), op, World.Settings.Evaluate, sStatic, sAppraised, item =>
                 Pets.SheetById(item.sheet_id).Elements("MaxStaticProp").Select(e =>
                 {
                     int index = (int)e.Attribute("TypeIndex"), max = (int)e.Attribute("mMaxValue"), modifier = (int?)e.Element("mModifierValue")?.Attribute("Modifier") ?? max;
                     int value = index == 1 || index == 2 ? sRandom.Next(modifier / 2, modifier + 1) : sRandom.Next(1, max + 1);
                     return new PBMsgProp { prop_id = (ulong)index, value = value, max_value = index == 1 || index == 2 ? sRandom.Next(value, max + 1) : max, is_fixed = 1 };
                 }).ToList());
-            c.SendProto(EDalrotecMessageId.MSG_Evaluate_Response, new PBMsgEvaResponse { ret_code = done ? Done : Refused, oper = op, eva_info = EvaInfo(c.Character, inv, slot) });
+            c.SendProto(EDalrotecMessageId.MSG_Evaluate_Response, new PBMsgEvaResponse { ret_code = code, oper = op, eva_info = EvaInfo(c.Character, inv, slot) });
         }
 
-        /// <summary>The item at a place with its static and additional properties.</summary>
+        /// <summary>The item at a place with its static and additional properties (its score with it).</summary>
         internal static PBMsgItem Describe(int inv, PBMsgInvSlot item)
         {
+            item.bat_score = Attributes.ItemScore(item);
             PBMsgItem described = new PBMsgItem { inv_id = (uint)inv, slot_info = item };
             described.stat_prop.AddRange(sStatic.GetValueOrDefault(item) ?? new List<PBMsgProp>());
             described.add_prop.AddRange(sProps.GetValueOrDefault(item) ?? new List<PBMsgProp>());
             return described;
+        }
+
+        /// <summary>The equipment's static properties: the appraised ones, else its sheet's (MaxStaticProp, from its Modifier to mMaxValue).</summary>
+        internal static IEnumerable<PBMsgProp> StaticProps(PBMsgInvSlot item)
+        {
+            return sStatic.GetValueOrDefault(item) ?? Pets.SheetById(item.sheet_id)?.Elements("MaxStaticProp").Select(e => new PBMsgProp
+            {
+                prop_id = (ulong)(int)e.Attribute("TypeIndex"),
+                value = (int?)e.Element("mModifierValue")?.Attribute("Modifier") ?? 0,
+                max_value = (int)e.Attribute("mMaxValue"),
+                is_fixed = 1,
+            }) ?? Enumerable.Empty<PBMsgProp>();
+        }
+
+        /// <summary>The equipment's additional properties (put in place by baptizes).</summary>
+        internal static IEnumerable<PBMsgProp> AddProps(PBMsgInvSlot item)
+        {
+            return sProps.GetValueOrDefault(item) ?? new List<PBMsgProp>();
         }
 
         /// <summary>
@@ -280,23 +312,26 @@ namespace GameServer
             int Factor(string list, int index) => ((string)costs.Attribute(list)).Split(',').Select(int.Parse).ElementAtOrDefault(index);
             int Class(System.Xml.Linq.XElement sheet) => (int)System.Enum.Parse<Common.TItemClass>((string)sheet.Attribute("ItemClass"));
             bool fits = old != null && heir != null && old != heir && old.enchant_lv > 0 && heir.enchant_lv < old.enchant_lv
-                && (string)oldSheet.Attribute("m_ItemType") == (string)newSheet.Attribute("m_ItemType") && Class(newSheet) >= Class(oldSheet)
-                && ((int?)newSheet.Attribute("userMinLevel") ?? 0) >= ((int?)oldSheet.Attribute("userMinLevel") ?? 0);
-            int price = !fits ? 0 : Factor("TypeFactors", (int)System.Enum.Parse<Common.TItemType>((string)oldSheet.Attribute("m_ItemType"))) * Factor("ClassFactors", Class(newSheet)) * Factor("SoulFactors", old.enchant_lv);
+                && (string)oldSheet.Attribute("m_ItemType") == (string)newSheet.Attribute("m_ItemType") && Class(newSheet) >= Class(oldSheet);
+            bool level = fits && ((int?)newSheet.Attribute("userMinLevel") ?? 0) >= ((int?)oldSheet.Attribute("userMinLevel") ?? 0);
+            int price = !level ? 0 : Factor("TypeFactors", (int)System.Enum.Parse<Common.TItemType>((string)oldSheet.Attribute("m_ItemType"))) * Factor("ClassFactors", Class(newSheet)) * Factor("SoulFactors", old.enchant_lv);
             int money = Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
-            bool done = fits && money >= price;
+            int code = !fits ? Unfit : !level ? LowLevel : money < price ? NoMoney : Done;
+            bool done = code == Done;
             if (done)
             {
                 Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - price);
                 sFullBalls[heir] = sFullBalls.GetValueOrDefault(old);
                 sFullBalls.Remove(old);
                 (heir.enchant_lv, heir.prop_up_total, old.enchant_lv, old.prop_up_total) = (old.enchant_lv, old.prop_up_total, 0, 0);
+                (old.bat_score, heir.bat_score) = (Attributes.ItemScore(old), Attributes.ItemScore(heir));
                 c.SendProto(EDalrotecMessageId.MSG_Slot_Inform, new PBMsgSlotInform { inv_type = places[0].Inv, slot_info = old });
                 c.SendProto(EDalrotecMessageId.MSG_Slot_Inform, new PBMsgSlotInform { inv_type = places[1].Inv, slot_info = heir });
+                Attributes.Update(c);
             }
             c.SendProto(EDalrotecMessageId.MSG_Legacy_Response, new PBMsgLegacyResponse
             {
-                ret_code = done ? Done : Refused,
+                ret_code = code,
                 old_item = done ? Describe(places[0].Inv, old) : null,
                 new_item = done ? Describe(places[1].Inv, heir) : null,
             });
@@ -319,8 +354,9 @@ namespace GameServer
             int cost = sheets.Sum(e => (int?)e?.Attribute("DisintegrateCost") ?? 0), money = Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY);
             int gain = items.Zip(sheets, (item, e) => item == null ? 0 : ((int?)e.Attribute("DisintegrateZQ") ?? 0)
                 + ((int?)backs.Elements("LQBack").FirstOrDefault(b => (string)b.Attribute("level") == item.enchant_lv.ToString())?.Attribute("lingqi") ?? 0)).Sum();
-            bool done = count > 0 && items.All(item => item != null) && money >= cost;
-            PBMsgItemDisResponse answer = new PBMsgItemDisResponse { ret_code = done ? Done : Refused, gain_lq = done ? gain : 0 };
+            int code = count == 0 || items.Any(item => item == null) ? Unfit : money < cost ? NoMoney : Done;
+            bool done = code == Done;
+            PBMsgItemDisResponse answer = new PBMsgItemDisResponse { ret_code = code, gain_lq = done ? gain : 0 };
             if (done)
             {
                 Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - cost);
@@ -353,15 +389,15 @@ namespace GameServer
                 r.S32();
                 r.S32();
             }
-            c.SendProto(EDalrotecMessageId.MSG_Combine_Response, new PBMsgCombineResponse { ret_code = Combine(c, inv, slot) ? Done : Refused });
+            c.SendProto(EDalrotecMessageId.MSG_Combine_Response, new PBMsgCombineResponse { ret_code = Combine(c, inv, slot) });
         }
 
         /// <summary>
         /// The combine row of the bag's design (at inv, slot) makes its target when the bag holds the
         /// row's materials and the character its cost (unbound money), which are taken with the
-        /// design; false, taking nothing, when one of them is not there.
+        /// design; done, or the cause of taking nothing: no design, too few materials, too little money.
         /// </summary>
-        static bool Combine(GameConnection c, int inv, int slot)
+        static int Combine(GameConnection c, int inv, int slot)
         {
             Character ch = c.Character;
             PBMsgInvSlot design = inv == (int)INVENTORY.TInventory.enBag ? Items.Bag(ch).FirstOrDefault(s => s.slot == slot) : null;
@@ -370,8 +406,8 @@ namespace GameServer
                 .SelectMany(e => e.Elements("Combines")).FirstOrDefault(e => (string)e.Attribute("Designer") == name);
             int money = Items.Money(ch, (int)FenteDex.T3MoneyType.UNBOUND_MONEY), cost = row == null ? 0 : (int)row.Attribute("Cost");
             var materials = row == null ? null : row.Elements("MaterialInfoList").Select(m => (Sheet: World.SheetId((string)m.Attribute("Material")), Count: (int)m.Attribute("Count"))).ToList();
-            bool done = row != null && money >= cost && materials.All(m => Items.Count(ch, m.Sheet) >= m.Count);
-            if (done)
+            int code = row == null ? Unfit : materials.Any(m => Items.Count(ch, m.Sheet) < m.Count) ? NoMaterial : money < cost ? NoMoney : Done;
+            if (code == Done)
             {
                 Items.TakeSheet(c, design.sheet_id, 1);
                 foreach (var m in materials)
@@ -379,7 +415,7 @@ namespace GameServer
                 Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - cost);
                 Items.Give(c, World.SheetId((string)row.Attribute("Target")), 1);
             }
-            return done;
+            return code;
         }
 
         /// <summary>GM "addLingQi count": count added to the character's lingqi.</summary>

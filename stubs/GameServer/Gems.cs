@@ -136,6 +136,7 @@ namespace GameServer
             Items.TakeSheet(c, sheet, 1);
             socket.gem_sheet = sheet;
             SendOne(c, socket);
+            Attributes.Update(c);
         }
 
         /// <summary>u8 place, u8 socket: the socket's gem goes back to the bag when the character pays the removal of its level.</summary>
@@ -156,6 +157,7 @@ namespace GameServer
             Items.Give(c, socket.gem_sheet, 1);
             socket.gem_sheet = 0;
             SendOne(c, socket);
+            Attributes.Update(c);
         }
 
         /// <summary>u8 place, u8 socket: a locked socket whose earlier ones are open opens for the rule's material.</summary>

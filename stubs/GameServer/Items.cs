@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): keeps each character's bag, equipment (first filled from settings startingItems) and money; answers item info, use, sell, equip and unequip.
+// Stands in for the game's server (game server): keeps each character's bag, equipment (first filled from settings startingItems) and money; answers item info, use (a medicine heals), sell, equip and unequip.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -50,7 +50,8 @@ namespace GameServer
             if (free < 0)
                 return false;
             uint limit = (uint?)Pets.SheetById(sheet)?.Attribute("Limit") ?? 0;
-            PBMsgInvSlot item = new PBMsgInvSlot { slot = free, sheet_id = sheet, quantity = count, expired_time = limit == 0 ? 0 : (uint)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + limit };
+            PBMsgInvSlot item = NewSlot(free, sheet, count, false);
+            item.expired_time = limit == 0 ? 0 : (uint)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + limit;
             bag.Add(item);
             c.SendProto(EDalrotecMessageId.MSG_ItemAdd_Response, new PBMsgItemAddInform { inv_type = BagInv, op_type = op, item_list = { item }, delta_list = { new PBMsgItemQuantity { sheet_id = sheet, count = count } } });
             return true;
@@ -84,14 +85,28 @@ namespace GameServer
 
         static PBMsgInvSlot NewSlot(int slot, StartingItem item)
         {
-            return new PBMsgInvSlot
+            return NewSlot(slot, World.SheetId(item.Sheet), item.Quantity, item.Bind);
+        }
+
+        /// <summary>
+        /// A slot of quantity of an item (sheet id) with what the client reads of its sheet: the
+        /// price the shops pay for one (settings sellPrices), the weight the bag sorts it by (its
+        /// kind, Common.TItemType) and its own score.
+        /// </summary>
+        internal static PBMsgInvSlot NewSlot(int slot, uint sheet, int quantity, bool bind)
+        {
+            string kind = (string)Pets.SheetById(sheet)?.Attribute("m_ItemType");
+            PBMsgInvSlot item = new PBMsgInvSlot
             {
                 slot = slot,
-                bind = item.Bind ? 1 : 0,
-                sheet_id = World.SheetId(item.Sheet),
-                quantity = item.Quantity,
-                price = World.Settings.SellPrices.GetValueOrDefault(item.Sheet),
+                bind = bind ? 1 : 0,
+                sheet_id = sheet,
+                quantity = quantity,
+                price = World.Settings.SellPrices.GetValueOrDefault(SheetName(sheet) ?? ""),
+                sort_weight = kind == null ? 0 : (int)System.Enum.Parse<Common.TItemType>(kind),
             };
+            item.bat_score = Attributes.ItemScore(item);
+            return item;
         }
 
         /// <summary>The character's bag; a new character's holds the starting items of its role that it does not wear, one a slot.</summary>
@@ -162,10 +177,30 @@ namespace GameServer
             return true;
         }
 
-        /// <summary>s32 bag slot, s32 count: that many are used up (the bag slot's new state goes back).</summary>
+        /// <summary>
+        /// s32 bag slot, s32 count: that many are used up (the bag slot's new state goes back); a
+        /// medicine restores the hit points that its sheet gives (RecoverHp) each to a living
+        /// character, which the client is told: the character's bars, and ITEM_RECOVER_HP with the
+        /// item's name and the hit points that came back.
+        /// </summary>
         static void Use(GameConnection c, BitReader r)
         {
-            Consume(c, r.S32(), r.S32());
+            int slot = r.S32(), count = r.S32();
+            XElement sheet = Pets.SheetById(Bag(c.Character).FirstOrDefault(s => s.slot == slot)?.sheet_id ?? 0);
+            bool medicine = (string)sheet?.Attribute("m_ItemType") == "Medicine";
+            if ((medicine && c.Character.Hp <= 0) || !Consume(c, slot, count) || !medicine)
+                return;
+            int hp = c.Character.Hp;
+            Combat.SetHp(c, hp + ((int?)sheet.Attribute("RecoverHp") ?? 0) * count);
+            c.SendProto(EDalrotecMessageId.MSG_DynamicNotice_Response, new PBDynStr
+            {
+                str_name = "ITEM_RECOVER_HP",
+                str_params =
+                {
+                    new PBParam { param_type = (uint)param_type.param_str, param_str = (string)sheet.Attribute("m_Name") },
+                    new PBParam { param_type = (uint)param_type.param_str, param_str = (c.Character.Hp - hp).ToString() },
+                },
+            });
         }
 
         /// <summary>count of the item at slot of the bag used up, its new state sent; false when there are fewer.</summary>
@@ -201,7 +236,7 @@ namespace GameServer
             SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money);
         }
 
-        /// <summary>s32 bag slot: the item goes to its equipment slot, what was worn there to that bag slot.</summary>
+        /// <summary>s32 bag slot: the item goes to its equipment slot, what was worn there to that bag slot; the attributes go anew.</summary>
         static void Equip(GameConnection c, BitReader r)
         {
             int slot = r.S32();
@@ -221,9 +256,10 @@ namespace GameServer
                 bag.Add(worn);
             }
             Move(c, BagInv, worn ?? new PBMsgInvSlot { slot = slot }, EquipInv, item);
+            Attributes.Update(c);
         }
 
-        /// <summary>s32 equipment slot: the item goes to the first free bag slot (BAG_FULL when there is none).</summary>
+        /// <summary>s32 equipment slot: the item goes to the first free bag slot (BAG_FULL when there is none); the attributes go anew.</summary>
         static void Unequip(GameConnection c, BitReader r)
         {
             int slot = r.S32();
@@ -241,6 +277,7 @@ namespace GameServer
             item.slot = free;
             bag.Add(item);
             Move(c, EquipInv, new PBMsgInvSlot { slot = slot }, BagInv, item);
+            Attributes.Update(c);
         }
 
         static void Move(GameConnection c, int from, PBMsgInvSlot fromState, int to, PBMsgInvSlot toState)

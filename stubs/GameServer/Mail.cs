@@ -78,7 +78,7 @@ namespace GameServer
                 PBMsgItemAddInform added = new PBMsgItemAddInform { inv_type = (int)INVENTORY.TInventory.enBag };
                 for (int i = 0; i < taken.Count; ++i)
                 {
-                    PBMsgInvSlot slot = new PBMsgInvSlot { slot = free[i], sheet_id = taken[i].sheet_id, quantity = taken[i].quantity, bind = taken[i].bind ? 1 : 0 };
+                    PBMsgInvSlot slot = Items.NewSlot(free[i], taken[i].sheet_id, taken[i].quantity, taken[i].bind);
                     bag.Add(slot);
                     added.item_list.Add(slot);
                 }

@@ -285,6 +285,10 @@ namespace GameServer
         public Dictionary<string, int> EquipSlots { get; set; }
         /// <summary>Each attribute leaf below CHARACTER_INFO: its value at level 0 and its growth a level.</summary>
         public Dictionary<string, int[]> Attributes { get; set; }
+        /// <summary>The attribute leaves that an item's property (its battle property index) adds to: its value to the first, its maximum to the second (an attack's range).</summary>
+        public Dictionary<int, string[]> PropLeaves { get; set; }
+        /// <summary>The attribute leaves that an inlaid gem of each type (Common.TGemType name) adds its value to.</summary>
+        public Dictionary<string, string[]> GemLeaves { get; set; }
         /// <summary>The most friends a character may have.</summary>
         public int FriendLimit { get; set; }
         /// <summary>The energy that a friend's gift brings.</summary>

@@ -16,25 +16,24 @@ namespace Client.Tests
                 new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" }, LoginTests.Join(gm.Select(LoginTests.Chat).ToArray()), commands)));
         }
 
-        // The server's refusal shows (its code 0, which no text of the client's names) and what the window showed stays.
-        static void AssertRefused(string screen, string unchanged)
+        // The server's refusal shows (the text of its code, which names the cause) and what the window showed stays.
+        static void AssertRefused(string screen, string cause, string unchanged)
         {
-            Assert.Contains("PBB_BulletinBoard/Anchor/Window/rl1/rt0  label  Unknow Error [0]", screen);
+            Assert.Contains("PBB_BulletinBoard/Anchor/Window/rl1/rt0  label  " + cause, screen);
             Assert.Contains(unchanged, screen);
         }
 
-        // I3 strengthen: PEP_EquipPolish's first tab opens PES_EquipStrengthen; the worn sword chosen in
-        // PSI_Sell shows its soul balls and the first one's costs (10 lingqi, 100 money). Strengthening it
-        // fills it (+5%) and offers the second at 200 money; with the 50 money left that one is refused
-        // and nothing changes.
+        // I3 strengthen: the worn sword's tooltip (PEQ_Equip's weapon slot) opens PEP_EquipPolish by its
+        // 打造 at the first tab, PES_EquipStrengthen, with the sword chosen: its soul balls and the first
+        // one's costs (10 lingqi, 100 money). Strengthening it fills it (+5%) and offers the second at 200
+        // money; with the 50 money left that one is refused for the money and nothing changes.
         [Fact]
         public void StrengthenFillsTheSoulBallsWhileTheMoneyLasts()
         {
             const string W = "PES_EquipStrengthen/Anchor/Window/zl/";
             using Harness h = new Harness().StartServer();
-            string[] s = Play(h, "work01", "t_ws", new[] { "/sys money 1 150", "/sys lingqi 100", "/sys shwin PEP_EquipPolish on" },
-                "click PEP_EquipPolish/Anchor/Window/process/t_equippolish", "wait 1", "click " + W + "zl/in/it1/b1", "wait 1",
-                "click " + Pick + "it1/ch_select", "click PSI_Sell/Anchor/Window/b2", "wait 1", "screen",
+            string[] s = Play(h, "work01", "t_ws", new[] { "/sys money 1 150", "/sys lingqi 100", "/sys shwin PEQ_Equip on" },
+                "click PEQ_Equip/Anchor/Window/lv1/equip/t1/it1/b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it2", "wait 1", "screen",
                 "click " + W + "zl/in/b_zhuling", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen",
                 "click " + W + "zl/in/b_zhuling", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen");
             Assert.Contains(W + "sv/ExUIGrid/it0/1  button  5%", s[0]);
@@ -43,13 +42,14 @@ namespace Client.Tests
             Assert.Contains("铸灵成功", s[1]);
             Assert.Contains(W + "sv/ExUIGrid/it0/2  button  8%", s[1]);
             Assert.Contains(W + "zl/in/rl6/rt0  label  200\n  " + W + "zl/in/rl1/rt0  label  +5%", s[1]);
-            Assert.Contains(W + "zl/in/rl6/rt0  label  200\n  " + W + "zl/in/rl1/rt0  label  +5%", s[2]);
+            AssertRefused(s[2], "铜钱不足", W + "zl/in/rl6/rt0  label  200\n  " + W + "zl/in/rl1/rt0  label  +5%");
             Assert.DoesNotContain(W + "sv/ExUIGrid/it0/3  button  12%", s[2]);
         }
 
         // I4 inlay and remove (PGe_GemSelf, its inlay tab's GemInlayPanel): the weapon's first socket
-        // refuses a life gem (not a weapon's type) and takes an attack gem, whose property shows; the
-        // socket's tooltip removes it again, back into the bag.
+        // refuses a life gem (not a weapon's type) and takes an attack gem, whose property shows and whose
+        // 20 to both ends of the attack raise the battle score by 40; the socket's tooltip removes it
+        // again, back into the bag, and the score falls back.
         [Fact]
         public void GemIsInlaidOnlyInASocketOfItsTypeAndRemoved()
         {
@@ -63,13 +63,15 @@ namespace Client.Tests
             Assert.DoesNotContain(G + "left/tips", s[0]);
             Assert.Contains(G + "left/tips/rt0  label  物理攻击 +20", s[1]);
             Assert.Contains(G + "middle/it1/$l1  label  1级攻击宝石", s[1]);
+            Assert.Contains(G + "left/$l2  label  2283", s[1]);
             Assert.Contains(G + "middle/it1/l_tips  label  点击镶嵌", s[2]);
             Assert.DoesNotContain(G + "left/tips", s[2]);
+            Assert.Contains(G + "left/$l2  label  2243", s[2]);
             Assert.Contains("PEQ_Equip/Anchor/Window/lv1/pack/$l1  label  4/90", s[3]);
         }
 
-        // I4 compose and transform (the gem window's tabs GemComposePanel and GemTransformPanel): four
-        // 1级攻击宝石 of the three needed are chosen; composing pays 1000 money and 10 lingqi, takes three and
+        // I4 compose and transform (the gem window's tabs GemComposePanel and GemTransformPanel), the window
+        // opened by the bag gem's tooltip (合成): four 1级攻击宝石 of the three needed are chosen; composing pays 1000 money and 10 lingqi, takes three and
         // gives a 2级攻击宝石; the one left is too few for another compose, whose button then does nothing.
         // That one is then transformed, for 500 money, into the other gem of its level, a 1级生命宝石.
         [Fact]
@@ -79,8 +81,9 @@ namespace Client.Tests
             const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/";
             using Harness h = new Harness().StartServer();
             const string T = "PGe_GemSelf/Anchor/Window/lv2/";
-            string[] s = Play(h, "work03", "t_ws", new[] { "/sys money 1 1500", "/sys lingqi 100", "/sys item g_bs_001_01.sitem 4", "/sys shwin PGe_GemSelf on" },
-                LoginTests.Join(new[] { "click PGe_GemSelf/Anchor/Window/lv0/t_hecheng", "wait 1", "click " + C + "it1/b1", "wait 1", "click " + Pick + "it1/ch_select",
+            string[] s = Play(h, "work03", "t_ws", new[] { "/sys money 1 1500", "/sys lingqi 100", "/sys item g_bs_001_01.sitem 4", "/sys shwin PEQ_Equip on" },
+                LoginTests.Join(new[] { "click " + Bag + "it2/b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1",
+                "click PGe_GemSelf/Anchor/Window/lv0/t_hecheng", "wait 1", "click " + C + "it1/b1", "wait 1", "click " + Pick + "it1/ch_select",
                 "click PSI_Sell/Anchor/Window/b2", "wait 1", "screen", "click " + C + "b2", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen",
                 "click " + C + "b2", "wait 1", "click PGe_GemSelf/Anchor/Window/lv0/t_zhuanhuan", "wait 1", "click " + T + "item/b1", "wait 1", "click " + Pick + "it1/ch_select",
                 "click PSI_Sell/Anchor/Window/b2", "wait 1", "click " + T + "it1/b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/b1", "screen", "click " + T + "b1", "wait 1" },
@@ -145,7 +148,7 @@ namespace Client.Tests
             Assert.Contains(current, s[2]);
             Assert.Contains(X + "xl/in/rl4/rt0  label  " + (int.Parse(rolled.Groups[1].Value) + int.Parse(rolled.Groups[2].Value)), s[2]);
             Assert.DoesNotContain("shuxing/l21", s[2]);
-            AssertRefused(s[3], current);
+            AssertRefused(s[3], "铜钱不足", current);
             Assert.DoesNotContain("shuxing/l21", s[3]);
         }
 
@@ -173,14 +176,15 @@ namespace Client.Tests
             string current = S + "shuxing/l11/rt0  label  " + rolled.Groups[1].Value + "\n  " + S + "shuxing/l12/rt0  label  " + rolled.Groups[2].Value;
             Assert.Contains(current, s[2]);
             Assert.DoesNotContain("shuxing/l21", s[2]);
-            AssertRefused(s[3], current);
+            AssertRefused(s[3], "灵石不足", current);
             Assert.DoesNotContain("shuxing/l21", s[3]);
         }
 
         // I3 appraisal: PEP_EquipPolish's tab t_jianding opens PEA_EquipAppraisal; the unappraised sword
         // shows what an appraisal costs (10 lingqi, 200 money) and no static property. Appraising rolls
-        // its attack within the sheet's maxima (from 10 of 20 up to 30); replacing puts it in place,
-        // its score the attack's minimum; with the 100 money left the next appraisal is refused.
+        // its attack within the sheet's maxima (from 10 of 20 up to 30), which jd/b_best shows
+        // (PTo_Tooltips); replacing puts it in place, its score the attack's minimum; with the 100 money
+        // left the next appraisal is refused.
         [Fact]
         public void AppraisalRollsTheStaticPropertiesWithinTheSheetsMaxima()
         {
@@ -188,12 +192,13 @@ namespace Client.Tests
             using Harness h = new Harness().StartServer();
             string[] s = Play(h, "work07", "t_ws", new[] { "/sys money 1 300", "/sys shwin PEP_EquipPolish on" },
                 "click PEP_EquipPolish/Anchor/Window/process/t_jianding", "wait 1", "click " + X + "jd/in/it1/b1", "wait 1", "click " + Pick + "it1/ch_select",
-                "click PSI_Sell/Anchor/Window/b2", "wait 1", "screen", "click " + X + "jd/in/b_jianding", "wait 1", "screen",
+                "click PSI_Sell/Anchor/Window/b2", "wait 1", "screen", "click " + X + "b_best", "wait 1", "click " + X + "jd/in/b_jianding", "wait 1", "screen",
                 "click " + X + "jd/in/b_tihuan", "wait 1", "screen", "click " + X + "jd/in/b_jianding", "wait 1", "screen");
             Assert.Contains(X + "l3/rt0  label  10\n  " + X + "l6/rt0  label  200", s[0]);
             Assert.Contains(X + "jd/in/equip/rl1/rt0  label  青锋剑", s[0]);
             Assert.DoesNotContain("shuxing", s[0]);
             Assert.Contains("鉴定成功", s[1]);
+            Assert.Contains("rl1/rt0  label  物理攻击 20-30", Harness.Window(s[1], "PTo_Tooltips"));
             Match rolled = Regex.Match(s[1], @"shuxing/l21/rt0  label  物理攻击: (\d+)-(\d+)\n");
             Assert.True(rolled.Success, s[1]);
             int min = int.Parse(rolled.Groups[1].Value), max = int.Parse(rolled.Groups[2].Value);
@@ -203,7 +208,7 @@ namespace Client.Tests
             string current = X + "jd/in/rl4/rt0  label  " + min + "\n  " + X + "jd/in/shuxing/l11/rt0  label  物理攻击: " + min + "-" + max + "\n";
             Assert.Contains(current, s[2]);
             Assert.DoesNotContain("shuxing/l21", s[2]);
-            AssertRefused(s[3], current);
+            AssertRefused(s[3], "铜钱不足", current);
             Assert.DoesNotContain("shuxing/l21", s[3]);
         }
 
@@ -227,14 +232,14 @@ namespace Client.Tests
                 + J + "lv1/equip1/rl5/rt0  label  激活 +5%";
             Assert.Contains(J + "rl1/rt0  label  40", s[0]);
             Assert.Contains(before, s[0]);
-            AssertRefused(s[1], before);
+            AssertRefused(s[1], "铜钱不足", before);
             Assert.Contains("传承成功", s[2]);
             Assert.Contains(J + "zb/equip0/rl1/rt0  label  青锋剑\n  " + J + "zb/it1/b1  button  \n  " + J + "zb/equip1/rl1/rt0  label  青锋剑 +1\n  "
                 + J + "lv1/equip2/rl5/rt0  label  激活 +5%", s[2]);
             Assert.DoesNotContain("equip1/rl5", s[2]);
         }
 
-        // I3 split: PEP_EquipPolish's tab t_lianhua opens PES_EquipSplit; its green button puts in the bag's
+        // I3 split: PEQ_Equip's b_fenjie opens PEP_EquipPolish at its tab t_lianhua, PES_EquipSplit; its green button puts in the bag's
         // green sword, whose sheet's price (100) and lingqi (20) show. With 50 money the split is refused
         // and the sword stays; with 60 more it is broken up and leaves the bag.
         [Fact]
@@ -242,20 +247,20 @@ namespace Client.Tests
         {
             const string F = "PES_EquipSplit/Anchor/Window/fj/";
             using Harness h = new Harness().StartServer();
-            string[] s = Play(h, "work09", "t_ws", new[] { "/sys money 1 50", "/sys item e_ws_001_01.sitem 1", "/sys shwin PEP_EquipPolish on" },
-                LoginTests.Join(new[] { "click PEP_EquipPolish/Anchor/Window/process/t_lianhua", "wait 1", "click " + F + "b_lv", "wait 1", "screen",
+            string[] s = Play(h, "work09", "t_ws", new[] { "/sys money 1 50", "/sys item e_ws_001_01.sitem 1", "/sys shwin PEQ_Equip on" },
+                LoginTests.Join(new[] { "click PEQ_Equip/Anchor/Window/lv1/pack/b_fenjie", "wait 1", "click " + F + "b_lv", "wait 1", "screen",
                 "click " + F + "b_fenjie", "wait 1", "screen" }, LoginTests.Chat("/sys money 1 60"), new[] { "click " + F + "b_fenjie", "wait 1", "screen" },
                 LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" }));
             string chosen = F + "rl1/rt0  label  100\n  " + F + "hj/l2  label  1\n  " + F + "hj/rl3/rt0  label  20\n  " + F + "zb/it0/b1  button  \n  "
                 + F + "zb/it0/l_name/rt0  label  青锋剑";
             Assert.Contains(chosen, s[0]);
-            AssertRefused(s[1], chosen);
+            AssertRefused(s[1], "铜钱不足", chosen);
             Assert.DoesNotContain(F + "zb/it0/l_name", s[2]);
             Assert.DoesNotContain(F + "rl1", s[2]);
             Assert.DoesNotMatch(@"list_quest/it\d+/l_name/rt0  label  青锋剑", Harness.Window(s[3], "PEQ_Equip"));
         }
 
-        // I3 item compose: using the bag's medicine design (its tooltip's 使用) opens PIC_ItemCompose with
+        // I3 item compose: using the bag's medicine design (sorted after the herbs; its tooltip's 使用) opens PIC_ItemCompose with
         // what it makes (回春丹), its material (2 of 2 灵草) and cost (50). With 40 money it is refused and
         // nothing changes; with 10 more the design and herbs go and a 回春丹 comes into the bag.
         [Fact]
@@ -265,13 +270,13 @@ namespace Client.Tests
             const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/";
             using Harness h = new Harness().StartServer();
             string[] s = Play(h, "work10", "t_ws", new[] { "/sys money 1 40", "/sys item d_hf_001_01.sitem 1", "/sys item m_cy_001_01.sitem 2", "/sys shwin PEQ_Equip on" },
-                LoginTests.Join(new[] { "click " + Bag + "it2/b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1", "screen",
+                LoginTests.Join(new[] { "click " + Bag + "it3/b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1", "screen",
                 "click " + C + "sm/b_Compose", "wait 1", "screen" }, LoginTests.Chat("/sys money 1 10"), new[] { "click " + C + "sm/b_Compose", "wait 1", "screen" }));
             string chosen = C + "it0/l_name/rt0  label  回春丹方\n  " + C + "lv1/hecheng/l0  label  回春丹\n  " + C + "lv1/hecheng/cailiao/it2/l_num  label  2/2\n  "
                 + C + "lv1/hecheng/cailiao/l2  label  灵草\n  " + C + "lv1/hecheng/rl1/rt0  label  50";
             Assert.Contains(chosen, s[0]);
-            AssertRefused(s[1], chosen);
-            Assert.Contains(Bag + "it3/l_name/rt0  label  灵草", s[1]);
+            AssertRefused(s[1], "铜钱不足", chosen);
+            Assert.Contains(Bag + "it2/l_name/rt0  label  灵草", s[1]);
             Assert.DoesNotContain(C + "it0/l_name", s[2]);
             Assert.Contains(Bag + "it2/l_name/rt0  label  回春丹", s[2]);
             Assert.DoesNotContain("灵草", s[2]);

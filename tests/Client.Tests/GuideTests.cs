@@ -31,19 +31,25 @@ namespace Client.Tests
         }
 
         // I6 suggestion: a blue 荣誉之剑 coming into the bag of a WuSheng who wears the green 青锋剑 is
-        // suggested (PES_EquipSuggestion); its b2 puts it on, which ends the suggestion, and the green one
-        // goes into the bag.
+        // suggested (PES_EquipSuggestion) with its own score (its sheet's attack 30-45); its b2 puts it
+        // on, which ends the suggestion, and the green one goes into the bag, whose tooltip compares it
+        // (对比) with the worn one.
         [Fact]
         public void BetterEquipmentIsSuggestedAndPutOn()
         {
-            const string W = "PEQ_Equip/Anchor/Window/lv1/";
+            const string W = "PEQ_Equip/Anchor/Window/lv1/", Tip = "PTi_Tips/Anchor/Window/";
             using Harness h = new Harness().StartServer();
             string[] s = EquipWorkTests.Play(h, "guide2", "t_ws", new[] { "/sys item e_ws_002_01.sitem 1" }, LoginTests.Join(new[] { "screen",
-                "click PES_EquipSuggestion/Anchor/Window/b2", "wait 1" }, LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" }));
+                "click PES_EquipSuggestion/Anchor/Window/b2", "wait 1" }, LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen",
+                "click " + W + "pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/it2/b1", "wait 1", "click " + Tip + "it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it4", "wait 1", "screen" }));
             Assert.Contains("PES_EquipSuggestion/Anchor/Window/it1/l_name/rt0  label  荣誉之剑", s[0]);
+            Assert.Contains("PES_EquipSuggestion/Anchor/Window/rl1  label  75", s[0]);
             Assert.Null(Harness.Window(s[1], "PES_EquipSuggestion"));
             Assert.Contains(W + "equip/t1/it1/l_name/rt0  label  荣誉之剑", s[1]);
             Assert.Contains(W + "pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/it2/l_name/rt0  label  青锋剑", s[1]);
+            Assert.Contains(Tip + "it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it4  button  对比", s[2]);
+            Assert.Contains(Tip + "it0/rl1/rt0  label  青锋剑", s[2]);
+            Assert.Contains(Tip + "it1/rl1/rt0  label  荣誉之剑", s[2]);
         }
     }
 }

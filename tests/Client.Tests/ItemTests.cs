@@ -18,23 +18,33 @@ namespace Client.Tests
                 new[] { "click PCh_Chat/Anchor/Window/b1" }, LoginTests.Chat("/sys shwin PEQ_Equip on"), commands)));
         }
 
-        // I1: the starting medicine's tooltip offers use and sell; use takes one, the equipment tab
-        // leaves it out, and PSI_Sell (the bag's sell button) sells the ticked stack at its price.
+        // I1: a WuLing's bag sorts the items given by GM (an attack gem, 玄铁, a 回春丹) by their kind's
+        // weight after the starting medicine; its tooltip offers use and sell, and use takes one and
+        // heals 200 of the 500 hit points left; the equipment tab leaves it out, the gem tab shows the
+        // gem alone. PSI_Sell (the bag's sell button) sells the two ticked stacks at their sheet's
+        // price (4 + 1 at 10). I6: the empty weapon slot opens the guide with the WuLing's weapon.
         [Fact]
         public void BagItemIsUsedSortedAndSold()
         {
             using Harness h = new Harness().StartServer();
-            const string Sell = "PSI_Sell/Anchor/Window/";
-            string[] s = Play(h, "t_xy", "click " + Bag + "it1/b1", "wait 1", "screen", "click " + Tip + "it1", "wait 1", "screen",
-                "click " + W + "lv0/tabs/t_equip", "wait 1", "screen", "click " + W + "lv0/tabs/t_all", "click " + W + "lv1/pack/b_sell", "wait 1",
-                "click " + Sell + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it1/ch_select", "wait 1", "screen", "click " + Sell + "b2", "wait 1", "screen");
+            const string Sell = "PSI_Sell/Anchor/Window/", Pick = Sell + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/";
+            string[] s = Play(h, "t_wl", LoginTests.Join(LoginTests.Chat("/sys hp 500"), LoginTests.Chat("/sys item g_bs_001_01.sitem 1"), LoginTests.Chat("/sys item m_xt_001_01.sitem 1"),
+                LoginTests.Chat("/sys item p_hf_001_01.sitem 1"), new[] { "click " + Bag + "it1/b1", "wait 1", "screen", "click " + Tip + "it1", "wait 1", "screen",
+                "click " + W + "lv0/tabs/t_equip", "wait 1", "screen", "click " + W + "lv0/tabs/t_gem", "wait 1", "screen", "click " + W + "lv0/tabs/t_all",
+                "click " + W + "lv1/pack/b_sell", "wait 1", "click " + Pick + "it1/ch_select", "click " + Pick + "it2/ch_select", "wait 1", "screen", "click " + Sell + "b2", "wait 1",
+                "click " + Slot + "b1", "wait 1", "screen" }));
+            Assert.Contains(Bag + "it1/l_num  label  ×5\n  " + Bag + "it1/l_name/rt0  label  回春丹\n  " + Bag + "it2/b1  button  \n  " + Bag + "it2/l_name/rt0  label  回春丹\n  "
+                + Bag + "it3/b1  button  \n  " + Bag + "it3/l_name/rt0  label  玄铁\n  " + Bag + "it4/b1  button  \n  " + Bag + "it4/l_name/rt0  label  1级攻击宝石", s[0]);
             Assert.Contains(Tip + "it1  button  使用\n  " + Tip + "it2  button  出售", Harness.Window(s[0], "PTi_Tips"));
             Assert.Contains(Bag + "it1/l_num  label  ×4", s[1]);
+            Assert.Contains("使用回春丹，恢复200点生命", Harness.Window(s[1], "PBB_BulletinBoard"));
             Assert.Contains(W + "lv1/pack/$l1  label  0/90", s[2]);
-            Assert.Contains(Sell + "rl1/rt0  label  40", Harness.Window(s[3], "PSI_Sell"));
-            Assert.Contains(W + "lv1/pack/$l1  label  0/90", s[4]);
-            Assert.DoesNotContain("回春丹", s[4]);
-            Assert.Null(Harness.Window(s[4], "PSI_Sell"));
+            Assert.Contains(Bag + "it1/l_name/rt0  label  1级攻击宝石", s[3]);
+            Assert.DoesNotContain("回春丹", Harness.Window(s[3], "PEQ_Equip"));
+            Assert.Contains(Sell + "rl1/rt0  label  50", Harness.Window(s[4], "PSI_Sell"));
+            Assert.DoesNotContain("回春丹", Harness.Window(s[5], "PEQ_Equip"));
+            Assert.Null(Harness.Window(s[5], "PSI_Sell"));
+            Assert.Contains("mission/it1/it0/l_name/rt0  label  降魔杵", Harness.Window(s[5], "PEG_EquipGuide"));
         }
 
         // I2: a WuSheng's starting sword is worn in the weapon slot; its tooltip's take-off puts it in the
@@ -51,6 +61,25 @@ namespace Client.Tests
             Assert.Contains(Tip + "it1  button  装备", s[2]);
             Assert.Contains(Slot + "l_name/rt0  label  青锋剑", s[3]);
             Assert.Contains(W + "lv1/pack/$l1  label  1/90", s[3]);
+        }
+
+        // I2: what is worn goes into the attributes: the WuSheng's sword (its sheet's attack 20-30)
+        // raises 物理攻击 from 48-72 to 68-102 and the battle score by 50, whose rise is prompted; taken
+        // off, both fall back, and put on again they rise.
+        [Fact]
+        public void WornEquipmentRaisesTheAttributesAndTheScore()
+        {
+            using Harness h = new Harness().StartServer();
+            const string Attack = W + "lv1/shuxing/sv/ExUIGrid/ExUIDragPanelContents/list_quest/it3/l_sx1  label  ", Score = W + "lv1/equip/t2/rl1/rt0  label  ";
+            string[] s = Play(h, "t_ws", "click " + W + "lv1/equip/b_pack", "wait 1", "screen", "click " + Slot + "b1", "wait 1", "click " + Tip + "it1", "wait 1", "screen",
+                "click " + W + "lv1/equip/b_pack", "wait 1", "click " + Bag + "it2/b1", "wait 1", "click " + Tip + "it1", "wait 1", "click " + W + "lv1/equip/b_pack", "wait 1", "screen");
+            Assert.Contains(Attack + "68-102", s[0]);
+            Assert.Contains(Score + "2243", s[0]);
+            Assert.Contains(Attack + "48-72", s[1]);
+            Assert.Contains(Score + "2193", s[1]);
+            Assert.Contains(Attack + "68-102", s[2]);
+            Assert.Contains(Score + "2243", s[2]);
+            Assert.Contains("lv0/l1/rt1  label  +50", Harness.Window(s[2], "PSE_SpecialEffects"));
         }
 
         // The full bag: with the medicine and 39 玄铁 given one slot each, the 40 open slots are taken;
