@@ -182,8 +182,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The character in the world takes another role and sex (its race is the role's); the
-        /// same role and sex, or an unknown one, is refused.
+        /// The character in the world takes another role and sex (its race is the role's) for one
+        /// change-job card (the client config's ChangeJobItemSheetID) from the bag; the same role and
+        /// sex, an unknown one, or no card is refused.
         /// </summary>
         static void ChangeJob(GameConnection c, MemoryStream pb)
         {
@@ -191,13 +192,19 @@ namespace GameServer
             Character ch = c.Character;
             bool ok = ch != null && request.role > (int)ERole.unknown && request.role < (int)ERole.NB_ROLES
                 && request.gender >= 0 && request.gender < (int)ESex.nbSex && request.role - 1 < World.Settings.RaceSheets.Length
-                && (request.role != ch.Role || request.gender != ch.Sex);
+                && (request.role != ch.Role || request.gender != ch.Sex) && Items.TakeSheet(c, World.SheetId(ChangeJobCard()), 1);
             if (ok)
             {
                 ch.VPB = (ch.VPB & ~0xFFUL) | (byte)request.role;
                 ch.VPC = (ch.VPC & ~0xFFFFUL) | ((ulong)request.gender << 8) | (byte)(request.role - 1);
             }
             c.SendProto(EDalrotecMessageId.MSG_ChangeJob_Response, new PBChangeJobResponse { result = ok });
+        }
+
+        static string ChangeJobCard()
+        {
+            string config = File.ReadAllText(Path.Combine(World.DataDir, "config.ab", "data", "common_logic.json"));
+            return System.Text.Json.JsonDocument.Parse(config).RootElement.GetProperty("ChangeJobItemSheetID").GetString();
         }
 
         static PBCharPosition Position(Character ch)
