@@ -7,9 +7,16 @@ using FenteDex;
 /// </summary>
 public class PickManager
 {
+    private bool mPressed;
+
+    /// <summary>
+    /// Runs every other frame, so a touch counts when it is found lifted since the last run.
+    /// </summary>
     public void OnUpdate()
     {
-        if (!Input.GetMouseButtonUp(0) || UICamera.hoveredObject != null || Camera.main == null)
+        bool released = mPressed && !Input.GetMouseButton(0);
+        mPressed = Input.GetMouseButton(0);
+        if (!released || UICamera.hoveredObject != null || Camera.main == null)
         {
             return;
         }

@@ -110,7 +110,10 @@ namespace FenteDex
             {
                 return;
             }
-            mInstance = new EntityInstance(new GameObject(mSheet == null ? "entity" : mSheet.sheetID.Name));
+            // The model stands as its collider alone, which a touch on the scene picks.
+            GameObject obj = new GameObject(mSheet == null ? "entity" : mSheet.sheetID.Name);
+            obj.AddComponent<CharacterController>();
+            mInstance = new EntityInstance(obj);
             mInstance.Pos = mPosition;
             mInstance.InstanceObject.transform.rotation = mWantRotation;
             mStatus = TEntityStatus.Ready;

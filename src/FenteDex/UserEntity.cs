@@ -492,11 +492,11 @@ namespace FenteDex
 
         #region fight
         /// <summary>
-        /// Casts the skill of that phrase slot (the default attack when none) on the selection; a
+        /// Casts the skill of that phrase slot (the common attack, slot 1, when none) on the selection; a
         /// selection that cannot be attacked gives way to the nearest monster. Without a target,
         /// or while the skill cools down, nothing is cast; a cast starts the skill's cooldown.
         /// </summary>
-        public void AttackImpl(int phraseSlot = 0, int level = 0, bool xpSkill = false)
+        public void AttackImpl(int phraseSlot = 1, int level = 0, bool xpSkill = false)
         {
             UserController controller = Singleton<UserController>.GetInstance();
             CharacterEntity target = Singleton<EntityManager>.GetInstance().GetEntity(Selection) as CharacterEntity;

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Application, RuntimePlatform and NetworkReachability: paths from
-// EngineLoop, the log callback, and level loads (scenes have no content: a load destroys the roots
-// not kept by DontDestroyOnLoad at the end of the frame, then OnLevelWasLoaded runs).
+// EngineLoop, the log callback, and level loads (a scene is a flat ground, its art is not there: a
+// load destroys the roots not kept by DontDestroyOnLoad at the end of the frame, lays the ground,
+// then OnLevelWasLoaded runs).
 namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }

@@ -227,6 +227,10 @@ namespace UnityEngine
             s_PendingLevel = null;
             foreach (GameObject go in RootObjects())
                 if (!go.m_KeepOnLoad) DestroyNow(go);
+            // The scene's ground: a box whose top is the plane y = 0, for the rays that pick a point on it.
+            BoxCollider ground = new GameObject("Ground").AddComponent<BoxCollider>();
+            ground.center = new Vector3(0f, -0.5f, 0f);
+            ground.size = new Vector3(10000f, 1f, 10000f);
             if (!s_Levels.Contains(name)) s_Levels.Add(name);
             Application.loadedLevelName = name;
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())

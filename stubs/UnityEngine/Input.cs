@@ -21,6 +21,7 @@ namespace UnityEngine
         }
 
         public static bool GetKey(KeyCode key) { return sKeyHeld.Contains(key); }
+        public static bool GetMouseButton(int button) { return sButtonHeld.Contains(button); }
         public static bool GetMouseButtonDown(int button) { return At(sButtonDown, button); }
         public static bool GetMouseButtonUp(int button) { return At(sButtonUp, button); }
 

@@ -68,6 +68,27 @@ namespace Client.Tests
             Assert.Equal(0, ch.S32());
         }
 
+        // W1 by touch: the camera looks at the user (at the origin) from behind and above. A touch on
+        // the 山妖 (3 m to the right) selects it and the common attack hits it: its damage floats and
+        // the hits in a row count it. A touch on the ground 3 m nearer the camera walks the user
+        // there; the server has the new position at the next login.
+        [Fact]
+        public void TouchSelectsAMonsterAndWalksOnTheGround()
+        {
+            using Harness h = new Harness().StartServer();
+            string s = h.Play(Join(EnterWorld("wld008", "点地"), new[] { "touch 760 360", "wait 0.2", "screen", "touch 640 270", "wait 3" }));
+            Assert.Contains("PHN_HeadName/Anchor_TL/Window/  label  48", s);
+            Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  1", s);
+            GS.BitReader ch = UserChars(h, "wld008");
+            Assert.Equal((byte)1, ch.U8());
+            ch.U32();
+            ch.Unicode();
+            ch.Bytes(4 + 4 + 4 + 8 * 3 + 4 + 4 + 1);
+            ch.Bits(3);
+            Assert.Equal(0, ch.S32());
+            Assert.InRange(ch.S32(), -3100, -2900);
+        }
+
         const string Attack = "click PSB_SkillBar/Anchor/Window/dungeon/it0/b1";
 
         // W2: the skill bar's common attack (its button opened by GM openfunc, as the new-function
