@@ -136,11 +136,22 @@ public class UISkillItem : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Shows the item selected: its effect, and its tab pressed (the others of the list released)
+    /// without choosing it again.
+    /// </summary>
     public void PlayEffect()
     {
         if (mEffect != null)
         {
             mEffect.SetActive(true);
+        }
+        ExUITab tab = GetComponent<ExUITab>();
+        if (tab != null && !tab.pressed)
+        {
+            tab.OnClickHandler = null;
+            tab.pressed = true;
+            tab.OnClickHandler = OnClicked;
         }
     }
 

@@ -117,6 +117,7 @@ namespace GameServer
             Attributes.Update(c);
             Quests.Update(c);
             Missions.Update(c);
+            Phrases.Update(c);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): keeps each character's phrase book (its skills' levels) and skill bar (SHORTCUT), sends them at enter-world (a new bar holds the common attack), raises a skill on PHRASE:LEARN and sets the bar on SHORTCUT:OPT.
+// Stands in for the game's server (game server): keeps each character's phrase book (its skills' levels) and skill bar (SHORTCUT), sends them at enter-world (a new bar holds the common attack), teaches a skill not learnt yet when the character reaches its level, raises a skill on PHRASE:LEARN and sets the bar on SHORTCUT:OPT.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +11,7 @@ namespace GameServer
     /// <summary>
     /// A role's skills (settings roleSkills, by slot) start at their lowest level in brick2phrase.txt;
     /// a skill's level goes up when the character has the next level's LevelLimit, ReqZhenQi and ReqMoney (unbound).
+    /// A skill at level 0 is known but not learnt: it is taught (level 1) once the character has the LevelLimit of its level 0.
     /// </summary>
     public static class Phrases
     {
@@ -73,10 +74,34 @@ namespace GameServer
             });
         }
 
+        /// <summary>The slots of the skills that the character is taught now.</summary>
+        static List<int> Teach(Character ch)
+        {
+            int[] skills = Skills(ch), levels = Levels(ch);
+            List<int> taught = new List<int>();
+            for (int slot = 0; slot < skills.Length; ++slot)
+            {
+                if (levels[slot] == 0 && ch.Level >= sBricks[(skills[slot], 0)].LevelLimit && sBricks.ContainsKey((skills[slot], 1)))
+                {
+                    levels[slot] = 1;
+                    taught.Add(slot);
+                }
+            }
+            return taught;
+        }
+
+        /// <summary>The character's level changed: the skills that it is taught now go to the client.</summary>
+        public static void Update(GameConnection c)
+        {
+            foreach (int slot in Teach(c.Character))
+                SendPhrase(c, slot, Skills(c.Character)[slot], 1);
+        }
+
         static void SendBook(GameConnection c)
         {
             if (c.Character == null)
                 return;
+            Teach(c.Character);
             int[] skills = Skills(c.Character), levels = Levels(c.Character);
             for (int slot = 0; slot < skills.Length; ++slot)
             {

@@ -19,7 +19,8 @@ namespace Client.Tests
 
         // W5: selling the medicines pays the 50 money, the starting zhenqi the 50 that 回春术's next
         // level asks, and the server raises it. The skill put on the bar goes to the server when the
-        // window closes, and is on the bar when it opens again.
+        // window closes, and is on the bar when it opens again; the window opens again on 普通攻击,
+        // highlighted, and a click on 回春术 chooses it.
         [Fact]
         public void SkillIsRaisedAndPutOnTheSkillBar()
         {
@@ -28,7 +29,7 @@ namespace Client.Tests
                 Chat("/sys shwin PEQ_Equip on"), new[] { "click PEQ_Equip/Anchor/Window/lv1/pack/b_sell", "wait 1", "click " + Sell + "it1/ch_select", "click PSI_Sell/Anchor/Window/b2", "wait 1" },
                 Chat("/sys shwin PSi_Skill on"), new[] { "click " + K + "lv1/zhudong/it2", "wait 1", "screen", "click " + K + "lv2/lv2/b1", "wait 1",
                     "click " + K + "lv1/zd/it5/b1", "click " + K + "lv0/back1/b1", "wait 1" },
-                Chat("/sys shwin PSi_Skill on"), new[] { "screen" })));
+                Chat("/sys shwin PSi_Skill on"), new[] { "screen", "click " + K + "lv1/zhudong/it2", "wait 0.5", "screen" })));
             string before = Harness.Window(s[0], "PSi_Skill"), after = Harness.Window(s[1], "PSi_Skill");
             Assert.Contains("lv1/t1/l1  label  1", before);
             Assert.Contains("lv2/lv2/rl1/rt0  label  50", before);
@@ -36,6 +37,32 @@ namespace Client.Tests
             Assert.Contains("lv1/zhudong/it2/lv  label  2", after);
             Assert.Contains("lv1/zd/it5/ss3  sprite  xy_skill_02", after);
             Assert.DoesNotContain("lv1/zd/it6/ss3", after);
+            Assert.Contains("lv1/zhudong/it1  sprite  tab_p", after);
+            Assert.Contains("lv1/zhudong/it2  sprite  tab_n", after);
+            Assert.Contains("lv2/l1/rt0  label  【普通攻击】", after);
+            Assert.Contains("lv2/l1/rt0  label  【回春术】", Harness.Window(s[2], "PSi_Skill"));
+        }
+
+        // W5 learning: a new character is taught 强身诀 (passive tab), whose sheet asks level 1;
+        // 绝技·破天 (the xp skill's tab) shows what it asks, level 10, until the character has it.
+        [Fact]
+        public void SkillsAreTaughtAtTheLevelTheyAsk()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(EnterWorld("wld009", "学艺"), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" },
+                Chat("/sys shwin PSi_Skill on"), new[] { "click " + K + "lv1/t2", "wait 0.5", "screen", "click " + K + "lv1/t3", "wait 0.5", "screen",
+                    "click " + K + "lv0/back1/b1", "wait 0.3" },
+                Chat("/sys level 10"), Chat("/sys shwin PSi_Skill on"), new[] { "click " + K + "lv1/t3", "wait 0.5", "screen" })));
+            string passive = Harness.Window(s[0], "PSi_Skill"), xp = Harness.Window(s[1], "PSi_Skill"), taught = Harness.Window(s[2], "PSi_Skill");
+            Assert.Contains("lv1/beidong/it1/name  label  强身诀", passive);
+            Assert.Contains("lv1/beidong/it1/lv  label  1", passive);
+            Assert.Contains("lv2/l2  label  已满级", passive);
+            Assert.Contains("lv1/qita/it1/name  label  绝技·破天", xp);
+            Assert.DoesNotContain("lv1/qita/it1/lv", xp);
+            Assert.Contains("lv2/l2  label  未学习", xp);
+            Assert.Contains("lv2/lv2/l2  label  10级", xp);
+            Assert.Contains("lv1/qita/it1/lv  label  1", taught);
+            Assert.Contains("lv2/l2  label  已满级", taught);
         }
 
         // W5 refused: with no money nothing can be raised (the tab counts none) and the raise button
