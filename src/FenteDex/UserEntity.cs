@@ -44,6 +44,7 @@ namespace FenteDex
         public int mPvPScore;
 
         private AnimitionChanged mAnimitionChanged;
+        private Score.ScoresChanged mScoresChanged;
         private Dictionary<string, int> mLeaves = new Dictionary<string, int>();
         private LeafObserver mObserver = new LeafObserver();
         private bool mMoving;
@@ -122,6 +123,17 @@ namespace FenteDex
             Singleton<CharacteristicsManager>.GetInstance().RegisterCallback(c => PostEvent(GameEventID.GECharacteristicChanged, null));
             Singleton<BattlePropertyManager>.GetInstance().RegisterCallback(p => PostEvent(GameEventID.GEBattlePropertyChanged, null));
             Singleton<SpecialPropertyManager>.GetInstance().RegisterCallback(() => PostEvent(GameEventID.GESpecialPropertistChanged, null));
+            // a score keeps one listener: the user's, which raises the event and tells the handlers registered here
+            ScoresManager.GetInstance().RegisterCallback(OnScoresChanged);
+        }
+
+        private void OnScoresChanged(ScoresInfo info)
+        {
+            PostEvent(GameEventID.GEScoresChanged, null);
+            if (mScoresChanged != null)
+            {
+                mScoresChanged(info);
+            }
         }
 
         private long GetValue(string name)
@@ -230,19 +242,13 @@ namespace FenteDex
 
         public void RegisterUserScoresChanged(Score.ScoresChanged handler)
         {
-            ScoresManager.GetInstance().RegisterCallback(handler);
+            mScoresChanged -= handler;
+            mScoresChanged += handler;
         }
 
         public void UnRegisterUserScoresChanged(Score.ScoresChanged handler)
         {
-            for (int i = 0; i < (int)ScoresType.NB_SocresType; ++i)
-            {
-                Score score = ScoresManager.GetInstance().GetScore((ScoresType)i);
-                if (score != null && score.OnScoresChanged == handler)
-                {
-                    score.OnScoresChanged = null;
-                }
-            }
+            mScoresChanged -= handler;
         }
         #endregion
 

@@ -9,8 +9,9 @@ namespace Client.Tests
         const string Rows = "lv1/shuxing/sv/ExUIGrid/ExUIDragPanelContents/list_quest/";
         const string F = "PFR_Frinends/Anchor/Window/examin/";
 
-        // The attribute side shows the server's leaves of level 1 (生命 and 法力 among them); a GM level 5 raises them, the
-        // battle score and its prompt (none for the first score at entry); PEm shows level 5's elements.
+        // The attribute side shows the server's leaves of level 1 (生命 and 法力 among them); a GM level 5 raises them (生命 and
+        // 法力 too, while the window is open), the battle score and its prompt (none for the first score at entry); PEm shows
+        // level 5's elements.
         [Fact]
         public void AttributesFollowTheLevelAndARiseIsPrompted()
         {
@@ -29,6 +30,8 @@ namespace Client.Tests
             Assert.Contains(W + "lv1/equip/t2/rl1/rt0  label  3097", s[1]);
             Assert.Contains(W + "lv1/shuxing/at1/l3  label  20", s[1]);
             Assert.Contains(W + Rows + "it9/l_sx1  label  13", s[1]);
+            Assert.Contains(W + Rows + "it1/l_sx1  label  1400", s[1]);
+            Assert.Contains(W + Rows + "it2/l_sx1  label  700", s[1]);
             Assert.Contains("lv0/l1/rt1  label  +904", Harness.Window(s[1], "PSE_SpecialEffects"));
             Assert.Contains("lv1/at3/l2  label  10", Harness.Window(s[2], "PEm_Element"));
         }
