@@ -65,9 +65,12 @@ namespace GameServer
             PBMsgCharProperty prop = new PBMsgCharProperty();
             prop.character_attribute.AddRange(Values(ch, "CHARACTERISTICS{0}:VALUE", 5));
             prop.character_scores.AddRange(Values(ch, "SCORES{0}:OriginMax", 3));
-            prop.character_battle_pro.AddRange(Values(ch, "BATTLEPROPERTY{0}:VALUE", 15));
-            prop.character_special_froce.AddRange(Values(ch, "SPECIALPROPERTY:FORCE{0}:VALUE", 16));
-            prop.character_special_fend.AddRange(Values(ch, "SPECIALPROPERTY:FENDFORCE{0}:VALUE", 18));
+            // in the order that the client reads: the attacks' maxima (physical, magic), their minima, then the others;
+            // the elements from the first (8), the resistances ending with the physical and the magic one
+            int[] battle = Values(ch, "BATTLEPROPERTY{0}:VALUE", 15).ToArray();
+            prop.character_battle_pro.AddRange(new[] { battle[1], battle[3], battle[0], battle[2] }.Concat(battle.Skip(4)));
+            prop.character_special_froce.AddRange(Values(ch, "SPECIALPROPERTY:FORCE{0}:VALUE", 16).Skip(8));
+            prop.character_special_fend.AddRange(Values(ch, "SPECIALPROPERTY:FENDFORCE{0}:VALUE", 18).Skip(8));
             PBMsgCharInfoResponse answer = new PBMsgCharInfoResponse
             {
                 char_info = new PBMsgCharInfo

@@ -37,7 +37,8 @@ namespace Client.Tests
         }
 
         // Another character found by id (the friend window's search) is looked at from the player
-        // menu with its level-5 attributes from the server; looking at oneself is refused.
+        // menu with its level-5 attributes from the server, as its own window shows them (attacks,
+        // elements); looking at oneself is refused.
         [Fact]
         public void AnotherCharacterIsLookedAtButNotOneself()
         {
@@ -55,6 +56,10 @@ namespace Client.Tests
             Assert.Contains("lv1/equip/t2/rl1/rt0  label  3097", other);
             Assert.Contains("lv1/shuxing/at1/l15  label  5", other);
             Assert.Contains("lv1/shuxing/at1/l3  label  20", other);
+            Assert.Contains(Rows + "it3/l_sx1  label  80-120", other);
+            Assert.Contains(Rows + "it4/l_sx1  label  40-60", other);
+            Assert.Contains(Rows + "it9/l_sx1  label  13", other);
+            Assert.Contains(Rows + "it9/l_sx2  label  28", other);
         }
     }
 }
