@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the NPCs of each scene (settings npcs), what they say (BOTCHAT:NPC_INFO) and shout to a character entering their scene (BOTCHAT:NPC_SHOUT) and the functions of the one talked to (BOTCHAT:NPC_FUNCTION).
+// Stands in for the game's server (game server): the NPCs of each scene (settings npcs), what they say (on entering the scene and on BOTCHAT:NPC_INFO) and shout to a character entering their scene (BOTCHAT:NPC_SHOUT) and the functions of the one talked to (BOTCHAT:NPC_FUNCTION).
 using System.IO;
 using System.Linq;
 using FenteDex;
@@ -51,6 +51,8 @@ namespace GameServer
             });
             foreach (NpcSpawn n in npcs.Where(n => n.Shout != null))
                 c.SendGeneric("BOTCHAT:NPC_SHOUT", w => { w.U32(World.SheetId(n.Sheet)); w.String(n.Shout); });
+            // the client reads them when a talk opens the NPC window, and to lead quests to their NPCs
+            Info(c);
         }
 
         /// <summary>Where the scene's NPCs stand and their welcome (a string key).</summary>

@@ -14,7 +14,8 @@ namespace Client.Tests
             return new[] { "click " + W + "lv1/" + tab, "wait 1", "click " + row, "wait 1", "screen" };
         }
 
-        // G5: the tracker shows the main quest to accept; the quests window lists it with its goal
+        // G5: the tracker shows the main quest to accept (its name, and the way to its NPC, whose
+        // place the server told on entering the scene); the quests window lists it with its goal
         // and reward; the daily quest (listed after the two daily tasks of the missions, first once
         // tracked) runs until its level is reached: its button then only tracks it and it stays; at
         // the level it can be handed in, and handed in it is gone.
@@ -26,7 +27,7 @@ namespace Client.Tests
                 new[] { "screen", "click PQT_QuestTracking/Anchor/Window/t_quest", "wait 1" }, Tab("t_zhuxian"), Tab("t_richang", Third),
                 new[] { "click " + W + "quest/lv2/b1", "wait 1" }, Chat("/sys shwin PTa_Task on"), Tab("t_richang"),
                 Chat("/sys level 3"), new[] { "screen", "click " + W + "quest/lv2/b1", "wait 1", "screen" })));
-            Assert.Contains("PQT_QuestTracking/Anchor/Window/b1  button  前往接受", s[0]);
+            Assert.Contains("PQT_QuestTracking/Anchor/Window/b1  button  初入仙界", s[0]);
             string main = Harness.Window(s[1], "PTa_Task");
             Assert.Contains(First + "/l1/rt0  label  初入仙界", main);
             Assert.Contains(W + "quest/lv2/rl1/rt0  label  拜见土地公", main);

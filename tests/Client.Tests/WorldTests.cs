@@ -212,7 +212,7 @@ namespace Client.Tests
         // W6: entering the scene, 土地公 shouts (PNT_NpcTalk), and the shout goes after a while.
         // The skill bar's talk button talks to the nearest NPC of the scene, 土地公, which has no
         // quest for a new character (the first main quest is 接引仙童's: QuestTests); its window
-        // lists the functions the server says are ready, and a function opens its window (the
+        // welcomes at the first talk and lists the functions the server says are ready, and a function opens its window (the
         // skill window; the NPC shop with the server's goods); the last entry takes leave.
         [Fact]
         public void NpcTalkListsItsFunctionsWhichOpenTheirWindows()
@@ -225,6 +225,7 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[1], "PNT_NpcTalk"));
             string npc = Harness.Window(s[1], "PNP_NPC");
             Assert.Contains("r_name/rt0  label  土地公", npc);
+            Assert.Contains("ql/rl1/rt0  label  少侠请留步，老夫在此守护一方水土。", npc);
             Assert.Contains(Funcs + "it1  button  购买物品", npc);
             Assert.Contains(Funcs + "it2  button  学习技能", npc);
             Assert.Contains(Funcs + "it3  button  告辞", npc);
