@@ -23,6 +23,18 @@ public static class HardWareQuality
 
     private static int msLevel = PlayerPrefs.GetInt(LevelKey, 0);
 
+    /// <summary>
+    /// What each quality level shows at once, 0 (high) to 3 (very low): the texts floating over
+    /// heads and the monsters' chat bubbles.
+    /// </summary>
+    private static readonly QualityInfo[] msInfos =
+    {
+        new QualityInfo { mHeadBarCount = 10, mBubbleChatCount = 2 },
+        new QualityInfo { mHeadBarCount = 8, mBubbleChatCount = 2 },
+        new QualityInfo { mHeadBarCount = 5, mBubbleChatCount = 1 },
+        new QualityInfo { mHeadBarCount = 3, mBubbleChatCount = 1 },
+    };
+
     public static int GetQualityLevel()
     {
         return msLevel;
@@ -73,11 +85,11 @@ public static class HardWareQuality
     }
 
     /// <summary>
-    /// No per-level limits are configured, so callers keep their own.
+    /// The limits of the quality level the client runs at.
     /// </summary>
     public static QualityInfo GetQualityInfo()
     {
-        return null;
+        return msInfos[msLevel];
     }
 
     public static bool GetHideFX()

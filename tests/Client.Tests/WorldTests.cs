@@ -120,10 +120,11 @@ namespace Client.Tests
 
         // W2: the skill bar's common attack (its button opened by GM openfunc, as the new-function
         // guide does) takes the 48 of a level 1 attack from the nearest 山妖 (100 hit points): the
-        // damage floats over it and the hits in a row count. At once again it is cooling down:
-        // refused. The third blow kills it; with no monster left in reach a cast is refused. A buff
-        // put on the character shows by its head (its effect, +10%). At 0 hit points the buff is
-        // gone and the respawn window offers the free respawn, which brings the character back.
+        // damage floats over it, beside its 30 over the character, and the hits in a row count. At
+        // once again it is cooling down: refused. The third blow kills it; with no monster left in
+        // reach a cast is refused. A buff put on the character shows by its head (its effect, +10%).
+        // At 0 hit points the buff is gone and the respawn window offers the free respawn, which
+        // brings the character back.
         [Fact]
         public void SkillBarAttackKillsAMonsterAndDeathIsRespawned()
         {
@@ -134,6 +135,7 @@ namespace Client.Tests
                 Chat("/sys buff buff_gj_001.sbrick"), new[] { "screen" },
                 Chat("/sys hp 0"), new[] { "screen", "click PRI_Resurrection/Window/lv1/respawn0/b_ok_0", "wait 1", "screen" })));
             Assert.Contains("PHN_HeadName/Anchor_TL/Window/  label  48", s[0]);
+            Assert.Contains("PHN_HeadName/Anchor_TL/Window/  label  30", s[0]);
             Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  1", s[0]);
             Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  1", s[1]);
             Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  3", s[2]);
