@@ -123,7 +123,8 @@ namespace FenteDex
             Singleton<CharacteristicsManager>.GetInstance().RegisterCallback(c => PostEvent(GameEventID.GECharacteristicChanged, null));
             Singleton<BattlePropertyManager>.GetInstance().RegisterCallback(p => PostEvent(GameEventID.GEBattlePropertyChanged, null));
             Singleton<SpecialPropertyManager>.GetInstance().RegisterCallback(() => PostEvent(GameEventID.GESpecialPropertistChanged, null));
-            // a score keeps one listener: the user's, which raises the event and tells the handlers registered here
+            // a score keeps one listener: the user's, which raises the event and tells the handlers
+            // registered with it
             ScoresManager.GetInstance().RegisterCallback(OnScoresChanged);
         }
 
@@ -469,11 +470,18 @@ namespace FenteDex
                 {
                     SetPosition(new Vector3(mDestination.x, pos.y, mDestination.z));
                     Stop();
+                    AIController.GetInstance().User2TargetRange(0, mDestination);
                     return;
                 }
                 mMoveDir = left.normalized;
             }
             SetPosition(pos + mMoveDir * step);
+            if (!mFollowDir)
+            {
+                // each step tells the AI's walk how far its point is: it goes on to the next, or
+                // does what it walked for (a talk, an attack) once in reach
+                AIController.GetInstance().User2TargetRange(Vector3.Distance(mDestination, GetPosition()), mDestination);
+            }
         }
 
         public void SendNewPos(bool moving)
@@ -498,9 +506,10 @@ namespace FenteDex
 
         #region fight
         /// <summary>
-        /// Casts the skill of that phrase slot (the common attack, slot 1, when none) on the selection; a
-        /// selection that cannot be attacked gives way to the nearest monster. Without a target,
-        /// or while the skill cools down, nothing is cast; a cast starts the skill's cooldown.
+        /// Casts the skill of that phrase slot (the common attack, slot 1, when none) on the
+        /// selection; a selection that cannot be attacked gives way to the nearest monster. Without
+        /// a target, or while the skill cools down, nothing is cast; a cast starts the skill's
+        /// cooldown.
         /// </summary>
         public void AttackImpl(int phraseSlot = 1, int level = 0, bool xpSkill = false)
         {

@@ -212,15 +212,16 @@ namespace Client.Tests
         const string Funcs = "PNP_NPC/Anchor/Window/ql/sv/ExUIGrid/ExUIDragPanelContents/list_quest/";
 
         // W6: entering the scene, 土地公 shouts (PNT_NpcTalk), and the shout goes after a while.
-        // The skill bar's talk button talks to the nearest NPC of the scene, 土地公, which has no
-        // quest for a new character (the first main quest is 接引仙童's: QuestTests); its window
-        // welcomes at the first talk and lists the functions the server says are ready, and a function opens its window (the
+        // Walked off (a touch on the ground behind), the skill bar's talk button walks back to the
+        // nearest NPC of the scene and talks to it: 土地公, which has no quest for a new character
+        // (the first main quest is 接引仙童's: QuestTests); its window welcomes at the first talk
+        // and lists the functions the server says are ready, and a function opens its window (the
         // skill window; the NPC shop with the server's goods); the last entry takes leave.
         [Fact]
         public void NpcTalkListsItsFunctionsWhichOpenTheirWindows()
         {
             using Harness h = new Harness().StartServer();
-            string[] s = Screens(h.Play(Join(EnterWorld("wld006", "访客"), new[] { "screen", Talk, "wait 3", "screen",
+            string[] s = Screens(h.Play(Join(EnterWorld("wld006", "访客"), new[] { "screen", "touch 640 270", "wait 1", Talk, "wait 3", "screen",
                 "click " + Funcs + "it2", "wait 0.5", "screen", "click PSi_Skill/Anchor/Window/lv0/back1/b1", "wait 0.3",
                 Talk, "wait 1", "click " + Funcs + "it1", "wait 1.5", "screen", Talk, "wait 1", "click " + Funcs + "it3", "wait 0.3", "screen" })));
             Assert.Contains("lv1/r_talk/rt0  label  新来的少侠，有空来老夫这里坐坐！", Harness.Window(s[0], "PNT_NpcTalk"));
