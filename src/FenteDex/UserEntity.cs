@@ -44,6 +44,7 @@ namespace FenteDex
         public int mPvPScore;
 
         private AnimitionChanged mAnimitionChanged;
+        private Score.ScoresChanged mScoresChanged;
         private Dictionary<string, int> mLeaves = new Dictionary<string, int>();
         private LeafObserver mObserver = new LeafObserver();
         private bool mMoving;
@@ -122,6 +123,18 @@ namespace FenteDex
             Singleton<CharacteristicsManager>.GetInstance().RegisterCallback(c => PostEvent(GameEventID.GECharacteristicChanged, null));
             Singleton<BattlePropertyManager>.GetInstance().RegisterCallback(p => PostEvent(GameEventID.GEBattlePropertyChanged, null));
             Singleton<SpecialPropertyManager>.GetInstance().RegisterCallback(() => PostEvent(GameEventID.GESpecialPropertistChanged, null));
+            // a score keeps one listener: the user's, which raises the event and tells the handlers
+            // registered with it
+            ScoresManager.GetInstance().RegisterCallback(OnScoresChanged);
+        }
+
+        private void OnScoresChanged(ScoresInfo info)
+        {
+            PostEvent(GameEventID.GEScoresChanged, null);
+            if (mScoresChanged != null)
+            {
+                mScoresChanged(info);
+            }
         }
 
         private long GetValue(string name)
@@ -230,19 +243,13 @@ namespace FenteDex
 
         public void RegisterUserScoresChanged(Score.ScoresChanged handler)
         {
-            ScoresManager.GetInstance().RegisterCallback(handler);
+            mScoresChanged -= handler;
+            mScoresChanged += handler;
         }
 
         public void UnRegisterUserScoresChanged(Score.ScoresChanged handler)
         {
-            for (int i = 0; i < (int)ScoresType.NB_SocresType; ++i)
-            {
-                Score score = ScoresManager.GetInstance().GetScore((ScoresType)i);
-                if (score != null && score.OnScoresChanged == handler)
-                {
-                    score.OnScoresChanged = null;
-                }
-            }
+            mScoresChanged -= handler;
         }
         #endregion
 
@@ -463,11 +470,18 @@ namespace FenteDex
                 {
                     SetPosition(new Vector3(mDestination.x, pos.y, mDestination.z));
                     Stop();
+                    AIController.GetInstance().User2TargetRange(0, mDestination);
                     return;
                 }
                 mMoveDir = left.normalized;
             }
             SetPosition(pos + mMoveDir * step);
+            if (!mFollowDir)
+            {
+                // each step tells the AI's walk how far its point is: it goes on to the next, or
+                // does what it walked for (a talk, an attack) once in reach
+                AIController.GetInstance().User2TargetRange(Vector3.Distance(mDestination, GetPosition()), mDestination);
+            }
         }
 
         public void SendNewPos(bool moving)
@@ -492,13 +506,13 @@ namespace FenteDex
 
         #region fight
         /// <summary>
-        /// Casts the skill of that phrase slot (the default attack when none) on the selection; a
-        /// selection that cannot be attacked gives way to the nearest monster, or to the nearest
-        /// player in a dungeon where players fight each other (DungeonManager.CanAttackPlayer).
-        /// Without a target, or while the skill cools down, nothing is cast; a cast starts the
-        /// skill's cooldown.
+        /// Casts the skill of that phrase slot (the common attack, slot 1, when none) on the
+        /// selection; a selection that cannot be attacked gives way to the nearest monster, or to
+        /// the nearest player in a dungeon where players fight each other
+        /// (DungeonManager.CanAttackPlayer). Without a target, or while the skill cools down,
+        /// nothing is cast; a cast starts the skill's cooldown.
         /// </summary>
-        public void AttackImpl(int phraseSlot = 0, int level = 0, bool xpSkill = false)
+        public void AttackImpl(int phraseSlot = 1, int level = 0, bool xpSkill = false)
         {
             UserController controller = Singleton<UserController>.GetInstance();
             CharacterEntity target = Singleton<EntityManager>.GetInstance().GetEntity(Selection) as CharacterEntity;

@@ -19,7 +19,8 @@ namespace Client.Tests
 
         // W5: selling the medicines pays the 50 money, the starting zhenqi the 50 that 回春术's next
         // level asks, and the server raises it. The skill put on the bar goes to the server when the
-        // window closes, and is on the bar when it opens again.
+        // window closes, and is on the bar when it opens again; the window opens again on 普通攻击,
+        // highlighted, and a click on 回春术 chooses it.
         [Fact]
         public void SkillIsRaisedAndPutOnTheSkillBar()
         {
@@ -28,7 +29,7 @@ namespace Client.Tests
                 Chat("/sys shwin PEQ_Equip on"), new[] { "click PEQ_Equip/Anchor/Window/lv1/pack/b_sell", "wait 1", "click " + Sell + "it1/ch_select", "click PSI_Sell/Anchor/Window/b2", "wait 1" },
                 Chat("/sys shwin PSi_Skill on"), new[] { "click " + K + "lv1/zhudong/it2", "wait 1", "screen", "click " + K + "lv2/lv2/b1", "wait 1",
                     "click " + K + "lv1/zd/it5/b1", "click " + K + "lv0/back1/b1", "wait 1" },
-                Chat("/sys shwin PSi_Skill on"), new[] { "screen" })));
+                Chat("/sys shwin PSi_Skill on"), new[] { "screen", "click " + K + "lv1/zhudong/it2", "wait 0.5", "screen" })));
             string before = Harness.Window(s[0], "PSi_Skill"), after = Harness.Window(s[1], "PSi_Skill");
             Assert.Contains("lv1/t1/l1  label  1", before);
             Assert.Contains("lv2/lv2/rl1/rt0  label  50", before);
@@ -36,6 +37,32 @@ namespace Client.Tests
             Assert.Contains("lv1/zhudong/it2/lv  label  2", after);
             Assert.Contains("lv1/zd/it5/ss3  sprite  xy_skill_02", after);
             Assert.DoesNotContain("lv1/zd/it6/ss3", after);
+            Assert.Contains("lv1/zhudong/it1  sprite  tab_p", after);
+            Assert.Contains("lv1/zhudong/it2  sprite  tab_n", after);
+            Assert.Contains("lv2/l1/rt0  label  【普通攻击】", after);
+            Assert.Contains("lv2/l1/rt0  label  【回春术】", Harness.Window(s[2], "PSi_Skill"));
+        }
+
+        // W5 learning: a new character is taught 强身诀 (passive tab), whose sheet asks level 1;
+        // 绝技·破天 (the xp skill's tab) shows what it asks, level 10, until the character has it.
+        [Fact]
+        public void SkillsAreTaughtAtTheLevelTheyAsk()
+        {
+            using Harness h = new Harness().StartServer();
+            string[] s = Screens(h.Play(Join(EnterWorld("wld009", "学艺"), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" },
+                Chat("/sys shwin PSi_Skill on"), new[] { "click " + K + "lv1/t2", "wait 0.5", "screen", "click " + K + "lv1/t3", "wait 0.5", "screen",
+                    "click " + K + "lv0/back1/b1", "wait 0.3" },
+                Chat("/sys level 10"), Chat("/sys shwin PSi_Skill on"), new[] { "click " + K + "lv1/t3", "wait 0.5", "screen" })));
+            string passive = Harness.Window(s[0], "PSi_Skill"), xp = Harness.Window(s[1], "PSi_Skill"), taught = Harness.Window(s[2], "PSi_Skill");
+            Assert.Contains("lv1/beidong/it1/name  label  强身诀", passive);
+            Assert.Contains("lv1/beidong/it1/lv  label  1", passive);
+            Assert.Contains("lv2/l2  label  已满级", passive);
+            Assert.Contains("lv1/qita/it1/name  label  绝技·破天", xp);
+            Assert.DoesNotContain("lv1/qita/it1/lv", xp);
+            Assert.Contains("lv2/l2  label  未学习", xp);
+            Assert.Contains("lv2/lv2/l2  label  10级", xp);
+            Assert.Contains("lv1/qita/it1/lv  label  1", taught);
+            Assert.Contains("lv2/l2  label  已满级", taught);
         }
 
         // W5 refused: with no money nothing can be raised (the tab counts none) and the raise button
@@ -68,14 +95,36 @@ namespace Client.Tests
             Assert.Equal(0, ch.S32());
         }
 
+        // W1 by touch: the camera looks at the user (at the origin) from behind and above. A touch on
+        // the 山妖 (3 m to the right) selects it and the common attack hits it: its damage floats and
+        // the hits in a row count it. A touch on the ground 3 m nearer the camera walks the user
+        // there; the server has the new position at the next login.
+        [Fact]
+        public void TouchSelectsAMonsterAndWalksOnTheGround()
+        {
+            using Harness h = new Harness().StartServer();
+            string s = h.Play(Join(EnterWorld("wld008", "点地"), new[] { "touch 760 360", "wait 0.2", "screen", "touch 640 270", "wait 3" }));
+            Assert.Contains("PHN_HeadName/Anchor_TL/Window/  label  48", s);
+            Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  1", s);
+            GS.BitReader ch = UserChars(h, "wld008");
+            Assert.Equal((byte)1, ch.U8());
+            ch.U32();
+            ch.Unicode();
+            ch.Bytes(4 + 4 + 4 + 8 * 3 + 4 + 4 + 1);
+            ch.Bits(3);
+            Assert.Equal(0, ch.S32());
+            Assert.InRange(ch.S32(), -3100, -2900);
+        }
+
         const string Attack = "click PSB_SkillBar/Anchor/Window/dungeon/it0/b1";
 
         // W2: the skill bar's common attack (its button opened by GM openfunc, as the new-function
         // guide does) takes the 48 of a level 1 attack from the nearest 山妖 (100 hit points): the
-        // damage floats over it and the hits in a row count. At once again it is cooling down:
-        // refused. The third blow kills it; with no monster left in reach a cast is refused. A buff
-        // put on the character shows by its head (its effect, +10%). At 0 hit points the buff is
-        // gone and the respawn window offers the free respawn, which brings the character back.
+        // damage floats over it, beside its 30 over the character, and the hits in a row count. At
+        // once again it is cooling down: refused. The third blow kills it; with no monster left in
+        // reach a cast is refused. A buff put on the character shows by its head (its effect, +10%).
+        // At 0 hit points the buff is gone and the respawn window offers the free respawn, which
+        // brings the character back.
         [Fact]
         public void SkillBarAttackKillsAMonsterAndDeathIsRespawned()
         {
@@ -86,6 +135,7 @@ namespace Client.Tests
                 Chat("/sys buff buff_gj_001.sbrick"), new[] { "screen" },
                 Chat("/sys hp 0"), new[] { "screen", "click PRI_Resurrection/Window/lv1/respawn0/b_ok_0", "wait 1", "screen" })));
             Assert.Contains("PHN_HeadName/Anchor_TL/Window/  label  48", s[0]);
+            Assert.Contains("PHN_HeadName/Anchor_TL/Window/  label  30", s[0]);
             Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  1", s[0]);
             Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  1", s[1]);
             Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  3", s[2]);
@@ -162,21 +212,23 @@ namespace Client.Tests
         const string Funcs = "PNP_NPC/Anchor/Window/ql/sv/ExUIGrid/ExUIDragPanelContents/list_quest/";
 
         // W6: entering the scene, 土地公 shouts (PNT_NpcTalk), and the shout goes after a while.
-        // The skill bar's talk button talks to the nearest NPC of the scene, 土地公, which has no
-        // quest for a new character (the first main quest is 接引仙童's: QuestTests); its window
-        // lists the functions the server says are ready, and a function opens its window (the
+        // Walked off (a touch on the ground behind), the skill bar's talk button walks back to the
+        // nearest NPC of the scene and talks to it: 土地公, which has no quest for a new character
+        // (the first main quest is 接引仙童's: QuestTests); its window welcomes at the first talk
+        // and lists the functions the server says are ready, and a function opens its window (the
         // skill window; the NPC shop with the server's goods); the last entry takes leave.
         [Fact]
         public void NpcTalkListsItsFunctionsWhichOpenTheirWindows()
         {
             using Harness h = new Harness().StartServer();
-            string[] s = Screens(h.Play(Join(EnterWorld("wld006", "访客"), new[] { "screen", Talk, "wait 3", "screen",
+            string[] s = Screens(h.Play(Join(EnterWorld("wld006", "访客"), new[] { "screen", "touch 640 270", "wait 1", Talk, "wait 3", "screen",
                 "click " + Funcs + "it2", "wait 0.5", "screen", "click PSi_Skill/Anchor/Window/lv0/back1/b1", "wait 0.3",
                 Talk, "wait 1", "click " + Funcs + "it1", "wait 1.5", "screen", Talk, "wait 1", "click " + Funcs + "it3", "wait 0.3", "screen" })));
             Assert.Contains("lv1/r_talk/rt0  label  新来的少侠，有空来老夫这里坐坐！", Harness.Window(s[0], "PNT_NpcTalk"));
             Assert.Null(Harness.Window(s[1], "PNT_NpcTalk"));
             string npc = Harness.Window(s[1], "PNP_NPC");
             Assert.Contains("r_name/rt0  label  土地公", npc);
+            Assert.Contains("ql/rl1/rt0  label  少侠请留步，老夫在此守护一方水土。", npc);
             Assert.Contains(Funcs + "it1  button  购买物品", npc);
             Assert.Contains(Funcs + "it2  button  学习技能", npc);
             Assert.Contains(Funcs + "it3  button  告辞", npc);
