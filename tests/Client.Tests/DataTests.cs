@@ -140,7 +140,8 @@ namespace Client.Tests
         }
 
         // The server stand-in sends the role's phrase book at enter-world (slot 0 xp, 1 common attack,
-        // 2 a skill, 3 a passive known at level 0) by the ids of the shipped sheets.
+        // 2 a skill, 3 a passive, taught at level 1 since a new character has the level it asks) by
+        // the ids of the shipped sheets.
         [Fact]
         public void TheServerSendsThePhraseBookAtEnterWorld()
         {
@@ -173,7 +174,7 @@ namespace Client.Tests
             while (book.Count < 4) { GS.BitReader r = Until("PHRASE:LEARN").Item2; book[r.U8()] = r.U32(); }
             LoadShipped();
             SheetIndexManager index = Singleton<SheetIndexManager>.GetInstance();
-            Assert.Equal(new[] { "com_001_00.sphrase", "ws_001_01.sphrase", "ws_002_01.sphrase", "com_002_00.sphrase" }, book.OrderBy(p => p.Key).Select(p => index.GetName(p.Value)));
+            Assert.Equal(new[] { "com_001_00.sphrase", "ws_001_01.sphrase", "ws_002_01.sphrase", "com_002_01.sphrase" }, book.OrderBy(p => p.Key).Select(p => index.GetName(p.Value)));
         }
     }
 }
