@@ -85,14 +85,9 @@ namespace Client.Tests
         {
             using Harness h = new Harness().StartServer();
             Assert.NotNull(Harness.Window(h.Play(Join(EnterWorld("wld003", "行者"), new[] { "key RightArrow", "wait 1", "screen" })), "PRo_Rocker"));
-            GS.BitReader ch = UserChars(h, "wld003");
-            Assert.Equal((byte)1, ch.U8());
-            ch.U32();
-            ch.Unicode();
-            ch.Bytes(4 + 4 + 4 + 8 * 3 + 4 + 4 + 1);
-            ch.Bits(3);
-            Assert.True(ch.S32() > 0);
-            Assert.Equal(0, ch.S32());
+            (int x, int y) = Position(h, "wld003");
+            Assert.True(x > 0);
+            Assert.Equal(0, y);
         }
 
         // W1 by touch: the camera looks at the user (at the origin) from behind and above. A touch on
@@ -106,14 +101,9 @@ namespace Client.Tests
             string s = h.Play(Join(EnterWorld("wld008", "点地"), new[] { "touch 760 360", "wait 0.2", "screen", "touch 640 270", "wait 3" }));
             Assert.Contains("PHN_HeadName/Anchor_TL/Window/  label  48", s);
             Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  1", s);
-            GS.BitReader ch = UserChars(h, "wld008");
-            Assert.Equal((byte)1, ch.U8());
-            ch.U32();
-            ch.Unicode();
-            ch.Bytes(4 + 4 + 4 + 8 * 3 + 4 + 4 + 1);
-            ch.Bits(3);
-            Assert.Equal(0, ch.S32());
-            Assert.InRange(ch.S32(), -3100, -2900);
+            (int x, int y) = Position(h, "wld008");
+            Assert.Equal(0, x);
+            Assert.InRange(y, -3100, -2900);
         }
 
         const string Attack = "click PSB_SkillBar/Anchor/Window/dungeon/it0/b1";
@@ -236,6 +226,18 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[2], "PNP_NPC"));
             Assert.Contains("lv1/l1  label  杂货铺", Harness.Window(s[3], "PNS_NPCShop"));
             Assert.Null(Harness.Window(s[4], "PNP_NPC"));
+        }
+
+        // The position (x, y) of account's one character in the CONNECTION:USER_CHARS of a new login.
+        static (int X, int Y) Position(Harness h, string account)
+        {
+            GS.BitReader ch = UserChars(h, account);
+            Assert.Equal((byte)1, ch.U8());
+            ch.U32();
+            ch.Unicode();
+            ch.Bytes(4 + 4 + 4 + 8 * 3 + 4 + 4 + 1);
+            ch.Bits(3);
+            return (ch.S32(), ch.S32());
         }
 
         // The fields of CONNECTION:USER_CHARS that the game server sends to a new login of account (on the server that the client chose).
