@@ -47,39 +47,31 @@ namespace Client.Tests
             Assert.Contains("mission/it1/it0/l_name/rt0  label  降魔杵", Harness.Window(s[5], "PEG_EquipGuide"));
         }
 
-        // I2: a WuSheng's starting sword is worn in the weapon slot; its tooltip's take-off puts it in the
-        // bag, and the bag tooltip's equip wears it again.
+        // I2: a WuSheng's starting sword is worn in the weapon slot, and what is worn goes into the
+        // attributes: the sword (its sheet's attack 20-30) raises 物理攻击 from 48-72 to 68-102 and the
+        // battle score by 50. Its tooltip's take-off puts it in the bag and both fall back; the bag
+        // tooltip's equip wears it again, and they rise, which is prompted.
         [Fact]
         public void EquipmentIsTakenOffAndPutOn()
         {
             using Harness h = new Harness().StartServer();
-            string[] s = Play(h, "t_ws", "screen", "click " + Slot + "b1", "wait 1", "click " + Tip + "it1", "wait 1", "screen",
-                "click " + Bag + "it2/b1", "wait 1", "screen", "click " + Tip + "it1", "wait 1", "screen");
-            Assert.Contains(Slot + "l_name/rt0  label  青锋剑", s[0]);
-            Assert.DoesNotContain(Slot + "l_name", s[1]);
-            Assert.Contains(Bag + "it2/l_name/rt0  label  青锋剑", s[1]);
-            Assert.Contains(Tip + "it1  button  装备", s[2]);
-            Assert.Contains(Slot + "l_name/rt0  label  青锋剑", s[3]);
-            Assert.Contains(W + "lv1/pack/$l1  label  1/90", s[3]);
-        }
-
-        // I2: what is worn goes into the attributes: the WuSheng's sword (its sheet's attack 20-30)
-        // raises 物理攻击 from 48-72 to 68-102 and the battle score by 50, whose rise is prompted; taken
-        // off, both fall back, and put on again they rise.
-        [Fact]
-        public void WornEquipmentRaisesTheAttributesAndTheScore()
-        {
-            using Harness h = new Harness().StartServer();
             const string Attack = W + "lv1/shuxing/sv/ExUIGrid/ExUIDragPanelContents/list_quest/it3/l_sx1  label  ", Score = W + "lv1/equip/t2/rl1/rt0  label  ";
             string[] s = Play(h, "t_ws", "click " + W + "lv1/equip/b_pack", "wait 1", "screen", "click " + Slot + "b1", "wait 1", "click " + Tip + "it1", "wait 1", "screen",
-                "click " + W + "lv1/equip/b_pack", "wait 1", "click " + Bag + "it2/b1", "wait 1", "click " + Tip + "it1", "wait 1", "click " + W + "lv1/equip/b_pack", "wait 1", "screen");
+                "click " + W + "lv1/equip/b_pack", "wait 1", "screen", "click " + Bag + "it2/b1", "wait 1", "screen", "click " + Tip + "it1", "wait 1", "screen",
+                "click " + W + "lv1/equip/b_pack", "wait 1", "screen");
+            Assert.Contains(Slot + "l_name/rt0  label  青锋剑", s[0]);
             Assert.Contains(Attack + "68-102", s[0]);
             Assert.Contains(Score + "2243", s[0]);
+            Assert.DoesNotContain(Slot + "l_name", s[1]);
             Assert.Contains(Attack + "48-72", s[1]);
             Assert.Contains(Score + "2193", s[1]);
-            Assert.Contains(Attack + "68-102", s[2]);
-            Assert.Contains(Score + "2243", s[2]);
-            Assert.Contains("lv0/l1/rt1  label  +50", Harness.Window(s[2], "PSE_SpecialEffects"));
+            Assert.Contains(Bag + "it2/l_name/rt0  label  青锋剑", s[2]);
+            Assert.Contains(Tip + "it1  button  装备", s[3]);
+            Assert.Contains(Slot + "l_name/rt0  label  青锋剑", s[4]);
+            Assert.Contains(W + "lv1/pack/$l1  label  1/90", s[4]);
+            Assert.Contains(Attack + "68-102", s[5]);
+            Assert.Contains(Score + "2243", s[5]);
+            Assert.Contains("lv0/l1/rt1  label  +50", Harness.Window(s[5], "PSE_SpecialEffects"));
         }
 
         // The full bag: with the medicine and 39 玄铁 given one slot each, the 40 open slots are taken;
