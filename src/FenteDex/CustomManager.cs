@@ -24,6 +24,7 @@ namespace FenteDex
             }
             CustomJoystickInput.ResetJoystickPos();
             mJoystickMoving = false;
+            mTouchMove = Singleton<SysSetPlayerPrefsManager>.GetInstance().GetSysConfigBool(SysSetPlayerPrefsManager.T3PlayerTouchMoveKey);
         }
 
         /// <summary>Touching the ground moves instead of the joystick; kept in PlayerPrefs (T3.PLAYERTOUCHMOVE).</summary>
