@@ -20,7 +20,9 @@ namespace Client.Tests
 
         // S3: in the settings that `shwin` opens, a lower quality is told in the bulletin board, and
         // so are + at the highest and - at the lowest; the options, the players seen and moving by
-        // touch are kept in PlayerPrefs and shown again after a restart.
+        // touch are kept in PlayerPrefs and shown again after a restart, where moving by touch is in
+        // effect from the start: the joystick's arrow key moves no one before the settings are opened
+        // (from the help menu). Both show the contacts; the settings' forum button opens its address.
         [Fact]
         public void SettingsAreThereAgainAfterARestart()
         {
@@ -34,11 +36,16 @@ namespace Client.Tests
             Assert.Contains("画面质量已是最高", Harness.Window(s[0], "PBB_BulletinBoard"));
             Assert.Contains("画面质量已改变", Harness.Window(s[1], "PBB_BulletinBoard"));
             string[] again = LoginTests.Screens(h.Play(LoginTests.Join(new[] { "wait 3", "click PLo_Login/Anchor_Login/Window/choose/b2",
-                "click PLo_Login/Anchor_Login/Window/denglu/b3", "wait 3", "click PCP_CharSelect/Anchor_right/Window/$b_ok", "wait 3" },
-                Shwin("PAb_About"), new[] { "screen", "click " + A + "xianshi/b6/b-", "click " + A + "xianshi/b6/b-", "click " + A + "xianshi/b6/b-", "screen" })));
+                "click PLo_Login/Anchor_Login/Window/denglu/b3", "wait 3", "click PCP_CharSelect/Anchor_right/Window/$b_ok", "wait 3", "key RightArrow" },
+                Shwin("PH2_HelpPanel"), new[] { "click PH2_HelpPanel/Anchor/Window/b_help/b6", "screen", "click " + A + "about/b2",
+                "click " + A + "xianshi/b6/b-", "click " + A + "xianshi/b6/b-", "click " + A + "xianshi/b6/b-", "screen" })));
+            Assert.Equal((0, 0), WorldTests.Position(h, "sys001"));
+            Assert.Contains("OpenURL http://127.0.0.1/bbs", h.Log);
+            foreach (string line in new[] { "l4  label  微信：local_weixin", "l5  label  QQ群：123456", "l6/rt0  label  论坛：http://127.0.0.1/bbs" })
+                Assert.Contains(line, Harness.Window(again[0], "PH2_HelpPanel"));
             foreach (string line in new[] { "xianshi/b1  checkbox  [x]", "xianshi/b3  checkbox  [ ]", "xianshi/b4  checkbox  [x]",
                 "xianshi/b5  checkbox  [x]", "xianshi/b6  checkbox  [ ] 中", "xianshi/b2/l1  label  25", "setting/b7/t_type1  checkbox  [ ]",
-                "setting/b7/t_type2  checkbox  [x]" })
+                "setting/b7/t_type2  checkbox  [x]", "setting/l10  label  123456", "setting/l11  label  local_weixin" })
             {
                 Assert.Contains(line, Harness.Window(s[1], "PAb_About"));
                 Assert.Contains(line, Harness.Window(again[0], "PAb_About"));

@@ -229,7 +229,7 @@ namespace Client.Tests
         }
 
         // The position (x, y) of account's one character in the CONNECTION:USER_CHARS of a new login.
-        static (int X, int Y) Position(Harness h, string account)
+        internal static (int X, int Y) Position(Harness h, string account)
         {
             GS.BitReader ch = UserChars(h, account);
             Assert.Equal((byte)1, ch.U8());
