@@ -53,7 +53,7 @@ namespace FenteDex
 
         public PetFormation GetCurFormation()
         {
-            return mOpenFormationId == 0 ? null : mFormations.Find(f => f.getFormationId() == mOpenFormationId);
+            return mFormations.Find(f => f.getFormationId() == mOpenFormationId);
         }
 
         public bool IsDeputyPet(ulong petId)

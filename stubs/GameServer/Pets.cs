@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): keeps each character's pets (a new one gets settings startingPets) and which one is out, sent as the MAGIC_WEAPON leaves of the database; its lingqi (USER:POINTS1); swallowing pets (upgrade), advancing and resolving them by the pet sheets (MagicWeaponSheet) the formations of settings petFormations; the pets' skills (knowledge) and gifts (skill books); feeding the pet out with items (ITEM:SWALLOW); friends' pets to borrow; pet houses and playing with a friend's pet.
+// Stands in for the game's server (game server): keeps each character's pets (a new one gets settings startingPets) and which one is out, sent as the MAGIC_WEAPON leaves of the database; its lingqi (USER:POINTS1); swallowing pets (upgrade), advancing and resolving them by the pet sheets (MagicWeaponSheet) the formations of settings petFormations (the first in use from the start); the pets' skills (knowledge) and gifts (skill books); feeding the pet out with items (ITEM:SWALLOW); friends' pets to borrow; pet houses and playing with a friend's pet.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -42,7 +42,7 @@ namespace GameServer
         static readonly Dictionary<uint, ulong> sActive = new Dictionary<uint, ulong>();
         static readonly Dictionary<uint, long> sLingQi = new Dictionary<uint, long>();
         static readonly Dictionary<uint, List<Formation>> sFormations = new Dictionary<uint, List<Formation>>();
-        /// <summary>The id of the formation that each character uses (0: none).</summary>
+        /// <summary>The id of the formation that each character has chosen to use (InUse).</summary>
         static readonly Dictionary<uint, uint> sFormationInUse = new Dictionary<uint, uint>();
         /// <summary>When each character may play with a friend's pet again.</summary>
         static readonly Dictionary<uint, DateTime> sPlayAt = new Dictionary<uint, DateTime>();
@@ -232,7 +232,7 @@ namespace GameServer
         {
             if (pet.Id == sActive.GetValueOrDefault(ch.Id))
                 return false;
-            Formation used = Formations(ch).FirstOrDefault(f => f.Setting.Id == sFormationInUse.GetValueOrDefault(ch.Id));
+            Formation used = FindFormation(ch, InUse(ch));
             return used == null || !used.Members.Contains(pet.Id);
         }
 
@@ -478,7 +478,7 @@ namespace GameServer
             List<Formation> list = Formations(ch);
             c.SendGeneric("PET:FORMATION_INFO", w =>
             {
-                w.U32(sFormationInUse.GetValueOrDefault(ch.Id));
+                w.U32(InUse(ch));
                 w.S32(list.Count);
                 foreach (Formation f in list)
                 {
@@ -510,6 +510,12 @@ namespace GameServer
         static Formation FindFormation(Character ch, uint id)
         {
             return Formations(ch).FirstOrDefault(f => f.Setting.Id == id);
+        }
+
+        /// <summary>The id of the formation that the character uses: the first of settings petFormations until it uses another.</summary>
+        static uint InUse(Character ch)
+        {
+            return sFormationInUse.GetValueOrDefault(ch.Id, World.Settings.PetFormations[0].Id);
         }
 
         /// <summary>u32 formation id: that formation is the one in use.</summary>
@@ -572,7 +578,7 @@ namespace GameServer
             Character ch = c.Character;
             Pet pet = Find(ch, r.U64());
             uint place = r.U32();
-            Formation f = FindFormation(ch, sFormationInUse.GetValueOrDefault(ch.Id));
+            Formation f = FindFormation(ch, InUse(ch));
             if (f == null || pet == null || place >= f.Members.Length || pet.Id == sActive.GetValueOrDefault(ch.Id))
             {
                 c.SendMsgKey("GMPETSELECTFAIL");

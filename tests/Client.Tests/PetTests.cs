@@ -72,8 +72,7 @@ namespace Client.Tests
         }
 
         // OK with no pet picked calls nothing out and keeps the picker open. P2 play: the play tab
-        // shows the user's own pet house (its owner, its pets), with no play on its own pets. With no
-        // formation in use, the deputy tab's change and attributes buttons say so.
+        // shows the user's own pet house (its owner, its pets), with no play on its own pets.
         [Fact]
         public void OkWithNoPetPickedCallsNothingOut()
         {
@@ -82,7 +81,6 @@ namespace Client.Tests
             {
                 "click " + P + "zhuchong/lv1/b1", "wait 1", "click " + S + "b1", "wait 1", "screen", "click " + S + "b_close",
                 "click " + P + "lv1/t_wanshua", "wait 1", "screen",
-                "click " + P + "lv1/t_fuchong", "wait 1", "click " + P + "fuchong/lv1/b2", "wait 1", "screen", "click " + P + "fuchong/lv1/b3", "wait 1", "screen",
             })));
             Assert.Contains("lv1/l2  label  0/1", Harness.Window(s[0], "PPS_PetSelect"));
             Assert.DoesNotContain("lv1/l3", Harness.Window(s[0], "PPe_Pet"));
@@ -91,8 +89,6 @@ namespace Client.Tests
             Assert.Contains("mission/it1/name/rt0  label  小狐", house);
             Assert.Contains("mission/it1/zhandouli/rt0  label  61", house);
             Assert.DoesNotContain("b_ok", house);
-            Assert.Contains("当前未启用阵法", Harness.Window(s[2], "PBB_BulletinBoard"));
-            Assert.Contains("当前未启用阵法，没有阵法属性", Harness.Window(s[3], "PBB_BulletinBoard"));
         }
     
 
@@ -170,11 +166,13 @@ namespace Client.Tests
         }
     
 
-        // P2 formation: the formations window (GM shwin) uses 天地阵 and raises it (its skill works
+        // P2 formation: the pet window's deputy tab shows 天地阵, the first formation, in use from the
+        // start; its change button opens the formations window, which raises it (its skill works
         // from level 2, for 1000 money and 50 zhenqi); at its top level a raise is refused; the level
-        // reset window shows what comes back and resets it. In the pet window's deputy tab a pet set
-        // at a place taken by another takes it, and the one there before is offered again; the
-        // attributes window adds up the pets set.
+        // reset window shows what comes back and resets it; 四象阵 chosen and used is the one in use,
+        // and the deputy tab shows it with its four places. There a pet set at a place taken by
+        // another takes it, and the one there before is offered again; the attributes window adds
+        // up the pets set.
         [Fact]
         public void FormationLevelsAndPlaces()
         {
@@ -183,21 +181,21 @@ namespace Client.Tests
             const string Formations = "PZF_ZhenFa/Anchor/Window/lv1/sv/ExUIGrid/ExUIDragPanelContents/list/";
             const string Places = P + "fuchong/lv1/sv/ExUIGrid/ExUIDragPanelContents/lv1/";
             string[] s = Screens(h.Play(Join(EnterWorld("petform01", "阵法"), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" }, Chat("/sys money 1 1500"),
-                Chat("/sys pet pet_xh_002.magic_weapon 2"), Chat("/sys shwin PZF_ZhenFa on"), new[]
+                Chat("/sys pet pet_xh_002.magic_weapon 2"), Chat("/sys shwin PPe_Pet on"), new[]
                 {
-                    "screen", "click " + Z + "b4", "wait 1", "click " + Z + "b2", "wait 1", "screen", "click " + Z + "b2", "wait 1", "screen",
+                    "click " + P + "lv1/t_fuchong", "wait 1", "click " + P + "fuchong/lv1/b2", "wait 1", "screen",
+                    "click " + Z + "b2", "wait 1", "screen", "click " + Z + "b2", "wait 1", "screen",
                     "click " + Z + "b3", "wait 1", "screen", "click PZD_ZhenfaDemotion/Anchor/Window/expend/b1", "wait 1", "screen",
-                    "click PZF_ZhenFa/Anchor/Window/lv0/back1/b_close",
-                },
-                Chat("/sys shwin PPe_Pet on"), new[]
-                {
-                    "click " + P + "lv1/t_fuchong", "wait 1", "click " + Places + "it1/it1/b1", "wait 1", Pick, "click " + S + "b1", "wait 1", "screen",
+                    "click " + Formations + "it2", "click " + Z + "b4", "wait 1", "screen",
+                    "click PZF_ZhenFa/Anchor/Window/lv0/back1/b_close", "click " + Places + "it1/it1/b1", "wait 1", Pick, "click " + S + "b1", "wait 1", "screen",
                     "click " + Places + "it1/it1/b1", "wait 1", Pick, "click " + S + "b1", "wait 1", "click " + Places + "it2/it1/b1", "wait 1", "screen",
                     "click " + S + "b_close", "click " + P + "fuchong/lv1/b3", "wait 1", "screen",
                 })));
+            Assert.Contains(P + "fuchong/lv1/l6  label  天地阵", Harness.Window(s[0], "PPe_Pet"));
             string first = Harness.Window(s[0], "PZF_ZhenFa");
             Assert.Contains(Formations + "it1/rl1/rt0  label  天地阵", first);
-            Assert.Contains(Formations + "it1/l2  label  未启用", first);
+            Assert.Contains(Formations + "it1/l2  label  已启用", first);
+            Assert.Contains(Formations + "it2/l2  label  未启用", first);
             Assert.Contains(Z + "rl3/rt0  label  1000", first);
             Assert.Contains(Z + "rl2/rt0  label  50", first);
             Assert.Contains(Z + "sv/ExUIGrid/ExUIDragPanelContents/list/it1/l2  label  阵法加成：15", first);
@@ -213,6 +211,11 @@ namespace Client.Tests
             Assert.Contains("expend/rl2/rt0  label  1000", reset);
             Assert.Contains(Formations + "it1/l1  label  Lv. 1", Harness.Window(s[4], "PZF_ZhenFa"));
             Assert.Null(Harness.Window(s[4], "PZD_ZhenfaDemotion"));
+            Assert.Contains(Formations + "it1/l2  label  未启用", Harness.Window(s[5], "PZF_ZhenFa"));
+            Assert.Contains(Formations + "it2/l2  label  已启用", Harness.Window(s[5], "PZF_ZhenFa"));
+            Assert.Contains(P + "fuchong/lv1/l6  label  四象阵", Harness.Window(s[5], "PPe_Pet"));
+            Assert.Contains(Places + "it4/l5  label  天权位", Harness.Window(s[5], "PPe_Pet"));
+            s = s.Skip(1).ToArray();
             string set = Harness.Window(s[5], "PPe_Pet");
             Assert.Contains(Places + "it1/l1/rt0  label  小狐", set);
             Assert.Contains(Places + "it1/l2  label  Lv:1", set);
@@ -220,7 +223,7 @@ namespace Client.Tests
             Assert.Contains(Places + "it1/l1/rt0  label  灵狐", Harness.Window(s[6], "PPe_Pet"));
             Assert.Contains("lv1/l2  label  0/1", Harness.Window(s[6], "PPS_PetSelect"));
             Assert.Contains("/l_num  label  Lv.1", Harness.Window(s[6], "PPS_PetSelect"));
-            Assert.Contains("it1/p1/rl1/rt0  label  灵兽加成4.2，VIP加成0.0", Harness.Window(s[7], "PPA_PetAttribute"));
+            Assert.Contains("it1/p1/rl1/rt0  label  灵兽加成3.4，VIP加成0.0", Harness.Window(s[7], "PPA_PetAttribute"));
         }
 
         // P2 skill learning and knowledge, a skill already known: the pet out learns the book's gift
