@@ -25,7 +25,9 @@ namespace GameServer
         /// <summary>Millimetres: x, y on the ground, z up.</summary>
         public int X, Y, Z;
         public float Heading;
-        public int Hp, MaxHp;
+        /// <summary>Its hit points and their most (the 生命 attribute): the CHARACTER_INFO leaves SCORES0:Base and SCORES0:OriginMax.</summary>
+        public int Hp { get { return (int)Info["SCORES0:Base"]; } }
+        public int MaxHp { get { return (int)Info["SCORES0:OriginMax"]; } }
         public int BagOpen;
         /// <summary>When a deletion asked for ends; null when none is running.</summary>
         public DateTime? DeleteAt;
@@ -143,7 +145,6 @@ namespace GameServer
             ch.X = s.StartPosition[0];
             ch.Y = s.StartPosition[1];
             ch.Z = s.StartPosition[2];
-            ch.Hp = ch.MaxHp = s.MaxHp;
             ch.BagOpen = s.BagOpen;
             ch.Info = new Dictionary<string, long>(s.NewCharacter);
             c.Account.Characters.Add(ch);

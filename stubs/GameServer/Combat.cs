@@ -261,7 +261,7 @@ namespace GameServer
         public static void SetHp(GameConnection c, int hp)
         {
             Character ch = c.Character;
-            ch.Hp = Math.Clamp(hp, 0, ch.MaxHp);
+            Gm.Set(c, ("SCORES0:Base", Math.Clamp(hp, 0, ch.MaxHp)));
             if (ch.Hp > 0)
             {
                 Send(c, ch.Map, 0, (SpeedGameRT_VProperty.RTVP_Bars, Bars(ch.Hp, ch.MaxHp)));
@@ -279,7 +279,7 @@ namespace GameServer
             if (ch == null || ch.Hp > 0)
                 return;
             Settings s = World.Settings;
-            ch.Hp = ch.MaxHp;
+            Gm.Set(c, ("SCORES0:Base", ch.MaxHp));
             ch.X = s.StartPosition[0];
             ch.Y = s.StartPosition[1];
             Send(c, ch.Map, 0, (SpeedGameRT_VProperty.RTVP_PositionX, ((long)(ch.Y / 10) << 32) | (uint)(ch.X / 10)),
@@ -309,7 +309,7 @@ namespace GameServer
             }
             ch.Info["RESPAWN:PAYED_TIME"] = payed + 1;
             SendPayRespawn(c);
-            ch.Hp = ch.MaxHp;
+            Gm.Set(c, ("SCORES0:Base", ch.MaxHp));
             Send(c, ch.Map, 0, (SpeedGameRT_VProperty.RTVP_Bars, Bars(ch.Hp, ch.MaxHp)), (SpeedGameRT_VProperty.RTVP_Mode, (long)MBEHAV.EMode.NORMAL));
         }
 

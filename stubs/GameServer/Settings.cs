@@ -231,7 +231,6 @@ namespace GameServer
         public string[] RaceSheets { get; set; }
         /// <summary>The CHARACTER_INFO leaves that a new character starts with.</summary>
         public Dictionary<string, long> NewCharacter { get; set; }
-        public int MaxHp { get; set; }
         public int BagSize { get; set; }
         public int BagOpen { get; set; }
         public string[] Surnames { get; set; }

@@ -38,6 +38,7 @@ namespace Client.Tests
             Assert.Contains(Tip + "it1  button  使用\n  " + Tip + "it2  button  出售", Harness.Window(s[0], "PTi_Tips"));
             Assert.Contains(Bag + "it1/l_num  label  ×4", s[1]);
             Assert.Contains("使用回春丹，恢复200点生命", Harness.Window(s[1], "PBB_BulletinBoard"));
+            Assert.Contains("PPH_PlayerHead/Anchor/Window/pb2/l1  label  700/1000", s[1]);
             Assert.Contains(W + "lv1/pack/$l1  label  0/90", s[2]);
             Assert.Contains(Bag + "it1/l_name/rt0  label  1级攻击宝石", s[3]);
             Assert.DoesNotContain("回春丹", Harness.Window(s[3], "PEQ_Equip"));
