@@ -22,7 +22,8 @@ namespace Client.Tests
         // weight after the starting medicine; its tooltip offers use and sell, and use takes one and
         // heals 200 of the 500 hit points left; the equipment tab leaves it out, the gem tab shows the
         // gem alone. PSI_Sell (the bag's sell button) sells the two ticked stacks at their sheet's
-        // price (4 + 1 at 10). I6: the empty weapon slot opens the guide with the WuLing's weapon.
+        // price (4 + 1 at 10); then 玄铁's tooltip offers sell and show, no use. I6: the empty weapon
+        // slot opens the guide with the WuLing's weapon.
         [Fact]
         public void BagItemIsUsedSortedAndSold()
         {
@@ -32,7 +33,7 @@ namespace Client.Tests
                 LoginTests.Chat("/sys item p_hf_001_01.sitem 1"), new[] { "click " + Bag + "it1/b1", "wait 1", "screen", "click " + Tip + "it1", "wait 1", "screen",
                 "click " + W + "lv0/tabs/t_equip", "wait 1", "screen", "click " + W + "lv0/tabs/t_gem", "wait 1", "screen", "click " + W + "lv0/tabs/t_all",
                 "click " + W + "lv1/pack/b_sell", "wait 1", "click " + Pick + "it1/ch_select", "click " + Pick + "it2/ch_select", "wait 1", "screen", "click " + Sell + "b2", "wait 1",
-                "click " + Slot + "b1", "wait 1", "screen" }));
+                "click " + Bag + "it1/b1", "wait 1", "click " + Slot + "b1", "wait 1", "screen" }));
             Assert.Contains(Bag + "it1/l_num  label  ×5\n  " + Bag + "it1/l_name/rt0  label  回春丹\n  " + Bag + "it2/b1  button  \n  " + Bag + "it2/l_name/rt0  label  回春丹\n  "
                 + Bag + "it3/b1  button  \n  " + Bag + "it3/l_name/rt0  label  玄铁\n  " + Bag + "it4/b1  button  \n  " + Bag + "it4/l_name/rt0  label  1级攻击宝石", s[0]);
             Assert.Contains(Tip + "it1  button  使用\n  " + Tip + "it2  button  出售", Harness.Window(s[0], "PTi_Tips"));
@@ -44,6 +45,8 @@ namespace Client.Tests
             Assert.Contains(Sell + "rl1/rt0  label  50", Harness.Window(s[4], "PSI_Sell"));
             Assert.DoesNotContain("回春丹", Harness.Window(s[5], "PEQ_Equip"));
             Assert.Null(Harness.Window(s[5], "PSI_Sell"));
+            Assert.Contains("rt0  label  玄铁", Harness.Window(s[5], "PTi_Tips"));
+            Assert.EndsWith(Tip + "it1  button  出售\n  " + Tip + "it2  button  展示", Harness.Window(s[5], "PTi_Tips").TrimEnd());
             Assert.Contains("mission/it1/it0/l_name/rt0  label  降魔杵", Harness.Window(s[5], "PEG_EquipGuide"));
         }
 
