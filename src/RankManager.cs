@@ -97,6 +97,13 @@ class RankManager : FenteDex.Singleton<RankManager> {
         // PvP raises a second event besides the generic one.
         if (rankType == (byte)TRankType.RANK_PVP) {
             FenteDex.RealSingleton<FenteDex.ClientEventManager>.GetInstance().AddEvent(GameEventID.GERECEIVEPVPRANK);
+            // The new server's PvP rank page shows this place.
+            PvPRankRewardManager.GetInstance().SetRank((int)getMyRank(TRankType.RANK_PVP));
+            FenteDex.RealSingleton<FenteDex.ClientEventManager>.GetInstance().AddEvent(GameEventID.GENewServePvpStateChange);
+        } else if (rankType == 1) {
+            // The battle score's list: the new server's fight rank page shows this place.
+            FightRankRewardManager.GetInstance().SetRank((int)getMyRank((TRankType)rankType));
+            FenteDex.RealSingleton<FenteDex.ClientEventManager>.GetInstance().AddEvent(GameEventID.GENewServeFightStateChange);
         }
     }
 

@@ -11,7 +11,7 @@ namespace GameServer
         {
             { 0, Leaf("LEVEL") }, { 1, Leaf("BATTLE_SCORE") }, { 2, Leaf("PVP_SCORE") }, { 4, Trial.Floor },
         };
-        const int Top = 50, Peers = 2;
+        const int Top = 50, Peers = 3;
 
         public static void Register()
         {
@@ -26,7 +26,8 @@ namespace GameServer
 
         /// <summary>
         /// A type byte: RANK:LIST (type, time to the next refresh (0: live), count, the top nodes),
-        /// then RANK:PEER_LIST (type, the asker's 0-based rank, the first rank of the nodes around it, count, nodes).
+        /// then RANK:PEER_LIST (type, the asker's 0-based rank, the first rank of the nodes around it, count, nodes): the
+        /// three above the asker, itself and three below, as the arena reads it (the rival above at index 2, the asker at 3).
         /// </summary>
         static void Require(GameConnection c, BitReader r)
         {
@@ -60,10 +61,10 @@ namespace GameServer
                 .OrderByDescending(value).ThenBy(o => o.Id).ToList();
         }
 
-        /// <summary>The character's place (from 1) on its shard by the leaf; 0 while its value is 0.</summary>
+        /// <summary>The character's place (from 1) on its shard by the leaf, as its rank list gives it.</summary>
         public static int Place(Character ch, string leaf)
         {
-            return ch.Info.GetValueOrDefault(leaf) <= 0 ? 0 : Ranked(ch, Leaf(leaf)).IndexOf(ch) + 1;
+            return Ranked(ch, Leaf(leaf)).IndexOf(ch) + 1;
         }
 
         static void Nodes(BitWriter w, List<Character> list, System.Func<Character, long> value)

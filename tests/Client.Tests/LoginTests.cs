@@ -12,7 +12,7 @@ namespace Client.Tests
         const string W = "PLo_Login/Anchor_Login/Window/";
         const string Create = "PCP_CharCreate/Anchor_right/Window/";
         const string Name = "PCP_CharCreate/Anchor/Window/lv_name/";
-        const string List = "PCP_CharSelect/Anchor_right/Window/sv/ExUIGrid/ExUIDragPanelContents/list_acc/";
+        internal const string List = "PCP_CharSelect/Anchor_right/Window/sv/ExUIGrid/ExUIDragPanelContents/list_acc/";
 
         // Quick register (a guest passport) with the account and passwords typed over it.
         static string[] Register(string account, string password, string again)
@@ -50,8 +50,15 @@ namespace Client.Tests
         // A new account's new XianYi named name enters the world.
         internal static string[] EnterWorld(string account, string name)
         {
-            return Join(Register(account, "abc123", "abc123"), Login, ChooseXianYi, Named(name),
-                new[] { "click PCP_CharSelect/Anchor_right/Window/$b_ok", "wait 3" });
+            return Join(Created(account, name), new[] { "click PCP_CharSelect/Anchor_right/Window/$b_ok", "wait 3" });
+        }
+
+        // A new account with a new XianYi of each name, made in turn (each after the first from the
+        // character list's next slot); the character list is then shown.
+        internal static string[] Created(string account, params string[] names)
+        {
+            return Join(Register(account, "abc123", "abc123"), Login,
+                Join(names.Select((n, i) => Join(i == 0 ? new string[0] : new[] { "click " + List + "it" + (i + 1), "wait 1" }, ChooseXianYi, Named(n))).ToArray()));
         }
 
         // A line typed in the chat window (opened from the HUD's chat strip) and sent.

@@ -43,28 +43,41 @@ namespace Client.Tests
             Assert.Contains("竞技二", charts);
         }
 
-        // G2 arena rank: with a second character ranked before it (both at score 0, the older
-        // first), the arena shows the user's rank (2); closed and reopened after a level up it shows
-        // the new level. Its reward is the rank reward of the server's presents, the first place's
-        // while the user has no place (荣誉 500, 铜钱 10000), whose button is refused (尚未达成领取条件).
+        // G2 arena rank: with four characters made before it (two of a second account, then two of
+        // its own, all at score 0, the older first), the arena shows the user's rank (5) among its
+        // rivals, the four above it, and its times of the day (0 of the VIP level's 10). Its reward is
+        // the rank reward of its place (荣誉 300), taken once (the button goes); closed and reopened
+        // after a level up and on the next day it shows the new level and the reward to take again.
         [Fact]
-        public void ArenaShowsTheRankAmongTwoRankedAndItsReward()
+        public void ArenaShowsTheRankPastFourAndItsReward()
         {
+            const string R = W + "lv4/group";
             using Harness h = new Harness().StartServer();
-            Task<string> beside = h.PlayBeside(DungeonTests.InWorld("pvp012", "竞技乙"));
-            string[] s = Screens(h.Play(Join(new[] { "wait 5" }, DungeonTests.InWorld("pvp011", "竞技甲", "/sys shwin PAl_Athletics on"), new[] { "wait 1", "screen", "click " + W + "lv0/b1", "wait 1" },
-                Chat("/sys level 8"), Chat("/sys shwin PAl_Athletics on"), new[] { "wait 1", "screen", "click " + W + "lv3/b_reward", "wait 1", "screen" })));
+            Task<string> beside = h.PlayBeside(Created("pvp012", "竞技乙", "竞技丙"));
+            string[] s = Screens(h.Play(Join(new[] { "wait 5" }, Created("pvp011", "竞技丁", "竞技戊", "竞技甲"),
+                new[] { "click " + List + "it3", "click PCP_CharSelect/Anchor_right/Window/$b_ok", "wait 3", "click PCh_Chat/Anchor/Window/b1", "wait 1" }, Chat("/sys shwin PAl_Athletics on"),
+                new[] { "wait 1", "screen", "click " + W + "lv3/b_reward", "wait 1", "screen", "click " + W + "lv0/b1", "wait 1" },
+                Chat("/sys level 8"), Chat("/sys day 1"), Chat("/sys shwin PAl_Athletics on"), new[] { "wait 1", "screen" })));
             beside.Wait();
             string first = Harness.Window(s[0], "PAl_Athletics");
-            Assert.Contains(W + "lv1/rl1/rt0  label  当前排名：2", first);
+            Assert.Contains(W + "lv1/head/l1  label  竞技甲", first);
+            Assert.Contains(W + "lv1/rl1/rt0  label  当前排名：5", first);
             Assert.Contains(W + "lv1/head/l2  label  Lv.1", first);
+            Assert.Contains(R + "1/rl1/rt0  label  当前排名：4", first);
+            Assert.Contains(R + "1/l_name/rt0  label  竞技戊", first);
+            Assert.Contains(R + "4/rl1/rt0  label  当前排名：1", first);
+            Assert.Contains(R + "4/l_name/rt0  label  竞技乙", first);
+            Assert.DoesNotContain("l_name/rt0  label  竞技甲", first);
+            Assert.Contains(W + "lv1/rl4/rt0  label  0/10", first);
             Assert.Contains(W + "lv1/rl2/rt0  label  荣誉", first);
-            Assert.Contains(W + "lv1/it0/l_num  label  500", first);
-            Assert.Contains(W + "lv1/it1/l_num  label  10000", first);
-            string again = Harness.Window(s[1], "PAl_Athletics");
+            Assert.Contains(W + "lv1/it0/l_num  label  300", first);
+            Assert.DoesNotContain(W + "lv1/it1/l_num", first);
+            Assert.Contains("荣誉 x 300", Harness.Window(s[1], "PAT_AwardTips"));
+            Assert.DoesNotContain(W + "lv3/b_reward", Harness.Window(s[1], "PAl_Athletics"));
+            string again = Harness.Window(s[2], "PAl_Athletics");
             Assert.Contains(W + "lv1/head/l2  label  Lv.8", again);
-            Assert.Contains(W + "lv1/rl1/rt0  label  当前排名：2", again);
-            Assert.Contains("尚未达成领取条件", Harness.Window(s[2], "PBB_BulletinBoard"));
+            Assert.Contains(W + "lv1/rl1/rt0  label  当前排名：5", again);
+            Assert.Contains(W + "lv3/b_reward  button", again);
         }
 
         const string Details = "PAT_Activitydetails/Anchor/Window/lv1/b3";
@@ -124,34 +137,39 @@ namespace Client.Tests
         const string Rows = "/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/";
 
         // G2 rank rewards: the new server's battle rank page shows the user's profession, battle
-        // score and rank, and its rewards for the first and the first ten places of the shard, both
-        // held by the lone character (the tab counts them; taking one is the activities' new server
-        // test). The PvP rank page's reward is not reached with a PvP score of 0 (its button takes
-        // nothing), and its query opens the PvP rank list.
+        // score and rank (its place, once its query has brought the rank list), and its rewards for
+        // the first and the first ten places of the shard, both held by the lone character (the tab
+        // counts them; taking one is the activities' new server test). The PvP rank page's reward of
+        // the first place is taken at a PvP score of 0 (the place that the rank list gives), and its
+        // query opens the PvP rank list, after which the page shows the place.
         [Fact]
         public void RankRewardsAreTakenByTheirPlace()
         {
             using Harness h = new Harness().StartServer();
             string[] s = Screens(h.Play(Join(DungeonTests.InWorld("nsa001", "新服一", "/sys shwin PAs_NewServerActivity on"), new[]
             {
-                "click " + News + "item2", "wait 1", "screen",
+                "click " + News + "item2", "wait 1", "click " + News + "r2/b_query", "wait 1", "screen",
                 "click " + News + "item3", "wait 1", "click " + News + "r3" + Rows + "b_ok", "wait 1", "screen", "click " + News + "r3/b_query", "wait 1", "screen",
             })));
             string fight = Harness.Window(s[0], "PAs_NewServerActivity");
             Assert.Contains(News + "item2/prompt/l1  label  2", fight);
+            Assert.Contains(News + "item3/prompt/l1  label  1", fight);
             Assert.Contains(News + "r2/l1  label  仙医", fight);
-            Assert.Contains(News + "r2/l3  label  未上榜", fight);
+            Assert.Contains(News + "r2/l3  label  1", fight);
             Assert.Contains(News + "r2" + Rows + "l1/rt0  label  开服战力排行第1名", fight);
             Assert.Contains(News + "r2" + Rows + "it1/l_num  label  ×200", fight);
             Assert.Contains(News + "r2" + Rows + "b_ok  button  领取", fight);
+            Assert.Contains("PCh_charts/l1  label  当前排名：1", s[0]);
             string pvp = Harness.Window(s[1], "PAs_NewServerActivity");
             Assert.Contains(News + "r3/l2  label  0", pvp);
             Assert.Contains(News + "r3" + Rows + "l1/rt0  label  开服竞技排行第1名", pvp);
-            Assert.Contains(News + "r3" + Rows + "b_ok  button  领取", pvp);
+            Assert.Contains(News + "r3" + Rows + "s1/l  label  已领取", pvp);
+            Assert.Contains("荣誉 x 500", Harness.Window(s[1], "PAT_AwardTips"));
             Assert.DoesNotContain(News + "item3/prompt/l1", pvp);
             string charts = Harness.Window(s[2], "PCh_charts");
             Assert.Contains("list_acc/it1/rl2/rt0  label  新服一", charts);
             Assert.Contains("PCh_charts/l1  label  当前排名：1", charts);
+            Assert.Contains(News + "r3/l3  label  1", Harness.Window(s[2], "PAs_NewServerActivity"));
         }
     }
 }
