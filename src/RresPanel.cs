@@ -262,13 +262,15 @@ class RresPanel : TempPanelBase
 
         mRankList[(byte)mRankType] = ObjectCommon.GetChildExUIListViewTest(this.gameObject, "sv/ExUIGrid/ExUIDragPanelContents/list_acc");
 
-        // Filled once at creation from the cached activities, before any change event is
-        // registered.
+        // Filled at creation from the cached activities, before any change event is registered
+        // (and again at each show).
         OnActivityChanged(null);
     }
 
     public override void OnShow(object showParam = null)
     {
+        // The times may have changed while the page was hidden (the join closes it).
+        OnActivityChanged(null);
         FenteDex.RealSingleton<FenteDex.ClientEventManager>.GetInstance().AddProcessFunction(Common.GameEventID.GEActivityChanged, OnActivityChanged);
         FenteDex.RealSingleton<FenteDex.ClientEventManager>.GetInstance().AddProcessFunction(GameEventID.GEUIPersonalRank, OnPersonalRankChanged);
         // Leaderboard data arrives later through the personal-rank event, which starts the row

@@ -75,32 +75,43 @@ namespace Client.Tests
             Assert.Contains("等级达到30级才能参加该活动", Harness.Window(s[1], "PBB_BulletinBoard"));
         }
 
-        const string T = "PSL_ShiLian/";
+        const string T = "PAT_Activity/Anchor/Window/jingcai/tiaozhan/";
 
-        // G1 trial: the special activities' 试炼之塔 opens the trial (PSL_ShiLian) from its details:
-        // its times (0/1) and its board, the user first at floor 0. Joined, the character enters the
-        // run of its floor, whose monster the skill bar kills; the trial then shows the time taken
-        // (1/1) and the user first at floor 1.
+        // G1 trial: the special activities' 试炼之塔 opens the activities at the trial, the 精彩 tab's
+        // 4item (RresPanel): its times (0/1) and its board, the user first at floor 0. Joined, the
+        // window closes and the character enters the run of its floor, whose monster the skill bar
+        // kills. The 精彩 tab opened again shows its pages: the world boss (1item), the field area's
+        // 神秘商店 (2item), and the trial (4item) with the time taken (1/1) and the user first at
+        // floor 1; the window's close closes it.
         [Fact]
         public void TrialIsOpenedJoinedAndRanksTheFloorsClimbed()
         {
-            const string W = "PAT_Activity/Anchor/Window/", D = "PAT_Activitydetails/Anchor/Window/", Row = T + "sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/";
+            const string W = "PAT_Activity/Anchor/Window/", D = "PAT_Activitydetails/Anchor/Window/", Tab = W + "jingcai/type/sv/ExUIGrid/";
+            const string Row = T + "sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/", List = "/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/";
             using Harness h = new Harness().StartServer();
             string[] s = Screens(h.Play(Join(InWorld("trl001", "试炼一", "/sys openfunc 22", "/sys shwin PAT_Activity on"), new[]
             {
                 "click " + W + "lv1/t_zhoumo", "wait 1", "click " + W + "weekend/tese/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it2/b2", "wait 1", "screen",
-                "click " + D + "lv1/b3", "wait 1", "screen", "click " + T + "b2", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 3",
+                "click " + D + "lv1/b3", "wait 1", "screen", "click " + T + "b2", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 3", "screen",
                 "click PSB_SkillBar/Anchor/Window/dungeon/it0/b1", "wait 1",
-            }, Chat("/sys shwin PSL_ShiLian on"), new[] { "wait 1", "screen" })));
+            }, Chat("/sys shwin PAT_Activity on"), new[]
+            {
+                "click " + W + "lv1/t_jigcai", "screen", "click " + Tab + "2item", "screen", "click " + Tab + "4item", "wait 1", "screen", "click " + W + "lv0/back1/b1", "screen",
+            })));
             Assert.Contains(D + "lv0/$l4  label  试炼之塔", Harness.Window(s[0], "PAT_Activitydetails"));
-            string trial = Harness.Window(s[1], "PSL_ShiLian");
+            string trial = Harness.Window(s[1], "PAT_Activity");
+            Assert.Contains(Tab + "4item  sprite  tab_p", trial);
             Assert.Contains(T + "l6  label  0/1", trial);
             Assert.Contains(Row + "rl2/rt0  label  试炼一\n  " + Row + "rl3/rt0  label  0", trial);
             Assert.Contains(T + "l8  label  0\n  " + T + "l9  label  1", trial);
-            string climbed = Harness.Window(s[2], "PSL_ShiLian");
+            Assert.Null(Harness.Window(s[2], "PAT_Activity"));
+            Assert.Contains(W + "jingcai/worldboss" + List + "l1  label  世界首领", Harness.Window(s[3], "PAT_Activity"));
+            Assert.Contains(W + "jingcai/tese" + List + "l1  label  神秘商店", Harness.Window(s[4], "PAT_Activity"));
+            string climbed = Harness.Window(s[5], "PAT_Activity");
             Assert.Contains(T + "l6  label  1/1", climbed);
             Assert.Contains(Row + "rl2/rt0  label  试炼一\n  " + Row + "rl3/rt0  label  1", climbed);
             Assert.Contains(T + "l8  label  1\n  " + T + "l9  label  1", climbed);
+            Assert.Null(Harness.Window(s[6], "PAT_Activity"));
         }
 
         // G1 rules: without the energy that the dungeon costs the client asks to get energy and
