@@ -53,7 +53,8 @@ namespace Client.Tests
         // that the server gives shows in the bag; a click on an empty cell opens no tooltip, a click
         // on the item opens PTi_Tips with the item's sheet and slot data; a skill of the phrase book
         // shows its name, level and what it does when chosen. Exp from the server fills the exp bar
-        // and a level gained shows the level up window until its tween ends.
+        // and a level gained shows the level up window until its tween ends, a second after the
+        // level comes, so the screen is taken within that second.
         [Fact]
         public void ItemAndSkillTooltipsShowTheirData()
         {
@@ -65,7 +66,7 @@ namespace Client.Tests
                 "click " + Bag + "it2/b1", "wait 1", "screen", "click " + Bag + "it1/b1", "wait 1", "screen",
                 "click PTi_Tips/Anchor/Window/it0/b1",
             }).Concat(LoginTests.Chat("/sys shwin PSi_Skill on")).Concat(new[] { "click " + Skill + "lv1/zhudong/it2", "wait 1", "screen" })
-                .Concat(LoginTests.Chat("/sys exp 150")).Concat(new[] { "screen", "wait 1.5", "screen" }).ToArray())));
+                .Concat(LoginTests.Chat("/sys exp 150").Take(2)).Concat(new[] { "wait 0.6", "screen", "wait 1.5", "screen" }).ToArray())));
             Assert.Contains(Bag + "it1/l_name/rt0  label  回春丹", s[0]);
             Assert.Contains(Bag + "it1/l_num  label  ×5", s[0]);
             Assert.Null(Harness.Window(s[0], "PTi_Tips"));
