@@ -92,13 +92,14 @@ namespace Client.Tests
 
         // W1 by touch: the camera looks at the user (at the origin) from behind and above. A touch on
         // the 山妖 (3 m to the right) selects it and the common attack hits it: its damage floats and
-        // the hits in a row count it. A touch on the ground 3 m nearer the camera walks the user
+        // the hits in a row count it (screened within the 0.8 s the damage floats, late enough for a
+        // slow server's answer). A touch on the ground 3 m nearer the camera walks the user
         // there; the server has the new position at the next login.
         [Fact]
         public void TouchSelectsAMonsterAndWalksOnTheGround()
         {
             using Harness h = new Harness().StartServer();
-            string s = h.Play(Join(EnterWorld("wld008", "点地"), new[] { "touch 760 360", "wait 0.2", "screen", "touch 640 270", "wait 3" }));
+            string s = h.Play(Join(EnterWorld("wld008", "点地"), new[] { "touch 760 360", "wait 0.6", "screen", "touch 640 270", "wait 3" }));
             Assert.Contains("PHN_HeadName/Anchor_TL/Window/  label  48", s);
             Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  1", s);
             (int x, int y) = Position(h, "wld008");
