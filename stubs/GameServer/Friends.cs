@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): keeps each character's friends and applicants; answers find, apply, approve, refuse, delete, energy gifts (up to the VIP level's limit), flowers given and the recent chat.
+// Stands in for the game's server (game server): keeps each character's friends, applicants and blacklist; answers find, apply, approve, refuse, delete, the blacklist's toggle, energy gifts (up to the VIP level's limit), flowers given and the recent chat.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,11 +10,12 @@ namespace GameServer
     public static class Friends
     {
         const byte Add = 0, Delete = 1, Found = 2, Energy = 4, RecentChat = 5;
-        const byte FriendList = 1, ApproveList = 2;
+        const byte FriendList = 1, ApproveList = 2, BlackList = 3;
 
-        /// <summary>Friends and applicants of each character (by id).</summary>
+        /// <summary>Friends, applicants and blacklist of each character (by id).</summary>
         static readonly Dictionary<uint, List<uint>> sFriends = new Dictionary<uint, List<uint>>();
         static readonly Dictionary<uint, List<uint>> sApplicants = new Dictionary<uint, List<uint>>();
+        static readonly Dictionary<uint, List<uint>> sBlacklists = new Dictionary<uint, List<uint>>();
         /// <summary>Energy given (giver, friend) and given energy taken.</summary>
         static readonly HashSet<(uint, uint)> sGiven = new HashSet<(uint, uint)>(), sTaken = new HashSet<(uint, uint)>();
 
@@ -27,6 +28,7 @@ namespace GameServer
             GameConnection.OnGeneric("FRIEND:REFUSE", (c, r) => Answer(c, r.U64() >> 24, false));
             GameConnection.OnGeneric("FRIEND:DELETE", Remove);
             GameConnection.OnGeneric("FRIEND:ADD_LAST_CHAT", LastChat);
+            GameConnection.OnGeneric("FRIEND:BLACKLIST", Blacklist);
             GameConnection.OnGeneric("FRIEND:GIVE_ENERGY", Give);
             GameConnection.OnGeneric("FRIEND:GET_ENERGY", Take);
             GameConnection.OnGeneric("ITEM:GIVE_FLOWER", Flowers);
@@ -158,7 +160,7 @@ namespace GameServer
             Send(c, Delete, w => { w.U8(list); w.U64((ulong)id << 24); });
         }
 
-        /// <summary>The friend limit, then the character's friends and applicants.</summary>
+        /// <summary>The friend limit, then the character's friends, applicants and blacklist.</summary>
         static void Enter(GameConnection c)
         {
             if (c.Character == null)
@@ -166,6 +168,7 @@ namespace GameServer
             c.SendGeneric("DB:UPDATE", w => { w.U16(1); w.String("VIP:FRIEND_UPPER_LIMIT"); w.S64(World.Settings.FriendLimit); });
             Of(sFriends, c.Character.Id).ForEach(id => SendAdd(c, FriendList, id));
             Of(sApplicants, c.Character.Id).ForEach(id => SendAdd(c, ApproveList, id));
+            Of(sBlacklists, c.Character.Id).ForEach(id => SendAdd(c, BlackList, id));
         }
 
         /// <summary>The id is the role id that the client shows.</summary>
@@ -214,6 +217,21 @@ namespace GameServer
             Character ch = ById(r.U64());
             if (ch != null)
                 Send(c, RecentChat, w => Info(w, ch, c.Character.Id));
+        }
+
+        /// <summary>The character (by full id) goes into the user's blacklist, or out of it when it is there.</summary>
+        static void Blacklist(GameConnection c, BitReader r)
+        {
+            uint other = (uint)(r.U64() >> 24);
+            if (c.Character == null || ById(other) == null)
+                return;
+            if (Of(sBlacklists, c.Character.Id).Remove(other))
+                SendDelete(c, BlackList, other);
+            else
+            {
+                Of(sBlacklists, c.Character.Id).Add(other);
+                SendAdd(c, BlackList, other);
+            }
         }
 
         static void Remove(GameConnection c, BitReader r)

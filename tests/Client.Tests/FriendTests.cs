@@ -25,7 +25,8 @@ namespace Client.Tests
         }
 
         // C2: 乙 finds 甲 by id and applies; 甲 logs in again, approves, sees 乙 in the list, gives 乙 energy, is refused
-        // a chat line to 乙 (offline), then removes 乙.
+        // a chat line to 乙 (offline), then removes 乙; 乙 stays on the recent chats' tab, whose row's menu blacklists 乙
+        // (after the confirm window), and the blacklist's tab shows 乙.
         [Fact]
         public void AFoundCharacterIsAppliedApprovedAndRemoved()
         {
@@ -42,7 +43,9 @@ namespace Client.Tests
                 "click " + Row + "b_power", "wait 1", "click " + Row + "it1/b1", "wait 1", "click " + Menu + "it2", "wait 1", "type PFC_Chat/Anchor/Window/Input/ss1 你好",
                 "click PFC_Chat/Anchor/Window/lv0/b_send", "wait 1", "screen",
                 "click " + Row + "it1/b1", "wait 1", "click " + Menu + "it1", "wait 1",
-                "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen",
+                "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen", "click " + F + "lv0/tabs/t_recent", "wait 1", "screen",
+                "click " + F + "recent/sv1/ExUIGrid/it0(Clone)/it1/b1", "wait 1", "click " + Menu + "it5", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1",
+                "click " + F + "lv0/tabs/t_backlist", "wait 1", "screen",
             })));
             Assert.Contains("好友乙(ID:2)", Harness.Window(s[0], "PFR_Frinends"));
             Assert.Contains("b_accept  button  同意", Harness.Window(s[0], "PFR_Frinends"));
@@ -57,6 +60,8 @@ namespace Client.Tests
             string removed = Harness.Window(s[3], "PFR_Frinends");
             Assert.Contains("list/l3  label  0/50", removed);
             Assert.DoesNotContain("好友乙", removed);
+            Assert.Contains(F + "recent/sv1/ExUIGrid/it0(Clone)/l1/rt0  label  好友乙 (ID:2)", Harness.Window(s[4], "PFR_Frinends"));
+            Assert.Contains(F + "backlist/sv1/ExUIGrid/it0(Clone)/l1/rt0  label  好友乙 (ID:2)", Harness.Window(s[5], "PFR_Frinends"));
         }
 
         // C2 energy: 乙 (id 2) applies to 甲 (id 1), both playing; 甲 approves and gives 乙 energy; 乙's
@@ -79,13 +84,15 @@ namespace Client.Tests
             Assert.Contains(Row + "l1/rt0  label  体力甲 (ID:1)", Harness.Window(s[1], "PFR_Frinends"));
             Assert.Contains(Row + "b_power  button  领取体力", Harness.Window(s[1], "PFR_Frinends"));
             Assert.Contains(Row + "b_power  button  赠送体力", Harness.Window(s[2], "PFR_Frinends"));
+            Assert.Contains(F + "list/power1/tili1  label  1/5", Harness.Window(s[2], "PFR_Frinends"));
             Assert.Contains("rl1/rt0  label  1/5", Harness.Window(s[3], "PPL_PowerList"));
             Assert.Contains("rl2/rt0  label  0/5", Harness.Window(s[3], "PPL_PowerList"));
         }
 
         // C6: 甲 (account 1) makes its invite code on the friend window's invite tab, sees it with its
         // expiry and shares it: the share SDK stand-in logs the title and text of the platform config,
-        // with the code and the download link; 甲's own code is refused to 甲. 乙,
+        // with the code and the download link; 甲's own code is refused to 甲; the Facebook tab's login,
+        // invite, post and like each call the Android plug-in (logged by its stand-in). 乙,
         // beside, is refused an unknown code, takes the gift of 甲's code, and is refused it a second time.
         [Fact]
         public void AnInviteCodeIsMadeSharedAndTakenOnceByAnother()
@@ -100,7 +107,8 @@ namespace Client.Tests
             System.Threading.Tasks.Task<string> b = h.PlayBeside(Join(TeamTests.After(5, "ivb01", "邀请乙"), new[] { "wait 5" }, OpenInvite,
                 Enter("YQ00000009"), Enter("YQ00000001"), Enter("YQ00000001")));
             string[] a = Screens(h.Play(Join(TeamTests.After(0, "iva01", "邀请甲"), OpenInvite, new[] { "screen", "click " + I + "get/b_make", "wait 1", "screen",
-                "click " + I + "b_share", "wait 1" }, Enter("YQ00000001"), new[] { "wait 8" })));
+                "click " + I + "b_share", "wait 1" }, Enter("YQ00000001"),
+                new[] { "click " + F + "lv0/tabs/t_FBinvite", "click " + F + "FBinvite/b1", "click " + F + "FBinvite/b2", "click " + F + "FBinvite/b3", "click " + F + "FBinvite/b4", "wait 8" })));
             string invite = Harness.Window(a[0], "PFR_Frinends");
             Assert.DoesNotContain(I + "get/l1", invite);
             Assert.Contains("it0(Clone)/l1  label  已邀请1人", invite);
@@ -109,6 +117,7 @@ namespace Client.Tests
             Assert.Contains(I + "get/l5  label  " + System.DateTime.Now.AddDays(7).ToString("yyyy-MM-dd"), Harness.Window(a[1], "PFR_Frinends"));
             Assert.Contains("share to UMShareToWechatSession, UMShareToWechatTimeline: 好友邀请 输入我的邀请码YQ00000001，领取邀请礼包。下载：http://x.download.example/dl.php?uid=lk&cid=wx&iid=YQ00000001", h.Log);
             Assert.Contains("不能使用自己的邀请码", Harness.Window(a[2], "PBB_BulletinBoard"));
+            Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(h.Log, @"android: com\.ixlelia\.t3\.tools\.UnityUtil\.StartIntent\(\)").Count);
             string[] s = Screens(b.Result);
             Assert.Contains("邀请码无效", Harness.Window(s[0], "PBB_BulletinBoard"));
             Assert.Contains("邀请礼包领取成功", Harness.Window(s[1], "PBB_BulletinBoard"));
@@ -117,7 +126,8 @@ namespace Client.Tests
 
         // C2 flowers: 乙 (id 2) applies to 甲, who approves; 甲, with three flowers (GM item), opens the
         // flowers window: its online friend 乙 is listed; the flower slot offers the bag's flowers,
-        // two are counted, 乙 is picked and they are given. 乙 is shown who gave how many.
+        // two are counted, 乙 is picked and they are given. 乙 is shown who gave how many. Then the flowers window's seek
+        // tab finds 乙 by id and the last flower is given to the character found.
         [Fact]
         public void FlowersGivenToAFriendAreShownToIt()
         {
@@ -125,7 +135,7 @@ namespace Client.Tests
             using Harness h = new Harness().StartServer();
             System.Threading.Tasks.Task<string> b = h.PlayBeside(Join(TeamTests.After(5, "flb01", "鲜花乙"), Chat("/sys shwin PFR_Frinends on"),
                 new[] { "click " + F + "lv0/tabs/t_examin" }, Find("1"), new[] { "click " + F + "examin/sv2/ExUIGrid/it0(Clone)#1/b_accept", "wait 12" },
-                Enumerable.Repeat(new[] { "screen", "wait 2" }, 8).SelectMany(c => c).ToArray()));
+                Enumerable.Repeat(new[] { "screen", "wait 2" }, 10).SelectMany(c => c).ToArray()));
             string[] a = Screens(h.Play(Join(TeamTests.After(0, "fla01", "鲜花甲"), Chat("/sys item xh_001_01.sitem 3"), Chat("/sys shwin PFR_Frinends on"), new[]
             {
                 "wait 12", "click " + F + "lv0/tabs/t_examin", "wait 1", "click " + F + "examin/sv2/ExUIGrid/it0(Clone)#2/b_accept", "wait 1",
@@ -133,7 +143,12 @@ namespace Client.Tests
             {
                 "click " + S + "flower/it1/b1", "wait 1", "screen", "click PSI_Sell/Anchor/Window/lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it1/ch_select",
                 "click PSI_Sell/Anchor/Window/b2", "wait 1", "click PIN_InputNum/Anchor/Window/lv2/b+", "click PIN_InputNum/Anchor/Window/lv1/b1", "wait 1", "screen",
-                "click " + S + "friends/sv/ExUIGrid/it0(Clone)/fuxuankuang", "click " + S + "flower/b_send", "wait 1", "screen", "wait 8",
+                "click " + S + "friends/sv/ExUIGrid/it0(Clone)/fuxuankuang", "click " + S + "flower/b_send", "wait 1", "screen",
+            }, Chat("/sys shwin PSF_SendFlowers on"), new[]
+            {
+                "click " + S + "lv0/tabs/t_seek", "type " + S + "seek/Nameinput 2", "click " + S + "seek/b_make", "wait 1", "click " + S + "flower/it1/b1", "wait 1",
+                "click PSI_Sell/Anchor/Window/lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it1/ch_select", "click PSI_Sell/Anchor/Window/b2", "wait 1",
+                "click PIN_InputNum/Anchor/Window/lv1/b1", "wait 1", "screen", "click " + S + "flower/b_send", "wait 1", "screen", "wait 8",
             })));
             Assert.Contains(S + "friends/sv/ExUIGrid/it0(Clone)/l1/rt0  label  鲜花乙(ID:2)", Harness.Window(a[0], "PSF_SendFlowers"));
             Assert.Contains("list/it1/l_name/rt0  label  鲜花", Harness.Window(a[0], "PSI_Sell"));
@@ -141,7 +156,10 @@ namespace Client.Tests
             Assert.Contains(S + "flower/it1/l_num  label  ×2", Harness.Window(a[1], "PSF_SendFlowers"));
             Assert.Contains("你送给鲜花乙2朵鲜花", Harness.Window(a[2], "PBB_BulletinBoard"));
             Assert.Null(Harness.Window(a[2], "PSF_SendFlowers"));
+            Assert.Contains(S + "seek/it0/l1/rt0  label  鲜花乙 (ID:2)", Harness.Window(a[3], "PSF_SendFlowers"));
+            Assert.Contains("你送给鲜花乙1朵鲜花", Harness.Window(a[4], "PBB_BulletinBoard"));
             Assert.Contains(Screens(b.Result), s => (Harness.Window(s, "PPM_PlayerMessage") ?? "").Contains("rl1/rt0  label  鲜花甲送给你2朵鲜花"));
+            Assert.Contains(Screens(b.Result), s => (Harness.Window(s, "PPM_PlayerMessage") ?? "").Contains("rl1/rt0  label  鲜花甲送给你1朵鲜花"));
         }
 
         static readonly string[] Power = Join(TeamTests.OpenChat, Chat("/sys shwin PPL_PowerList on"), new[] { "screen" });
