@@ -71,18 +71,20 @@ namespace Client.Tests
             Assert.Contains("bg/it2/l_num  label  ×0", bag);
         }
 
-        // OK with no pet picked calls nothing out and keeps the picker open. P2 play: the play tab
-        // shows the user's own pet house (its owner, its pets), with no play on its own pets.
+        // OK with no pet picked calls nothing out and keeps the picker open; its one page has no next.
+        // P2 play: the play tab shows the user's own pet house (its owner, its pets), with no play on
+        // its own pets.
         [Fact]
         public void OkWithNoPetPickedCallsNothingOut()
         {
             using Harness h = new Harness().StartServer();
             string[] s = Screens(h.Play(Join(PetWindow("pet002", "空选"), new[]
             {
-                "click " + P + "zhuchong/lv1/b1", "wait 1", "click " + S + "b1", "wait 1", "screen", "click " + S + "b_close",
+                "click " + P + "zhuchong/lv1/b1", "wait 1", "click " + S + "b1", "wait 1", "click " + S + "lv1/bright", "screen", "click " + S + "b_close",
                 "click " + P + "lv1/t_wanshua", "wait 1", "screen",
             })));
             Assert.Contains("lv1/l2  label  0/1", Harness.Window(s[0], "PPS_PetSelect"));
+            Assert.Contains("已经是最后一页", Harness.Window(s[0], "PBB_BulletinBoard"));
             Assert.DoesNotContain("lv1/l3", Harness.Window(s[0], "PPe_Pet"));
             string house = Harness.Window(s[1], "PPe_Pet");
             Assert.Contains("wanshua/lv2/name/rt0  label  空选的灵兽园", house);
@@ -194,6 +196,7 @@ namespace Client.Tests
             Assert.Contains(P + "fuchong/lv1/l6  label  天地阵", Harness.Window(s[0], "PPe_Pet"));
             string first = Harness.Window(s[0], "PZF_ZhenFa");
             Assert.Contains(Formations + "it1/rl1/rt0  label  天地阵", first);
+            Assert.Contains("PZF_ZhenFa/zhenfa/lv1/l2  label  攻击阵", first);
             Assert.Contains(Formations + "it1/l2  label  已启用", first);
             Assert.Contains(Formations + "it2/l2  label  未启用", first);
             Assert.Contains(Z + "rl3/rt0  label  1000", first);
@@ -213,6 +216,7 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[4], "PZD_ZhenfaDemotion"));
             Assert.Contains(Formations + "it1/l2  label  未启用", Harness.Window(s[5], "PZF_ZhenFa"));
             Assert.Contains(Formations + "it2/l2  label  已启用", Harness.Window(s[5], "PZF_ZhenFa"));
+            Assert.Contains("PZF_ZhenFa/zhenfa/lv1/l2  label  防御阵", Harness.Window(s[5], "PZF_ZhenFa"));
             Assert.Contains(P + "fuchong/lv1/l6  label  四象阵", Harness.Window(s[5], "PPe_Pet"));
             Assert.Contains(Places + "it4/l5  label  天权位", Harness.Window(s[5], "PPe_Pet"));
             s = s.Skip(1).ToArray();

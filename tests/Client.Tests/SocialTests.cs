@@ -18,7 +18,8 @@ namespace Client.Tests
         }
 
         // C1: a world line with a face from the expression window goes to the server and comes back
-        // as the user's own bubble, the face turned into an icon; the HUD strip shows it too.
+        // as the user's own bubble, the face turned into an icon; the HUD strip shows it too. Voice is
+        // refused on the world channel; the clear button takes the bubbles away.
         [Fact]
         public void WorldLineWithAFaceComesBackAsOwnBubble()
         {
@@ -28,6 +29,7 @@ namespace Client.Tests
                 "type " + C + "Input/ss1 大家好", "click " + C + "lv0/xiaolian", "wait 1",
                 "click PEx_Expression/Anchor/Window/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1",
                 "click PEx_Expression/Anchor/Window/bquit", "screen", "click " + C + "lv0/b_send", "wait 1", "screen",
+                "click " + C + "b_type", "click " + C + "lv0/qingchu", "screen",
             })));
             Assert.Contains("Input/ss1  input  \"大家好#01#\"", Harness.Window(s[0], "PC2_Chat"));
             string chat = Harness.Window(s[1], "PC2_Chat");
@@ -36,6 +38,8 @@ namespace Client.Tests
             Assert.Contains("ziji(Clone)/rl1/rt0  label  大家好", chat);
             Assert.DoesNotContain("#01#", chat);
             Assert.Contains("rl1/rt2  label  : 大家好", Harness.Window(s[1], "PCh_Chat"));
+            Assert.Contains("该频道不能发送语音", Harness.Window(s[2], "PBB_BulletinBoard"));
+            Assert.DoesNotContain("ziji(Clone)", Harness.Window(s[2], "PC2_Chat"));
         }
 
         // C5: the welcome mail of settings.json is listed and read; its attachment goes into the
