@@ -214,7 +214,8 @@ namespace GameServer
 
         /// <summary>
         /// u32 count, then each place (s32 inventory, s32 slot) and s32 quantity: bag items are sold
-        /// at their price for unbound money; the slots' new states and the money go back.
+        /// at their price for unbound money; the slots' new states and the money go back. An item whose
+        /// sheet is not Saleable stays, refused (ITEM_CANNOT_SELL).
         /// </summary>
         static void Sell(GameConnection c, BitReader r)
         {
@@ -223,7 +224,13 @@ namespace GameServer
             for (uint n = r.U32(); n > 0; --n)
             {
                 int inv = r.S32(), slot = r.S32(), count = r.S32();
-                int price = Bag(c.Character).FirstOrDefault(s => s.slot == slot)?.price ?? 0;
+                PBMsgInvSlot item = Bag(c.Character).FirstOrDefault(s => s.slot == slot);
+                if (inv == BagInv && item != null && (int?)Pets.SheetById(item.sheet_id)?.Attribute("Saleable") != 1)
+                {
+                    c.SendMsgKey("ITEM_CANNOT_SELL");
+                    continue;
+                }
+                int price = item?.price ?? 0;
                 PBMsgInvSlot left = inv == BagInv ? Take(c.Character, slot, count) : null;
                 if (left == null)
                     continue;

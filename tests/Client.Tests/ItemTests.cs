@@ -18,24 +18,26 @@ namespace Client.Tests
                 new[] { "click PCh_Chat/Anchor/Window/b1" }, LoginTests.Chat("/sys shwin PEQ_Equip on"), commands)));
         }
 
-        // I1: a WuLing's bag sorts the items given by GM (an attack gem, 玄铁, a 回春丹) by their kind's
-        // weight after the starting medicine; its tooltip offers use and sell, and use takes one and
-        // heals 200 of the 500 hit points left; the equipment tab leaves it out, the gem tab shows the
-        // gem alone. PSI_Sell (the bag's sell button) sells the two ticked stacks at their sheet's
-        // price (4 + 1 at 10); then 玄铁's tooltip offers sell and show, no use. I6: the empty weapon
-        // slot opens the guide with the WuLing's weapon.
+        // I1: a WuLing's bag sorts the items given by GM (an attack gem, 玄铁, 灵草, a 回春丹) by their
+        // kind's weight after the starting medicine; its tooltip offers use and sell, and use takes one
+        // and heals 200 of the 500 hit points left; the equipment tab leaves it out, the gem tab shows
+        // the gem alone. PSI_Sell (the bag's sell button) lists what can be sold (no 灵草): the two
+        // ticked stacks and the white 玄铁 that b1 ticks are sold at their sheet's price (4 + 1 at 10,
+        // 1 at 5); then 灵草's tooltip offers sell and show, no use, and its sale is refused (its sheet
+        // is not Saleable): it stays. I6: the empty weapon slot opens the guide with the WuLing's weapon.
         [Fact]
         public void BagItemIsUsedSortedAndSold()
         {
             using Harness h = new Harness().StartServer();
             const string Sell = "PSI_Sell/Anchor/Window/", Pick = Sell + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/";
             string[] s = Play(h, "t_wl", LoginTests.Join(LoginTests.Chat("/sys hp 500"), LoginTests.Chat("/sys item g_bs_001_01.sitem 1"), LoginTests.Chat("/sys item m_xt_001_01.sitem 1"),
-                LoginTests.Chat("/sys item p_hf_001_01.sitem 1"), new[] { "click " + Bag + "it1/b1", "wait 1", "screen", "click " + Tip + "it1", "wait 1", "screen",
-                "click " + W + "lv0/tabs/t_equip", "wait 1", "screen", "click " + W + "lv0/tabs/t_gem", "wait 1", "screen", "click " + W + "lv0/tabs/t_all",
-                "click " + W + "lv1/pack/b_sell", "wait 1", "click " + Pick + "it1/ch_select", "click " + Pick + "it2/ch_select", "wait 1", "screen", "click " + Sell + "b2", "wait 1",
-                "click " + Bag + "it1/b1", "wait 1", "click " + Slot + "b1", "wait 1", "screen" }));
+                LoginTests.Chat("/sys item m_cy_001_01.sitem 1"), LoginTests.Chat("/sys item p_hf_001_01.sitem 1"), new[] { "click " + Bag + "it1/b1", "wait 1", "screen",
+                "click " + Tip + "it1", "wait 1", "screen", "click " + W + "lv0/tabs/t_equip", "wait 1", "screen", "click " + W + "lv0/tabs/t_gem", "wait 1", "screen",
+                "click " + W + "lv0/tabs/t_all", "click " + W + "lv1/pack/b_sell", "wait 1", "click " + Pick + "it1/ch_select", "click " + Pick + "it2/ch_select", "click " + Sell + "b1",
+                "wait 1", "screen", "click " + Sell + "b2", "wait 1", "click " + Bag + "it1/b1", "wait 1", "click " + Slot + "b1", "wait 1", "screen", "click " + Tip + "it1", "wait 1", "screen" }));
             Assert.Contains(Bag + "it1/l_num  label  ×5\n  " + Bag + "it1/l_name/rt0  label  回春丹\n  " + Bag + "it2/b1  button  \n  " + Bag + "it2/l_name/rt0  label  回春丹\n  "
-                + Bag + "it3/b1  button  \n  " + Bag + "it3/l_name/rt0  label  玄铁\n  " + Bag + "it4/b1  button  \n  " + Bag + "it4/l_name/rt0  label  1级攻击宝石", s[0]);
+                + Bag + "it3/b1  button  \n  " + Bag + "it3/l_name/rt0  label  玄铁\n  " + Bag + "it4/b1  button  \n  " + Bag + "it4/l_name/rt0  label  灵草\n  "
+                + Bag + "it5/b1  button  \n  " + Bag + "it5/l_name/rt0  label  1级攻击宝石", s[0]);
             Assert.Contains(Tip + "it1  button  使用\n  " + Tip + "it2  button  出售", Harness.Window(s[0], "PTi_Tips"));
             Assert.Contains(Bag + "it1/l_num  label  ×4", s[1]);
             Assert.Contains("使用回春丹，恢复200点生命", Harness.Window(s[1], "PBB_BulletinBoard"));
@@ -43,12 +45,15 @@ namespace Client.Tests
             Assert.Contains(W + "lv1/pack/$l1  label  0/90", s[2]);
             Assert.Contains(Bag + "it1/l_name/rt0  label  1级攻击宝石", s[3]);
             Assert.DoesNotContain("回春丹", Harness.Window(s[3], "PEQ_Equip"));
-            Assert.Contains(Sell + "rl1/rt0  label  50", Harness.Window(s[4], "PSI_Sell"));
+            Assert.Contains(Sell + "rl1/rt0  label  55\n  " + Sell + "lv1/l1  label  3/4", Harness.Window(s[4], "PSI_Sell"));
+            Assert.DoesNotContain("灵草", Harness.Window(s[4], "PSI_Sell"));
             Assert.DoesNotContain("回春丹", Harness.Window(s[5], "PEQ_Equip"));
             Assert.Null(Harness.Window(s[5], "PSI_Sell"));
-            Assert.Contains("rt0  label  玄铁", Harness.Window(s[5], "PTi_Tips"));
+            Assert.Contains("rt0  label  灵草", Harness.Window(s[5], "PTi_Tips"));
             Assert.EndsWith(Tip + "it1  button  出售\n  " + Tip + "it2  button  展示", Harness.Window(s[5], "PTi_Tips").TrimEnd());
             Assert.Contains("mission/it1/it0/l_name/rt0  label  降魔杵", Harness.Window(s[5], "PEG_EquipGuide"));
+            Assert.Contains("该物品不能出售", Harness.Window(s[6], "PBB_BulletinBoard"));
+            Assert.Contains(Bag + "it1/l_name/rt0  label  灵草", s[6]);
         }
 
         // I2: a WuSheng's starting sword is worn in the weapon slot, and what is worn goes into the
