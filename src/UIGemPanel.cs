@@ -631,7 +631,8 @@ internal class UIGemPanel : GameUIPanelBase
         eve.GetParameter(ref slotType, 0);
         eve.GetParameterByte(ref index, 1);
         eve.GetParameterBool(ref gemEnable, 2);
-        eve.GetParameterUInt32(ref id, 3);
+        // GemSlotManager sends whether it can be unlocked (3) before the gem's id.
+        eve.GetParameterUInt32(ref id, 4);
 
         // The slot type is checked against GemSlotNum before indexing, so an out-of-range value
         // from the event is ignored instead of throwing.
@@ -706,7 +707,8 @@ internal class UIGemPanel : GameUIPanelBase
     private void OnGemSlotComposeSelect(ClientEvent eve)
     {
         int gemUid = 0;
-        eve.GetParameterInt32(ref gemUid, 0);
+        // GemComposePanel sends the bag (container) first, then the slot.
+        eve.GetParameterInt32(ref gemUid, 1);
 
         GameItemSlot item = Singleton<PlayerInvManager>.GetInstance().GetItem(TInventory.enBag, gemUid);
 
@@ -1028,6 +1030,11 @@ internal class UIGemPanel : GameUIPanelBase
                 return;
             }
             FlushLingQiAndPrice();
+            // The compose button, disabled while no gem is chosen, takes clicks again.
+            if (mComposeButton != null)
+            {
+                mComposeButton.disable = false;
+            }
         }
     }
 

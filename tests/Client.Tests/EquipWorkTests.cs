@@ -48,8 +48,9 @@ namespace Client.Tests
 
         // I4 inlay and remove (PGe_GemSelf, its inlay tab's GemInlayPanel): the weapon's first socket
         // refuses a life gem (not a weapon's type) and takes an attack gem, whose property shows and whose
-        // 20 to both ends of the attack raise the battle score by 40; the socket's tooltip removes it
-        // again, back into the bag, and the score falls back.
+        // 20 to both ends of the attack raise the battle score by 40, and which the window's gem totals
+        // (lv1/shuxing) count; the socket's tooltip removes it again, back into the bag, and the score and
+        // the total fall back.
         [Fact]
         public void GemIsInlaidOnlyInASocketOfItsTypeAndRemoved()
         {
@@ -64,43 +65,51 @@ namespace Client.Tests
             Assert.Contains(G + "left/tips/rt0  label  物理攻击 +20", s[1]);
             Assert.Contains(G + "middle/it1/$l1  label  1级攻击宝石", s[1]);
             Assert.Contains(G + "left/$l2  label  2283", s[1]);
+            Assert.Contains("PGe_GemSelf/Anchor/Window/lv1/shuxing/l1  label  20", s[1]);
             Assert.Contains(G + "middle/it1/l_tips  label  点击镶嵌", s[2]);
             Assert.DoesNotContain(G + "left/tips", s[2]);
             Assert.Contains(G + "left/$l2  label  2243", s[2]);
+            Assert.Contains("PGe_GemSelf/Anchor/Window/lv1/shuxing/l1  label  0", s[2]);
             Assert.Contains("PEQ_Equip/Anchor/Window/lv1/pack/$l1  label  4/90", s[3]);
         }
 
         // I4 compose and transform (the gem window's tabs GemComposePanel and GemTransformPanel), the window
-        // opened by the bag gem's tooltip (合成): four 1级攻击宝石 of the three needed are chosen; composing pays 1000 money and 10 lingqi, takes three and
-        // gives a 2级攻击宝石; the one left is too few for another compose, whose button then does nothing.
-        // That one is then transformed, for 500 money, into the other gem of its level, a 1级生命宝石.
+        // opened by the bag gem's tooltip (合成): 13 1级攻击宝石 of the three needed are chosen, also for the
+        // window's own compose (lv1); composing pays 1000 money and 10 lingqi, takes three and gives a
+        // 2级攻击宝石; lv1/b1 composes one more, lv1/b2 all that the seven left make (two); the one left is too
+        // few for another compose, whose button then does nothing. That one is then transformed, for 500
+        // money, into the other gem of its level, a 1级生命宝石.
         [Fact]
         public void GemsAreComposedIntoOneOfTheNextLevelAndTransformed()
         {
             const string C = "PGe_GemSelf/Anchor/Window/hecheng/";
             const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/";
             using Harness h = new Harness().StartServer();
-            const string T = "PGe_GemSelf/Anchor/Window/lv2/";
-            string[] s = Play(h, "work03", "t_ws", new[] { "/sys money 1 1500", "/sys lingqi 100", "/sys item g_bs_001_01.sitem 4", "/sys shwin PEQ_Equip on" },
+            const string T = "PGe_GemSelf/Anchor/Window/lv2/", L = "PGe_GemSelf/Anchor/Window/lv1/";
+            string[] s = Play(h, "work03", "t_ws", new[] { "/sys money 1 4500", "/sys lingqi 100", "/sys item g_bs_001_01.sitem 13", "/sys shwin PEQ_Equip on" },
                 LoginTests.Join(new[] { "click " + Bag + "it2/b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1",
                 "click PGe_GemSelf/Anchor/Window/lv0/t_hecheng", "wait 1", "click " + C + "it1/b1", "wait 1", "click " + Pick + "it1/ch_select",
                 "click PSI_Sell/Anchor/Window/b2", "wait 1", "screen", "click " + C + "b2", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen",
+                "click " + L + "b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "click " + L + "b2", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1",
                 "click " + C + "b2", "wait 1", "click PGe_GemSelf/Anchor/Window/lv0/t_zhuanhuan", "wait 1", "click " + T + "item/b1", "wait 1", "click " + Pick + "it1/ch_select",
                 "click PSI_Sell/Anchor/Window/b2", "wait 1", "click " + T + "it1/b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/b1", "screen", "click " + T + "b1", "wait 1" },
                 LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" }));
-            Assert.Contains(C + "it1/l_num  label  4/3\n  " + C + "l1/rt0  label  10\n  " + C + "l2/rt0  label  1000", s[0]);
-            Assert.Contains(C + "it1/l_num  label  1/3", s[1]);
+            Assert.Contains(C + "it1/l_num  label  13/3\n  " + C + "l1/rt0  label  10\n  " + C + "l2/rt0  label  1000", s[0]);
+            Assert.Contains(L + "rl3/rt0  label  10\n  " + L + "rl4/rt0  label  1000", s[0]);
+            Assert.Contains(C + "it1/l_num  label  10/3", s[1]);
             Assert.Null(Harness.Window(s[2], "PAF_Affirm"));
             Assert.Contains(T + "item/l2  label  1", s[2]);
             Assert.Contains(T + "rl4/rt0  label  500", s[2]);
             Assert.Contains(Bag + "it2/l_name/rt0  label  1级生命宝石", s[3]);
             Assert.Contains(Bag + "it3/l_name/rt0  label  2级攻击宝石", s[3]);
+            Assert.Contains(Bag + "it5/l_num  label  ×2\n  " + Bag + "it5/l_name/rt0  label  2级攻击宝石", s[3]);
             Assert.DoesNotContain("1级攻击宝石", Harness.Window(s[3], "PEQ_Equip"));
         }
 
         // I3 compose: PEP_EquipPolish's compose tab (PEC_EquipCompose) shows what the chosen design makes,
         // its material (5 of 5 玄铁) and cost (500); with 400 money making it is refused and nothing
         // changes; with 200 more it is made: the design and material go, the sword comes into the bag.
+        // Its lv2/b_equipguide opens the equipment guide with the WuSheng's weapon.
         [Fact]
         public void EquipmentIsComposedFromItsDesignWhenItsCostIsThere()
         {
@@ -110,12 +119,14 @@ namespace Client.Tests
             string[] s = Play(h, "work04", "t_ws", new[] { "/sys money 1 400", "/sys item d_ws_001_01.sitem 1", "/sys item m_xt_001_01.sitem 5", "/sys shwin PEP_EquipPolish on" },
                 LoginTests.Join(new[] { "click PEP_EquipPolish/Anchor/Window/process/t_compose", "wait 1", "click " + E + "it0/b1", "wait 1", "click " + Pick + "it1/ch_select",
                 "click PSI_Sell/Anchor/Window/b2", "wait 1", "screen", "click " + E + "lv2/b_Compose", "wait 1", "screen" }, LoginTests.Chat("/sys money 1 200"),
-                new[] { "click " + E + "lv2/b_Compose", "wait 1", "screen" }, LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" }));
+                new[] { "click " + E + "lv2/b_Compose", "wait 1", "click " + E + "lv2/b_equipguide", "wait 1", "screen" }, LoginTests.Chat("/sys shwin PEQ_Equip on"),
+                new[] { "screen" }));
             Assert.Contains(E + "it0/l_name/rt0  label  青锋剑图谱\n  " + E + "lv1/hecheng/it0/l_name/rt0  label  青锋剑", s[0]);
             Assert.Contains(E + "lv1/hecheng/cailiao/it2/l_name/rt0  label  玄铁\n  " + E + "lv1/hecheng/cailiao/it2/l_num  label  5/5", s[0]);
             Assert.Contains(E + "lv1/hecheng/rl1/rt0  label  500", s[0]);
             Assert.Contains(E + "it0/l_name/rt0  label  青锋剑图谱", s[1]);
             Assert.DoesNotContain(E + "it0/l_name", s[2]);
+            Assert.Contains("mission/it1/it0/l_name/rt0  label  青锋剑", Harness.Window(s[2], "PEG_EquipGuide"));
             string bag = Harness.Window(s[3], "PEQ_Equip");
             Assert.Contains(Bag + "it2/l_name/rt0  label  青锋剑", bag);
             Assert.DoesNotContain("玄铁", bag);
@@ -239,25 +250,28 @@ namespace Client.Tests
             Assert.DoesNotContain("equip1/rl5", s[2]);
         }
 
-        // I3 split: PEQ_Equip's b_fenjie opens PEP_EquipPolish at its tab t_lianhua, PES_EquipSplit; its green button puts in the bag's
-        // green sword, whose sheet's price (100) and lingqi (20) show. With 50 money the split is refused
-        // and the sword stays; with 60 more it is broken up and leaves the bag.
+        // I3 split: PEQ_Equip's b_fenjie opens PEP_EquipPolish at its tab t_lianhua, PES_EquipSplit; a WuSheng's
+        // b_zhiye puts in the bag's WuLing weapon, b_lan its blue sword, b_lv its green sword, whose sheet's
+        // price (100) and lingqi (20) show beside the three. The blue one asks to be affirmed; with 50 money
+        // the split is refused and they stay; with 60 more the three are broken up and leave the bag.
         [Fact]
         public void SplitBreaksTheEquipmentUpForItsPrice()
         {
             const string F = "PES_EquipSplit/Anchor/Window/fj/";
             using Harness h = new Harness().StartServer();
-            string[] s = Play(h, "work09", "t_ws", new[] { "/sys money 1 50", "/sys item e_ws_001_01.sitem 1", "/sys shwin PEQ_Equip on" },
-                LoginTests.Join(new[] { "click PEQ_Equip/Anchor/Window/lv1/pack/b_fenjie", "wait 1", "click " + F + "b_lv", "wait 1", "screen",
-                "click " + F + "b_fenjie", "wait 1", "screen" }, LoginTests.Chat("/sys money 1 60"), new[] { "click " + F + "b_fenjie", "wait 1", "screen" },
+            string[] s = Play(h, "work09", "t_ws", new[] { "/sys money 1 50", "/sys item e_ws_001_01.sitem 1", "/sys item e_wl_001_01.sitem 1", "/sys item e_ws_002_01.sitem 1", "/sys shwin PEQ_Equip on" },
+                LoginTests.Join(new[] { "click PEQ_Equip/Anchor/Window/lv1/pack/b_fenjie", "wait 1", "click " + F + "b_zhiye", "click " + F + "b_lan", "click " + F + "b_lv", "wait 1",
+                "screen", "click " + F + "b_fenjie", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen" }, LoginTests.Chat("/sys money 1 60"),
+                new[] { "click " + F + "b_fenjie", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen" },
                 LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" }));
-            string chosen = F + "rl1/rt0  label  100\n  " + F + "hj/l2  label  1\n  " + F + "hj/rl3/rt0  label  20\n  " + F + "zb/it0/b1  button  \n  "
-                + F + "zb/it0/l_name/rt0  label  青锋剑";
+            string chosen = F + "rl1/rt0  label  100\n  " + F + "hj/l2  label  3\n  " + F + "hj/rl3/rt0  label  20\n  " + F + "zb/it0/b1  button  \n  "
+                + F + "zb/it0/l_name/rt0  label  降魔杵\n  " + F + "zb/it1/b1  button  \n  " + F + "zb/it1/l_name/rt0  label  荣誉之剑\n  " + F + "zb/it2/b1  button  \n  "
+                + F + "zb/it2/l_name/rt0  label  青锋剑";
             Assert.Contains(chosen, s[0]);
             AssertRefused(s[1], "铜钱不足", chosen);
             Assert.DoesNotContain(F + "zb/it0/l_name", s[2]);
             Assert.DoesNotContain(F + "rl1", s[2]);
-            Assert.DoesNotMatch(@"list_quest/it\d+/l_name/rt0  label  青锋剑", Harness.Window(s[3], "PEQ_Equip"));
+            Assert.DoesNotMatch(@"list_quest/it\d+/l_name/rt0  label  (青锋剑|降魔杵|荣誉之剑)", Harness.Window(s[3], "PEQ_Equip"));
         }
 
         // I3 item compose: using the bag's medicine design (sorted after the herbs; its tooltip's 使用) opens PIC_ItemCompose with
