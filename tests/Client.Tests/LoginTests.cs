@@ -30,9 +30,9 @@ namespace Client.Tests
         static readonly string[] Login = { "click " + W + "denglu/b3", "wait 3" };
 
         // Role XianYi, male, then the name page.
-        static readonly string[] ChooseXianYi = { "click " + Create + "lv1/zhiye/t_xy", "click " + Create + "lv1/lv1/b_boy", "click " + Create + "lv1/$b_ok" };
+        internal static readonly string[] ChooseXianYi = { "click " + Create + "lv1/zhiye/t_xy", "click " + Create + "lv1/lv1/b_boy", "click " + Create + "lv1/$b_ok" };
 
-        static string[] Named(string name)
+        internal static string[] Named(string name)
         {
             return new[] { "type " + Name + "Nameinput/ss1 " + name, "click " + Create + "lv_name/$b_enter", "wait 2" };
         }

@@ -23,6 +23,9 @@ namespace Client.Tests
         // touch are kept in PlayerPrefs and shown again after a restart, where moving by touch is in
         // effect from the start: the joystick's arrow key moves no one before the settings are opened
         // (from the help menu). Both show the contacts; the settings' forum button opens its address.
+        // Its mail button shows the unread welcome mail and opens the mail; 切换账号 goes back to the
+        // login, from where the account enters the world as another character (another role id in
+        // the settings), and 退出游戏 ends the program.
         [Fact]
         public void SettingsAreThereAgainAfterARestart()
         {
@@ -38,7 +41,11 @@ namespace Client.Tests
             string[] again = LoginTests.Screens(h.Play(LoginTests.Join(new[] { "wait 3", "click PLo_Login/Anchor_Login/Window/choose/b2",
                 "click PLo_Login/Anchor_Login/Window/denglu/b3", "wait 3", "click PCP_CharSelect/Anchor_right/Window/$b_ok", "wait 3", "key RightArrow" },
                 Shwin("PH2_HelpPanel"), new[] { "click PH2_HelpPanel/Anchor/Window/b_help/b6", "screen", "click " + A + "about/b2",
-                "click " + A + "xianshi/b6/b-", "click " + A + "xianshi/b6/b-", "click " + A + "xianshi/b6/b-", "screen" })));
+                "click " + A + "xianshi/b6/b-", "click " + A + "xianshi/b6/b-", "click " + A + "xianshi/b6/b-", "screen",
+                "click " + A + "about/b1", "wait 1", "screen", "click " + A + "about/b4_i", "wait 3", "click PLo_Login/Anchor_Login/Window/choose/b2",
+                "click PLo_Login/Anchor_Login/Window/denglu/b3", "wait 3", "click " + LoginTests.List + "it2", "wait 1" }, LoginTests.ChooseXianYi,
+                LoginTests.Named("另一"), new[] { "click " + LoginTests.List + "it2", "click PCP_CharSelect/Anchor_right/Window/$b_ok", "wait 3" }, Shwin("PAb_About"),
+                new[] { "screen", "click " + A + "about/b3_a", "screen" })));
             Assert.Equal((0, 0), WorldTests.Position(h, "sys001"));
             Assert.Contains("OpenURL http://127.0.0.1/bbs", h.Log);
             foreach (string line in new[] { "l4  label  微信：local_weixin", "l5  label  QQ群：123456", "l6/rt0  label  论坛：http://127.0.0.1/bbs" })
@@ -52,6 +59,11 @@ namespace Client.Tests
             }
             Assert.Contains("xianshi/b6  checkbox  [ ] 极低", Harness.Window(again[1], "PAb_About"));
             Assert.Contains("画面质量已是最低", Harness.Window(again[1], "PBB_BulletinBoard"));
+            Assert.Contains("about/b1  button  1", Harness.Window(again[0], "PAb_About"));
+            Assert.Contains("lv2/rl4/rt0  label  欢迎来到仙界", Harness.Window(again[2], "PMa_Mail"));
+            string role = Regex.Match(Harness.Window(again[0], "PAb_About"), @"setting/l7  label  (\d+)").Groups[1].Value;
+            Assert.Matches(@"setting/l7  label  (?!" + role + @"\n)\d+\n", Harness.Window(again[3], "PAb_About"));
+            Assert.Equal(4, again.Length);
         }
 
         // S5: from the settings' GM button, a question of the bug type goes to the GM service; the

@@ -232,11 +232,11 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[4], "PNP_NPC"));
         }
 
-        // The position (x, y) of account's one character in the CONNECTION:USER_CHARS of a new login.
+        // The position (x, y) of account's first character in the CONNECTION:USER_CHARS of a new login.
         internal static (int X, int Y) Position(Harness h, string account)
         {
             GS.BitReader ch = UserChars(h, account);
-            Assert.Equal((byte)1, ch.U8());
+            Assert.NotEqual((byte)0, ch.U8());
             ch.U32();
             ch.Unicode();
             ch.Bytes(4 + 4 + 4 + 8 * 3 + 4 + 4 + 1);
