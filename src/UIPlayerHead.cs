@@ -286,6 +286,8 @@ public class UIPlayerHead : GameUIPanelBase
 		}
 		SetPlayerLevel(charSum.Level.ToString());
 		OnUserReady (null);
+		// a head made after the user was built has missed its GEPlayerGetName
+		OnPlayerGetBaseZhanDouLi(null);
 	}
 
     void OnMyTeamIdentityChanged(ClientEvent eve)

@@ -89,6 +89,7 @@ namespace FenteDex
             }
             BindLeaves();
             PostEvent(GameEventID.GEUserCreated, null);
+            PostEvent(GameEventID.GEPlayerGetName, null);
             return true;
         }
 

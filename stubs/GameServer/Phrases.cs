@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): keeps each character's phrase book (its skills' levels) and skill bar (SHORTCUT), sends them at enter-world (a new bar holds the common attack), teaches a skill not learnt yet when the character reaches its level, raises a skill on PHRASE:LEARN and sets the bar on SHORTCUT:OPT.
+// Stands in for the game's server (game server): keeps each character's phrase book (its skills' levels) and skill bar (SHORTCUT), sends them at enter-world (a new bar holds the common attack and the medicine), teaches a skill not learnt yet when the character reaches its level, raises a skill on PHRASE:LEARN and sets the bar on SHORTCUT:OPT.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -129,12 +129,13 @@ namespace GameServer
             });
         }
 
-        /// <summary>A new bar holds the common attack (phrase slot 1) on shortcut 1.</summary>
+        /// <summary>A new bar holds the common attack (phrase slot 1) on shortcut 1 and settings medicineShortcut on shortcut 8.</summary>
         static (uint Sheet, int Param)[] Bar(Character ch)
         {
             if (!sBars.TryGetValue(ch.Id, out var bar))
             {
                 sBars[ch.Id] = bar = new (uint, int)[ZenraLix.DBNodeCount.SHORTCUT__COUNT];
+                bar[8] = (World.SheetId(World.Settings.MedicineShortcut), (int)TYPE_SPECIAL_SHORTCUT_PARAM.HP_NUMBER_PARAM);
                 if (Learnt(ch, 1))
                     bar[1] = (sBricks[(Skills(ch)[1], Levels(ch)[1])].Phrase, 1);
             }

@@ -245,6 +245,8 @@ namespace GameServer
         public string[] Announcements { get; set; }
         /// <summary>Each role's skills (Common.ERole name), by phrase slot: 0 the xp skill, 1 the common attack.</summary>
         public Dictionary<string, int[]> RoleSkills { get; set; }
+        /// <summary>The medicine on a new skill bar's medicine slot (the client's UISkillBar MEDICINE_SLOT).</summary>
+        public string MedicineShortcut { get; set; }
         /// <summary>The items of a new character's bag, one a slot from slot 0 (those marked Equip are worn).</summary>
         public StartingItem[] StartingItems { get; set; }
         public WelcomeMail WelcomeMail { get; set; }

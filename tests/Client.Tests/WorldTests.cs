@@ -112,28 +112,34 @@ namespace Client.Tests
         // W2: the skill bar's common attack (its button opened by GM openfunc, as the new-function
         // guide does) takes the 48 of a level 1 attack from the nearest 山妖 (100 hit points): the
         // damage floats over it, beside its 30 over the character, which the head's hit point bar
-        // takes from its 1000 (生命), and the hits in a row count. At once again it is cooling down:
-        // refused. The third blow kills it; with no monster left in reach a cast is refused. A buff
-        // put on the character shows by its head (its effect, +10%). At 0 hit points the buff is gone
-        // and the respawn window offers the free respawn, which brings the character back, whole.
+        // takes from its 1000 (生命), and the hits in a row count; the head shows the battle score of
+        // the entry. At once again it is cooling down: refused. The third blow kills it; with no
+        // monster left in reach a cast is refused. The medicine slot (W6) uses one of the 5 回春丹 and
+        // heals. A buff put on the character shows by its head (its effect, +10%). At 0 hit points
+        // the buff is gone and the respawn window offers the free respawn, which brings the character
+        // back, whole.
         [Fact]
         public void SkillBarAttackKillsAMonsterAndDeathIsRespawned()
         {
             using Harness h = new Harness().StartServer();
             string[] s = Screens(h.Play(Join(EnterWorld("wld004", "战士"), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" },
                 Chat("/sys openfunc 22"), new[] { Attack, "wait 0.2", "screen", Attack, "wait 0.2", "screen",
-                    "wait 1", Attack, "wait 1.2", Attack, "wait 1.2", Attack, "wait 0.3", "screen" },
+                    "wait 1", Attack, "wait 1.2", Attack, "wait 1.2", Attack, "wait 0.3", "screen", "click PSB_SkillBar/Anchor_medicinal/Window/it7/b1" },
                 Chat("/sys buff buff_gj_001.sbrick"), new[] { "screen" },
                 Chat("/sys hp 0"), new[] { "screen", "click PRI_Resurrection/Window/lv1/respawn0/b_ok_0", "wait 1", "screen" })));
             Assert.Contains("PHN_HeadName/Anchor_TL/Window/  label  48", s[0]);
             Assert.Contains("PHN_HeadName/Anchor_TL/Window/  label  30", s[0]);
             Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  1", s[0]);
             Assert.Contains("PPH_PlayerHead/Anchor/Window/pb2/l1  label  970/1000", s[0]);
+            Assert.Contains("PPH_PlayerHead/Anchor/Window/l1/rt0  label  2193", s[0]);
+            Assert.Contains("PSB_SkillBar/Anchor_medicinal/Window/it7/l1  label  5", s[0]);
             Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  1", s[1]);
             Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  3", s[2]);
             Assert.DoesNotContain("PHN_HeadName/Anchor_TL/Window/  label", s[2]);
             Assert.Contains("PPH_PlayerHead/Anchor/Window/pb2/l1  label  940/1000", s[2]);
             Assert.Contains("PPH_PlayerHead/Anchor/Window/buff/b1/l1  label  +10%", s[3]);
+            Assert.Contains("PSB_SkillBar/Anchor_medicinal/Window/it7/l1  label  4", s[3]);
+            Assert.Contains("PPH_PlayerHead/Anchor/Window/pb2/l1  label  1000/1000", s[3]);
             string respawn = Harness.Window(s[4], "PRI_Resurrection");
             Assert.Contains("lv1/respawn0/$l1  label  允许复活", respawn);
             Assert.Contains("lv1/l1/rt0  label  你已死亡，请选择复活方式", respawn);
