@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): fashion advance (a fashion and a second of its kind become its FashionAdvanceSheet, for the sheet's materials, money and lingqi, plus the legacy cost of settings fashionLegacyCosts) and transform (a fashion takes the look of its series place in another fashion's series, for the price of settings fashionTransPrices, sent at scene ready).
+// Stands in for the game's server (game server): fashion shown or hidden (the flag asked is the flag set), fashion advance (a fashion and a second of its kind become its FashionAdvanceSheet, for the sheet's materials, money and lingqi, plus the legacy cost of settings fashionLegacyCosts) and transform (a fashion takes the look of its series place in another fashion's series, for the price of settings fashionTransPrices, sent at scene ready).
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -16,6 +16,7 @@ namespace GameServer
             GameConnection.OnGeneric("FASHION:CLIENT_COMBINE_COST", (c, r) => CombineCost(c, r.S32()));
             GameConnection.OnGeneric("FASHION:SEND_ADVANCE", Advance);
             GameConnection.OnGeneric("FASHION:FASHION_TRANS", Trans);
+            GameConnection.OnGeneric("HIDEORSHOW:CLIENT_HIDE_SHOW", (c, r) => { uint flag = r.U32(); c.SendGeneric("HIDEORSHOW:SERVER_RECEIEVE_FLAG", w => w.U32(flag)); });
         }
 
         /// <summary>The bag item at slot and its sheet, when it is a fashion.</summary>

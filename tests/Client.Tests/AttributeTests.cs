@@ -11,14 +11,16 @@ namespace Client.Tests
 
         // The attribute side shows the server's leaves of level 1 (生命 and 法力 among them); a GM level 5 raises them (生命 and
         // 法力 too, while the window is open), the battle score and its prompt (none for the first score at entry); PEm shows
-        // level 5's elements.
+        // level 5's elements. The equipment side switches to the fashion, where the fashion is hidden, which the server
+        // confirms.
         [Fact]
         public void AttributesFollowTheLevelAndARiseIsPrompted()
         {
             using Harness h = new Harness().StartServer();
             string[] s = LoginTests.Screens(h.Play(LoginTests.Join(LoginTests.EnterWorld("attr01", "属性"),
                 new[] { "click PCh_Chat/Anchor/Window/b1" }, LoginTests.Chat("/sys shwin PEQ_Equip on"),
-                new[] { "click " + W + "lv1/equip/b_pack", "wait 1", "screen" }, LoginTests.Chat("/sys level 5"), new[] { "screen" },
+                new[] { "click " + W + "lv1/equip/b_pack", "click " + W + "lv1/equip/b_eqquip", "click " + W + "lv1/equip/t3/ro1", "wait 1", "screen" },
+                LoginTests.Chat("/sys level 5"), new[] { "screen" },
                 LoginTests.Chat("/sys shwin PEm_Element on"), new[] { "screen" })));
             Assert.Contains(W + "lv1/equip/t2/rl1/rt0  label  2193", s[0]);
             Assert.Contains(W + "lv1/shuxing/at1/l3  label  12", s[0]);
@@ -27,6 +29,8 @@ namespace Client.Tests
             Assert.Contains(W + Rows + "it1/sx1  label  生命\n  " + W + Rows + "it1/l_sx1  label  1000", s[0]);
             Assert.Contains(W + Rows + "it2/sx1  label  法力\n  " + W + Rows + "it2/l_sx1  label  500", s[0]);
             Assert.Null(Harness.Window(s[0], "PSE_SpecialEffects"));
+            Assert.Contains(W + "lv1/equip/b_eqquip  button  装备\n  " + W + "lv1/equip/t3/ro1  checkbox  [x] ", s[0]);
+            Assert.Contains("已隐藏时装", Harness.Window(s[0], "PBB_BulletinBoard"));
             Assert.Contains(W + "lv1/equip/t2/rl1/rt0  label  3097", s[1]);
             Assert.Contains(W + "lv1/shuxing/at1/l3  label  20", s[1]);
             Assert.Contains(W + Rows + "it9/l_sx1  label  13", s[1]);
@@ -38,7 +42,7 @@ namespace Client.Tests
 
         // Another character found by id (the friend window's search) is looked at from the player
         // menu with its level-5 attributes from the server, as its own window shows them (attacks,
-        // elements); looking at oneself is refused.
+        // elements, no title); looking at oneself is refused. Its equipment side switches to the fashion.
         [Fact]
         public void AnotherCharacterIsLookedAtButNotOneself()
         {
@@ -49,7 +53,7 @@ namespace Client.Tests
                 "click FM_FunctionMenu/Anchor/Window/b_help/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it3", "wait 1", "screen" };
             string[] s = LoginTests.Screens(h.Play(LoginTests.Join(LoginTests.EnterWorld("attr03", "甲角"), new[] { "click PCh_Chat/Anchor/Window/b1" },
                 LoginTests.Chat("/sys shwin PFR_Frinends on"), new[] { "click PFR_Frinends/Anchor/Window/lv0/tabs/t_examin", "type " + F + "Nameinput 2" }, look,
-                new[] { "type " + F + "Nameinput 1" }, look)));
+                new[] { "type " + F + "Nameinput 1" }, look, new[] { "click PEO_EquipOthers/Anchor/Window/lv1/equip/b_eqquip", "screen" })));
             Assert.Contains("不能查看自己", s[0]);
             Assert.Null(Harness.Window(s[0], "PEO_EquipOthers"));
             string other = Harness.Window(s[1], "PEO_EquipOthers");
@@ -60,6 +64,9 @@ namespace Client.Tests
             Assert.Contains(Rows + "it4/l_sx1  label  40-60", other);
             Assert.Contains(Rows + "it9/l_sx1  label  13", other);
             Assert.Contains(Rows + "it9/l_sx2  label  28", other);
+            Assert.Contains("lv1/shuxing/at1/l17/rt0  label  -", other);
+            Assert.Contains("lv1/equip/b_eqquip  button  时装", other);
+            Assert.Contains("lv1/equip/b_eqquip  button  装备", Harness.Window(s[2], "PEO_EquipOthers"));
         }
     }
 }
