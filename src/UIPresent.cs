@@ -1,11 +1,10 @@
 using FenteDex;
-using UnityEngine;
 
 /// <summary>
 /// The compensation page of the award window: the items of the first present that can be taken,
-/// and a button that takes it.
+/// and a button that takes it; shown and closed with its tab's page.
 /// </summary>
-internal class UIPresent : MonoBehaviour
+internal class UIPresent : TempPanelBase
 {
     private ExUIListViewTest mItemList;
     private ExUIButton mGetButton;
@@ -21,7 +20,7 @@ internal class UIPresent : MonoBehaviour
         }
     }
 
-    public void OnShow()
+    public override void OnShow(object showParam = null)
     {
         Singleton<PresentManager>.GetInstance().UnRegisterPresentListChangedHandle(Flush);
         Singleton<PresentManager>.GetInstance().RegisterPresentListChangedHandle(Flush);
@@ -29,12 +28,12 @@ internal class UIPresent : MonoBehaviour
         Flush();
     }
 
-    public void OnClose()
+    public override void OnClose()
     {
         Singleton<PresentManager>.GetInstance().UnRegisterPresentListChangedHandle(Flush);
     }
 
-    public void OnRemove()
+    public override void OnRemove()
     {
         OnClose();
         if (mItemList != null)

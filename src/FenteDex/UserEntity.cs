@@ -188,9 +188,9 @@ namespace FenteDex
                     case "VIP_EXP": PostEvent(GameEventID.GEVipExpChanged, null); break;
                     case "ENERGY":
                     case "MAX_ENERGY":
-                    case "BUY_ENERGY_PRICE":
                         PostEvent(GameEventID.GEEnergyChanged, null);
                         break;
+                    case "BUY_ENERGY_PRICE": PostEvent(GameEventID.GEBugEnergyPriceChanged, null); break;
                     case "BUY_ENERGY_TIMES": PostEvent(GameEventID.GEBugEnergyTimesChanged, null); break;
                     case "FRIEND_GET_ENERGY_TIMES":
                     case "GIVE_ENERGY_NUM":

@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): energy bought for unbound yuanbao (ENTITY:FILL_ENERGY), a few times a day (settings "energyBuy"); the times left and the price are the BUY_ENERGY_TIMES and BUY_ENERGY_PRICE leaves of the character.
+// Stands in for the game's server (game server): energy bought for unbound yuanbao (ENTITY:FILL_ENERGY), a few times a day (settings "energyBuy"); the times left and the price (0 with no times left) are the BUY_ENERGY_TIMES and BUY_ENERGY_PRICE leaves of the character.
 using System.Collections.Generic;
 using ZentaRix;
 
@@ -24,7 +24,7 @@ namespace GameServer
         static void Send(GameConnection c)
         {
             if (c.Character != null)
-                Gm.Set(c, ("BUY_ENERGY_TIMES", Left(c.Character)), ("BUY_ENERGY_PRICE", World.Settings.EnergyBuy.Price));
+                Gm.Set(c, ("BUY_ENERGY_TIMES", Left(c.Character)), ("BUY_ENERGY_PRICE", Left(c.Character) > 0 ? World.Settings.EnergyBuy.Price : 0));
         }
 
         /// <summary>Refused without times left (ENERGY_BUY_TIMES_OUT) or unbound yuanbao (NO_UNBOUND_YUANBAO); else the energy is added.</summary>

@@ -301,6 +301,8 @@ namespace GameServer
         public int NewServerDays { get; set; }
         public FestivalInfo[] Festivals { get; set; }
         public OfflineExpInfo OfflineExp { get; set; }
+        /// <summary>The compensation that each character may take once (a present of the award window).</summary>
+        public RewardInfo[] Compensation { get; set; }
         /// <summary>What opening a golden bag gives.</summary>
         public RewardInfo[] GoldenBagLoot { get; set; }
         public EnergyBuyInfo EnergyBuy { get; set; }

@@ -135,47 +135,54 @@ namespace Client.Tests
             Assert.Contains(W + "jieri/rl1/rt0  label  中秋期间完成活动可获得月饼", fest);
         }
 
-        // A5: the award window opens on the login day rewards, which are taken; the grow-up reward
-        // of level 10 gives golden bags, told by the award tips, one of which the bag's tooltip
-        // opens for its loot (the free opening then used, a paid one refused without unbound
-        // yuanbao); the gamble's reward preview; energy bought for unbound yuanbao (refused without
-        // them), the day's buys counted down.
+        // A5: the award window opens on the login day rewards, which are taken; the compensation
+        // page lists the server's compensation, which is taken (its tab's count goes down); the
+        // grow-up reward of level 10 gives golden bags, told by the award tips, one of which the
+        // bag's tooltip opens for its loot (the free opening then used, a paid one refused without
+        // unbound yuanbao); the gamble's reward preview; energy bought for unbound yuanbao (refused
+        // without them), the day's buys counted down until none is left and no price is shown.
         [Fact]
         public void AwardsGoldenBagAndEnergy()
         {
-            const string W = "PAw_Award/Anchor/Window/", G = W + "lv2/sv/ExUIGrid/", M = "/lv1/sv/ExUIGrid/ExUIDragPanelContents/mission/";
+            const string W = "PAw_Award/Anchor/Window/", G = W + "lv2/sv/ExUIGrid/", M = "/lv1/sv/ExUIGrid/ExUIDragPanelContents/mission/", C = W + "lv3/compensate/sv/ExUIGrid/ExUIDragPanelContents/list_acc/";
             const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/", Gold = "PGB_GoldBag/Anchor/Window/", Power = "PGP_GainPower/Anchor/Window/";
             using Harness h = new Harness().StartServer();
             string[] s = Screens(h.Play(Join(InWorld("award01", "/sys level 10", "/sys shwin PAw_Award on"), new[] { "screen", "click " + W + "lv3/dailyaward" + M + "it1/b_ok", "wait 1",
-                "click " + G + "3it0", "wait 1", "click " + W + "lv3/growup" + M + "it1/b_ok", "wait 1", "screen" }, Chat("/sys shwin PEQ_Equip on"), new[] { "click " + Bag + "it3/b1", "wait 1",
+                "click " + G + "4it0", "wait 1", "screen", "click " + W + "lv3/compensate/b1", "wait 1", "click " + G + "3it0", "wait 1", "click " + W + "lv3/growup" + M + "it1/b_ok", "wait 1", "screen" }, Chat("/sys shwin PEQ_Equip on"), new[] { "click " + Bag + "it3/b1", "wait 1",
                 "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1", "screen", "click " + Gold + "lv3/b1", "wait 1", "click " + Gold + "lv3/b1", "wait 1", "screen" },
                 Chat("/sys shwin PXY_XianYun on"), new[] { "click PXY_XianYun/Anchor1/Window/b_add", "wait 1", "screen" }, Chat("/sys shwin PGP_GainPower on"),
                 new[] { "click " + Power + "lv2/b1", "wait 1", "screen" }, Chat("/sys money 3 100"), new[] { "click " + Power + "lv2/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1",
-                "click " + Power + "lv2/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen" })));
+                "click " + Power + "lv2/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen", "click " + Power + "lv2/b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen" })));
             string award = Harness.Window(s[0], "PAw_Award");
             Assert.Contains(G + "1it0  sprite  tab_p", award);
             Assert.Contains(G + "1it0/l1  label  1", award);
             Assert.Contains(W + "lv3/dailyaward" + M + "it1/l1  label  累计登录1天", award);
             award = Harness.Window(s[1], "PAw_Award");
+            Assert.Contains(G + "4it0/l1  label  2", award);
+            Assert.Contains(C + "it1/it0  button  ×2000\n  " + C + "it2/it0  button  ×20", award);
+            award = Harness.Window(s[2], "PAw_Award");
+            Assert.Contains(G + "4it0/l1  label  1", award);
             Assert.Contains(W + "lv3/growup" + M + "it2/l1  label  等级达到10级", award);
             Assert.Contains(W + "lv3/growup" + M + "it2/s1/l  label  已领取", award);
-            Assert.Contains("label   金币袋 x 2", Harness.Window(s[1], "PAT_AwardTips"));
-            string gold = Harness.Window(s[2], "PGB_GoldBag");
+            Assert.Contains("label   金币袋 x 2", Harness.Window(s[2], "PAT_AwardTips"));
+            string gold = Harness.Window(s[3], "PGB_GoldBag");
             Assert.Contains(Gold + "lv2/count2/rt0  label  1/1", gold);
             Assert.Contains(Gold + "lv3/it1/l_name/rt0  label  金币袋", gold);
-            gold = Harness.Window(s[3], "PGB_GoldBag");
+            gold = Harness.Window(s[4], "PGB_GoldBag");
             Assert.Contains(Gold + "lv2/count2/rt0  label  0/1", gold);
             Assert.Contains(Gold + "sv/ExUIGrid/ExUIDragPanelContents/list/it1/l_num  label  ×5000", gold);
             Assert.Contains(Gold + "sv/ExUIGrid/ExUIDragPanelContents/list/it2/l_name/rt0  label  1级攻击宝石", gold);
-            Assert.Contains("label  元宝不足", Harness.Window(s[3], "PBB_BulletinBoard"));
-            string preview = Harness.Window(s[4], "PRD_RewardDetails");
+            Assert.Contains("label  元宝不足", Harness.Window(s[4], "PBB_BulletinBoard"));
+            string preview = Harness.Window(s[5], "PRD_RewardDetails");
             Assert.Contains("lv2/rl1/rt0  label  仙运抽奖可能获得以下奖励", preview);
             Assert.Contains("list_acc/it3/it0/l_name/rt0  label  1级生命宝石", preview);
-            Assert.Contains("label  元宝不足", Harness.Window(s[5], "PBB_BulletinBoard"));
-            Assert.Contains(Power + "lv1/pb2/l1/rt0  label  100/100", s[5]);
-            Assert.Contains(Power + "lv1/l3  label  3次", s[5]);
-            Assert.Contains(Power + "lv1/pb2/l1/rt0  label  200/100", s[6]);
-            Assert.Contains(Power + "lv1/l3  label  1次", s[6]);
+            Assert.Contains("label  元宝不足", Harness.Window(s[6], "PBB_BulletinBoard"));
+            Assert.Contains(Power + "lv1/pb2/l1/rt0  label  100/100", s[6]);
+            Assert.Contains(Power + "lv1/l3  label  3次", s[6]);
+            Assert.Contains(Power + "lv1/pb2/l1/rt0  label  200/100", s[7]);
+            Assert.Contains(Power + "lv1/l3  label  1次", s[7]);
+            Assert.Contains(Power + "lv1/l3  label  0次", s[8]);
+            Assert.Contains(Power + "lv2/rl2/rt0  label  次数已用完", s[8]);
         }
 
         // A5: the mystery shop lays a shelf of goods from the server, each sold once: one short of
