@@ -60,7 +60,7 @@ namespace Client.Tests
         // A6, A7: joining the VIP-bonus activity is confirmed in the VIP window with the bonus now
         // and at the next VIP level; the VIP rewards list each level's chest from the server, not
         // reached and not taken at VIP 0; the first top-up page's button leads to the top-up, which
-        // the store answers unpaid.
+        // the store answers unpaid; the first top-up gifts' b1 opens the awards.
         [Fact]
         public void VipAffirmRewardsAndFirstTopUp()
         {
@@ -70,7 +70,8 @@ namespace Client.Tests
                 "click " + A + "jingcai/athletic/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it2/b2", "wait 1", "click PAT_Activitydetails/Anchor/Window/lv1/b3", "wait 1", "screen",
                 "click " + F + "b2", "wait 1", "screen" }, LoginTests.Chat("/sys shwin PVP_Vip on"), LoginTests.Chat("/sys day 1"), new[] { "screen",
                 "click PPH_PlayerHead/Anchor/Window/b_vip", "wait 1", "click " + Tabs + "it1", "wait 1", "click " + Pa + "shouchong/b1", "wait 1",
-                "click " + Cz + "sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/b1", "wait 1", "click " + Cz + "b5", "wait 1", "screen" });
+                "click " + Cz + "sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/b1", "wait 1", "click " + Cz + "b5", "wait 1", "screen" },
+                LoginTests.Chat("/sys shwin PFR_FirstRecharge on"), new[] { "click PFR_FirstRecharge/Anchor/Window/b1", "wait 1", "screen" });
             string affirm = Harness.Window(s[0], "PVA_VIPAffirm");
             Assert.Contains(F + "rl2/rt0  label  VIP0经验加成：0%", affirm);
             Assert.Contains(F + "rl3/rt0  label  VIP1经验加成：5%", affirm);
@@ -83,6 +84,8 @@ namespace Client.Tests
             Assert.DoesNotContain("it1/s1", vip);
             Assert.Contains("label  支付未完成，未购买任何物品", Harness.Window(s[3], "PBB_BulletinBoard"));
             Assert.Contains(Tabs + "it1/rl1/rt0  label  首充礼包", Harness.Window(s[3], "PPA_PayAward"));
+            Assert.Null(Harness.Window(s[3], "PAw_Award"));
+            Assert.NotNull(Harness.Window(s[4], "PAw_Award"));
         }
     }
 }
