@@ -7,8 +7,8 @@ using T3StringManager;
 /// </summary>
 internal class ChargeSumPanel : TempPanelBase
 {
-    ExUIRichLabel mActivityTime = null;
-    ExUIListViewTest mActivityList = null;
+    protected ExUIRichLabel mActivityTime = null;
+    protected ExUIListViewTest mActivityList = null;
 
     void Awake()
     {

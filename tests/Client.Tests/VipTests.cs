@@ -37,15 +37,16 @@ namespace Client.Tests
 
         // A6: the VIP page shows the character's VIP_EXP against the next level and each level's
         // text (VipLimitTableSheet), page by page up to the last; at level 0 the title cannot be
-        // hidden. The month card offers its daily reward.
+        // hidden. With the mall's shops known, the favourable tab lists the time-limited shop with
+        // its goods, whose button opens the mall there. The month card offers its daily reward.
         [Fact]
         public void VipLevelsAndCard()
         {
             using Harness h = new Harness().StartServer();
-            string V = Pa + "vip/";
-            string[] s = Play(h, "vip01", new[] { "click PPH_PlayerHead/Anchor/Window/b_vip", "wait 1", "screen",
+            string V = Pa + "vip/", Y = Pa + "youhui/lv1/sv/ExUIGrid/ExUIDragPanelContents/mission/it1/";
+            string[] s = Play(h, "vip01", new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" }, LoginTests.Chat("/sys shwin PMl_Mall on"), new[] { "click PPH_PlayerHead/Anchor/Window/b_vip", "wait 1", "screen",
                 "click " + V + "lv1/b_right", "click " + V + "lv1/b_right", "click " + V + "lv1/ro1", "wait 1", "screen",
-                "click PCh_Chat/Anchor/Window/b1" }, LoginTests.Chat("/sys shwin PVC_VipCard on"), new[] { "screen" });
+                "click " + Tabs + "it2", "wait 1", "screen", "click " + Y + "b_ok", "wait 1", "screen" }, LoginTests.Chat("/sys shwin PVC_VipCard on"), new[] { "screen" });
             string pa = Harness.Window(s[0], "PPA_PayAward");
             Assert.Contains(V + "lv1/rl1/rt0  label  0/60", pa);
             Assert.Contains(V + "it1/rl1/rt0  label  VIP1：每日多领5点体力，经验加成5%", pa);
@@ -54,7 +55,14 @@ namespace Client.Tests
             Assert.Contains(V + "lv0/rl1/rt1  label  累计充值300", pa);
             Assert.Contains(V + "lv1/ro1  checkbox  [ ]", pa);
             Assert.Contains("label  已经是最后一页", Harness.Window(s[1], "PBB_BulletinBoard"));
-            Assert.Contains("PVC_VipCard/lv0/r1/rt0  label  100", Harness.Window(s[2], "PVC_VipCard"));
+            pa = Harness.Window(s[2], "PPA_PayAward");
+            Assert.Contains(Tabs + "it2/rl1/rt0  label  优惠活动", pa);
+            Assert.Contains(Y + "rl1/rt0  label  限时出售珍稀物品", pa);
+            Assert.Contains(Y + "b_ok  button  参加", pa);
+            Assert.Contains(Y + "it0/l_name/rt0  label  1级攻击宝石", pa);
+            Assert.Null(Harness.Window(s[3], "PPA_PayAward"));
+            Assert.Contains("list_acc/it4  sprite  tab_p\n  PMl_Mall/Anchor/Window/lv0/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it4/ExUIRichLabel/rt0  label  限时商城", Harness.Window(s[3], "PMl_Mall"));
+            Assert.Contains("PVC_VipCard/lv0/r1/rt0  label  100", Harness.Window(s[4], "PVC_VipCard"));
         }
 
         // A6, A7: joining the VIP-bonus activity is confirmed in the VIP window with the bonus now
