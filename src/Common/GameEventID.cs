@@ -2,7 +2,8 @@ namespace Common
 {
     // Links and configs raise events by number (ExUIRichCommon.RichEventClickHandler, UseItemManager,
     // activity keys): GEUIFindPath 28 (a quest's NPC), GEUIShowMenuPanel 29 (a name), GEREQUIREITEMINFO
-    // 42 (an item), GEUIOPEN 254 (a window), GEUIShowPVPReward 325 (the PvP rank's rewards).
+    // 42 (an item), GEQuickJoin 192 (a call for teammates), GEUIOPEN 254 (a window), GEUIShowPVPReward
+    // 325 (the PvP rank's rewards).
     public enum GameEventID
     {
         CECombatHitsChanged,

@@ -5,7 +5,7 @@ namespace T3MsgHandle
 {
     /// <summary>
     /// Activity requests (join, buy times, leave a team PvE, the VIP card gift, festival info) and
-    /// the server's festival, VIP card and activity start messages.
+    /// the server's festival, VIP card, activity start and team PvE wait messages.
     /// </summary>
     class MsgActivity : MsgSuperFather
     {
@@ -18,6 +18,7 @@ namespace T3MsgHandle
             AddMessageHandler("ACTIVITY:FEST_INFO", ImpulseFestInfo);
             AddMessageHandler("ACTIVITY:VIPCARD_INFO", ImpulseVipCardInfo);
             AddMessageHandler("ACTIVITY:ACTIVITY_START", ImpulseActivityStart);
+            AddMessageHandler("ACTIVITY:TEAMPVE_STATE", ImpulseTeamPvEState);
         }
 
         public static void ImpulseFestInfo(ref BitMemStream impulse)
@@ -40,6 +41,16 @@ namespace T3MsgHandle
             {
                 eve.AddParameter(sheetId);
             }
+        }
+
+        // the sheet id of a team PvE and whether the user waits for its team
+        public static void ImpulseTeamPvEState(ref BitMemStream impulse)
+        {
+            uint sheetId = 0;
+            bool matching = false;
+            impulse.Serial(ref sheetId);
+            impulse.Serial(ref matching);
+            Singleton<TeamPvEManager>.GetInstance().OnApplyTeamPvEOK(sheetId, matching);
         }
 
         public static void SendJoinActivity(uint sheetId)

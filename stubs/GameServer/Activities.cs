@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the activities of the ActivitySheet rows, with each character's times joined today, sent as the Activity leaves of the database for those of limited times (the others the client lists from its sheets; the world boss goes as a team activity, Fights); joining (ACTIVITY:JOIN_ACTIVITY) counts a time, for the day's missions and liveness too. Registers the part's other server files.
+// Stands in for the game's server (game server): the activities of the ActivitySheet rows, with each character's times joined today, sent as the Activity leaves of the database for those of limited times (the others the client lists from its sheets; the world boss goes as a team activity, Fights); joining (ACTIVITY:JOIN_ACTIVITY) counts a time, for the day's missions and liveness too; leaving the wait for a team activity (ACTIVITY:CANCEL_TEAMPVE) goes to the activity's file. Registers the part's other server files.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -17,6 +17,8 @@ namespace GameServer
 
         /// <summary>A character joined the activity of that sheet id.</summary>
         public static event System.Action<GameConnection, uint> Joined;
+        /// <summary>A character left the wait for the team activity of that sheet id.</summary>
+        public static event System.Action<GameConnection, uint> Cancelled;
 
         static readonly List<Activity> sActivities = new List<Activity>();
         /// <summary>Each character's times joined on a day, by activity slot.</summary>
@@ -28,6 +30,7 @@ namespace GameServer
                 sActivities.Add(new Activity { Sheet = World.SheetId((string)e.Attribute("name")), Id = (int?)e.Attribute("ActivityId") ?? 0, OpenLevel = (int?)e.Attribute("OpenLevel") ?? 0, MaxTimes = (int?)e.Attribute("MaxTimes") ?? 0 });
             GameConnection.OnProto(EDalrotecMessageId.MSG_SceneReady_Request, SceneReady);
             GameConnection.OnGeneric("ACTIVITY:JOIN_ACTIVITY", Join);
+            GameConnection.OnGeneric("ACTIVITY:CANCEL_TEAMPVE", (c, r) => Cancelled?.Invoke(c, r.U32()));
             Calendar.NewDay += c => SceneReady(c, null);
             Liveness.Register();
             Missions.Register();
@@ -38,6 +41,7 @@ namespace GameServer
             MysteryShop.Register();
             Gamble.Register();
             GroupWar.Register();
+            TeamDungeons.Register();
         }
 
         /// <summary>The character's times of today.</summary>

@@ -184,6 +184,13 @@ namespace GameServer
         public string[] Cards { get; set; }
     }
 
+    /// <summary>The team dungeon: its times a day and the price in unbound yuanbao of one more.</summary>
+    public class TeamDungeonInfo
+    {
+        public int Times { get; set; }
+        public int Price { get; set; }
+    }
+
     /// <summary>Energy bought: how many times a day, its price in unbound yuanbao, the energy it adds.</summary>
     public class EnergyBuyInfo
     {
@@ -306,6 +313,7 @@ namespace GameServer
         /// <summary>What opening a golden bag gives.</summary>
         public RewardInfo[] GoldenBagLoot { get; set; }
         public EnergyBuyInfo EnergyBuy { get; set; }
+        public TeamDungeonInfo TeamDungeon { get; set; }
         public MysteryInfo Mystery { get; set; }
         /// <summary>What the gamble's draws give, in turn.</summary>
         public RewardInfo[] GambleLoot { get; set; }

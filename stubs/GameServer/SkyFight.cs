@@ -39,7 +39,7 @@ namespace GameServer
         public static void Register()
         {
             Activities.Joined += Join;
-            GameConnection.OnGeneric("ACTIVITY:CANCEL_TEAMPVE", Cancel);
+            Activities.Cancelled += Cancel;
             GameConnection.OnProto(EDalrotecMessageId.MSG_SceneReady_Request, SceneReady);
         }
 
@@ -89,10 +89,10 @@ namespace GameServer
             }, null, World.Settings.SkyFightSeconds * 1000L, Timeout.Infinite);
         }
 
-        /// <summary>u32 activity sheet id: one waiting for the sky fight waits no more (CQ_STATE Unknown).</summary>
-        static void Cancel(GameConnection c, BitReader r)
+        /// <summary>For the activities: one waiting for the sky fight waits no more (CQ_STATE Unknown).</summary>
+        static void Cancel(GameConnection c, uint sheet)
         {
-            if (r.U32() == Sheet && sWaiting.Remove(c))
+            if (sheet == Sheet && sWaiting.Remove(c))
                 State(c, TCangQiongState.Unknown);
         }
 

@@ -31,30 +31,51 @@ namespace Client.Tests
         static readonly string[] Enter = { "click " + P + "lv4/b2", "wait 1" };
 
         // G1: the chapter's dungeons are listed with their levels; entering one above the
-        // character's level is refused by the server (等级不足, no energy taken); at its level the run
-        // starts and takes the energy; the options window leaves it, which fails the run: the
-        // fail window, whose leave button takes the character out, and no window stays open.
+        // character's level is refused by the server (等级不足, no energy taken). The seek tab's
+        // team dungeon: a time bought for unbound yuanbao (次数 0/1 to 0/2), joined (the server
+        // makes it wait: the button cancels), teammates called on the world channel,
+        // the wait cancelled. At its level the run starts and takes the energy; the options window
+        // leaves it, which fails the run: the fail window, whose leave button takes the character
+        // out, and no window stays open.
         [Fact]
         public void DungeonIsChosenEnteredLeftAndFailed()
         {
+            const string L = P + "lv3/sv/ExUIGrid/ExUIDragPanelContents/list_acc/";
+            string[] seek =
+            {
+                "click " + P + "lv1/t_tanbao", "wait 0.3", "click " + P + "lv2/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1", "wait 0.3", "click " + L + "it3", "wait 0.3", "screen",
+                "click " + P + "lv4/b3", "wait 0.3", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "click " + P + "lv4/b5", "wait 1", "click " + P + "lv4/b4", "wait 1", "screen",
+                "click " + P + "lv4/b5", "wait 1", "screen",
+            };
             using Harness h = new Harness().StartServer();
             string[] s = Screens(h.Play(Join(InWorld("dgn001", "副本一"), Choose(2), new[] { "screen" }, Enter, new[] { "screen" },
-                Chat("/sys level 20"), Choose(2), Enter, Choose(2), new[] { "screen" },
+                Chat("/sys level 20"), Chat("/sys money 3 100"), Chat("/sys shwin PDS_DungeonInformation on"), seek, Choose(2), Enter, Choose(2), new[] { "screen" },
                 Chat("/sys shwin POp_Option on"), new[] { "screen", "click POp_Option/Anchor/Window/lv2/b2", "wait 6", "screen", "click " + Fail, "wait 1", "screen" })));
             string list = Harness.Window(s[0], "PDS_DungeonInformation");
-            const string L = P + "lv3/sv/ExUIGrid/ExUIDragPanelContents/list_acc/";
             Assert.Contains(P + "lv2/l1  label  第一章 初入仙境", list);
             Assert.Contains(L + "it1/rl1/rt0  label  初入仙境", list);
             Assert.Contains(L + "it2/rl1/rt0  label  仙女的馈赠", list);
             Assert.Contains(L + "it2/rl2/rt0  label  20级", list);
             Assert.Contains(P + "lv4/rl2/rt0  label  5/100", list);
             Assert.Contains("等级不足，无法进入副本", Harness.Window(s[1], "PBB_BulletinBoard"));
-            Assert.Contains(P + "lv4/rl2/rt0  label  5/95", Harness.Window(s[2], "PDS_DungeonInformation"));
-            Assert.Contains("POp_Option/Anchor/Window/lv2/b2  button", Harness.Window(s[3], "POp_Option"));
-            Assert.Contains(Fail + "  button", Harness.Window(s[4], "PCF_CalculateFail"));
-            Assert.Null(Harness.Window(s[4], "POp_Option"));
-            Assert.Null(Harness.Window(s[5], "PCF_CalculateFail"));
-            Assert.Null(Harness.Window(s[5], "POp_Option"));
+            string team = Harness.Window(s[2], "PDS_DungeonInformation");
+            Assert.Contains(L + "it3/rl1/rt0  label  组队副本", team);
+            Assert.Contains(L + "it3/rl3/rt0  label  次数：0/1", team);
+            Assert.Contains(P + "lv4/b3  button", team);
+            Assert.Contains(P + "lv4/b4  button", team);
+            Assert.Contains(P + "lv4/b5  button  报名", team);
+            Assert.Contains(P + "lv4/rl8/rt0  label  800", team);
+            team = Harness.Window(s[3], "PDS_DungeonInformation");
+            Assert.Contains(L + "it3/rl3/rt0  label  次数：0/2", team);
+            Assert.Contains(P + "lv4/b5  button  取消报名", team);
+            Assert.Contains("rl1/rt0  label  副本一召唤仙友同闯组队副本 \n  PC2_Chat/Anchor/Window/sv1/ExUIGrid/ziji(Clone)/rl1/rt1  label  点击加入", Harness.Window(s[3], "PC2_Chat"));
+            Assert.Contains(P + "lv4/b5  button  报名", Harness.Window(s[4], "PDS_DungeonInformation"));
+            Assert.Contains(P + "lv4/rl2/rt0  label  5/95", Harness.Window(s[5], "PDS_DungeonInformation"));
+            Assert.Contains("POp_Option/Anchor/Window/lv2/b2  button", Harness.Window(s[6], "POp_Option"));
+            Assert.Contains(Fail + "  button", Harness.Window(s[7], "PCF_CalculateFail"));
+            Assert.Null(Harness.Window(s[7], "POp_Option"));
+            Assert.Null(Harness.Window(s[8], "PCF_CalculateFail"));
+            Assert.Null(Harness.Window(s[8], "POp_Option"));
         }
 
         // G3: the world boss window lists the world boss activity of the server's activities once,
