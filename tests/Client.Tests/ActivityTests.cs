@@ -129,9 +129,9 @@ namespace Client.Tests
             Assert.Contains("PPH_PlayerHead/Anchor/Window/l3  label  12级", s[3]);
             Assert.Contains("PPH_PlayerHead/Anchor/Window/l3  label  36级", s[4]);
             Assert.Contains("label  没有可领取的离线经验", Harness.Window(s[5], "PBB_BulletinBoard"));
-            Assert.Contains(W + "jieri/r_tips/rt0  label  春节庆典", Harness.Window(s[6], "PAT_Activity"));
+            Assert.Contains(W + "jieri/type/sv/ExUIGrid/item(Clone)/rl1/rt0  label  春节\n  " + W + "jieri/r_tips/rt0  label  春节庆典", Harness.Window(s[6], "PAT_Activity"));
             string fest = Harness.Window(s[7], "PAT_Activity");
-            Assert.Contains(W + "jieri/r_tips/rt0  label  中秋赏月", fest);
+            Assert.Contains(W + "jieri/type/sv/ExUIGrid/item(Clone)/rl1/rt0  label  中秋\n  " + W + "jieri/r_tips/rt0  label  中秋赏月", fest);
             Assert.Contains(W + "jieri/rl1/rt0  label  中秋期间完成活动可获得月饼", fest);
         }
 
