@@ -129,8 +129,14 @@ namespace GameServer
 
         static long GiveLimit(Character ch)
         {
+            return VipLimit(ch, "GiveEnergyValue");
+        }
+
+        /// <summary>A column of the character's VIP level's row of the VIP limits (0 where none).</summary>
+        internal static int VipLimit(Character ch, string column)
+        {
             XElement row = Pets.Sheet("vip_limit.vip_limit_table").Elements("Table").ElementAtOrDefault((int)ch.Info.GetValueOrDefault("VIP_LEVEL"));
-            return (long?)row?.Attribute("GiveEnergyValue") ?? 0;
+            return (int?)row?.Attribute(column) ?? 0;
         }
 
         /// <summary>Energy a friend gave, taken once.</summary>

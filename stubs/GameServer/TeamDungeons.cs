@@ -42,7 +42,7 @@ namespace GameServer
         /// <summary>The times that the character's VIP level may buy a day (its row's TeamPvETimes).</summary>
         static int MayBuy(Character ch)
         {
-            return (int?)Pets.Sheet("vip_limit.vip_limit_table")?.Elements("Table").ElementAtOrDefault((int)ch.Info.GetValueOrDefault("VIP_LEVEL"))?.Attribute("TeamPvETimes") ?? 0;
+            return Friends.VipLimit(ch, "TeamPvETimes");
         }
 
         /// <summary>The leaves: the sheet, the runs of today, the times of today (with those bought) and the price of one more.</summary>
