@@ -618,7 +618,10 @@ public class UIPlayerHead : GameUIPanelBase
     #region exp process
     void OnExpChanged(ClientEvent eve)
     {
+        long lastExp = mCurExp;
         eve.GetParameterInt64(ref mCurExp, 0);
+        if (mCurExp > lastExp)
+            AddExpOutput(mCurExp - lastExp);
         Flush();
     }
 
