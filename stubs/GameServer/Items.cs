@@ -20,7 +20,7 @@ namespace GameServer
         public static void Register()
         {
             GameConnection.OnGeneric("ITEM:ITEM_INFO", ItemInfo);
-            GameConnection.OnGeneric("ITEM:USE", Use);
+            GameConnection.OnGeneric("ITEM:USE", (c, r) => Use(c, r.S32(), r.S32()));
             GameConnection.OnGeneric("ITEM:SELL", Sell);
             GameConnection.OnGeneric("ITEM:EQUIP", Equip);
             GameConnection.OnGeneric("ITEM:UNEQUIP", Unequip);
@@ -183,9 +183,8 @@ namespace GameServer
         /// character, which the client is told: the character's bars, and ITEM_RECOVER_HP with the
         /// item's name and the hit points that came back.
         /// </summary>
-        static void Use(GameConnection c, BitReader r)
+        internal static void Use(GameConnection c, int slot, int count)
         {
-            int slot = r.S32(), count = r.S32();
             XElement sheet = Pets.SheetById(Bag(c.Character).FirstOrDefault(s => s.slot == slot)?.sheet_id ?? 0);
             bool medicine = (string)sheet?.Attribute("m_ItemType") == "Medicine";
             if ((medicine && c.Character.Hp <= 0) || !Consume(c, slot, count) || !medicine)

@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the NPC shop (its goods in the database's TRADING:SHOP0 branch) and the mall, both from settings; a purchase pays the price from the character's money and puts the items into the bag; the renewal of time-limited equipment for honour and money a day (settings renew); pet items exchanged for their fragments (the sheet ExchangeSheetList), and the fragments held that the pet window asks for.
+// Stands in for the game's server (game server): the NPC shop (its goods in the database's TRADING:SHOP0 branch) and the mall, both from settings; a purchase pays the price from the character's money and puts the items into the bag; the skill bar's medicine bought and used at once (BOTCHAT:BUYUSE); the renewal of time-limited equipment for honour and money a day (settings renew); pet items exchanged for their fragments (the sheet ExchangeSheetList), and the fragments held that the pet window asks for.
 using System.Collections.Generic;
 using System.Linq;
 using ZentaRix;
@@ -44,6 +44,7 @@ namespace GameServer
                 Goods[] goods = World.Settings.NpcShop.Goods;
                 Buy(c, id > 0 && id <= (ulong)goods.Length ? goods[id - 1] : null, r.U32());
             });
+            GameConnection.OnGeneric("BOTCHAT:BUYUSE", BuyUse);
             GameConnection.OnGeneric("ITEM:RENEW", Renew);
             GameConnection.OnGeneric("PET:EXCHANGE", Exchange);
             GameConnection.OnGeneric("PET:REQUEST_DEBRIS_INFO", (c, r) => c.SendGeneric("PET:REQUEST_DEBRIS_INFO", w => WriteDebris(c, w)));
@@ -95,6 +96,32 @@ namespace GameServer
             Items.SetMoney(c, (int)FenteDex.T3MoneyType.UNBOUND_MONEY, money - moneyCost);
             item.expired_time += (uint)days * 86400;
             c.SendProto(EDalrotecMessageId.MSG_Slot_Inform, new PBMsgSlotInform { inv_type = (int)INVENTORY.TInventory.enBag, slot_info = item });
+        }
+
+        /// <summary>
+        /// u32 sheet, the medicine of the skill bar's slot (settings medicineShortcut) when the bag
+        /// has none: one is bought at the character's RECOVER_MEDICINE_PRICE, in bound yuanbao or,
+        /// when they do not cover it, unbound yuanbao (as the slot shows the price), and used at once.
+        /// Refused with NO_UNBOUND_YUANBAO when neither covers it.
+        /// </summary>
+        static void BuyUse(GameConnection c, BitReader r)
+        {
+            Character ch = c.Character;
+            if (ch == null || ch.Hp <= 0 || r.U32() != World.SheetId(World.Settings.MedicineShortcut))
+                return;
+            int price = (int)ch.Info.GetValueOrDefault("RECOVER_MEDICINE_PRICE"), type = (int)FenteDex.T3MoneyType.BOUND_YUANBAO;
+            if (Items.Money(ch, type) < price)
+                type = (int)FenteDex.T3MoneyType.UNBOUND_YUANBAO;
+            int money = Items.Money(ch, type);
+            if (money < price)
+                c.SendMsgKey("NO_UNBOUND_YUANBAO");
+            else if (!Items.Give(c, World.SheetId(World.Settings.MedicineShortcut), 1))
+                c.SendMsgKey("BAG_FULL");
+            else
+            {
+                Items.SetMoney(c, type, money - price);
+                Items.Use(c, Items.Bag(ch).Last().slot, 1);
+            }
         }
 
         /// <summary>The rows of the exchange list (ExchangeSheetList): each pet item, its fragments and their counts.</summary>

@@ -108,6 +108,7 @@ namespace Client.Tests
         }
 
         const string Attack = "click PSB_SkillBar/Anchor/Window/dungeon/it0/b1";
+        const string Medicine = "click PSB_SkillBar/Anchor_medicinal/Window/it7/b1";
 
         // W2: the skill bar's common attack (its button opened by GM openfunc, as the new-function
         // guide does) takes the 48 of a level 1 attack from the nearest 山妖 (100 hit points): the
@@ -117,16 +118,20 @@ namespace Client.Tests
         // monster left in reach a cast is refused. The medicine slot (W6) uses one of the 5 回春丹 and
         // heals. A buff put on the character shows by its head (its effect, +10%). At 0 hit points
         // the buff is gone and the respawn window offers the free respawn, which brings the character
-        // back, whole.
+        // back, whole. The 4 left sold, the slot at 0 buys one at the price it shows (10) and uses
+        // it: refused without yuanbao (元宝不足), healing with 10 bound yuanbao. The head shows each
+        // gain of exp (经验+30).
         [Fact]
         public void SkillBarAttackKillsAMonsterAndDeathIsRespawned()
         {
             using Harness h = new Harness().StartServer();
             string[] s = Screens(h.Play(Join(EnterWorld("wld004", "战士"), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" },
                 Chat("/sys openfunc 22"), new[] { Attack, "wait 0.2", "screen", Attack, "wait 0.2", "screen",
-                    "wait 1", Attack, "wait 1.2", Attack, "wait 1.2", Attack, "wait 0.3", "screen", "click PSB_SkillBar/Anchor_medicinal/Window/it7/b1" },
+                    "wait 1", Attack, "wait 1.2", Attack, "wait 1.2", Attack, "wait 0.3", "screen", Medicine },
                 Chat("/sys buff buff_gj_001.sbrick"), new[] { "screen" },
-                Chat("/sys hp 0"), new[] { "screen", "click PRI_Resurrection/Window/lv1/respawn0/b_ok_0", "wait 1", "screen" })));
+                Chat("/sys hp 0"), new[] { "screen", "click PRI_Resurrection/Window/lv1/respawn0/b_ok_0", "wait 1", "screen" },
+                Chat("/sys shwin PEQ_Equip on"), new[] { "click PEQ_Equip/Anchor/Window/lv1/pack/b_sell", "wait 1", "click " + Sell + "it1/ch_select", "click PSI_Sell/Anchor/Window/b2", "wait 1.3", Medicine, "wait 0.5", "screen" },
+                Chat("/sys exp 30"), new[] { "screen" }, Chat("/sys money 2 10"), Chat("/sys hp 500"), new[] { "wait 2.7", Medicine, "wait 0.5", "screen" })));
             Assert.Contains("PHN_HeadName/Anchor_TL/Window/  label  48", s[0]);
             Assert.Contains("PHN_HeadName/Anchor_TL/Window/  label  30", s[0]);
             Assert.Contains("PCB_Combathits/Anchor/Window/l1/rt0  label  1", s[0]);
@@ -146,6 +151,14 @@ namespace Client.Tests
             Assert.DoesNotContain("buff/b1/l1", s[4]);
             Assert.Null(Harness.Window(s[5], "PRI_Resurrection"));
             Assert.Contains("PPH_PlayerHead/Anchor/Window/pb2/l1  label  1000/1000", s[5]);
+            Assert.Contains("PSB_SkillBar/Anchor_medicinal/Window/it7/l1  label  0", s[6]);
+            Assert.Contains("label  元宝不足", Harness.Window(s[6], "PBB_BulletinBoard"));
+            Assert.Contains("PPH_PlayerHead/Anchor/Window/pb1/l1  label  30.00%", s[7]);
+            Assert.Contains("PPH_PlayerHead/Anchor/Window/exp/0  label  经验+30", s[7]);
+            Assert.Contains("PPH_PlayerHead/Anchor/Window/pb2/l1  label  700/1000", s[8]);
+            Assert.Contains("PSB_SkillBar/Anchor_medicinal/Window/it7/l2/rt0  label  10", s[8]);
+            Assert.Contains("label  使用回春丹，恢复200点生命", Harness.Window(s[8], "PBB_BulletinBoard"));
+            Assert.Contains("PSB_SkillBar/Anchor_medicinal/Window/it7/l1  label  0", s[8]);
         }
 
         const string Pay = "click PRI_Resurrection/Window/lv1/respawn1/b_ok_1";
