@@ -24,8 +24,9 @@ namespace Client.Tests
         // effect from the start: the joystick's arrow key moves no one before the settings are opened
         // (from the help menu). Both show the contacts; the settings' forum button opens its address.
         // Its mail button shows the unread welcome mail and opens the mail; 切换账号 goes back to the
-        // login, from where the account enters the world as another character (another role id in
-        // the settings), and 退出游戏 ends the program.
+        // login, where a wrong password is told (密码错误) as at the start, and from where the account
+        // enters the world as another character (another role id in the settings), and 退出游戏 ends
+        // the program.
         [Fact]
         public void SettingsAreThereAgainAfterARestart()
         {
@@ -43,7 +44,8 @@ namespace Client.Tests
                 Shwin("PH2_HelpPanel"), new[] { "click PH2_HelpPanel/Anchor/Window/b_help/b6", "screen", "click " + A + "about/b2",
                 "click " + A + "xianshi/b6/b-", "click " + A + "xianshi/b6/b-", "click " + A + "xianshi/b6/b-", "screen",
                 "click " + A + "about/b1", "wait 1", "screen", "click " + A + "about/b4_i", "wait 3", "click PLo_Login/Anchor_Login/Window/choose/b2",
-                "click PLo_Login/Anchor_Login/Window/denglu/b3", "wait 3", "click " + LoginTests.List + "it2", "wait 1" }, LoginTests.ChooseXianYi,
+                "type PLo_Login/Anchor_Login/Window/denglu/PasswdInput/ss2 abc999", "click PLo_Login/Anchor_Login/Window/denglu/b3", "wait 1", "screen",
+                "type PLo_Login/Anchor_Login/Window/denglu/PasswdInput/ss2 abc123", "click PLo_Login/Anchor_Login/Window/denglu/b3", "wait 3", "click " + LoginTests.List + "it2", "wait 1" }, LoginTests.ChooseXianYi,
                 LoginTests.Named("另一"), new[] { "click " + LoginTests.List + "it2", "click PCP_CharSelect/Anchor_right/Window/$b_ok", "wait 3" }, Shwin("PAb_About"),
                 new[] { "screen", "click " + A + "about/b3_a", "screen" })));
             Assert.Equal((0, 0), WorldTests.Position(h, "sys001"));
@@ -61,9 +63,11 @@ namespace Client.Tests
             Assert.Contains("画面质量已是最低", Harness.Window(again[1], "PBB_BulletinBoard"));
             Assert.Contains("about/b1  button  1", Harness.Window(again[0], "PAb_About"));
             Assert.Contains("lv2/rl4/rt0  label  欢迎来到仙界", Harness.Window(again[2], "PMa_Mail"));
+            Assert.Contains("rl1/rt0  label  密码错误", Harness.Window(again[3], "PBB_BulletinBoard"));
+            Assert.NotNull(Harness.Window(again[3], "PLo_Login"));
             string role = Regex.Match(Harness.Window(again[0], "PAb_About"), @"setting/l7  label  (\d+)").Groups[1].Value;
-            Assert.Matches(@"setting/l7  label  (?!" + role + @"\n)\d+\n", Harness.Window(again[3], "PAb_About"));
-            Assert.Equal(4, again.Length);
+            Assert.Matches(@"setting/l7  label  (?!" + role + @"\n)\d+\n", Harness.Window(again[4], "PAb_About"));
+            Assert.Equal(5, again.Length);
         }
 
         // S5: from the settings' GM button, a question of the bug type goes to the GM service; the
