@@ -443,6 +443,13 @@ public class PlayerInvManager : Singleton<PlayerInvManager>
                     filterParam.SetParam(TItemFilterType.enType, TItemType.Flower);
                     break;
                 }
+            // 荣誉药水,技能栏的PK药品
+            case TItemSelectType.PkPotion:
+                {
+                    filterParam.mType = TItemFilterType.enType;
+                    filterParam.SetParam(TItemFilterType.enType, TItemType.HonorWater);
+                    break;
+                }
             default:
                 {
                     filterParam = null;

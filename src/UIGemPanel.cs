@@ -1058,8 +1058,11 @@ internal class UIGemPanel : GameUIPanelBase
     {
         if (mComposeItem == null)
         {
-            List<string> openParams = new List<string> { TItemSelectType.ComposeGem.ToString() };
-            GameUIManager.instance.ShowWindow("PSI_Sell", true, openParams);
+            // The picker reads its list and callback from ItemSelectManager; the bag's gems are
+            // offered and the one chosen fills the compose area.
+            PlayerInvManager.CItemFilterParam filterParam = Singleton<PlayerInvManager>.GetInstance().GetFormulaFilterParam(TItemSelectType.ComposeGem);
+            Singleton<ItemSelectManager>.GetInstance().ShowItemSelect(ItemSelectManager.TSelectUIType.enCommon, Singleton<PlayerInvManager>.GetInstance().GetSortedList(filterParam, TItemAssemble.enBag),
+                loc => SetComposeItemSelect(Singleton<PlayerInvManager>.GetInstance().GetItem(loc)?.GetSheet()));
         }
         else
         {

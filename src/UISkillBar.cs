@@ -861,8 +861,8 @@ public class UISkillBar : GameUIPanelBase
             }
         }
         int itemCount = PlayerInvManager.GetInstance() .GetItemCount ( TItemType.HonorWater , TItemAssemble.enBag); 
-        // With no HonorWater in the bag the mall opens on the VIP shop; otherwise the sell window
-        // opens filtered to PK potions.
+        // With no HonorWater in the bag the mall opens on the VIP shop; otherwise the picker offers
+        // the bag's PK potions and the one chosen is used.
         if (itemCount <= 0)
         {
             GameUIManager.instance.ShowWindow("PMl_Mall", true,null);
@@ -870,9 +870,9 @@ public class UISkillBar : GameUIPanelBase
             return;
         }
 
-        List<string> parameter = new List<string>();
-        parameter.Add(TItemSelectType.PkPotion.ToString());
-        GameUIManager.instance.ShowWindow("PSI_Sell", true, parameter);
+        PlayerInvManager.CItemFilterParam filterParam = PlayerInvManager.GetInstance().GetFormulaFilterParam(TItemSelectType.PkPotion);
+        ItemSelectManager.GetInstance().ShowItemSelect(ItemSelectManager.TSelectUIType.enCommon, PlayerInvManager.GetInstance().GetSortedList(filterParam, TItemAssemble.enBag),
+            loc => PlayerInvManager.GetInstance().UseItem(loc));
 
     }
 }
