@@ -74,11 +74,12 @@ namespace Client.Tests
         }
 
         // I4 compose and transform (the gem window's tabs GemComposePanel and GemTransformPanel), the window
-        // opened by the bag gem's tooltip (合成): 13 1级攻击宝石 of the three needed are chosen, also for the
-        // window's own compose (lv1); composing pays 1000 money and 10 lingqi, takes three and gives a
-        // 2级攻击宝石; lv1/b1 composes one more, lv1/b2 all that the seven left make (two); the one left is too
+        // opened by the bag gem's tooltip (合成): the window's own compose area (lv1) picks the 1级攻击宝石 and
+        // shows its cost; 13 1级攻击宝石 of the three needed are chosen, also for lv1; composing pays 1000
+        // money and 10 lingqi, takes three and gives a 2级攻击宝石; lv1/b1 composes one more, lv1/b2 all that the seven left make (two); the one left is too
         // few for another compose, whose button then does nothing. That one is then transformed, for 500
-        // money, into the other gem of its level, a 1级生命宝石.
+        // money, into the other gem of its level, a 1级生命宝石. Then the skill bar's PK medicine (it1) picks
+        // the honour water (荣誉) given into the bag, which is used up.
         [Fact]
         public void GemsAreComposedIntoOneOfTheNextLevelAndTransformed()
         {
@@ -88,22 +89,26 @@ namespace Client.Tests
             const string T = "PGe_GemSelf/Anchor/Window/lv2/", L = "PGe_GemSelf/Anchor/Window/lv1/";
             string[] s = Play(h, "work03", "t_ws", new[] { "/sys money 1 4500", "/sys lingqi 100", "/sys item g_bs_001_01.sitem 13", "/sys shwin PEQ_Equip on" },
                 LoginTests.Join(new[] { "click " + Bag + "it2/b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1",
-                "click PGe_GemSelf/Anchor/Window/lv0/t_hecheng", "wait 1", "click " + C + "it1/b1", "wait 1", "click " + Pick + "it1/ch_select",
+                "click " + L + "shuxing/it1/b1", "wait 0.1", "click " + Pick + "it1/ch_select", "click PSI_Sell/Anchor/Window/b2", "screen",
+                "click " + L + "shuxing/it1/b1", "click PGe_GemSelf/Anchor/Window/lv0/t_hecheng", "wait 1", "click " + C + "it1/b1", "wait 1", "click " + Pick + "it1/ch_select",
                 "click PSI_Sell/Anchor/Window/b2", "wait 1", "screen", "click " + C + "b2", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen",
                 "click " + L + "b1", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "click " + L + "b2", "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1",
                 "click " + C + "b2", "wait 1", "click PGe_GemSelf/Anchor/Window/lv0/t_zhuanhuan", "wait 1", "click " + T + "item/b1", "wait 1", "click " + Pick + "it1/ch_select",
                 "click PSI_Sell/Anchor/Window/b2", "wait 1", "click " + T + "it1/b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/b1", "screen", "click " + T + "b1", "wait 1" },
+                LoginTests.Chat("/sys item glory.sitem 1"), new[] { "click PSB_SkillBar/Anchor_medicinal/Window/it1/b1", "wait 0.1", "click " + Pick + "it1/ch_select", "click PSI_Sell/Anchor/Window/b2" },
                 LoginTests.Chat("/sys shwin PEQ_Equip on"), new[] { "screen" }));
-            Assert.Contains(C + "it1/l_num  label  13/3\n  " + C + "l1/rt0  label  10\n  " + C + "l2/rt0  label  1000", s[0]);
             Assert.Contains(L + "rl3/rt0  label  10\n  " + L + "rl4/rt0  label  1000", s[0]);
-            Assert.Contains(C + "it1/l_num  label  10/3", s[1]);
-            Assert.Null(Harness.Window(s[2], "PAF_Affirm"));
-            Assert.Contains(T + "item/l2  label  1", s[2]);
-            Assert.Contains(T + "rl4/rt0  label  500", s[2]);
-            Assert.Contains(Bag + "it2/l_name/rt0  label  1级生命宝石", s[3]);
-            Assert.Contains(Bag + "it3/l_name/rt0  label  2级攻击宝石", s[3]);
-            Assert.Contains(Bag + "it5/l_num  label  ×2\n  " + Bag + "it5/l_name/rt0  label  2级攻击宝石", s[3]);
-            Assert.DoesNotContain("1级攻击宝石", Harness.Window(s[3], "PEQ_Equip"));
+            Assert.Contains(C + "it1/l_num  label  13/3\n  " + C + "l1/rt0  label  10\n  " + C + "l2/rt0  label  1000", s[1]);
+            Assert.Contains(L + "rl3/rt0  label  10\n  " + L + "rl4/rt0  label  1000", s[1]);
+            Assert.Contains(C + "it1/l_num  label  10/3", s[2]);
+            Assert.Null(Harness.Window(s[3], "PAF_Affirm"));
+            Assert.Contains(T + "item/l2  label  1", s[3]);
+            Assert.Contains(T + "rl4/rt0  label  500", s[3]);
+            Assert.Contains(Bag + "it2/l_name/rt0  label  1级生命宝石", s[4]);
+            Assert.Contains(Bag + "it3/l_name/rt0  label  2级攻击宝石", s[4]);
+            Assert.Contains(Bag + "it5/l_num  label  ×2\n  " + Bag + "it5/l_name/rt0  label  2级攻击宝石", s[4]);
+            Assert.DoesNotContain("1级攻击宝石", Harness.Window(s[4], "PEQ_Equip"));
+            Assert.DoesNotContain("荣誉", Harness.Window(s[4], "PEQ_Equip"));
         }
 
         // I3 compose: PEP_EquipPolish's compose tab (PEC_EquipCompose) shows what the chosen design makes,
