@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the monsters of each scene (settings monsters), skills cast on them (PHRASE:EXECUTE) and on the other players of a sky fight, the blows both ways, deaths, the monsters' respawn and the character's (ENTITY:POINT_RESPAWN, the paid one ENTITY:PAY_RESPAWN), the windows open to the user (USER:WINDOW_STATE, DEBUG:OPEN_FUNC) and the character's buffs (MODIFIERS:BONUS).
+// Stands in for the game's server (game server): the monsters of each scene (settings monsters), skills cast on them (PHRASE:EXECUTE) and on the other players of a sky fight, the blows both ways, deaths, the monsters' respawn and the character's (ENTITY:POINT_RESPAWN, the paid one ENTITY:PAY_RESPAWN) and its return to the start position (ENTITY:BREAK_LOCK_TP), the windows open to the user (USER:WINDOW_STATE, DEBUG:OPEN_FUNC) and the character's buffs (MODIFIERS:BONUS).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,6 +49,7 @@ namespace GameServer
             GameConnection.OnGeneric("PHRASE:EXECUTE", Execute);
             GameConnection.OnGeneric("ENTITY:POINT_RESPAWN", (c, r) => PointRespawn(c));
             GameConnection.OnGeneric("ENTITY:PAY_RESPAWN", (c, r) => PayRespawn(c));
+            GameConnection.OnGeneric("ENTITY:BREAK_LOCK_TP", (c, r) => { if (c.Character != null) ToStart(c); });
             GameConnection.OnGeneric("DEBUG:OPEN_FUNC", (c, r) => OpenFunc(c, r.S32()));
         }
 
@@ -278,12 +279,20 @@ namespace GameServer
             Character ch = c.Character;
             if (ch == null || ch.Hp > 0)
                 return;
-            Settings s = World.Settings;
             Gm.Set(c, ("SCORES0:Base", ch.MaxHp));
-            ch.X = s.StartPosition[0];
-            ch.Y = s.StartPosition[1];
-            Send(c, ch.Map, 0, (SpeedGameRT_VProperty.RTVP_PositionX, ((long)(ch.Y / 10) << 32) | (uint)(ch.X / 10)),
-                (SpeedGameRT_VProperty.RTVP_Bars, Bars(ch.Hp, ch.MaxHp)), (SpeedGameRT_VProperty.RTVP_Mode, (long)MBEHAV.EMode.NORMAL));
+            ToStart(c, (SpeedGameRT_VProperty.RTVP_Bars, Bars(ch.Hp, ch.MaxHp)), (SpeedGameRT_VProperty.RTVP_Mode, (long)MBEHAV.EMode.NORMAL));
+        }
+
+        /// <summary>
+        /// The character goes back to the scene's start position (a point respawn, or the help menu's
+        /// reset position, ENTITY:BREAK_LOCK_TP); its client is told with the other changes of its slot.
+        /// </summary>
+        static void ToStart(GameConnection c, params (SpeedGameRT_VProperty Prop, long Value)[] more)
+        {
+            Character ch = c.Character;
+            ch.X = World.Settings.StartPosition[0];
+            ch.Y = World.Settings.StartPosition[1];
+            Send(c, ch.Map, 0, more.Prepend((SpeedGameRT_VProperty.RTVP_PositionX, ((long)(ch.Y / 10) << 32) | (uint)(ch.X / 10))).ToArray());
         }
 
         /// <summary>

@@ -42,6 +42,7 @@ namespace Client.Tests
             return new[]
             {
                 "wait 3", "click " + W + "choose/b2", "wait 1", "type " + W + "zhuce/AccountInput/ss2 uiw002",
+                "type " + W + "zhuce/PasswdInput/ss2 abc123", "type " + W + "zhuce/PasswdInput1/ss2 abc123",
                 "click " + W + "zhuce/b1", "wait 1", "click " + W + "denglu/b3", "wait 3",
                 "click " + C + "lv1/zhiye/t_xy", "click " + C + "lv1/$b_ok", "type PCP_CharCreate/Anchor/Window/lv_name/Nameinput/ss1 界面",
                 "click " + C + "lv_name/$b_enter", "wait 2", "click PCP_CharSelect/Anchor_right/Window/$b_ok", "wait 3",
@@ -105,7 +106,8 @@ namespace Client.Tests
 
         // U2, the HUD's other windows: an item that the server gives (bought in the NPC shop) shows
         // in the drop info; the help buttons' question mark (opened by `shwin`) opens the system
-        // settings; the help menu shows the versions, the server and the account's id; the
+        // settings; the help menu shows the versions, the server and the account's id, and its reset
+        // position, confirmed, puts the character moved by the arrow key back at the start point; the
         // countdown clock shows and closes itself when its count has run out.
         [Fact]
         public void DropInfoHelpAndClockShowWhatTheGameSends()
@@ -115,7 +117,8 @@ namespace Client.Tests
                 .Concat(new[] { "click PNS_NPCShop/Anchor/Window/lv1/it0/b1", "wait 1", "click PBu_Buy/Anchor/Window/lv1/b1", "wait 0.5", "screen" })
                 .Concat(LoginTests.Chat("/sys shwin PHP_help on")).Concat(new[] { "screen", "click PHP_help/Anchor/Window/it7/b1", "wait 0.5", "screen" })
                 .Concat(LoginTests.Chat("/sys shwin PH2_HelpPanel on"))
-                .Concat(new[] { "type PC2_Chat/Anchor/Window/Input/ss1 /sys shwin PCl_Clock on", "click PC2_Chat/Anchor/Window/lv0/b_send", "wait 0.3", "screen", "wait 1.5", "screen" }).ToArray())));
+                .Concat(new[] { "key RightArrow", "wait 1", "click PH2_HelpPanel/Anchor/Window/b_help/b1", "click PAF_Affirm/Anchor/Window/b2",
+                    "type PC2_Chat/Anchor/Window/Input/ss1 /sys shwin PCl_Clock on", "click PC2_Chat/Anchor/Window/lv0/b_send", "wait 0.3", "screen", "wait 1.5", "screen" }).ToArray())));
             Assert.Contains("lv2/rl1/rt2  label  回春丹", Harness.Window(s[0], "PEM_EquipMessage"));
             Assert.Null(Harness.Window(s[1], "PAb_About"));
             Assert.NotNull(Harness.Window(s[2], "PAb_About"));
@@ -126,6 +129,7 @@ namespace Client.Tests
             Assert.Contains("UserID/rt0  label  1", help);
             Assert.NotNull(Harness.Window(s[3], "PCl_Clock"));
             Assert.Null(Harness.Window(s[4], "PCl_Clock"));
+            Assert.Equal((0, 0), WorldTests.Position(h, "uiw002"));
         }
 
         static T Add<T>(string name, Transform parent = null) where T : Component
