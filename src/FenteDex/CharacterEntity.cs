@@ -107,9 +107,10 @@ namespace FenteDex
             return !EntityIsDead() && (IsMonster() || IsPlayer());
         }
 
+        /// <summary>A copy of the character's model (AvatarManager moves it below the scene and destroys it), null without one.</summary>
         public GameObject GetAvatarInstance()
         {
-            return mInstance == null ? null : mInstance.InstanceObject;
+            return mInstance == null || mInstance.InstanceObject == null ? null : (GameObject)Object.Instantiate(mInstance.InstanceObject);
         }
 
         public CAnimationNameSheet GetAnimationNameSheet(MBEHAV.EMode mode, TAnimStateStateId state)

@@ -12,13 +12,13 @@ namespace Client.Tests
         // The attribute side shows the server's leaves of level 1 (生命 and 法力 among them); a GM level 5 raises them (生命 and
         // 法力 too, while the window is open), the battle score and its prompt (none for the first score at entry); PEm shows
         // level 5's elements. The equipment side switches to the fashion, where the fashion is hidden, which the server
-        // confirms.
+        // confirms. The window's model is a copy: the character, moved by the arrow key, stays where it is.
         [Fact]
         public void AttributesFollowTheLevelAndARiseIsPrompted()
         {
             using Harness h = new Harness().StartServer();
             string[] s = LoginTests.Screens(h.Play(LoginTests.Join(LoginTests.EnterWorld("attr01", "属性"),
-                new[] { "click PCh_Chat/Anchor/Window/b1" }, LoginTests.Chat("/sys shwin PEQ_Equip on"),
+                new[] { "key RightArrow", "wait 1", "click PCh_Chat/Anchor/Window/b1" }, LoginTests.Chat("/sys shwin PEQ_Equip on"),
                 new[] { "click " + W + "lv1/equip/b_pack", "click " + W + "lv1/equip/b_eqquip", "click " + W + "lv1/equip/t3/ro1", "wait 1", "screen" },
                 LoginTests.Chat("/sys level 5"), new[] { "screen" },
                 LoginTests.Chat("/sys shwin PEm_Element on"), new[] { "screen" })));
@@ -38,6 +38,7 @@ namespace Client.Tests
             Assert.Contains(W + Rows + "it2/l_sx1  label  700", s[1]);
             Assert.Contains("lv0/l1/rt1  label  +904", Harness.Window(s[1], "PSE_SpecialEffects"));
             Assert.Contains("lv1/at3/l2  label  10", Harness.Window(s[2], "PEm_Element"));
+            Assert.Equal((200, 0), WorldTests.Position(h, "attr01"));
         }
 
         // Another character found by id (the friend window's search) is looked at from the player
