@@ -19,9 +19,10 @@ public class ReturnLoginManagerEx : Singleton<ReturnLoginManagerEx>
         RemoveLoadingTimeOutEvent();
         GameUIManager.instance.HideAllActivePanel();
         Singleton<GameClient>.GetInstance().GetNetManager().DisconnectServer((int)ZenraLix.NetManager.DisconnectType.LogOut);
-        RealSingleton<ClientEventManager>.GetInstance().AddEvent(GameEventID.GEReturnLogin);
         Singleton<MainGame>.GetInstance().ReturnLogin();
         T3MemoryManager.GetInstance().ClearSysData();
+        // After the clear, which drops the queued events, so the windows and managers get it.
+        RealSingleton<ClientEventManager>.GetInstance().AddEvent(GameEventID.GEReturnLogin);
         Singleton<GameStateManager>.GetInstance().SetActiveState(GameStateType.ELogin);
     }
 
