@@ -17,6 +17,7 @@ namespace Client.Tests
 
         // A7: the offers of the charge config; buying one, the store answers unpaid, the user is
         // told so, and the first top-up gifts are still offered; the charge window's b7 opens the awards.
+        // The pay award window is made with no exception (its lists each have their row).
         [Fact]
         public void ChargeIsUnpaid()
         {
@@ -33,6 +34,7 @@ namespace Client.Tests
             Assert.Contains(Pa + "shouchong/it0/l_name/rt0  label  绑定元宝", pa);
             Assert.Null(Harness.Window(s[1], "PCZ_ChongZhi"));
             Assert.Contains("PAw_Award/Anchor/Window/lv2/sv/ExUIGrid/1it0/rl/rt0  label  每日登录", Harness.Window(s[1], "PAw_Award"));
+            Assert.DoesNotContain("Exception", h.Log);
         }
 
         // A6: the VIP page shows the character's VIP_EXP against the next level and each level's
