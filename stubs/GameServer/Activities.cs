@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the activities of the ActivitySheet rows, with each character's times joined today, sent as the Activity leaves of the database for those of limited times (the others the client lists from its sheets; the world boss goes as a team activity, Fights); joining (ACTIVITY:JOIN_ACTIVITY) counts a time, for the day's missions and liveness too; leaving the wait for a team activity (ACTIVITY:CANCEL_TEAMPVE) goes to the activity's file. Registers the part's other server files.
+// Stands in for the game's server (game server): the activities of the ActivitySheet rows, with each character's times joined today, sent as the Activity leaves of the database for those of limited times and those that the dungeons' seek lists name (the others the client lists from its sheets; the world boss and the team dungeon go as team activities, Fights and MultiPvE); joining (ACTIVITY:JOIN_ACTIVITY) counts a time, for the day's missions and liveness too; leaving the wait for a team activity (ACTIVITY:CANCEL_TEAMPVE) goes to the activity's file. Registers the part's other server files.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -13,6 +13,7 @@ namespace GameServer
         {
             public uint Sheet;
             public int Id, OpenLevel, MaxTimes;
+            public bool Seek, Team;
         }
 
         /// <summary>A character joined the activity of that sheet id.</summary>
@@ -26,8 +27,11 @@ namespace GameServer
 
         public static void Register()
         {
-            foreach (XElement e in XDocument.Load(Path.Combine(World.DataDir, "sheet.ab", "data", "sheet.xml")).Root.Elements("sheet").Where(e => (string)e.Attribute("class") == "ActivitySheet"))
-                sActivities.Add(new Activity { Sheet = World.SheetId((string)e.Attribute("name")), Id = (int?)e.Attribute("ActivityId") ?? 0, OpenLevel = (int?)e.Attribute("OpenLevel") ?? 0, MaxTimes = (int?)e.Attribute("MaxTimes") ?? 0 });
+            IEnumerable<XElement> sheets = XDocument.Load(Path.Combine(World.DataDir, "sheet.ab", "data", "sheet.xml")).Root.Elements("sheet");
+            HashSet<string> seek = sheets.Where(e => (string)e.Attribute("class") == "DgActivitySheet").SelectMany(e => ((string)e.Attribute("ActivityList") ?? "").Split(',')).ToHashSet();
+            foreach (XElement e in sheets.Where(e => (string)e.Attribute("class") == "ActivitySheet"))
+                sActivities.Add(new Activity { Sheet = World.SheetId((string)e.Attribute("name")), Id = (int?)e.Attribute("ActivityId") ?? 0, OpenLevel = (int?)e.Attribute("OpenLevel") ?? 0, MaxTimes = (int?)e.Attribute("MaxTimes") ?? 0,
+                    Seek = seek.Contains((string)e.Attribute("name")), Team = (string)e.Attribute("ActivityType") == "PVE" || (string)e.Attribute("name") == WorldBoss.Activity });
             GameConnection.OnProto(EDalrotecMessageId.MSG_SceneReady_Request, SceneReady);
             GameConnection.OnGeneric("ACTIVITY:JOIN_ACTIVITY", Join);
             GameConnection.OnGeneric("ACTIVITY:CANCEL_TEAMPVE", (c, r) => Cancelled?.Invoke(c, r.U32()));
@@ -52,10 +56,10 @@ namespace GameServer
             return times.Times;
         }
 
-        /// <summary>Whether the activity of that slot is sent as Activity leaves.</summary>
+        /// <summary>Whether the activity of that slot is sent as Activity leaves: the seek tab binds its entries' buttons to those only.</summary>
         static bool Sent(int i)
         {
-            return sActivities[i].MaxTimes > 0 && sActivities[i].Sheet != World.SheetId(WorldBoss.Activity);
+            return (sActivities[i].MaxTimes > 0 || sActivities[i].Seek) && !sActivities[i].Team;
         }
 
         static void SendLeaves(GameConnection c, IEnumerable<int> slots)

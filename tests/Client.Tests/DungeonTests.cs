@@ -34,7 +34,9 @@ namespace Client.Tests
         // character's level is refused by the server (等级不足, no energy taken). The seek tab's
         // team dungeon: a time bought for unbound yuanbao (次数 0/1 to 0/2), joined (the server
         // makes it wait: the button cancels), teammates called on the world channel,
-        // the wait cancelled. At its level the run starts and takes the energy; the options window
+        // the wait cancelled. Chosen after it below its level, the seek tab's 神秘商店 has its own
+        // b5 (参加, no b3 or b4), which asks and joins the activity, refused by the server (等级不足).
+        // At its level the run starts and takes the energy; the options window
         // leaves it, which fails the run: the fail window, whose leave button takes the character
         // out, and no window stays open.
         [Fact]
@@ -47,8 +49,13 @@ namespace Client.Tests
                 "click " + P + "lv4/b3", "wait 0.3", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "click " + P + "lv4/b5", "wait 1", "click " + P + "lv4/b4", "wait 1", "screen",
                 "click " + P + "lv4/b5", "wait 1", "screen",
             };
+            string[] mystery =
+            {
+                "click " + P + "lv1/t_tanbao", "wait 0.3", "click " + P + "lv2/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1", "wait 0.3", "click " + L + "it3", "wait 0.3",
+                "click " + L + "it2", "wait 0.3", "screen", "click " + P + "lv4/b5", "wait 0.3", "screen", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen",
+            };
             using Harness h = new Harness().StartServer();
-            string[] s = Screens(h.Play(Join(InWorld("dgn001", "副本一"), Choose(2), new[] { "screen" }, Enter, new[] { "screen" },
+            string[] s = Screens(h.Play(Join(InWorld("dgn001", "副本一"), Choose(2), new[] { "screen" }, Enter, new[] { "screen" }, Chat("/sys shwin PDS_DungeonInformation on"), mystery,
                 Chat("/sys level 20"), Chat("/sys money 3 100"), Chat("/sys shwin PDS_DungeonInformation on"), seek, Choose(2), Enter, Choose(2), new[] { "screen" },
                 Chat("/sys shwin POp_Option on"), new[] { "screen", "click POp_Option/Anchor/Window/lv2/b2", "wait 6", "screen", "click " + Fail, "wait 1", "screen" })));
             string list = Harness.Window(s[0], "PDS_DungeonInformation");
@@ -58,24 +65,29 @@ namespace Client.Tests
             Assert.Contains(L + "it2/rl2/rt0  label  20级", list);
             Assert.Contains(P + "lv4/rl2/rt0  label  5/100", list);
             Assert.Contains("等级不足，无法进入副本", Harness.Window(s[1], "PBB_BulletinBoard"));
-            string team = Harness.Window(s[2], "PDS_DungeonInformation");
+            string shop = Harness.Window(s[2], "PDS_DungeonInformation");
+            Assert.Contains(L + "it2  sprite  tab_p\n  " + L + "it2/rl1/rt0  label  神秘商店", shop);
+            Assert.Contains(L + "it3/rl3/rt0  label  次数：0/1\n  " + P + "lv4/b5  button  参加", shop);
+            Assert.Contains("PAF_Affirm/Anchor/Window/rl1/rt0  label  参加", Harness.Window(s[3], "PAF_Affirm"));
+            Assert.Contains("label  等级不足，无法参加活动", Harness.Window(s[4], "PBB_BulletinBoard"));
+            string team = Harness.Window(s[5], "PDS_DungeonInformation");
             Assert.Contains(L + "it3/rl1/rt0  label  组队副本", team);
             Assert.Contains(L + "it3/rl3/rt0  label  次数：0/1", team);
             Assert.Contains(P + "lv4/b3  button", team);
             Assert.Contains(P + "lv4/b4  button", team);
             Assert.Contains(P + "lv4/b5  button  报名", team);
             Assert.Contains(P + "lv4/rl8/rt0  label  800", team);
-            team = Harness.Window(s[3], "PDS_DungeonInformation");
+            team = Harness.Window(s[6], "PDS_DungeonInformation");
             Assert.Contains(L + "it3/rl3/rt0  label  次数：0/2", team);
             Assert.Contains(P + "lv4/b5  button  取消报名", team);
-            Assert.Contains("rl1/rt0  label  副本一召唤仙友同闯组队副本 \n  PC2_Chat/Anchor/Window/sv1/ExUIGrid/ziji(Clone)/rl1/rt1  label  点击加入", Harness.Window(s[3], "PC2_Chat"));
-            Assert.Contains(P + "lv4/b5  button  报名", Harness.Window(s[4], "PDS_DungeonInformation"));
-            Assert.Contains(P + "lv4/rl2/rt0  label  5/95", Harness.Window(s[5], "PDS_DungeonInformation"));
-            Assert.Contains("POp_Option/Anchor/Window/lv2/b2  button", Harness.Window(s[6], "POp_Option"));
-            Assert.Contains(Fail + "  button", Harness.Window(s[7], "PCF_CalculateFail"));
-            Assert.Null(Harness.Window(s[7], "POp_Option"));
-            Assert.Null(Harness.Window(s[8], "PCF_CalculateFail"));
-            Assert.Null(Harness.Window(s[8], "POp_Option"));
+            Assert.Contains("rl1/rt0  label  副本一召唤仙友同闯组队副本 \n  PC2_Chat/Anchor/Window/sv1/ExUIGrid/ziji(Clone)/rl1/rt1  label  点击加入", Harness.Window(s[6], "PC2_Chat"));
+            Assert.Contains(P + "lv4/b5  button  报名", Harness.Window(s[7], "PDS_DungeonInformation"));
+            Assert.Contains(P + "lv4/rl2/rt0  label  5/95", Harness.Window(s[8], "PDS_DungeonInformation"));
+            Assert.Contains("POp_Option/Anchor/Window/lv2/b2  button", Harness.Window(s[9], "POp_Option"));
+            Assert.Contains(Fail + "  button", Harness.Window(s[10], "PCF_CalculateFail"));
+            Assert.Null(Harness.Window(s[10], "POp_Option"));
+            Assert.Null(Harness.Window(s[11], "PCF_CalculateFail"));
+            Assert.Null(Harness.Window(s[11], "POp_Option"));
         }
 
         // G3: the world boss window lists the world boss activity of the server's activities once,
