@@ -896,7 +896,7 @@ public class AIController
 		for(int i = 0; i < EntityManager.instance.entityList.Length; i++)
 		{
 			EntityCL entity = EntityManager.instance.GetEntity(i);
-			if(entity.GetEntityType() == EntityType.NPC)
+			if(entity != null && entity.GetEntityType() == EntityType.NPC)
 			{
 				NPCEntity npcEnti = entity as NPCEntity;
 				if(npcEnti == null)
