@@ -272,7 +272,7 @@ internal class ActivityManager : Singleton<ActivityManager>
     private List<DbActivity> GetNewActivityListByShowTab(EShowOnTabType type)
     {
         List<DbActivity> list = new List<DbActivity>();
-        for (int i = 0; i < DBNodeCount.Activity__COUNT; ++i)
+        for (int i = 0; i < DBNodeCount.Activity__COUNT && i < Singleton<ActivityManager>.GetInstance().mActivities.Count; ++i)
         {
             DbActivity activityData = Singleton<ActivityManager>.GetInstance().mActivities[i];
             if (null == activityData)
@@ -342,7 +342,7 @@ internal class ActivityManager : Singleton<ActivityManager>
     public List<DbActivity> GetGroupActivity()
     {
         List<DbActivity> list = new List<DbActivity>();
-        for (int i = 0; i < DBNodeCount.Activity__COUNT; ++i)
+        for (int i = 0; i < DBNodeCount.Activity__COUNT && i < Singleton<ActivityManager>.GetInstance().mActivities.Count; ++i)
         {
             DbActivity activityData = Singleton<ActivityManager>.GetInstance().mActivities[i];
             if (null == activityData)
@@ -383,12 +383,11 @@ internal class ActivityManager : Singleton<ActivityManager>
     }
 
     /// <summary>
-    /// Returns the first match, or null; indexing assumes mActivities holds Activity__COUNT
-    /// entries.
+    /// Returns the first match, or null.
     /// </summary>
     public DbActivity GetActivityBySheetId(uint sheetId)
     {
-        for (int i = 0; i < DBNodeCount.Activity__COUNT; ++i)
+        for (int i = 0; i < DBNodeCount.Activity__COUNT && i < mActivities.Count; ++i)
         {
             if (mActivities[i].GetSheetId() == sheetId)
             {
