@@ -558,14 +558,13 @@ internal class AllDungeonSelectPanel : GameUIPanelBase
         }
       
         // Rewards are a ';'-separated list of sheet names. With "a;b", slots 1–2 get a and b and
-        // slot 3 is cleared. An empty string returns early and leaves the previous rewards
-        // showing.
+        // slot 3 is cleared. An empty string clears all three slots.
         string qString = sheet.GetRewards(); 
-        if (string.IsNullOrEmpty(qString))
+        string[] itemShow = null;
+        if (!string.IsNullOrEmpty(qString))
         {
-            return;
+            itemShow = qString.Split(new char[] { ';' });
         }
-        string[] itemShow = qString.Split(new char[] { ';' });
         int itemNumber = mListViewItem == null ? 0 : mListViewItem.Length;
         int sheetNumber = itemShow == null ? 0 : itemShow.Length;
         for (int i = 0; i < itemNumber; i++)
