@@ -1028,10 +1028,10 @@ public class AudioManager : Singleton<AudioManager>
 		AddWeightKey( name, audioWeight);
 
 		AudioInof info = infoPool.RentObject() as AudioInof;
-		info.Name = name;
 
 		if( info != null)
 		{
+			info.Name = name;
 			// The lookup goes from cache, to a clone of the template, to a synchronous load. If
 			// all three fail, an empty placeholder stands in, and OnLoadGameObjectComplete later
 			// swaps in the real object.
