@@ -97,7 +97,7 @@ public class Avatar
             FullAvatarCam.transform.parent = characterObj.transform;
             // The fallback puts the camera two units in front and turns it 180 degrees to face the
             // character.
-            FullAvatarCam.transform.localPosition = characterObj.transform.forward * 2.0f;
+            FullAvatarCam.transform.localPosition = Vector3.forward * 2.0f;
             FullAvatarCam.orthographicSize = 0.5f;
             FullAvatarCam.transform.localEulerAngles = new Vector3(0, 180, 0);
         }
