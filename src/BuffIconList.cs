@@ -15,8 +15,13 @@ public class BuffIconList : MonoBehaviour
     private Vector3[] mBonusIconsPos;
     private int mBounsCount = 0;
 
+    void OnDestroy()
+    {
+        OnDestory();
+    }
+
     /// <summary>
-    /// Unity only calls OnDestroy, so under this name the method is never invoked by the engine.
+    /// Unity only calls OnDestroy, which forwards to this method.
     /// </summary>
     void OnDestory()
     {
