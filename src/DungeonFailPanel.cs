@@ -385,6 +385,7 @@ class DungeonFailPanel : GameUIPanelBase
                 //如果自动战斗没有东西拾取
                 if (firstEntity == null)
                 {
+                    mLeaveDungeonFlag = false;
                     Singleton<DungeonManager>.GetInstance().LeaveDungeon();
                     GameUIManager.instance.ShowWindow("PCF_CalculateFail", false);
                 }
