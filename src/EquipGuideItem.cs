@@ -281,10 +281,9 @@ public class EquipGuideItem : EXUIListItemTest
             item.SetSheet(sheet, matNum, material.Count);
         }
         
-        // The per-item assignments above are overridden here. Every one of the three slots must be
-        // met, so a recipe with fewer than three materials, or a null slot, never counts as
-        // complete.
-        if (finish == listLen)
+        // The per-item assignments above are overridden here. Every listed material shown in a
+        // slot must be met, so a null slot never counts as complete.
+        if (materials != null && finish == Mathf.Min(matLen, listLen))
         {
             MaterialsFullFilled = true;
         }
