@@ -312,6 +312,7 @@ public class EquipGuidePanel : GameUIPanelBase
         {
             mEquipGuideList.Select(mCurrentSelectItem);
         }
+        mCurrentPage = 0;
         
         
     }
