@@ -178,17 +178,16 @@ public class EquipeGuideManager : Singleton<EquipeGuideManager>
 
                     while (showLevelReader != null && showLevelReader.Read())
                     {
-                        // Element type and equipType are read from the outer reader, which is
-                        // positioned on the same node as the subtree reader.
-                        if ((reader.MoveToContent() == System.Xml.XmlNodeType.Element) && (showLevelReader.Name == "equip_item"))
+                        // Element type and equipType are read from the subtree reader.
+                        if ((showLevelReader.NodeType == System.Xml.XmlNodeType.Element) && (showLevelReader.Name == "equip_item"))
                         {
                             EquipTypeInfo equipTypeInfo = new EquipTypeInfo();
                             if (showLevelReader.HasAttributes)
                             {
                                 //装备类型普通、稀有、绝世
-                                if (!string.IsNullOrEmpty(reader.GetAttribute("equipType")))
+                                if (!string.IsNullOrEmpty(showLevelReader.GetAttribute("equipType")))
                                 {
-                                    equipTypeInfo.mEquipType = reader.GetAttribute("equipType");
+                                    equipTypeInfo.mEquipType = showLevelReader.GetAttribute("equipType");
                                 }
 
                                 System.Xml.XmlReader equipTypeReader = showLevelReader.ReadSubtree();
@@ -199,7 +198,7 @@ public class EquipeGuideManager : Singleton<EquipeGuideManager>
                                 }
                                 while (equipTypeReader != null && equipTypeReader.Read())
                                 {
-                                    if ((reader.MoveToContent() == System.Xml.XmlNodeType.Element) && equipTypeReader.Name == "equip" && equipTypeReader.HasAttributes)
+                                    if ((equipTypeReader.NodeType == System.Xml.XmlNodeType.Element) && equipTypeReader.Name == "equip" && equipTypeReader.HasAttributes)
                                     {
                                         if (!string.IsNullOrEmpty(equipTypeReader.GetAttribute("equip_sheet")))
                                         {
