@@ -146,8 +146,8 @@ public class ExUIListViewTest : MonoBehaviour
         {
             return false;
         }
-        // newIndex is index / RowCount rounded up. With RowCount 3, index 3 gives 1 and index 4
-        // gives 2.
+        // newIndex is the row of the item, index / RowCount. With RowCount 3, index 3 gives 1 and
+        // index 4 gives 1.
         int newIndex = 0;
         int itseElmCnt = index / RowCount;
         if (index % RowCount == 0)
@@ -156,7 +156,7 @@ public class ExUIListViewTest : MonoBehaviour
         }
         else
         {
-            newIndex = itseElmCnt + 1;
+            newIndex = itseElmCnt;
         }
         mDraggablePanel.MoveToIndex(newIndex);
         return true;
