@@ -45,7 +45,7 @@ public class ExUIProgress : MonoBehaviour
         // newSize 100 and x = -50.
         float bitmap = (newSize - size) / 2;
         // 底图
-        Vector3 pos = new Vector3(bitmap,mSprite.transform.localPosition.y,mSprite.transform.localPosition.y);
+        Vector3 pos = new Vector3(bitmap,mSprite.transform.localPosition.y,mSprite.transform.localPosition.z);
         Vector3 scale = new Vector3(newSize,mSprite.transform.localScale.y,mSprite.transform.localScale.y);
         mSprite.transform.localPosition = pos;
         mSprite.transform.localScale = scale;
