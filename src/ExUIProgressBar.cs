@@ -78,6 +78,8 @@ public class ExUIProgressBar : ExUIWidget
             return;
         float tempValue = mStepValue;
         tempValue += mDeltaStep;
+        if (mDeltaStep > 0 ? tempValue > mWantValue : tempValue < mWantValue)
+            tempValue = mWantValue;
         if (mStepValue != tempValue)
         {
             Set(tempValue, false);   
@@ -97,10 +99,10 @@ public class ExUIProgressBar : ExUIWidget
 
         mRoot = NGUITools.FindInParents<UIRoot>(gameObject);
         mFGWidget = foreground.GetComponent<UIWidget>();               // 加载组件
-		// A zero fullSize is taken from the foreground scale. An assigned fullSize is kept.
+		// A zero fullSize is taken from the foreground widget size, or its scale without a widget. An assigned fullSize is kept.
 		if (fullSize == Vector2.zero) 
 		{
-			fullSize = (Vector2) foreground.localScale;
+			fullSize = mFGWidget != null ? new Vector2(mFGWidget.width, mFGWidget.height) : (Vector2) foreground.localScale;
 		}
         else 
 		{
@@ -167,7 +169,7 @@ public class ExUIProgressBar : ExUIWidget
 	/// </summary>
     public void ForceUpdate()        // 在外部调用
     {
-        // Uses the serialized rawValue, not the target set through sliderValue.
-        Set(rawValue, true);
+        // Uses the target set through sliderValue.
+        Set(mWantValue, true);
     }
 }
