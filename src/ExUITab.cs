@@ -275,6 +275,7 @@ public class ExUITab : ExUIWidget {
 
 	private void Set (bool state)
 	{
+		ResolveTarget();
 		if (target != null) {
 			// Restores the saved scale first, so a scale left over from a tween does not stay.
 			target.transform.localScale = backSize;
@@ -293,6 +294,15 @@ public class ExUITab : ExUIWidget {
 
 		if (state) OnTab();
 		else UnTab();
+	}
+
+	private void ResolveTarget() {
+		if (target == null) {
+			target = this.GetComponentInChildren<UISprite>();
+		}
+		if (target != null && backSize == Vector2.zero) {
+			backSize = target.transform.localScale;
+		}
 	}
 
 	void Update() {
