@@ -206,7 +206,10 @@ namespace FenteDex
 
         public void Reset()
         {
-            GameObject.Destroy(mGameObj);
+            if (mIsCloneObj)
+            {
+                GameObject.Destroy(mGameObj);
+            }
             mGameObj = null;
         }
 
@@ -406,14 +409,20 @@ namespace FenteDex
 
         private bool WindowsIsOpen()
         {
-            if (!GameUIManager.instance.IsPanelVisible("PEQ_Equip") &&
-                !GameUIManager.instance.IsPanelVisible("PEQ_Equip") && 
-                !GameUIManager.instance.IsPanelVisible("PEQ_Equip"))
+            if (GameUIManager.instance.IsPanelVisible("PEQ_Equip"))
             {
-                return false;
+                return true;
             }
 
-            return true;
+            for (int i = 0; i < mUIName.Length; ++i)
+            {
+                if (!string.IsNullOrEmpty(mUIName[i]) && GameUIManager.instance.IsPanelVisible(mUIName[i]))
+                {
+                    return true;
+                }
+            }
+
+            return false;
         }
 
         /// <summary>
