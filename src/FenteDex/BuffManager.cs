@@ -304,7 +304,6 @@ namespace FenteDex
                 }
             }
 
-            if (entity.GetEntityStatus() != EntityCL.TEntityStatus.Ready)
             {
                 for (int ii = 0; ii < mBuffIDList.Count; ++ii)
                 {
@@ -315,7 +314,6 @@ namespace FenteDex
                     }
                 }
             }
-            else
             {
                 for (int ii = 0; ii < mBuffList.Count; ++ii)
                 {
@@ -333,14 +331,16 @@ namespace FenteDex
         }
 
         /// <summary>
-        /// Replays the queued IDs through AddBuffFx but never empties the queue, so calling it
-        /// while the entity is still not Ready appends every ID again.
+        /// Empties the queue and replays its IDs through AddBuffFx, so calling it while the
+        /// entity is still not Ready queues every ID again.
         /// </summary>
         public void RefreshAllFX(CharacterEntity entity)
         {
-            for (int ii = 0; ii < mBuffIDList.Count; ++ii)
+            List<int> queued = new List<int>(mBuffIDList);
+            mBuffIDList.Clear();
+            for (int ii = 0; ii < queued.Count; ++ii)
             {
-                AddBuffFx(entity, mBuffIDList[ii]);
+                AddBuffFx(entity, queued[ii]);
             }
         }
     }
