@@ -188,7 +188,7 @@ namespace FenteDex
                 if (itemQuantity == null)
                     continue;
 
-                for (int k = 0; k < itemQuantity.count; ++k)
+                for (int k = 0; k < itemQuantity.count && index < list.Length; ++k)
                 {
                     list[index] = itemQuantity.sheet_id;
                     ++index;
