@@ -139,8 +139,7 @@ class DailyActivityItem : EXUIListItemTest
             if (this.mLiveness != (UILabel)null)
             {
               
-                // 1 is GET_FLAG; this lookup uses mId, while the manager keys statuses by list
-                // position.
+                // 1 is GET_FLAG.
                 if (Singleton<DailyActivitiesManager>.GetInstance().GetActivitieStatus(dailyActivities.mId) == 1u)
                 {
                     if (this.mCompleteFlag != (UISlicedSprite)null)

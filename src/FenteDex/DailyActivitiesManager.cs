@@ -562,7 +562,7 @@ namespace FenteDex
                 // and 2 read as done.
                 UInt32 status = bitSetStatus & Convert.ToUInt32(Math.Pow(2, i));
                 status = (status == 0) ? (uint)NOT_GET_FLAG : (uint)GET_FLAG;
-                mActivitieDict[i] = status;
+                mActivitieDict[mDailyActivitiesList[i].mId] = status;
             }
 
             OnSetReward(bitSetStatus);
@@ -573,8 +573,6 @@ namespace FenteDex
                 for (int i = 0; i < mDailyActivitiesList.Count; ++i)
                 {
                     UInt32 mFlag = 0;
-                    // Looks up by mId although the dictionary is keyed by list position, so only
-                    // activities whose ID equals their index count toward liveness.
                     if (!mActivitieDict.TryGetValue(mDailyActivitiesList[i].mId, out mFlag))
                     {
                         continue;
