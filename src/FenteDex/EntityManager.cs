@@ -33,6 +33,8 @@ namespace FenteDex
         
         private QuickList<byte> mVisibleEntityList = new QuickList<byte>();
 
+        private QuickList<byte> mAllEntityList = new QuickList<byte>();
+
         public static EntityManager instance
         {
             get { return GetInstance(); }
@@ -88,14 +90,14 @@ namespace FenteDex
         }
 
         /// <summary>
-        /// Shares the same buffer as VisibleList. After this runs, the buffer holds every occupied
-        /// slot, and VisibleList returns that content until UpdateAllEntity clears it again.
+        /// Uses its own buffer, separate from VisibleList. After this runs, the buffer holds every
+        /// occupied slot; VisibleList is not affected.
         /// </summary>
         public QuickList<byte> EntityList
         {
             get
             {
-                mVisibleEntityList.Clear();
+                mAllEntityList.Clear();
 
                 EntityCL entity = null;
                 for (int i = mEntities.Length - 1; i >= 0; --i)
@@ -105,10 +107,10 @@ namespace FenteDex
                     {
                         continue;
                     }
-                    mVisibleEntityList.Add((byte)i);
+                    mAllEntityList.Add((byte)i);
                 }
 
-                return mVisibleEntityList;
+                return mAllEntityList;
             }
         }
 
