@@ -79,8 +79,8 @@ namespace FenteDex
             {
                 mItemInfoList = new List<ShowItemInfo>();
             }
-            // The list is reused, so its contents are replaced rather than appended to.
-            mItemInfoList.Clear();
+            // A fresh list is used, so its contents are replaced rather than appended to.
+            mItemInfoList = new List<ShowItemInfo>();
 
             for (int i = 0; i < lootItem.Length; ++i)
             {
@@ -338,7 +338,7 @@ namespace FenteDex
             mButtonClicked = fun;
             mButtonName = buttonName;
             mTitle = title;
-            mItemInfoList.Clear();
+            mItemInfoList = new List<ShowItemInfo>();
 
             for (int i = 0; i < ActiveItems.Length; ++i)
             {
