@@ -31,9 +31,9 @@ class PetSheetManager : Singleton<PetSheetManager>
         mPetSheetNameList.Clear();
         mMagicWeaponSheet = null;
         mShowPetSheet = null;
-        // After this, mPetAttributeCoefficient stays null until a new instance is assigned, so
-        // LoadPetSheetNameConfig and getPetAttributeCoefficient see null after a Clear.
-        mPetAttributeCoefficient = null;
+        // After this, mPetAttributeCoefficient is a fresh instance with default fields, so
+        // LoadPetSheetNameConfig and getPetAttributeCoefficient never see null after a Clear.
+        mPetAttributeCoefficient = new PetAttributeCoefficient();
         mAttackPetSheetList.Clear();
         mDefencePetSheetList.Clear();
         mElementPetSheetList.Clear();
