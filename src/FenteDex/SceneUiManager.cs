@@ -32,7 +32,7 @@ namespace FenteDex
 		{
 			this.mWindowNameList.Clear();
 			this.mListInfo.Clear();
-			this.mAllSceneInfo.Clear();
+			if (this.mAllSceneInfo != null) this.mAllSceneInfo.Clear();
 		}
 
 		/// <summary>
@@ -73,12 +73,12 @@ namespace FenteDex
 			if (!string.IsNullOrEmpty(this.lastMapId) && this.lastMapId != mapId && mapId != null)
 			{
 				this.ShowLastHideHud(this.lastMapId);
-				this.HideAllHud();
+				if (this.HasPanelInfo(mapId)) this.HideAllHud();
 				this.HideHud(mapId);
 			}
 			else if (mapId != null)
 			{
-				this.HideAllHud();
+				if (this.HasPanelInfo(mapId)) this.HideAllHud();
 				this.HideHud(mapId);
 			}
 			// Saved after hiding so the next load knows which nodes to restore.
@@ -177,6 +177,11 @@ namespace FenteDex
 		public void HideAllHud()
 		{
 			GameUIManager.instance.ShowMainWindow(false);
+		}
+
+		private bool HasPanelInfo(string mapId)
+		{
+			return this.mAllSceneInfo != null && (this.getPanelInfo(mapId) != null || this.getPanelInfo(DEFAULT_KEY) != null);
 		}
 
 		/// <summary>
