@@ -132,7 +132,12 @@ namespace FenteDex {
 
 		public ScoresInfo GetScoresInfo(Common.ScoresType type){
 			if(mScoresList != null) {
-				return mScoresList[(int)type].GetScoresInfo();
+				for (int i = 0; i < mScoresList.Count; ++i) {
+					ScoresInfo info = mScoresList[i].GetScoresInfo();
+					if (info.type == type) {
+						return info;
+					}
+				}
 			}
 			return null;
 		}
