@@ -724,7 +724,7 @@ namespace FenteDex
                     return false;
 
                 // Addresses shorter than 4 characters count as no upgrade address.
-                if (mShardsList.app_upgrade_addr.Length < 4)
+                if (mShardsList.app_upgrade_addr == null || mShardsList.app_upgrade_addr.Length < 4)
                     return false;
 
                 return true;
@@ -798,7 +798,7 @@ namespace FenteDex
 
                 string addr = shard.data_addr;
                 if (string.IsNullOrEmpty(addr))
-                    addr = mShardsList.unified_data_addr;
+                    addr = mShardsList.unified_data_addr ?? string.Empty;
 
                 // Ensures a trailing slash. For example, address "res" and data_version 5 give a
                 // data path of "res/5/".
