@@ -112,9 +112,9 @@ public class AnimationBase
             return false;
         }
 
-        // The cached state is looked up again only when the clip name changes; replaying the same
-        // name reuses the existing state.
-        if (mCurPlayingAnimDataName.AnimationName != animName.AnimationName)
+        // The cached state is looked up again only when the clip name changes or no state is
+        // cached; replaying the same name reuses the existing state.
+        if (mCurPlayingAnimDataName.AnimationName != animName.AnimationName || mAnimStateEngine == null)
         {
             mAnimStateEngine = mAnimation[animName.AnimationName];
         }
