@@ -203,9 +203,13 @@ public class GoldenBag : GameUIPanelBase
         {
             return;
         }
-        // Called on every show, so a new component is added to the same object each time the panel
-        // opens.
-        mGoldenBagItemUI = mGoldenBagItem.GetMObj().AddComponent<UIGameItemEx2>();
+        // Called on every show, so the component already on the object is reused and one is only
+        // added on the first open.
+        mGoldenBagItemUI = mGoldenBagItem.GetMObj().GetComponent<UIGameItemEx2>();
+        if (null == mGoldenBagItemUI)
+        {
+            mGoldenBagItemUI = mGoldenBagItem.GetMObj().AddComponent<UIGameItemEx2>();
+        }
         if (null == mGoldenBagItemUI)
         {
             return;
