@@ -233,7 +233,7 @@ namespace FenteDex
             XiuxianLineLevelUpRequestItem lineItem = getLineLevelUpItem(detail);
             if (lineItem == null)
             {
-                return null;
+                lineItem = new XiuxianLineLevelUpRequestItem();
             }
 			int index = 0;
 		    // Rows are laid out as 45 per level and 9 per quality. Example: level 2, quality 3, 4
