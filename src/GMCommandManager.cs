@@ -326,9 +326,8 @@ class GMCommandManager
         {
             bShowUI = false;
         }
-        // Compares the whole argument string, so "all" hides every window; "all on" does not match
-        // and is treated as a window named "all".
-        if (args.ToLower() == "all")
+        // Compares the first word, so "all" hides every window and "all on" shows every window.
+        if (stUIName.ToLower() == "all")
         {
             GameUIManager.instance.ShowUI(bShowUI);
             return;
