@@ -193,10 +193,11 @@ public class GameStateManager : Singleton<GameStateManager>
                 {
                     m_CurrentState.LeaveState( NewState );
 
+                    GameState OldState = m_CurrentState;
                     m_CurrentState = NewState;
-                    // EnterState receives the new state itself, not the one that was left, because
-                    // m_CurrentState has already been reassigned.
-                    m_CurrentState.EnterState( m_CurrentState );
+                    // EnterState receives the state that was left, kept before m_CurrentState is
+                    // reassigned.
+                    m_CurrentState.EnterState( OldState );
                     return (true);
                 }
 
