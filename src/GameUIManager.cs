@@ -2543,7 +2543,7 @@ public class GameUIManager : MonoBehaviour
             {
                 if (active)
                 {
-                    uiCamera.cullingMask = LayerMask.NameToLayer("UI");
+                    uiCamera.cullingMask = 1 << LayerMask.NameToLayer("UI");
                 }
                 else
                 {
