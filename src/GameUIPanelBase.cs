@@ -39,9 +39,9 @@ public abstract class GameUIPanelBase : MonoBehaviour
 
     public bool mResExist = true;
     /// <summary>
-    /// Field initializer runs when the component is constructed.
+    /// Set in InitGameUIPanelBase, right after the window is instantiated.
     /// </summary>
-    private float mInstantiateTime = Time.time;
+    private float mInstantiateTime = 0f;
     public float InstantiateTime
     {
         get { return mInstantiateTime; }
@@ -75,6 +75,7 @@ public abstract class GameUIPanelBase : MonoBehaviour
     #region 系统函数
     public virtual void InitGameUIPanelBase()
     {
+        mInstantiateTime = Time.time;
         mTweenWindowEffect = gameObject.GetComponent(typeof(ExUITweenWindowEffect)) as ExUITweenWindowEffect;
         if (mTweenWindowEffect != null)
         {
