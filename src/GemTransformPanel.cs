@@ -134,13 +134,13 @@ class GemTransformPanel : TempPanelBase
         mCurrentTransformCount = 0;
         if (Int32.TryParse(UIInput.current.value, out mCurrentTransformCount))
         {
+            if (mCurrentTransformCount < MIN_TRANSFORM_COUNT)
+            {
+                mCurrentTransformCount = MIN_TRANSFORM_COUNT;
+            }
             if (mCurrentTransformCount > mMaxTransformCount)
             {
                 mCurrentTransformCount = mMaxTransformCount;
-            }
-            else if (mCurrentTransformCount < MIN_TRANSFORM_COUNT)
-            {
-                mCurrentTransformCount = MIN_TRANSFORM_COUNT;
             }
             if (mTransformInput != null)
             {
