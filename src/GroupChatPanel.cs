@@ -430,6 +430,8 @@ class GroupChatPanel : GameUIPanelBase
                 {
                     GameObject.Destroy(removeChat);
                     mChatObjList.Remove(removeChat);
+                    if (mUIChatInfoList.Count > 0)
+                        mUIChatInfoList.RemoveAt(0);
                 }
             }
         }
