@@ -413,9 +413,12 @@ internal class GroupMemberPanel : MonoBehaviour
         return;
 
       MemberListItem it = mMemberItemList[i];
+      if (it.mMemberInfo.name.Equals(UserEntity.UserName) || it.mMemberInfo.iuTitle.Equals(0u))
+        continue;
+
       if (it.uiCheckBox != null && it.uiCheckBox.isChecked)
       {
-        // Sends one fire-out request per checked row. The success handler relies on those rows
+        // Sends one fire-out request per eligible checked row. The success handler relies on those rows
         // still being checked when the reply arrives.
         MsgGroup.FireOutMember(it.mMemberInfo.mId);
       }
