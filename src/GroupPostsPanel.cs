@@ -91,7 +91,10 @@ internal class GroupPostsPanel : GameUIPanelBase
             if (mGroupMemberCheck != null)
                 mMemberGo.transform.localPosition = mLeaderPostion;
             if (mDeputyLeaderCheck != null)
+            {
+                mDeputyLeaderCheck.isChecked = false;
                 mLeaderGo.SetActive(false);
+            }
         }
         else
         {
