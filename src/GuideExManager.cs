@@ -127,9 +127,8 @@ class GuideExManager : Singleton<GuideExManager>
         {
             return;
         }
-        // Only design items reach the loop, so the ZhuangBei equipment case only fires for items
-        // that are both equipment and design.
-        if (isDesign(iItem))
+        // Design and equipment items reach the loop; the ZhuangBei case fires for equipment.
+        if (isDesign(iItem) || isEquip(iItem))
         {
             List<GuideExInfo> tInfo = getGuideExInfos("GetItem");
             if (tInfo == null)
