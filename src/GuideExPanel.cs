@@ -20,6 +20,7 @@ class GuideExPanel : GameUIPanelBase
     GameObject mWindow;
     string[] strs;
     GuideExInfo mGuideExInfo;
+    int mShowSerial;
 
     void Awake()
     {
@@ -44,6 +45,7 @@ class GuideExPanel : GameUIPanelBase
     {
         // The data is pulled from the manager rather than from showParam, so the manager must hold
         // a current entry before this window is opened.
+        mShowSerial++;
         mGuideExInfo = FenteDex.Singleton<GuideExManager>.GetInstance().getCurrentData();
 
         if (mGuideExInfo == null)
@@ -69,6 +71,7 @@ class GuideExPanel : GameUIPanelBase
         }
         // Auto-play links ("1:" prefix) fire as soon as the popup shows; click links ("0:" prefix)
         // fire only from the button.
+        FenteDex.Singleton<GuideExManager>.GetInstance().mLinkIndex = 0;
         autoPlay(getAutoPlayList(mGuideExInfo));
     }
 
@@ -175,11 +178,12 @@ class GuideExPanel : GameUIPanelBase
 
         // The first link fires at once; each later link schedules a one-second countdown.
         // playEventList reads the shared mLinkIndex, so every call advances to the next link.
+        int serial = mShowSerial;
         for (int i = 0; i < list.Count; i++)
         {
             if (i > 0)
             {
-                FenteDex.Singleton<CountDownManager>.GetInstance().RegisterCountDown(1, null, playEventList, CountDownManager.TimeChangeType.Second);
+                FenteDex.Singleton<CountDownManager>.GetInstance().RegisterCountDown(1, null, () => { if (serial == mShowSerial) playEventList(); }, CountDownManager.TimeChangeType.Second);
             }
             else
             {
