@@ -33,6 +33,7 @@ public class HornMsgEnterPanel : GameUIPanelBase
 
     public override void OnClose()
     {
+        mFaceCount = 0;
         if (mInputLabel != null)
         {
             mInputLabel.value = string.Empty;
