@@ -248,7 +248,7 @@ class HornorShopPanel : GameUIPanelBase
 
         //本页要开始的物品种类索引
         int iNowPageIndex = mPageInfo.GetPageIndex();
-        // Exclusive end index of this page; e.g. page index 2 covers raw entries 20 to 29.
+        // Exclusive end index of this page; e.g. page index 2 covers visible entries 20 to 29.
         int iPageIndex = (iNowPageIndex + 1) * SHOW_ITEM_NUMBER;
 
         //设置分页页码
@@ -257,7 +257,8 @@ class HornorShopPanel : GameUIPanelBase
             mItemUILabel.text = mPageInfo.GetPageText(string.Empty);
         }
 
-        for (int i = iNowPageIndex * SHOW_ITEM_NUMBER; i < iPageIndex && i < shop._SuperGoodList.Count; i++)
+        int iVisibleIndex = 0;
+        for (int i = 0; i < shop._SuperGoodList.Count; i++)
         {
             if (shop._SuperGoodList[i] == null)
             {
@@ -266,6 +267,12 @@ class HornorShopPanel : GameUIPanelBase
 
             var goods = shop._SuperGoodList[i];
             if (goods == null || !goods.IsVisable())
+            {
+                continue;
+            }
+
+            int iCurVisible = iVisibleIndex++;
+            if (iCurVisible < iNowPageIndex * SHOW_ITEM_NUMBER || iCurVisible >= iPageIndex)
             {
                 continue;
             }
