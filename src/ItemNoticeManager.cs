@@ -216,9 +216,10 @@ public class ItemNoticeManager : Singleton<ItemNoticeManager>
                     // are used instead of the tips entry's.
                     if (FindInSiftList(mItemTipsList[index].mOp_id, ref itemSheet))
                     {
-                        // The sift list is indexed with the tips-list index, so it relies on both
-                        // lists lining up entry for entry.
-                        string[] channelPkg = mItemSiftList[index].mShowChannel.Split(new char[] { ';' });
+                        // The matching sift entry is looked up on its own, so the two lists need
+                        // not line up.
+                        int siftIndex = FindSiftIndex(mItemTipsList[index].mOp_id, itemSheet);
+                        string[] channelPkg = mItemSiftList[siftIndex].mShowChannel.Split(new char[] { ';' });
                         ShowChannelNotice(channelPkg, itemSheet.sheetID.ID, itemNum);
                     }
                     else
@@ -289,6 +290,23 @@ public class ItemNoticeManager : Singleton<ItemNoticeManager>
                 continue;
         }
         return false;
+    }
+
+    private int FindSiftIndex(int id, T3Sheets.ItemSheet sheet)
+    {
+        for (int i = 0; i < mItemSiftList.Count; i++)
+        {
+            if (string.IsNullOrEmpty(mItemSiftList[i].mSheetName))
+            {
+                continue;
+            }
+            T3Sheets.ItemSheet sitem = FenteDex.Singleton<SheetManager>.GetInstance().GetItemSheet(mItemSiftList[i].mSheetName);
+            if (sitem != null && sheet == sitem && id == mItemSiftList[i].mOp_id)
+            {
+                return i;
+            }
+        }
+        return -1;
     }
 
     public void Clear()
