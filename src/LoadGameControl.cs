@@ -174,6 +174,9 @@ public class LoadGameControl : MonoBehaviour
 
         mConfigLoaded = false;
         mConfigParsed = false;
+        mGameConfigParsed = false;
+        mSheetConfigParsed = false;
+        mLangConfigParsed = false;
 
         mUrlBrick = string.Empty;
         mUrlSingleBrick = string.Empty;
