@@ -87,14 +87,15 @@ internal class MaskPressManager
             }
             if (isFocusOjb)
             {
-                if (mFocusEnd != null)
-                {
-                    mFocusEnd();
-                    // Cleared after the call, so a new mFocusEnd assigned inside the callback is
-                    // also dropped.
-                    mFocusEnd = null;
-                }
+                MaskPressManager.OnFocusEnd focusEnd = mFocusEnd;
+                // Cleared before the call, so a new mFocusEnd or focus assigned inside the
+                // callback is kept.
+                mFocusEnd = null;
                 mFocusGameObj = null;
+                if (focusEnd != null)
+                {
+                    focusEnd();
+                }
                 return true;
             }
         }
