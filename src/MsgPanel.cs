@@ -67,6 +67,10 @@ public class MsgPanel : GameUIPanelBase
                     ActiveTime = 2.0f;
                 }
             }
+            else
+            {
+                mMsgIdList.RemoveAt(0);
+            }
         }
     }
 
