@@ -108,9 +108,9 @@ class MysteryPanel : GameUIPanelBase
 
             if (mLabelTime != null)
             {
-                // Unsigned subtraction: if the refresh time has passed, this wraps to a very large
-                // count instead of going negative.
-                uint remainingTime = mystery._FlushTime - FenteDex.Singleton<CountDownManager>.Instance.GetTimeNow();
+                // Unsigned values: once the refresh time has passed, the remaining count stays at zero.
+                uint timeNow = FenteDex.Singleton<CountDownManager>.Instance.GetTimeNow();
+                uint remainingTime = mystery._FlushTime > timeNow ? mystery._FlushTime - timeNow : 0;
                 mLabelTime.text = ClientRTextSupport.GetCountDownRTextEx(remainingTime);
             }
         }
