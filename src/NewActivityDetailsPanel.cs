@@ -559,15 +559,10 @@ public class NewActivityDetailsPanel : GameUIPanelBase
             }
         }
 
-        // Returning here on an empty rewards string also skips the join callback, the event
-        // subscriptions and the summon and buy button setup below.
+        // An empty rewards string empties every reward slot, and the join callback, the event
+        // subscriptions and the summon and buy button setup below still run.
         string stmp = _sheet.GetRewards();
-        if (string.IsNullOrEmpty(stmp))
-        {
-            return;
-        }
-
-        string[] _sRewards = stmp.Split(';');
+        string[] _sRewards = string.IsNullOrEmpty(stmp) ? new string[0] : stmp.Split(';');
         for (uint i = 0; i < _sRewards.Length; i++)
         {
             ItemSheet sheet = Singleton<SheetManager>.GetInstance().GetItemSheet(_sRewards[i]);
