@@ -134,7 +134,7 @@ class NewServerPvpRewardItem : EXUIListItemTest
 
         if (mActiveObj != null)
         {
-            mActiveObj.SetActive(state != (UInt32)MissionAwardState.Can_Not_Get);
+            mActiveObj.SetActive(state != (UInt32)MissionAwardState.Can_Not_Get && state != (UInt32)MissionAwardState.Have_Get);
         }
     }
     void OnItemClick(UIGameItemEx2 obj)
