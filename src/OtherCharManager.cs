@@ -266,7 +266,10 @@ public class OtherCharManager : FenteDex.Singleton<OtherCharManager>
         {
             mCharacterSpawn.Destroy();
             mCharacterSpawn.Reset();
+            go = null;
         }
+        mWeapon = null;
+        mWeaponSheet = null;
         this.mCharacterSpawn = new PlayerSpawn();
         // The load-complete handler is registered before CreateWithConfig so a load that finishes
         // at once still reaches OnCharacterCreated.
