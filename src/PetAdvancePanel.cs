@@ -279,6 +279,13 @@ class PetAdvancePanel : MonoBehaviour
         }
 
         //检测特殊材料
+        mSpecialsItem = null;
+        if (mIconVicePet != null)
+            mIconVicePet.ClearIcon();
+        if (mRLabelVicePetName != null)
+            mRLabelVicePetName.text = string.Empty;
+        if (mRLabelViceNB != null)
+            mRLabelViceNB.text = string.Empty;
         if (mSheet.GetConsumeSpecials() != null && mSheet.GetConsumeSpecials().Length > 0)
         {
             ItemSheet itemSheet = Singleton<SheetManager>.GetInstance().GetItemSheet(mSheet.GetConsumeSpecials()[0].Sheet);
