@@ -313,9 +313,8 @@ class PetCallPanel : MonoBehaviour
         {
             string callTip = StringManagerParser.instance().GetStaticStringVal("ConsumeCallTip");
             string tip = string.Format(callTip, GetCallPetPrice(mExpensiveType));
-            // The formatted tip is passed through the string lookup again, so it shows only as far
-            // as that lookup returns readable text for a key that already holds the price.
-            AffrimManager.GetInstance().ShowAffrimWindow(StringManagerParser.instance().GetStaticStringVal(tip),OnExpensiveCall);
+            // The formatted tip already holds the price and is shown as is.
+            AffrimManager.GetInstance().ShowAffrimWindow(tip,OnExpensiveCall);
         }
         else
         {
