@@ -716,6 +716,8 @@ class UIPetItem : EXUIListItemTest
 					tip.text = T3StringManager.StringManagerParser.instance().GetStaticStringVal("PetHatchSpeed");
 				}
                 mTouchButton.OnButtonClick = OnAccelerate;
+                mTouchButton.gameObject.SetActive(true);
+                mButtonEffect.SetActive(true);
                 mHatchTimeLeftLabel.gameObject.SetActive(true);
                 mScoreLabel.gameObject.SetActive(false);
                 mLevelLabel.gameObject.SetActive(false);
