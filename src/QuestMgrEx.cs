@@ -760,19 +760,19 @@ class QuestMgrEx : Singleton<QuestMgrEx>
     }
 
     /// <summary>
-    /// Returns false for ids listed in the comma-separated ExceptionQuestId setting. It also
-    /// returns false when the setting is absent or empty. Entries that cannot be parsed are logged
+    /// Returns false for ids listed in the comma-separated ExceptionQuestId setting. It returns
+    /// true when the setting is absent or empty. Entries that cannot be parsed are logged
     /// and skipped. Example: "101,abc,205" hides 101 and 205.
     /// </summary>
     public bool CheckNeedShow(uint id)
     {
         if(xyjClient.Setting == null)
         {
-            return false;
+            return true;
         }
         if(string.IsNullOrEmpty(xyjClient.Setting.ExceptionQuestId))
         {
-            return false;
+            return true;
         }
         
         string [] mQuestIdList = xyjClient.Setting.ExceptionQuestId.Split(new char[]{','});
