@@ -252,6 +252,7 @@ public class ScriptsLoader
             }
             T3StringManager.StringManagerParser.instance().ParseStaticString(staticText);
             T3StringManager.StringManagerParser.instance().ParseStaticString(helpText);
+            T3StringManager.StringManagerParser.instance().ParseStaticString(uiText);
         }
         catch (Exception ex)
         {
