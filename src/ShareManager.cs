@@ -124,9 +124,8 @@ class ShareManager : Singleton<ShareManager>
         {
             return string.Empty;
         }
-        // GetDesc always uses the one-argument form, so for a three-placeholder Desc string.Format
-        // throws.
-        string desc = string.Format(xyjClient.mPlatFormCfg.mShareCfg.Desc, Singleton<InviteManager>.GetInstance().InviteCode);
+        // GetDesc fills Desc the same way as GetShareText, so both placeholder forms are handled.
+        string desc = GetShareText();
         string mResult = string.Format("{0}\n{1}", xyjClient.mPlatFormCfg.mShareCfg.Title, desc);
         return mResult;
     }
