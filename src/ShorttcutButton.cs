@@ -218,6 +218,8 @@ public class ShorttcutButton : UIDragableIcon
                 this.FlushItemIcon(this.mShortcut.Atlas, this.mShortcut.Icon, false);
             }
 
+            FenteDex.RealSingleton<ClientEventManager>.GetInstance().RemoveProcessFunction(GameEventID.GEUSEITEMEX, new ClientEventManager.VoidDelegate(this.AutoUseItem));
+            FenteDex.RealSingleton<ClientEventManager>.GetInstance().RemoveProcessFunction(GameEventID.GEUserHpOrMpTooLow, new ClientEventManager.VoidDelegate(this.UseItemEffect));
             switch (this.mShortcut.ShortcutType)
             {
                 case EntitySheet.SheetType.Sphrase:
