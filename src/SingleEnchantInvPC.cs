@@ -278,6 +278,10 @@ public class SingleEnchantInvPC : GameUIPanelBase
     //按钮点击
     private void OnEnchantOneClicked()
     {
+        if (mCurrentEquipInv == null)
+        {
+            return;
+        }
         // The stone type chooses the request code sent to the server: 1 for a lock stone, 2 for an
         // unlock stone. With no recognised stone nothing is sent and the button emphasis is turned
         // off.
@@ -398,6 +402,7 @@ public class SingleEnchantInvPC : GameUIPanelBase
         {
             //清空当前信息
             mType = SingelEnchantType.None;
+            mCurrentEquipInv = null;
             if (mCurrentEquipItem != null)
             {
                 mCurrentEquipItem.Clear();
@@ -908,11 +913,11 @@ public class SingleEnchantInvPC : GameUIPanelBase
             enchantPropList != null && enchantPropList.Count != 0)
         {
             // Compares current and enchanted attribute text position by position and lights the
-            // slot whenever the two strings differ. The loop is bounded by the current list, so
-            // the enchanted list must be at least as long or indexing it throws.
+            // slot whenever the two strings differ. The loop is bounded by the current list;
+            // positions past the end of the enchanted list stay unlit.
             for (int i = 0; i < currentPropList.Count && i < PropsCountMax; ++i)
             {
-                if (currentPropList[i] != null && enchantPropList[i] != null && 
+                if (currentPropList[i] != null && i < enchantPropList.Count && enchantPropList[i] != null && 
                     !currentPropList[i].Equals(enchantPropList[i]))
                 {
                     PlayAttributeEffect(mNextEffect[i]);                    
