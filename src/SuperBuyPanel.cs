@@ -316,7 +316,7 @@ public class SuperBuyPanel : GameUIPanelBase
     /// </summary>
     private void OnButtonMaxClicked()
     {
-        trySetCommonValue(mMaxBuyQuantity);
+        trySetCommonValue(mMaxQuantity);
     }
 
     /// <summary>
