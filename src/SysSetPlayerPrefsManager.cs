@@ -78,7 +78,7 @@ public class SysSetPlayerPrefsManager : Singleton<SysSetPlayerPrefsManager>
 		}
         int nLevel = HardWareQuality.GetQualityLevel();
         // The display set is indexed by the quality level.
-        if (xyjClient.Setting.DisplaySet.Count < nLevel)
+        if (xyjClient.Setting.DisplaySet.Count <= nLevel)
         {
             return false;
         }
