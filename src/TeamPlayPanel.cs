@@ -105,6 +105,11 @@ class TeamPlayPanel : TempPanelBase
         }
 
         UIActivityItem newItem = mListView.AddElmToList<UIActivityItem>();
+        DbActivity newActivity = Singleton<ActivityManager>.GetInstance().GetActivityBySheetId(sheetId);
+        if (newItem != null && newActivity != null)
+        {
+            newItem.setInfoByDbActivity(newActivity);
+        }
 
         return newItem;
     }
