@@ -506,7 +506,7 @@ public class UIAndroidSelectPlayer : GameUIPanelBase
 				}
 
                 // 处理角色不能向下移动的问题
-                if (mPlayerContorlRadius[i] == 0)
+                if (mPlayerContorlRadius[i] == 0 && player.GetInstance() != null)
                 {
                     CharacterController controller = player.GetInstance().CharacterController;
                     if (controller != null)
