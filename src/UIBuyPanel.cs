@@ -159,10 +159,16 @@ public class UIBuyPanel : GameUIPanelBase
 
         // 取得物品id
         mGoodsId = (ulong)RSingleton<DBRoot>.GetInstance().GetValue64ByName(mRootBranch, ":ITEMID");
+        mMoneySheet = null;
+        mQuantity = 0;
+        if (mQuantityInput != null)
+        {
+            mQuantityInput.text = mQuantity.ToString();
+        }
         // 取得物品sheet
         uint itemSheetID = (uint)RSingleton<DBRoot>.GetInstance().GetValue64ByName(mRootBranch, ":SHEET");
-        // Each early return leaves mMoneySheet as it was, so trySetValue may ignore input or keep
-        // values from the previous item.
+        // Each early return leaves mMoneySheet null and the count at 0, so trySetValue ignores
+        // input and OK buys nothing.
         if (itemSheetID == 0)
         {
             return;
@@ -246,7 +252,7 @@ public class UIBuyPanel : GameUIPanelBase
         else
         {
             // buyCount为0, 购买失败
-            if (mItemSheet != null)
+            if (mMoneySheet != null)
             {
                 RSingleton<MessageCodeMgr>.GetInstance().ShowMsgText(string.Format(T3StringManager.StringManagerParser.instance().GetStaticStringVal("shop_cannot_afford"), mMoneySheet.m_Name));
             }
