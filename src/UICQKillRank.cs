@@ -59,11 +59,11 @@ public class UICQKillRank : GameUIPanelBase
         {
             mWinTweenPosition.enabled = false;
             // The tween's "to" is taken as the left (shown) position and "from" as the right
-            // (hidden) one; the panel starts at "from".
+            // (hidden) one; the panel starts at "to".
             mPositionLeft = mWinTweenPosition.to;
             mPositionRight = mWinTweenPosition.from;
 
-            mWinTweenPosition.gameObject.transform.localPosition = mWinTweenPosition.from;
+            mWinTweenPosition.gameObject.transform.localPosition = mWinTweenPosition.to;
         }
 
         // Registered here and removed in OnRemove; both must use the same handler so the
