@@ -601,6 +601,7 @@ internal class UIChatPanel2 : GameUIPanelBase
 
         // Old bubbles are destroyed before the coroutine rebuilds them from this channel's
         // history. That keeps the stacking position starting from 0.
+        StopAllCoroutines();
         ClearChat();
         // 显示选择的聊天信息
         StartCoroutine(CoroutineShow());
@@ -764,7 +765,7 @@ internal class UIChatPanel2 : GameUIPanelBase
         }
         if (newObj != null)
         {
-            RefreshChat(newObj, name, content, msgType);
+            RefreshChat(newObj, name, newContent, msgType);
             mChatObjList.Add(newObj);
             // Keeps at most ChatMaxInfoCount bubbles by destroying the oldest one, index 0, once
             // the list grows past the limit.
