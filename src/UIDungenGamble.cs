@@ -210,14 +210,15 @@ public class UIDungenGamble : GameUIPanelBase
     { }
 
     /// <summary>
-    /// Clicking an unchecked box only checks it; the tip refreshes on the later click that sees it
-    /// checked.
+    /// Clicking an unchecked box checks it and refreshes the tip; clicking a checked box refreshes
+    /// the tip.
     /// </summary>
     private void OnRedClick()
     {
         if (!redCost.isChecked)
         {
             redCost.isChecked = true;
+            showCostTip();
         }
         else
         {
@@ -230,6 +231,7 @@ public class UIDungenGamble : GameUIPanelBase
         if (!blueCost.isChecked)
         {
             blueCost.isChecked = true;
+            showCostTip();
         }
         else
         {
@@ -242,6 +244,7 @@ public class UIDungenGamble : GameUIPanelBase
         if (!pointCost.isChecked)
         {
             pointCost.isChecked = true;
+            showCostTip();
         }
         else
         {
