@@ -607,8 +607,7 @@ public class UIDungeonRush : GameUIPanelBase
         //将奖励显示到列表中
         DungeonRushManager.SDunRushFinish theFinish = Singleton<DungeonRushManager>.GetInstance().GetDunRushFinish();
         UiDungeonRewardListItem theRewardItem = GetRewardListBySlot(theFinish.curTask);
-        if (theRewardItem == null) return;
-        theRewardItem.FlushRewardList(theFinish.curLootList);
+        if (theRewardItem != null) theRewardItem.FlushRewardList(theFinish.curLootList);
 
 
         if (mLabObtainMoney != null)
@@ -629,8 +628,8 @@ public class UIDungeonRush : GameUIPanelBase
       
     }
     /// <summary>
-    /// Looks up the row whose task number equals slot. If none matches, it returns the last row it
-    /// read, not null, so a finish for an unseen slot writes its loot into that row.
+    /// Looks up the row whose task number equals slot. If none matches, it returns null, so a
+    /// finish for an unseen slot writes no loot into any row.
     /// </summary>
     UiDungeonRewardListItem GetRewardListBySlot(ushort slot)
     {
@@ -650,7 +649,7 @@ public class UIDungeonRush : GameUIPanelBase
                 return theItem;
             }
         }
-        return theItem;
+        return null;
     }
     void OnDunRushEnd()
     {
