@@ -186,7 +186,7 @@ public class UIFlowerPanel : GameUIPanelBase
         }
         // Third case: a gift purchase, which needs exactly nine args starting with the Gift buy
         // type. Entry 6 is the item sheet object itself, not a string.
-        if (showArgs != null && showArgs.Count == 9 && showArgs[0] == Common.BuyType.Gift.ToString())
+        if (showArgs != null && showArgs.Count == 9 && args[0] == Common.BuyType.Gift.ToString())
         {
             try
             {
