@@ -59,7 +59,7 @@ public class UIFxPanel : GameUIPanelBase
 
     /// <summary>
     /// Two timed phases share mTotalTime: the score stays still for PlayEffectsIntervalTime, then
-    /// the tween runs, then after SuspendTime the window is shown again.
+    /// the tween runs, then after SuspendTime the window is closed.
     /// </summary>
     private void Update()
     {
@@ -93,9 +93,8 @@ public class UIFxPanel : GameUIPanelBase
             if (mTotalTime > xyjClient.Setting.SuspendTime)
             {
                 mBattleEffectStop = false;
-                // Showing this window again runs OnShow, which hides every part and reads new show
-                // args; with none left, the window stays empty.
-                GameUIManager.instance.ShowWindow("PSE_SpecialEffects");
+                // The effect has finished, so the window is closed.
+                GameUIManager.instance.CloseWindow("PSE_SpecialEffects");
             }
         }
     }
