@@ -101,9 +101,9 @@ public class UIGoalsDonePanel : GameUIPanelBase
 
     public override void OnShow(System.Object showParam = null)
     {
-        // The stage-one settings are copied only when mSpriteObj is set as well, which nothing
-        // here assigns, so mTP otherwise keeps its current settings.
-        if (null != mStageOnePos && mSpriteObj != null)
+        // The stage-one settings are copied into mTP whenever the stage1 child has a
+        // TweenPosition, so mTP otherwise keeps its current settings.
+        if (null != mStageOnePos)
         {
             this.gameObject.transform.localPosition = mStageOnePos.from;
             mTP.method = mStageOnePos.method;
