@@ -78,8 +78,9 @@ class UIGroupActivity : TempPanelBase
     }
 
     /// <summary>
-    /// Returns the row whose sheet id matches. If none matches, a new empty row is appended, so an
-    /// unknown id always adds a row. Returns null only when there is no list view.
+    /// Returns the row whose sheet id matches. If none matches, a new row is appended and filled from
+    /// the activity table when the id is known, so an unknown id always adds a row. Returns null only
+    /// when there is no list view.
     /// </summary>
     UIActivityItem CreateIfNotExists(UInt32 sheetId)
     {
@@ -102,6 +103,9 @@ class UIGroupActivity : TempPanelBase
         }
 
         uiItem = mListView.AddElmToList<UIActivityItem>();
+        DbActivity dbActivity = Singleton<ActivityManager>.GetInstance().GetActivityBySheetId(sheetId);
+        if (uiItem != null && dbActivity != null)
+            uiItem.setInfoByDbActivity(dbActivity);
         return uiItem;
     }
 
