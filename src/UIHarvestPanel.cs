@@ -48,7 +48,7 @@ internal class UIHarvestPanel : GameUIPanelBase
                 DebugLog.LogException(ex.Message);
             }
              
-            GameUIManager.instance.RemoveShowArgs("PPS_PetSelect");
+            GameUIManager.instance.RemoveShowArgs("PCL_Collect");
         }
         if (mProgressBar != null)
         {
