@@ -289,6 +289,7 @@ class DungeonElementItem : EXUIListItemTest
 
     int mLabelIndex;
     int mDungeonIndex;
+    DbTeamPvE mTeamPvE;
 
 	public DungeonElementItem()
 		: base()
@@ -376,7 +377,8 @@ class DungeonElementItem : EXUIListItemTest
 
         uint teamPvEID = 0;
         eve.GetParameterUInt32(ref teamPvEID, 0);
-        if (teamPvEID == teamPvE.GetSheetId() && mDunCountLabel != null)
+        if (mTeamPvE != null && teamPvEID == mTeamPvE.GetSheetId() &&
+            teamPvEID == teamPvE.GetSheetId() && mDunCountLabel != null)
         {
             mStrBuilder.Length = 0;
             mStrBuilder.AppendFormat(StringManagerParser.instance().GetStaticStringVal("activity_join_times"),
@@ -402,6 +404,7 @@ class DungeonElementItem : EXUIListItemTest
     {
         mLabelIndex = labelIndex;
         mDungeonIndex = index;
+        mTeamPvE = null;
         DgActivitySheet dgActivitySheet = DungeonManager.GetInstance().GetSeeKSheet(labelIndex);
         if (dgActivitySheet == null)
         {
@@ -533,6 +536,7 @@ class DungeonElementItem : EXUIListItemTest
         else if (sheet.GetActivityType() == EActivityType.PVE)
         {
             DbTeamPvE teamPvE = TeamPvEManager.GetInstance().GetActivityBySheetId(sheet.sheetID.ID);
+            mTeamPvE = teamPvE;
             if (teamPvE != null && mDunCountLabel != null)
             {
                 mStrBuilder.Length = 0;
@@ -606,6 +610,7 @@ class DungeonElementItem : EXUIListItemTest
         }
         mLabelIndex = labelIndex;
         mDungeonIndex = index;
+        mTeamPvE = null;
         if (mDunNameLabel != null)
         {
             mDunNameLabel.text = dungeonDetail.StaticSheet.Name;
