@@ -408,7 +408,7 @@ public class UILogin : GameUIPanelBase
         int platID = 0;
         try
         {
-            Convert.ToInt32(PlatformManger.instance.TrueGameId);
+            platID = Convert.ToInt32(PlatformManger.instance.TrueGameId);
         }
         catch (Exception e)
         {
