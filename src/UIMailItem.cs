@@ -37,6 +37,9 @@ public class UIMailItem : EXUIListItemTest
 
     private UIMailItem.OnMailClicked mMailClicked;
 
+    // id of the mail the open delete confirmation refers to
+    private uint mDeleteMailId;
+
     // ---- 注册 ----
 
     public override void Init(GameObject obj)
@@ -190,6 +193,7 @@ public class UIMailItem : EXUIListItemTest
             return;
         }
 
+        mDeleteMailId = mMail.mail_id;
         string message = T3StringManager.StringManagerParser.instance().GetStaticStringVal("DeleteMailPrompt2");
         FenteDex.Singleton<AffrimManager>.GetInstance().ShowAffrimWindow(message, DeleteMail, null);
     }
@@ -199,7 +203,7 @@ public class UIMailItem : EXUIListItemTest
     /// </summary>
     private void DeleteMail()
     {
-        FenteDex.Singleton<MailManager>.GetInstance().DeleteMail(new uint[] { mMail.mail_id });
+        FenteDex.Singleton<MailManager>.GetInstance().DeleteMail(new uint[] { mDeleteMailId });
     }
     
 
