@@ -312,9 +312,9 @@ public class UIPanelFxManager : MonoBehaviour
             // value makes float.Parse throw into the catch.
             if (uiEffectInfo.mOffsetX != "0" || uiEffectInfo.mOffsetY != "0" || uiEffectInfo.mOffsetZ != "0")
             {
-                offset = new Vector3(inst.LocalPos.x + float.Parse(uiEffectInfo.mOffsetX),
-                    inst.LocalPos.y + float.Parse(uiEffectInfo.mOffsetY),
-                    inst.LocalPos.z + float.Parse(uiEffectInfo.mOffsetZ));
+                offset = new Vector3(inst.LocalPos.x + float.Parse(uiEffectInfo.mOffsetX, System.Globalization.CultureInfo.InvariantCulture),
+                    inst.LocalPos.y + float.Parse(uiEffectInfo.mOffsetY, System.Globalization.CultureInfo.InvariantCulture),
+                    inst.LocalPos.z + float.Parse(uiEffectInfo.mOffsetZ, System.Globalization.CultureInfo.InvariantCulture));
             }
 
 
