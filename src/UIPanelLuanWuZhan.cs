@@ -136,7 +136,7 @@ using FenteDex;
                 backHeight += backGroundStepY;
 
                 // When the computed size goes negative the background object is also deactivated
-                // and nothing here turns it back on.
+                // until the next count change turns it back on.
                 if (backWidth < 0 || backHeight < 0)
                 {
                     mBackGroudSprite.gameObject.SetActive(false);
@@ -209,6 +209,7 @@ using FenteDex;
                     // The background starts at 1.5 times the size it had in Awake.
                     mBackGroudSprite.width = (int)(mSpriteWidth * BackScale);
                     mBackGroudSprite.height = (int)(mSpriteHeight * BackScale);
+                    mBackGroudSprite.gameObject.SetActive(true);
                 }
             }
         }
