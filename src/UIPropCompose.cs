@@ -349,12 +349,13 @@ public class UIPropCompose : GameUIPanelBase
 		GameItemSlot gameItem = Singleton<PlayerInvManager>.GetInstance().GetItem(mDesignerInv);
 		if(gameItem==null)
 		{
+			FlushDesignerName(null);
 			return ;
 		}
 		ItemSheet designerSheet = gameItem.GetSheet();
+		FlushDesignerName((designerSheet==null)?null: designerSheet.m_Name);
 		if(designerSheet==null)
 		{
-			FlushDesignerName((designerSheet==null)?null: designerSheet.m_Name);
 			return ;
 		}
 
@@ -406,7 +407,7 @@ public class UIPropCompose : GameUIPanelBase
 			itemEx.SetSheet(itemSheet, cnt, materialInfo.Count);
 			// A material whose sheet is not found leaves itemSheet null here.
 			if(matName!=null)
-				matName.text = itemSheet.m_Name;
+				matName.text = (itemSheet==null)?string.Empty:itemSheet.m_Name;
 		}
 	}
 	void FlushCostPrice()
