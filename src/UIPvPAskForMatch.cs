@@ -296,7 +296,7 @@ class UIPvPAskForMatch : GameUIPanelBase
             return;
         }
         Singleton<RankManager>.GetInstance().RequireRankList(RankManager.TRankType.LBD_PvpScore);
-        // Passing null is allowed here because these handlers never read their event argument;
+        // Passing null is allowed here because these handlers never dereference their event argument;
         // OnPvPScoreChanged reads it and must not be called this way.
         OnReceivePeerList(null);
         OnPVPStateChanged(null);
@@ -487,9 +487,12 @@ class UIPvPAskForMatch : GameUIPanelBase
         {
             if (mOk != null)
             {
-                // The cancel message is shown on every call while the state is NONE, including the
+                // The cancel message is shown only for a real state-change event, not for the
                 // initial call from OnShow.
-                RSingleton<MessageCodeMgr>.GetInstance().ShowMessage("ATHLETICS_CANCEL_OK");
+                if (eve != null)
+                {
+                    RSingleton<MessageCodeMgr>.GetInstance().ShowMessage("ATHLETICS_CANCEL_OK");
+                }
                 mOk.text = StringManagerParser.instance().GetStaticStringVal("pvp_apply");
             }
         }
