@@ -683,12 +683,11 @@ internal class UIQuestPanel : GameUIPanelBase
         // breaking the detail view.
         try
         {
-            int monsterIndex = orginalStr.IndexOf("'", pathIndex);
+            int monsterIndex = orginalStr.IndexOf("'", pathIndex + 16);
             string beforePath = orginalStr.Substring(0, pathIndex);
             // The id starts 16 characters after the marker: "%path_2_monster" is 15 characters,
             // and one more separator character is skipped. Its length runs up to the next single
-            // quote, so "...%path_2_monster'123'}" gives "123" only if the separator is the first
-            // quote.
+            // quote after the separator, so "...%path_2_monster'123'}" gives "123".
             string monsterSheetId = orginalStr.Substring(pathIndex + 16, monsterIndex - pathIndex - 16);
             int endPath = orginalStr.IndexOf("}", monsterIndex);
             string afterPath = orginalStr.Substring(endPath + 1, orginalStr.Length - endPath - 1);
