@@ -1084,7 +1084,12 @@ public class UISkillList : GameUIPanelBase
             }
 
             // 等级不够刷新选取
+            UISkillItem lastSelect = mSelectItem;
             RefurbishSelect();
+            if (lastSelect != mSelectItem)
+            {
+                return;
+            }
         }
 
         // 判断技能否已前置条件
@@ -1159,7 +1164,7 @@ public class UISkillList : GameUIPanelBase
         {
             return;
         }
-        else
+        else if (mSkillItemList[index] != mSelectItem)
         {
             ShowSkillInfo(index);
         }
