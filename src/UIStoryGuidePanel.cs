@@ -152,13 +152,16 @@ class UIStoryGuidePanel : GameUIPanelBase
         }
         List<string> texts = sg.mDialogs;
 
-        // More than four dialogs would overrun the four panel arrays.
-        mTotalMsgNum = texts.Count;
-        for(int i=0; i<mTotalMsgNum; ++i)
+        // At most four dialogs are shown, one per panel.
+        mTotalMsgNum = Mathf.Min(texts.Count, mMsgPanels.Length);
+        for(int i=0; i<mMsgPanels.Length; ++i)
         {
             mMsgPanels[i].transform.localPosition = mOriginalLocPos;
             mMsgPanels[i].SetActive(false);           
-            mLbs[i].text = texts[i];
+            if (i < mTotalMsgNum)
+            {
+                mLbs[i].text = texts[i];
+            }
             mMasks[i].gameObject.SetActive(false);
         }
         mMsgPanels[0].SetActive(true);
