@@ -401,7 +401,8 @@ public class UIToolTipManagerEx : FenteDex.Singleton<UIToolTipManagerEx>
 
         /// <summary>
         /// This returns the table index cast to the enum, so a place name maps to its position in
-        /// TipPlaceTable, not to a named enum value. Names that are not in the table give enNB.
+        /// TipPlaceTable, except that "Other" maps to enOther. Names that are not in the table give
+        /// enNB.
         /// </summary>
         public static UIToolTipManagerEx.TTipPlaceType FromString(string strType)
         {
@@ -410,6 +411,10 @@ public class UIToolTipManagerEx : FenteDex.Singleton<UIToolTipManagerEx>
             {
                 if (UIToolTipManagerEx.CTipConfig.TipPlaceTable[i] == strType)
                 {
+                    if (strType == "Other")
+                    {
+                        return UIToolTipManagerEx.TTipPlaceType.enOther;
+                    }
                     return (UIToolTipManagerEx.TTipPlaceType)i;
                 }
             }
