@@ -4,7 +4,7 @@ using ZenraLix;
 
 class UIUseFlag : Singleton<UIUseFlag>
 {
-    long guideUse = -1;
+    long guideUse = 0;
 
     public void Init()
     {
@@ -14,7 +14,7 @@ class UIUseFlag : Singleton<UIUseFlag>
 	
     public void Clear()
 	{
-        guideUse = -1;
+        guideUse = 0;
     }
 
 	void Load()
