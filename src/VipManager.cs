@@ -199,7 +199,7 @@ public class VipManager : Singleton<VipManager>
             return bonus;
         }
         //loop to the next
-        for (int cur = (int)vipLevel; cur < GetVipMaxLevel(); ++cur)
+        for (int cur = (int)vipLevel; cur <= GetVipMaxLevel() && cur < mTable.Length; ++cur)
         {
             if (null == mTable[cur])
             {
@@ -826,10 +826,15 @@ public class VipManager : Singleton<VipManager>
         }
         int vipLevel = (int)userEntity.GetVipLevelValue();
         int copyvipLevel = vipLevel;
-        uint totalTims = GetNextGoldenBagTotalTimes(ref vipLevel);
-        // Both calls share vipLevel by ref. The free-times scan starts from the level the
-        // total-times scan reached, and vipIcon shows the level after both.
-        uint freeTims = GetNextGoldenBagFreeTimes(ref vipLevel);
+        int totalLevel = vipLevel;
+        GetNextGoldenBagTotalTimes(ref totalLevel);
+        // Both scans start from the current level; vipIcon shows the nearest level where either
+        // count rises, and both counts are read at that level.
+        int freeLevel = vipLevel;
+        GetNextGoldenBagFreeTimes(ref freeLevel);
+        vipLevel = (totalLevel == copyvipLevel) ? freeLevel : ((freeLevel == copyvipLevel) ? totalLevel : Math.Min(totalLevel, freeLevel));
+        uint totalTims = GetGoldenBagTotalTimes(vipLevel);
+        uint freeTims = GetGoldenBagFreeTimes(vipLevel);
         string vipIcon = GetVipText(vipLevel);
         if (vipLevel == copyvipLevel)
         {
