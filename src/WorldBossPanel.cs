@@ -123,6 +123,11 @@ class WorldBossPanel : TempPanelBase
         }
 
         UIActivityItem newItem = mListView.AddElmToList<UIActivityItem>();
+        DbActivity activity = ActivityManager.GetInstance().GetActivityBySheetId(sheetId);
+        if (newItem != null && activity != null)
+        {
+            newItem.setInfoByDbActivity(activity);
+        }
 
         return newItem;
     }
