@@ -58,6 +58,7 @@ public class ActionGeneric : Action
       {
           throw new System.IO.EndOfStreamException("Generic action size exceeds remaining message data");
       }
+      _MessageLength = size;
       Byte[] buffer = _Message.BufferToFill(size);
       from.SerialBuffer(ref buffer, 4, size);
 
