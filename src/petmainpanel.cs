@@ -111,9 +111,6 @@ internal class PetMainPanel : GameUIPanelBase
             mDefaultPos[i] = mTabs[i].transform.localPosition;
         }
 
-        // Registered in Awake but removed in OnClose, so after the first close the play-tab event
-        // is no longer handled even when the window reopens.
-        FenteDex.RealSingleton<ClientEventManager>.GetInstance().AddProcessFunction(GameEventID.GEOpenPetPlayPanel, OnPlayClicked);
     }
 
     public override void OnShow(object showParam = null)
@@ -145,6 +142,7 @@ internal class PetMainPanel : GameUIPanelBase
         }
 
         FenteDex.RealSingleton<ClientEventManager>.GetInstance().AddProcessFunction(GameEventID.GEWindowStateChange, OnWindowStateChange);
+        FenteDex.RealSingleton<ClientEventManager>.GetInstance().AddProcessFunction(GameEventID.GEOpenPetPlayPanel, OnPlayClicked);
 
         InitTabStatus();
 
@@ -206,6 +204,11 @@ internal class PetMainPanel : GameUIPanelBase
             {
                 mTabs[i].gameObject.SetActive(false);
                 continue;
+            }
+
+            if (i == (int)ETabType.EDeputyPet)
+            {
+                mTabs[i].gameObject.SetActive(true);
             }
 
             mTabs[i].transform.localPosition = mDefaultPos[j];
