@@ -398,16 +398,10 @@ public class NewActivityDetailsPanel : GameUIPanelBase
 
         // 活动奖励
         string stmp = _sheet.GetRewards();
-        // An empty rewards string returns here. The reward slots and the buy button then keep
-        // whatever state the previous show left on them.
-        if (string.IsNullOrEmpty(stmp))
-        {
-            return;
-        }
         // Only the first mMaxShowReward (4) entries fill slots. An id that has no item sheet
         // leaves its slot as it was. For example, "a;b;c" sets slots 0 to 2 and the next loop
-        // clears slot 3. With six entries, entries 4 and 5 are ignored.
-        string[] _sRewards = stmp.Split(';');
+        // clears slot 3. With six entries, entries 4 and 5 are ignored; an empty string clears all.
+        string[] _sRewards = string.IsNullOrEmpty(stmp) ? new string[0] : stmp.Split(';');
         for (uint j = 0; j < _sRewards.Length; j++)
         {
             ItemSheet sheet = Singleton<SheetManager>.GetInstance().GetItemSheet(_sRewards[j]);
@@ -994,11 +988,7 @@ public class NewActivityDetailsPanel : GameUIPanelBase
         }
         // 活动奖励
         string stmp = _sheet.GetRewards();
-        if (string.IsNullOrEmpty(stmp))
-        {
-            return;
-        }
-        string[] _sRewards = stmp.Split(';');
+        string[] _sRewards = string.IsNullOrEmpty(stmp) ? new string[0] : stmp.Split(';');
         for (uint i = 0; i < _sRewards.Length; ++i)
         {
             ItemSheet sheet = Singleton<SheetManager>.GetInstance().GetItemSheet(_sRewards[i]);
@@ -1148,11 +1138,7 @@ public class NewActivityDetailsPanel : GameUIPanelBase
         }
         // 活动奖励
         string stmp = _sheet.GetRewards();
-        if (string.IsNullOrEmpty(stmp))
-        {
-            return;
-        }
-        string[] _sRewards = stmp.Split(';');
+        string[] _sRewards = string.IsNullOrEmpty(stmp) ? new string[0] : stmp.Split(';');
         for (uint i = 0; i < _sRewards.Length; ++i)
         {
             ItemSheet sheet = Singleton<SheetManager>.GetInstance().GetItemSheet(_sRewards[i]);
@@ -1582,11 +1568,7 @@ public class NewActivityDetailsPanel : GameUIPanelBase
 
         // 活动奖励
         string stmp = _actSheet.GetRewards();
-        if (string.IsNullOrEmpty(stmp))
-        {
-            return;
-        }
-        string[] _sRewards = stmp.Split(';');
+        string[] _sRewards = string.IsNullOrEmpty(stmp) ? new string[0] : stmp.Split(';');
         for (uint i = 0; i < _sRewards.Length; i++)
         {
             ItemSheet sheet = Singleton<SheetManager>.GetInstance().GetItemSheet(_sRewards[i]);
