@@ -294,7 +294,7 @@ class RresPanel : TempPanelBase
     void OnActivityChanged(ClientEvent eve)
     {
         // Scans every activity slot; if several are of Challenge type, the last one wins.
-        for (int index = 0; index < (int)ZenraLix.DBNodeCount.Activity__COUNT; index++)
+        for (int index = 0; index < (int)ZenraLix.DBNodeCount.Activity__COUNT && index < FenteDex.Singleton<ActivityManager>.GetInstance().mActivities.Count; index++)
         {
             DbActivity dbActivity = FenteDex.Singleton<ActivityManager>.GetInstance().mActivities[index];
             if (dbActivity == null)
