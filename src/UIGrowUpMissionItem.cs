@@ -119,7 +119,7 @@ internal class UIGrowUpMissionItem : EXUIListItemTest
 
         if (mActiveObj != null)
         {
-            mActiveObj.SetActive(!(mQuest.quest_state == 2));
+            mActiveObj.SetActive(!(mQuest.quest_state == 2) && !(mQuest.quest_state == 0));
         }
         
         if (mEffectObj != null)
