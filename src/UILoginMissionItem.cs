@@ -171,7 +171,7 @@ internal class UILoginMissionItem : EXUIListItemTest
 
         if (mActiveObj != null)
         {
-            mActiveObj.SetActive(!(mQuest.award_state == 0));
+            mActiveObj.SetActive(!(mQuest.award_state == 0) && !(mQuest.award_state == 2));
         }
 
         if (mEffectObj != null)
