@@ -129,7 +129,7 @@ internal class NewServerLoginRewardItem : EXUIListItemTest
         }
         if (mActiveObj != null)
         {
-            mActiveObj.SetActive(award_state != 0);
+            mActiveObj.SetActive(award_state != 0 && award_state != 2);
         }
     }
 
