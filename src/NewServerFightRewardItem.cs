@@ -87,7 +87,7 @@ class NewServerFightRewardItem : EXUIListItemTest {
             mNegativeObj.SetActive(state ==0);
         }
         if (mActiveObj != null) {
-            mActiveObj.SetActive(state !=0);
+            mActiveObj.SetActive(state !=0 && state != 2);
         }
     }
     private void OnItemClick(UIGameItemEx2 obj)
