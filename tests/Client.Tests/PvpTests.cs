@@ -30,6 +30,7 @@ namespace Client.Tests
             Assert.Contains(W + "lv1/l1  label  0", first);
             Assert.Contains(W + "lv1/rl4/rt0  label  0/", first);
             Assert.Contains(W + "lv2/b_baoming  button  申请匹配", first);
+            Assert.DoesNotContain("已取消匹配", Harness.Window(s[0], "PBB_BulletinBoard") ?? "");
             Assert.Contains(W + "lv2/b_baoming  button  取消匹配", s[1]);
             Assert.Contains("已开始匹配", Harness.Window(s[1], "PBB_BulletinBoard"));
             Assert.Contains(W + "lv2/b_baoming  button  申请匹配", s[2]);
