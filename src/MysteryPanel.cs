@@ -171,7 +171,8 @@ class MysteryPanel : GameUIPanelBase
 
         if (mLabelTime != null)
         {
-            uint remainingTime = mystery._FlushTime - FenteDex.Singleton<CountDownManager>.Instance.GetTimeNow();
+            uint timeNow = FenteDex.Singleton<CountDownManager>.Instance.GetTimeNow();
+            uint remainingTime = mystery._FlushTime > timeNow ? mystery._FlushTime - timeNow : 0;
             mLabelTime.text = ClientRTextSupport.GetCountDownRTextEx(remainingTime);
         }
 
