@@ -280,7 +280,7 @@ namespace Client.Tests
         }
 
         // I3 item compose: using the bag's medicine design (sorted after the herbs; its tooltip's 使用) opens PIC_ItemCompose with
-        // what it makes (回春丹), its material (2 of 2 灵草) and cost (50). With 40 money it is refused and
+        // the design's name, what it makes (回春丹), its material (2 of 2 灵草) and cost (50). With 40 money it is refused and
         // nothing changes; with 10 more the design and herbs go and a 回春丹 comes into the bag.
         [Fact]
         public void ItemIsComposedFromItsDesignWhenItsCostIsThere()
@@ -294,6 +294,7 @@ namespace Client.Tests
             string chosen = C + "it0/l_name/rt0  label  回春丹方\n  " + C + "lv1/hecheng/l0  label  回春丹\n  " + C + "lv1/hecheng/cailiao/it2/l_num  label  2/2\n  "
                 + C + "lv1/hecheng/cailiao/l2  label  灵草\n  " + C + "lv1/hecheng/rl1/rt0  label  50";
             Assert.Contains(chosen, s[0]);
+            Assert.Contains(C + "l0  label  回春丹方", s[0]);
             AssertRefused(s[1], "铜钱不足", chosen);
             Assert.Contains(Bag + "it2/l_name/rt0  label  灵草", s[1]);
             Assert.DoesNotContain(C + "it0/l_name", s[2]);
