@@ -29,7 +29,8 @@ namespace Client.Tests
         // P1: the new character's pet is listed in the picker; picked, its details show; called out,
         // the window shows it and the picker no longer offers it. P2 show: the call tab's free call
         // shows the pet item called (PPS_PetShow) and waits for the next; another call would cost
-        // the sheet's 50 bound yuanbao, which the user lacks: not offered. The pet bag lists the pet
+        // the sheet's 50 bound yuanbao, which the user lacks: not offered; the ten-call, never free,
+        // asks to confirm its price of 900. The pet bag lists the pet
         // to get for fragments with the 35 fragments in the bag (asked for as the pet window opened),
         // and the bag's fragments and 灵兽精华.
         [Fact]
@@ -42,6 +43,7 @@ namespace Client.Tests
                 "click " + P + "zhuchong/lv1/b1", "wait 1", "screen", "click " + S + "b_close",
                 "click " + P + "lv1/t_zhaohuan", "wait 1", "screen", "click " + P + "zhaohuan/lv1/b3", "wait 3", "screen",
                 "click PPS_PetShow/Anchor/Window/b_back", "click " + P + "zhaohuan/lv1/b3", "wait 1", "screen",
+                "click " + P + "zhaohuan/lv1/b1", "wait 1", "screen", "click PAF_Affirm/Anchor/Window/b3",
                 "click " + P + "zhaohuan/b_suipian", "wait 1", "screen",
             })));
             Assert.DoesNotContain("lv1/l3", Harness.Window(s[0], "PPe_Pet"));
@@ -62,7 +64,8 @@ namespace Client.Tests
             Assert.Contains("rl3_1/rt1  label  后免费", Harness.Window(s[5], "PPe_Pet"));
             Assert.Null(Harness.Window(s[6], "PAF_Affirm"));
             Assert.Null(Harness.Window(s[6], "PPS_PetShow"));
-            string bag = Harness.Window(s[7], "PPB_PetBag");
+            Assert.Contains("rl1/rt0  label  召唤需要消耗900\n", Harness.Window(s[7], "PAF_Affirm"));
+            string bag = Harness.Window(s[8], "PPB_PetBag");
             Assert.Contains("it1/l1/rt0  label  小狐", bag);
             Assert.Contains("it1/pb1/l1  label  35/30", bag);
             Assert.Contains("bg/it1/l_name/rt0  label  小狐碎片", bag);
