@@ -230,7 +230,11 @@ public class GoldenBag : GameUIPanelBase
                 {
                     continue;
                 }
-                UIGameItemEx2 itemUI = tAddElm.GetMObj().AddComponent<UIGameItemEx2>();
+                UIGameItemEx2 itemUI = tAddElm.GetMObj().GetComponent<UIGameItemEx2>();
+                if (null == itemUI)
+                {
+                    itemUI = tAddElm.GetMObj().AddComponent<UIGameItemEx2>();
+                }
                 if (null == itemUI)
                 {
                     continue;
@@ -296,7 +300,11 @@ public class GoldenBag : GameUIPanelBase
                 {
                     continue;
                 }
-                UIGameItemEx2 itemUI = tAddElm.GetMObj().AddComponent<UIGameItemEx2>();
+                UIGameItemEx2 itemUI = tAddElm.GetMObj().GetComponent<UIGameItemEx2>();
+                if (null == itemUI)
+                {
+                    itemUI = tAddElm.GetMObj().AddComponent<UIGameItemEx2>();
+                }
                 if (null == itemUI)
                 {
                     continue;
