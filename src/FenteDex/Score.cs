@@ -124,8 +124,11 @@ namespace FenteDex {
 
 		public Score GetScore(Common.ScoresType type){
 			if(mScoresList != null) {
-				// The position equals the type only if Init found every SCORES branch.
-				return mScoresList[(int)type];
+				for (int i = 0; i < mScoresList.Count; ++i) {
+					if (mScoresList[i].GetScoresInfo().type == type) {
+						return mScoresList[i];
+					}
+				}
 			}
 			return null;
 		}
