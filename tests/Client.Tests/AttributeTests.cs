@@ -21,7 +21,7 @@ namespace Client.Tests
                 new[] { "key RightArrow", "wait 1", "click PCh_Chat/Anchor/Window/b1" }, LoginTests.Chat("/sys shwin PEQ_Equip on"),
                 new[] { "click " + W + "lv1/equip/b_pack", "click " + W + "lv1/equip/b_eqquip", "click " + W + "lv1/equip/t3/ro1", "wait 1", "screen" },
                 LoginTests.Chat("/sys level 5"), new[] { "screen" },
-                LoginTests.Chat("/sys shwin PEm_Element on"), new[] { "screen" })));
+                LoginTests.Chat("/sys shwin PEm_Element on"), new[] { "screen", "wait 3", "screen" })));
             Assert.Contains(W + "lv1/equip/t2/rl1/rt0  label  2193", s[0]);
             Assert.Contains(W + "lv1/shuxing/at1/l3  label  12", s[0]);
             Assert.Contains(W + Rows + "it3/sx1  label  物理攻击\n  " + W + Rows + "it3/l_sx1  label  48-72", s[0]);
@@ -38,6 +38,7 @@ namespace Client.Tests
             Assert.Contains(W + Rows + "it2/l_sx1  label  700", s[1]);
             Assert.Contains("lv0/l1/rt1  label  +904", Harness.Window(s[1], "PSE_SpecialEffects"));
             Assert.Contains("lv1/at3/l2  label  10", Harness.Window(s[2], "PEm_Element"));
+            Assert.Null(Harness.Window(s[3], "PSE_SpecialEffects"));
             Assert.Equal((200, 0), WorldTests.Position(h, "attr01"));
         }
 
