@@ -168,6 +168,7 @@ namespace Client.Tests
             string gold = Harness.Window(s[3], "PGB_GoldBag");
             Assert.Contains(Gold + "lv2/count2/rt0  label  1/1", gold);
             Assert.Contains(Gold + "lv3/it1/l_name/rt0  label  金币袋", gold);
+            Assert.Contains(Gold + "lv2/vip/rt1  label  每日可开启10次，免费2次", gold);
             gold = Harness.Window(s[4], "PGB_GoldBag");
             Assert.Contains(Gold + "lv2/count2/rt0  label  0/1", gold);
             Assert.Contains(Gold + "sv/ExUIGrid/ExUIDragPanelContents/list/it1/l_num  label  ×5000", gold);
