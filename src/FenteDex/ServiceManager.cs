@@ -687,7 +687,7 @@ namespace FenteDex
                 if (mShardsList == null)
                     return string.Empty;
 
-                return mShardsList.app_upgrade_addr;
+                return mShardsList.app_upgrade_addr ?? string.Empty;
             }
         }
 
