@@ -776,6 +776,7 @@ internal class UIChatPanel2 : GameUIPanelBase
                 {
                     GameObject.Destroy(go);
                     mChatObjList.Remove(go);
+                    mUIChatInfoList.RemoveAt(0);
                 }
             }
         }
