@@ -68,17 +68,22 @@ namespace Client.Tests
         // C1 horn: 社交04 gets two horns (GM item), opens a horn's tooltip from the bag, whose use
         // button opens the horn window (the item-use config's event): an empty text is not sent (the
         // horns stay two); a text uses one horn and shows at the top as 社交04's line; 社交05, playing
-        // beside, gets it in its chat window and HUD strip.
+        // beside, gets it in its chat window and HUD strip. Five faces put in the horn window and
+        // closed with it leave the next line free to take a face.
         [Fact]
         public void AHornLineReachesEveryoneAndAnEmptyOneIsNotSent()
         {
             const string Bag = "PEQ_Equip/Anchor/Window/lv1/pack/sv1/ExUIGrid/ExUIDragPanelContents/list_quest/it2/";
             const string H = "PHE_HornEnter/Anchor/Window/lv1/";
             using Harness h = new Harness().StartServer();
+            string[] Faces(int n) => LoginTests.Join(new[] { "click " + Bag + "b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1",
+                "click " + H + "b1", "wait 1" }, Enumerable.Repeat("click PEx_Expression/Anchor/Window/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1", n).ToArray(),
+                new[] { "click PEx_Expression/Anchor/Window/bquit", "wait 1" });
             Task<string> b = h.PlayBeside(InChat("soc05", new[] { "wait 22", "screen" }));
             string[] s = LoginTests.Screens(h.Play(InChat("soc04", LoginTests.Chat("/sys item h_lb_001_01.sitem 2"), LoginTests.Chat("/sys shwin PEQ_Equip on"),
                 new[] { "click " + Bag + "b1", "wait 1", "click PTi_Tips/Anchor/Window/it0/button/sv/ExUIGrid/ExUIDragPanelContents/lv1/it1", "wait 1",
-                "click " + H + "b2", "wait 1", "screen", "type " + H + "Input/ss1 大家好", "click " + H + "b2", "wait 1", "screen" })));
+                "click " + H + "b2", "wait 1", "screen", "type " + H + "Input/ss1 大家好", "click " + H + "b2", "wait 1", "screen" },
+                Faces(5), new[] { "click " + H + "b_close", "wait 1" }, Faces(1), new[] { "screen" })));
             Assert.Contains(Bag + "l_name/rt0  label  小喇叭", s[0]);
             Assert.Contains(Bag + "l_num  label  ×2", s[0]);
             Assert.Contains(H + "b2  button", Harness.Window(s[0], "PHE_HornEnter"));
@@ -90,6 +95,7 @@ namespace Client.Tests
             string other = LoginTests.Screens(b.Result)[0];
             Assert.Contains("duifang(Clone)/rl1/rt0  label  大家好", Harness.Window(other, "PC2_Chat"));
             Assert.Contains("rl1/rt1  label  社交04", Harness.Window(other, "PCh_Chat"));
+            Assert.Contains(H + "Input/ss1  input  \"#01#\"", Harness.Window(s[2], "PHE_HornEnter"));
         }
 
         // C1 item link: 社交07 shows a horn from its bag's tooltip (展示), which puts the horn's place in
