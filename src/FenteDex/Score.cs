@@ -124,15 +124,23 @@ namespace FenteDex {
 
 		public Score GetScore(Common.ScoresType type){
 			if(mScoresList != null) {
-				// The position equals the type only if Init found every SCORES branch.
-				return mScoresList[(int)type];
+				for (int i = 0; i < mScoresList.Count; ++i) {
+					if (mScoresList[i].GetScoresInfo().type == type) {
+						return mScoresList[i];
+					}
+				}
 			}
 			return null;
 		}
 
 		public ScoresInfo GetScoresInfo(Common.ScoresType type){
 			if(mScoresList != null) {
-				return mScoresList[(int)type].GetScoresInfo();
+				for (int i = 0; i < mScoresList.Count; ++i) {
+					ScoresInfo info = mScoresList[i].GetScoresInfo();
+					if (info.type == type) {
+						return info;
+					}
+				}
 			}
 			return null;
 		}
