@@ -30,7 +30,7 @@ namespace Client.Tests
             return new[] { "click " + Live + "o_ic_" + n + "/ss2", "wait 1", "click PGS_GiftsShow/Anchor/Window/b_lingqu", "wait 1" };
         }
 
-        // A2: the server's daily tasks run until their goal is met (joining an activity), then are
+        // The server's daily tasks run until their goal is met (joining an activity), then are
         // handed in for their reward (those that can be handed in listed first: at level 20 the
         // quests' daily quest too); both count for the day's liveness, whose chests open at their
         // points: one out of reach is refused, a reached one is taken once and shows taken; a new
@@ -71,7 +71,7 @@ namespace Client.Tests
             Assert.Contains("it3/rl3/rt0  label  1/1", live);
         }
 
-        // A3: the new server rewards of login days and of the battle score rank are taken once each
+        // The new server rewards of login days and of the battle score rank are taken once each
         // while the server is new, each take counted off its tab's badge; one reached after the new
         // server days is refused.
         [Fact]
@@ -102,7 +102,7 @@ namespace Client.Tests
             Assert.DoesNotContain("it1/s1", boon);
         }
 
-        // A4: the weekend page lists its activities from their sheets, the multiple experience one
+        // The weekend page lists its activities from their sheets, the multiple experience one
         // opens with its factor; the festival page shows the festivals on by the server's calendar;
         // the experience of the days away is taken once a day, twice over only with a card.
         [Fact]
@@ -135,7 +135,7 @@ namespace Client.Tests
             Assert.Contains(W + "jieri/rl1/rt0  label  中秋期间完成活动可获得月饼", fest);
         }
 
-        // A5: the award window opens on the login day rewards, which are taken; the compensation
+        // The award window opens on the login day rewards, which are taken; the compensation
         // page lists the server's compensation, which is taken (its tab's count goes down); the
         // grow-up reward of level 10 gives golden bags, told by the award tips, one of which the
         // bag's tooltip opens for its loot (the free opening then used, a paid one refused without
@@ -186,7 +186,7 @@ namespace Client.Tests
             Assert.Contains(Power + "lv2/rl2/rt0  label  次数已用完", s[8]);
         }
 
-        // A5: the mystery shop lays a shelf of goods from the server, each sold once: one short of
+        // The mystery shop lays a shelf of goods from the server, each sold once: one short of
         // bound yuanbao refused, then bought with them, one short of its money refused; a new shelf
         // is paid in yuanbao (refused without them), and the day's buys run out at the shop's limit
         // until the next day.
@@ -219,7 +219,7 @@ namespace Client.Tests
             Assert.Contains("label  铜钱不足", Harness.Window(s[7], "PBB_BulletinBoard"));
         }
 
-        // A5: the weekend's gamble activity leads to the gamble dungeon's notice, whose entry the
+        // The weekend's gamble activity leads to the gamble dungeon's notice, whose entry the
         // server refuses below the dungeon's level; the gamble draws for bound yuanbao, each giving
         // the next loot, which the spoils window lists, until the yuanbao run short; the price chosen
         // in friend points instead holds alone and is refused for too few of them.
@@ -248,7 +248,7 @@ namespace Client.Tests
             Assert.Contains("label  友情点不足", Harness.Window(s[4], "PBB_BulletinBoard"));
         }
 
-        // A4, A5: a new group's activity tab lists the group's activities from the server; the group
+        // A new group's activity tab lists the group's activities from the server; the group
         // war's details lead to its window, which takes the bids of the bidding window: one beyond
         // the group's capital (500 donated) is refused, one within it is taken from the capital.
         [Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Client.Tests
 {
-    /// <summary>W4: the character's attributes (PEQ_Equip), elements (PEm_Element), the battle score prompt, another's attributes (PEO_EquipOthers).</summary>
+    /// <summary>The character's attributes (PEQ_Equip), elements (PEm_Element), the battle score prompt, another's attributes (PEO_EquipOthers).</summary>
     public class AttributeTests
     {
         const string W = "PEQ_Equip/Anchor/Window/";

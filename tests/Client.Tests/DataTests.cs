@@ -16,7 +16,7 @@ using GS = GameServer;
 namespace Client.Tests
 {
     /// <summary>
-    /// The data part, in-process through the real readers: the shipped sheets, strings and phrases
+    /// The data, in-process through the real readers: the shipped sheets, strings and phrases
     /// load and are found by the ids that the code, the data and the server stand-in use.
     /// </summary>
     public class DataTests
@@ -48,7 +48,7 @@ namespace Client.Tests
             Singleton<PhraseManager>.GetInstance().OnLearnPhrase(ref msg);
         }
 
-        // D0: every indexed sheet builds under its id, every sheet that a row names is indexed, every
+        // Every indexed sheet builds under its id, every sheet that a row names is indexed, every
         // skill level of brick2phrase is a phrase of that skill and level, each role's skills on the
         // server have their rows, a phrase book sent as the server sends it shows real names, and
         // every key that the code names is there.

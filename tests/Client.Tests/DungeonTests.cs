@@ -30,7 +30,7 @@ namespace Client.Tests
 
         static readonly string[] Enter = { "click " + P + "lv4/b2", "wait 1" };
 
-        // G1: the chapter's dungeons are listed with their levels; entering one above the
+        // The chapter's dungeons are listed with their levels; entering one above the
         // character's level is refused by the server (等级不足, no energy taken). The seek tab's
         // team dungeon: a time bought for unbound yuanbao (次数 0/1 to 0/2), joined (the server
         // makes it wait: the button cancels), teammates called on the world channel,
@@ -90,7 +90,7 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[11], "POp_Option"));
         }
 
-        // G3: the world boss window lists the world boss activity of the server's activities once,
+        // The world boss window lists the world boss activity of the server's activities once,
         // with its level and the times joined today; its details' join below that level is refused
         // by the client with the level it asks.
         [Fact]
@@ -110,7 +110,7 @@ namespace Client.Tests
 
         const string T = "PAT_Activity/Anchor/Window/jingcai/tiaozhan/";
 
-        // G1 trial: the special activities' 试炼之塔 opens the activities at the trial, the 精彩 tab's
+        // Trial: the special activities' 试炼之塔 opens the activities at the trial, the 精彩 tab's
         // 4item (RresPanel): its times (0/1) and its board, the user first at floor 0. Joined, the
         // window closes and the character enters the run of its floor, whose monster the skill bar
         // kills. The 精彩 tab opened again shows its pages: the world boss (1item), the field area's
@@ -147,7 +147,7 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[6], "PAT_Activity"));
         }
 
-        // G1 rules: without the energy that the dungeon costs the client asks to get energy and
+        // Rules: without the energy that the dungeon costs the client asks to get energy and
         // enters nothing; at half of a run's time the dungeon's messages tell the time left, and a
         // run whose time is out fails without being left.
         [Fact]

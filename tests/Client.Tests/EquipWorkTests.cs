@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Client.Tests
 {
-    /// <summary>The items part's equipment work (I3) and gems (I4), through the Player against the server stand-in.</summary>
+    /// <summary>The equipment work and gems, through the Player against the server stand-in.</summary>
     public class EquipWorkTests
     {
         const string Pick = "PSI_Sell/Anchor/Window/lv1/sv/ExUIGrid/ExUIDragPanelContents/list/";
@@ -23,7 +23,7 @@ namespace Client.Tests
             Assert.Contains(unchanged, screen);
         }
 
-        // I3 strengthen: the worn sword's tooltip (PEQ_Equip's weapon slot) opens PEP_EquipPolish by its
+        // Strengthen: the worn sword's tooltip (PEQ_Equip's weapon slot) opens PEP_EquipPolish by its
         // 打造 at the first tab, PES_EquipStrengthen, with the sword chosen: its soul balls and the first
         // one's costs (10 lingqi, 100 money). Strengthening it fills it (+5%) and offers the second at 200
         // money; with the 50 money left that one is refused for the money and nothing changes.
@@ -46,7 +46,7 @@ namespace Client.Tests
             Assert.DoesNotContain(W + "sv/ExUIGrid/it0/3  button  12%", s[2]);
         }
 
-        // I4 inlay and remove (PGe_GemSelf, its inlay tab's GemInlayPanel): the weapon's first socket
+        // Inlay and remove (PGe_GemSelf, its inlay tab's GemInlayPanel): the weapon's first socket
         // refuses a life gem (not a weapon's type) and takes an attack gem, whose property shows and whose
         // 20 to both ends of the attack raise the battle score by 40, and which the window's gem totals
         // (lv1/shuxing) count; the socket's tooltip removes it again, back into the bag, and the score and
@@ -73,7 +73,7 @@ namespace Client.Tests
             Assert.Contains("PEQ_Equip/Anchor/Window/lv1/pack/$l1  label  4/90", s[3]);
         }
 
-        // I4 compose and transform (the gem window's tabs GemComposePanel and GemTransformPanel), the window
+        // Compose and transform (the gem window's tabs GemComposePanel and GemTransformPanel), the window
         // opened by the bag gem's tooltip (合成): the window's own compose area (lv1) picks the 1级攻击宝石 and
         // shows its cost; 13 1级攻击宝石 of the three needed are chosen, also for lv1; composing pays 1000
         // money and 10 lingqi, takes three and gives a 2级攻击宝石; lv1/b1 composes one more, lv1/b2 all that the seven left make (two); the one left is too
@@ -111,7 +111,7 @@ namespace Client.Tests
             Assert.DoesNotContain("荣誉", Harness.Window(s[4], "PEQ_Equip"));
         }
 
-        // I3 compose: PEP_EquipPolish's compose tab (PEC_EquipCompose) shows what the chosen design makes,
+        // Compose: PEP_EquipPolish's compose tab (PEC_EquipCompose) shows what the chosen design makes,
         // its material (5 of 5 玄铁) and cost (500); with 400 money making it is refused and nothing
         // changes; with 200 more it is made: the design and material go, the sword comes into the bag.
         // Its lv2/b_equipguide opens the equipment guide with the WuSheng's weapon.
@@ -138,7 +138,7 @@ namespace Client.Tests
             Assert.DoesNotContain("青锋剑图谱", bag);
         }
 
-        // I3 baptize: PEP_EquipPolish's tab t_xilian opens PEB_EquipBaptize; the worn sword shows what a
+        // Baptize: PEP_EquipPolish's tab t_xilian opens PEB_EquipBaptize; the worn sword shows what a
         // roll costs (20 lingqi, 300 money) and no properties yet. A roll (affirmed) gives the two
         // properties of the server's baptize as the ones rolled; replacing puts them in place of the
         // sword's own (its score their sum); with the 100 money left the next roll is refused and nothing
@@ -168,7 +168,7 @@ namespace Client.Tests
             Assert.DoesNotContain("shuxing/l21", s[3]);
         }
 
-        // I3 single baptize: after a baptize put two properties on the sword, PEP_EquipPolish's tab
+        // Single baptize: after a baptize put two properties on the sword, PEP_EquipPolish's tab
         // t_duanzao opens PSB_SingleBaptize with the sword and the bag's lock stone (锁灵石); a roll with
         // it takes the stone and rolls the properties that a green equipment locks (both) anew, which
         // replacing puts in place; without a stone the next roll is refused.
@@ -196,7 +196,7 @@ namespace Client.Tests
             Assert.DoesNotContain("shuxing/l21", s[3]);
         }
 
-        // I3 appraisal: PEP_EquipPolish's tab t_jianding opens PEA_EquipAppraisal; the unappraised sword
+        // Appraisal: PEP_EquipPolish's tab t_jianding opens PEA_EquipAppraisal; the unappraised sword
         // shows what an appraisal costs (10 lingqi, 200 money) and no static property. Appraising rolls
         // its attack within the sheet's maxima (from 10 of 20 up to 30), which jd/b_best shows
         // (PTo_Tooltips); replacing puts it in place, its score the attack's minimum; with the 100 money
@@ -228,7 +228,7 @@ namespace Client.Tests
             Assert.DoesNotContain("shuxing/l21", s[3]);
         }
 
-        // I3 inherit: the worn sword strengthened once (+1, 5%), PEP_EquipPolish's tab t_jicheng opens
+        // Inherit: the worn sword strengthened once (+1, 5%), PEP_EquipPolish's tab t_jicheng opens
         // PEI_EquipInherit; the old one chosen among the strengthened, the new one among the others of its
         // type (the second sword), the price is LegacyCostSheet's sword, green and level-1 factors
         // (10 x 2 x 2 = 40). With the 30 money left the inherit is refused and nothing changes; with 10
@@ -255,7 +255,7 @@ namespace Client.Tests
             Assert.DoesNotContain("equip1/rl5", s[2]);
         }
 
-        // I3 split: PEQ_Equip's b_fenjie opens PEP_EquipPolish at its tab t_lianhua, PES_EquipSplit; a WuSheng's
+        // Split: PEQ_Equip's b_fenjie opens PEP_EquipPolish at its tab t_lianhua, PES_EquipSplit; a WuSheng's
         // b_zhiye puts in the bag's WuLing weapon, b_lan its blue sword, b_lv its green sword, whose sheet's
         // price (100) and lingqi (20) show beside the three. The blue one asks to be affirmed; with 50 money
         // the split is refused and they stay; with 60 more the three are broken up and leave the bag.
@@ -279,7 +279,7 @@ namespace Client.Tests
             Assert.DoesNotMatch(@"list_quest/it\d+/l_name/rt0  label  (青锋剑|降魔杵|荣誉之剑)", Harness.Window(s[3], "PEQ_Equip"));
         }
 
-        // I3 item compose: using the bag's medicine design (sorted after the herbs; its tooltip's 使用) opens PIC_ItemCompose with
+        // Item compose: using the bag's medicine design (sorted after the herbs; its tooltip's 使用) opens PIC_ItemCompose with
         // the design's name, what it makes (回春丹), its material (2 of 2 灵草) and cost (50). With 40 money it is refused and
         // nothing changes; with 10 more the design and herbs go and a 回春丹 comes into the bag.
         [Fact]
@@ -303,7 +303,7 @@ namespace Client.Tests
             Assert.DoesNotContain("回春丹方", s[2]);
         }
 
-        // I4 another's gems: a WuSheng inlays an attack gem in its weapon's first socket; another user
+        // Another's gems: a WuSheng inlays an attack gem in its weapon's first socket; another user
         // finds it by id in the friend window, looks at it from the player menu (PEO_EquipOthers) and
         // opens its gems (b_gem, PGe_GemOthers2): the weapon's first socket holds the gem, whose
         // property shows.

@@ -24,7 +24,7 @@ namespace Client.Tests
             return EnterWorld(account, name).SelectMany(c => c.EndsWith("choose/b2") ? new[] { c, "click " + L + "b2" } : new[] { c }).ToArray();
         }
 
-        // C2: 乙 finds 甲 by id and applies; 甲 logs in again, approves, sees 乙 in the list, gives 乙 energy, is refused
+        // 乙 finds 甲 by id and applies; 甲 logs in again, approves, sees 乙 in the list, gives 乙 energy, is refused
         // a chat line to 乙 (offline), then removes 乙; 乙 stays on the recent chats' tab, whose row's menu blacklists 乙
         // (after the confirm window), and the blacklist's tab shows 乙.
         [Fact]
@@ -64,7 +64,7 @@ namespace Client.Tests
             Assert.Contains(F + "backlist/sv1/ExUIGrid/it0(Clone)/l1/rt0  label  好友乙 (ID:2)", Harness.Window(s[5], "PFR_Frinends"));
         }
 
-        // C2 energy: 乙 (id 2) applies to 甲 (id 1), both playing; 甲 approves and gives 乙 energy; 乙's
+        // Energy: 乙 (id 2) applies to 甲 (id 1), both playing; 甲 approves and gives 乙 energy; 乙's
         // row of 甲 offers to take it, takes it, and 乙's energy window counts one taken of five a day;
         // 甲's counts one given of five (the VIP limit table's GiveEnergyValue).
         [Fact]
@@ -89,7 +89,7 @@ namespace Client.Tests
             Assert.Contains("rl2/rt0  label  0/5", Harness.Window(s[3], "PPL_PowerList"));
         }
 
-        // C6: 甲 (account 1) makes its invite code on the friend window's invite tab, sees it with its
+        // 甲 (account 1) makes its invite code on the friend window's invite tab, sees it with its
         // expiry and shares it: the share SDK stand-in logs the title and text of the platform config,
         // with the code and the download link; 甲's own code is refused to 甲; the Facebook tab's login,
         // invite, post and like each call the Android plug-in (logged by its stand-in). 乙,
@@ -124,7 +124,7 @@ namespace Client.Tests
             Assert.Contains("已领取过邀请礼包", Harness.Window(s[2], "PBB_BulletinBoard"));
         }
 
-        // C2 flowers: 乙 (id 2) applies to 甲, who approves; 甲, with three flowers (GM item), opens the
+        // Flowers: 乙 (id 2) applies to 甲, who approves; 甲, with three flowers (GM item), opens the
         // flowers window: its online friend 乙 is listed; the flower slot offers the bag's flowers,
         // two are counted, 乙 is picked and they are given. 乙 is shown who gave how many. Then the flowers window's seek
         // tab finds 乙 by id and the last flower is given to the character found.

@@ -4,7 +4,7 @@ using static Client.Tests.LoginTests;
 
 namespace Client.Tests
 {
-    /// <summary>The group (C4) through the Player, another character playing beside against the same server.</summary>
+    /// <summary>The group through the Player, another character playing beside against the same server.</summary>
     public class GroupTests
     {
         const string C = "PCG_CreatGroup/Anchor/Window/";
@@ -17,7 +17,7 @@ namespace Client.Tests
                 new[] { "type " + C + "lv2/Input " + name, "click " + C + "lv1/b1", "wait 1", "screen", "click PAF_Affirm/Anchor/Window/b2", "wait 2" });
         }
 
-        // C4 boss: the group window's activity page lists the group boss (the sheet's group tab); its
+        // Boss: the group window's activity page lists the group boss (the sheet's group tab); its
         // details' join opens the boss window with the cost (settings) against the group's capital;
         // the leader's open is refused while the capital falls short; after a donation of 500 it
         // opens (the button turns to enter); entering counts the activity's time.
@@ -47,7 +47,7 @@ namespace Client.Tests
             Assert.Contains(A + "rl1/rt0  label  1/1", Harness.Window(s[7], "PGR_Group"));
         }
 
-        // C4: 甲 creates 青云门 for 10000 money; the group window opens on its information (甲 leads it,
+        // 甲 creates 青云门 for 10000 money; the group window opens on its information (甲 leads it,
         // one member of fifty); 甲 changes the notice, donates 500 money (the group's capital and 甲's
         // contribution show it), then the members tab lists 甲 as leader, online; a line on the chat
         // window's group channel comes back to the group, and the group chat window shows it; the

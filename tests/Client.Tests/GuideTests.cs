@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Client.Tests
 {
-    /// <summary>The items part's guides (I6): the equipment guide and the material guide, through the Player; and the story guides (G5) of the equipment work.</summary>
+    /// <summary>The guides: the equipment guide and the material guide, through the Player; and the story guides of the equipment work.</summary>
     public class GuideTests
     {
         // The equipment work's tabs, the help button of each one's window and the first line of the story guide that it shows.
@@ -17,10 +17,10 @@ namespace Client.Tests
             ("t_jicheng", "PEI_EquipInherit/Anchor/Window/sm/b_help", "先选一件强化过的装备，再选一件同类的装备。"),
         };
 
-        // I6: a WuSheng takes off his sword; the empty weapon slot of PEQ_Equip opens PEG_EquipGuide, whose
+        // A WuSheng takes off his sword; the empty weapon slot of PEQ_Equip opens PEG_EquipGuide, whose
         // first level lists the sword with its design and material and how many of them the bag holds (2 of
         // 5 玄铁); the material opens PMG_MaterialGuide2 with its tooltip and the dungeon it comes from.
-        // G5: each window of the equipment work (PEP_EquipPolish's tabs) has its help button, which shows
+        // Each window of the equipment work (PEP_EquipPolish's tabs) has its help button, which shows
         // its story guide (PSG_StoryGuide).
         [Fact]
         public void EmptySlotOpensTheEquipmentGuideAndItsMaterialGuide()
@@ -47,7 +47,7 @@ namespace Client.Tests
                 Assert.Contains("p0/rl1/rt0  label  " + Helps[i].Text, Harness.Window(s[2 + i], "PSG_StoryGuide"));
         }
 
-        // I6 suggestion: a blue 荣誉之剑 coming into the bag of a WuSheng who wears the green 青锋剑 is
+        // Suggestion: a blue 荣誉之剑 coming into the bag of a WuSheng who wears the green 青锋剑 is
         // suggested (PES_EquipSuggestion) with its own score (its sheet's attack 30-45); its b2 puts it
         // on, which ends the suggestion, and the green one goes into the bag, whose tooltip compares it
         // (对比) with the worn one.

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Client.Tests
 {
-    /// <summary>The items part: the bag and the equipment in PEQ_Equip (opened by `shwin` from chat).</summary>
+    /// <summary>The bag and the equipment in PEQ_Equip (opened by `shwin` from chat).</summary>
     public class ItemTests
     {
         const string W = "PEQ_Equip/Anchor/Window/";
@@ -18,13 +18,13 @@ namespace Client.Tests
                 new[] { "click PCh_Chat/Anchor/Window/b1" }, LoginTests.Chat("/sys shwin PEQ_Equip on"), commands)));
         }
 
-        // I1: a WuLing's bag sorts the items given by GM (an attack gem, 玄铁, 灵草, a 回春丹) by their
+        // A WuLing's bag sorts the items given by GM (an attack gem, 玄铁, 灵草, a 回春丹) by their
         // kind's weight after the starting medicine; its tooltip offers use and sell, and use takes one
         // and heals 200 of the 500 hit points left; the equipment tab leaves it out, the gem tab shows
         // the gem alone. PSI_Sell (the bag's sell button) lists what can be sold (no 灵草): the two
         // ticked stacks and the white 玄铁 that b1 ticks are sold at their sheet's price (4 + 1 at 10,
         // 1 at 5); then 灵草's tooltip offers sell and show, no use, and its sale is refused (its sheet
-        // is not Saleable): it stays. I6: the empty weapon slot opens the guide with the WuLing's weapon.
+        // is not Saleable): it stays. The empty weapon slot opens the guide with the WuLing's weapon.
         [Fact]
         public void BagItemIsUsedSortedAndSold()
         {
@@ -56,7 +56,7 @@ namespace Client.Tests
             Assert.Contains(Bag + "it1/l_name/rt0  label  灵草", s[6]);
         }
 
-        // I2: a WuSheng's starting sword is worn in the weapon slot, and what is worn goes into the
+        // A WuSheng's starting sword is worn in the weapon slot, and what is worn goes into the
         // attributes: the sword (its sheet's attack 20-30) raises 物理攻击 from 48-72 to 68-102 and the
         // battle score by 50. Its tooltip's take-off puts it in the bag and both fall back; the bag
         // tooltip's equip wears it again, and they rise, which is prompted.

@@ -67,7 +67,7 @@ namespace Client.Tests
             return new[] { "type PC2_Chat/Anchor/Window/Input/ss1 " + line, "click PC2_Chat/Anchor/Window/lv0/b_send", "wait 1" };
         }
 
-        // L1: registering fills the login form with the new account and its password.
+        // Registering fills the login form with the new account and its password.
         [Fact]
         public void RegisterFillsTheLoginForm()
         {
@@ -77,7 +77,7 @@ namespace Client.Tests
             Assert.Contains("denglu/PasswdInput/ss2  input  \"abc123\"", login);
         }
 
-        // L1, L2 refused: two passwords that differ are not registered; a wrong password does not log in.
+        // Refused: two passwords that differ are not registered; a wrong password does not log in.
         [Fact]
         public void DifferentPasswordsAndAWrongPasswordAreRefused()
         {
@@ -92,7 +92,7 @@ namespace Client.Tests
             Assert.Null(Harness.Window(screens[1], "PCP_CharCreate"));
         }
 
-        // L1, L2 with the operator's switches on: a new account is asked for its identity
+        // With the operator's switches on: a new account is asked for its identity
         // (PIC_IDCard), and the real name and id card go with the register; a login during
         // maintenance shows the service bulletin (PSB_ServiceBulletins) with the login tips page's
         // text and goes no further.
@@ -115,7 +115,7 @@ namespace Client.Tests
             Assert.NotNull(Harness.Window(screens[3], "PLo_Login"));
         }
 
-        // L2: a login reaches the game server; the password is kept DES-encoded and fills the form
+        // A login reaches the game server; the password is kept DES-encoded and fills the form
         // of quick login after a restart.
         [Fact]
         public void LoginRemembersTheEncodedPassword()
@@ -131,7 +131,7 @@ namespace Client.Tests
             Assert.Contains("denglu/PasswdInput/ss2  input  \"abc123\"", login);
         }
 
-        // L3: the characters are those of the server chosen in the list.
+        // The characters are those of the server chosen in the list.
         [Fact]
         public void TheChosenServerHasItsOwnCharacters()
         {
@@ -143,7 +143,7 @@ namespace Client.Tests
             Assert.Null(Harness.Window(screens[0], "PCP_CharSelect"));
         }
 
-        // L4: role, sex and the server's random name make a character, which the list shows.
+        // Role, sex and the server's random name make a character, which the list shows.
         [Fact]
         public void CreatedCharacterAppearsInTheList()
         {
@@ -158,7 +158,7 @@ namespace Client.Tests
             Assert.Contains("it1/nomal/$rclevel/rt0  label  等级: 1", list);
         }
 
-        // L4 refused: an empty name is not sent; a name that another character has is refused by
+        // Refused: an empty name is not sent; a name that another character has is refused by
         // the server.
         [Fact]
         public void EmptyAndTakenNamesAreRefused()
@@ -174,7 +174,7 @@ namespace Client.Tests
             Assert.NotNull(Harness.Window(screens[1], "PCP_CharCreate"));
         }
 
-        // L5: the selected character enters the world (the scene loads, the main game state starts);
+        // The selected character enters the world (the scene loads, the main game state starts);
         // after a restart the remembered account logs in and finds it in the list.
         [Fact]
         public void SelectedCharacterEntersTheWorldAndIsThereAfterARestart()
@@ -195,7 +195,7 @@ namespace Client.Tests
         static readonly string[] ChangeJob = { "click PCJ_ChangeJob/Anchor/Window/lv4/b2", "click PCJ_ChangeJob/Anchor/Window/lv0/b1", "wait 0.5",
             "click PCM_ChangeJobMessage/Anchor/Window/b1", "wait 0.5" };
 
-        // L6: the server's announcements scroll by in PGI_GMInformation when the character enters;
+        // The server's announcements scroll by in PGI_GMInformation when the character enters;
         // from the HUD's chat, the server's GM command "line" opens the line window on the lines it
         // has, and the line chosen there is the ticked one when `shwin` opens it again; an
         // activation code is taken once; a change of job is refused without its card, and with the card

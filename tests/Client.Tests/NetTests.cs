@@ -23,7 +23,7 @@ namespace Client.Tests
     {
         const string Choose = "PLo_Login/Anchor_Login/Window/choose/b1";
 
-        // N1: the login window shows the recommended server; its list shows every shard that the
+        // The login window shows the recommended server; its list shows every shard that the
         // login service sent (the server's settings), and the one clicked becomes the login's server.
         [Fact]
         public void TheServerListShowsTheShardsOfTheServiceForChoosing()
@@ -64,7 +64,7 @@ namespace Client.Tests
             return text.ToString();
         }
 
-        // N2: the server drops the connection (it stops) while the user is at the character
+        // The server drops the connection (it stops) while the user is at the character
         // windows: the user is told, and the message's button takes the user back to login.
         [Fact]
         public void ADroppedConnectionTellsTheUserAndGoesBackToLogin()

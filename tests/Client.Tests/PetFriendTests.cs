@@ -4,7 +4,7 @@ using static Client.Tests.LoginTests;
 
 namespace Client.Tests
 {
-    /// <summary>The pets part's rest: feeding the pet out from the bag, playing with a friend's pet, borrowing one for an elite dungeon.</summary>
+    /// <summary>The pets with a friend: feeding the pet out from the bag, playing with a friend's pet, borrowing one for an elite dungeon.</summary>
     public class PetFriendTests
     {
         const string P = "PPe_Pet/Anchor/Window/";
@@ -30,7 +30,7 @@ namespace Client.Tests
                 new[] { "click PIN_InputNum/Anchor/Window/lv1/b1", "wait 1" });
         }
 
-        // P2 feeding: the pet food's tooltip (灵兽经验丹, a PetItem) offers 吞噬, whose count window
+        // Feeding: the pet food's tooltip (灵兽经验丹, a PetItem) offers 吞噬, whose count window
         // sends ITEM:SWALLOW. With no pet out the server refuses and the bag keeps its three; with
         // the pet out, two (1000 exp each) raise it from level 1 to 6 (100, 200... to the next
         // level) with 500 of 600 left over, and one stays in the bag.
@@ -50,7 +50,7 @@ namespace Client.Tests
             Assert.DoesNotContain(Bag + "l_num", s[3]);
         }
 
-        // P2 play and P3 borrow with a friend: 借宠乙 calls its pet out and applies to 借宠甲 (id 1),
+        // Play and borrow with a friend: 借宠乙 calls its pet out and applies to 借宠甲 (id 1),
         // who approves. 甲's play tab lists 乙 among its friends; 乙's house offers play with 乙's
         // pet, which gives 甲's pet out 50 exp and a wait of five minutes (no play offered then).
         // 甲 enters the elite dungeon 仙境试炼: friends are asked for their pets, the borrow window

@@ -26,8 +26,8 @@ namespace Client.Tests
                 new[] { "click " + P + "zhuchong/lv1/b1", "wait 1", "click " + S + "lv1/sv/ExUIGrid/ExUIDragPanelContents/list/it" + @out + "/fuxuankuang", "click " + S + "b1", "wait 1" });
         }
 
-        // P1: the new character's pet is listed in the picker; picked, its details show; called out,
-        // the window shows it and the picker no longer offers it. P2 show: the call tab's free call
+        // The new character's pet is listed in the picker; picked, its details show; called out,
+        // the window shows it and the picker no longer offers it. The pet show: the call tab's free call
         // shows the pet item called (PPS_PetShow) and waits for the next; another call would cost
         // the sheet's 50 bound yuanbao, which the user lacks: not offered; the ten-call, never free,
         // asks to confirm its price of 900. The pet bag lists the pet
@@ -75,7 +75,7 @@ namespace Client.Tests
         }
 
         // OK with no pet picked calls nothing out and keeps the picker open; its one page has no next.
-        // P2 play: the play tab shows the user's own pet house (its owner, its pets), with no play on
+        // Play: the play tab shows the user's own pet house (its owner, its pets), with no play on
         // its own pets.
         [Fact]
         public void OkWithNoPetPickedCallsNothingOut()
@@ -97,7 +97,7 @@ namespace Client.Tests
         }
     
 
-        // P2 upgrade: the first pet (out) eats the GM pet picked in a food slot; the server's preview
+        // Upgrade: the first pet (out) eats the GM pet picked in a food slot; the server's preview
         // shows the level, experience, properties and cost after, and eating them makes it so: the
         // food leaves the pet list and the cost leaves the money.
         [Fact]
@@ -125,7 +125,7 @@ namespace Client.Tests
             Assert.Contains("lv1/l3  label  2/30", Harness.Window(s[2], "PPe_Pet"));
         }
 
-        // P2 advance and resolve, the top level and too few materials: the pet at its top level (30)
+        // Advance and resolve, the top level and too few materials: the pet at its top level (30)
         // cannot eat (the server refuses, it needs an advance) nor advance without two essences (the
         // server refuses, the pet stays 小狐); the first pet, still there (the picker's row keeps the
         // name it2 that the list gave it before), picked shows its resolve cost and resolved gives
@@ -171,7 +171,7 @@ namespace Client.Tests
         }
     
 
-        // P2 formation: the pet window's deputy tab shows 天地阵, the first formation, in use from the
+        // Formation: the pet window's deputy tab shows 天地阵, the first formation, in use from the
         // start; its change button opens the formations window, which raises it (its skill works
         // from level 2, for 1000 money and 50 zhenqi); at its top level a raise is refused; the level
         // reset window shows what comes back and resets it; 四象阵 chosen and used is the one in use,
@@ -233,7 +233,7 @@ namespace Client.Tests
             Assert.Contains("it1/p1/rl1/rt0  label  灵兽加成3.4，VIP加成0.0", Harness.Window(s[7], "PPA_PetAttribute"));
         }
 
-        // P2 skill learning and knowledge, a skill already known: the pet out learns the book's gift
+        // Skill learning and knowledge, a skill already known: the pet out learns the book's gift
         // (a candidate first, taken on the confirm window), then the same book is refused; its
         // knowledge draws two skills of the pool as candidates and takes them; a second knowledge
         // is refused, the money spent on the book and the first.
@@ -276,7 +276,7 @@ namespace Client.Tests
             Assert.Contains("铜钱不足", Harness.Window(s[7], "PBB_BulletinBoard"));
         }
 
-        // P4 fashion advance and transform, too few materials: two 青衫 with one 时尚符 of two are
+        // Fashion advance and transform, too few materials: two 青衫 with one 时尚符 of two are
         // refused (材料一不足); with the second, the advance (its costs shown, the money's with the
         // legacy cost after a change of money) makes the main 青衫·灵 and uses up the other, so the
         // bag's fashions are 青衫·灵 alone; then 青衫·灵 (series place 1) joins 紫霞衣's series for

@@ -10,7 +10,7 @@ namespace Client.Tests
         const string W = "PAl_Athletics/Anchor/Window/";
         const string Ask = "click " + W + "lv2/b_baoming";
 
-        // G2: the arena shows the user, its score, rank and times; asking for a match turns the
+        // The arena shows the user, its score, rank and times; asking for a match turns the
         // button to cancel (已开始匹配); a second character asking too is matched with the first, and
         // when the first cancels (已取消匹配), the second is told 对方拒绝进入 and stays asking (the
         // server puts it back in the queue) until it cancels itself; the rank button shows the PvP
@@ -44,7 +44,7 @@ namespace Client.Tests
             Assert.Contains("竞技二", charts);
         }
 
-        // G2 arena rank: with four characters made before it (two of a second account, then two of
+        // Arena rank: with four characters made before it (two of a second account, then two of
         // its own, all at score 0, the older first), the arena shows the user's rank (5) among its
         // rivals, the four above it, and its times of the day (0 of the VIP level's 10). Its reward is
         // the rank reward of its place (荣誉 300), taken once (the button goes); closed and reopened
@@ -93,7 +93,7 @@ namespace Client.Tests
             "click " + Details, "wait 1", "click PAF_Affirm/Anchor/Window/b2", "wait 1", "screen",
         });
 
-        // G2 sky fight: one who joins 苍穹乱斗 waits (报名成功, the button cancels); cancelled and
+        // Sky fight: one who joins 苍穹乱斗 waits (报名成功, the button cancels); cancelled and
         // confirmed, it waits no more (参加), and joins again until a second of the shard joins; both
         // are then in its field, each seeing the other as a player: the skill bar's blow (1000 at
         // level 120) kills the other, which counts in the kills in a row (PLZ_LuanWuZhan) and in the
@@ -137,7 +137,7 @@ namespace Client.Tests
         const string News = "PAs_NewServerActivity/Anchor/Window/";
         const string Rows = "/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/";
 
-        // G2 rank rewards: the new server's battle rank page shows the user's profession, battle
+        // Rank rewards: the new server's battle rank page shows the user's profession, battle
         // score and rank (its place, once its query has brought the rank list), and its rewards for
         // the first and the first ten places of the shard, both held by the lone character (the tab
         // counts them; taking one is the activities' new server test). The PvP rank page's reward of

@@ -14,7 +14,7 @@ namespace Client.Tests
             return new[] { "click " + W + "lv1/" + tab, "wait 1", "click " + row, "wait 1", "screen" };
         }
 
-        // G5: the tracker shows the main quest to accept (its name, and the way to its NPC, whose
+        // The tracker shows the main quest to accept (its name, and the way to its NPC, whose
         // place the server told on entering the scene); the quests window lists it with its goal
         // and reward; the daily quest (listed after the two daily tasks of the missions, first once
         // tracked) runs until its level is reached: its button then only tracks it and it stays; at
@@ -48,7 +48,7 @@ namespace Client.Tests
         static readonly string[] Talk = { "click PSB_SkillBar/Anchor/Window/city/it0/b1", "wait 1", "screen" };
         static readonly string[] Ok = { "click " + N + "qi/b_accept", "wait 1" };
 
-        // G5 main quests through the NPC window: 接引仙童 (a step right of the start) gives 初入仙界,
+        // Main quests through the NPC window: 接引仙童 (a step right of the start) gives 初入仙界,
         // whose goal is met at once; 土地公 (back left) takes it, its story told mid-screen
         // (PGM_GuideMessage), and gives 小试身手, which is not done below level 5: 土地公 then has
         // only his functions; at level 5 (where the new function tip of guideEx tells of the
@@ -88,7 +88,7 @@ namespace Client.Tests
         const string A = "PAw_Award/Anchor/Window/";
         const string Goals = A + "lv3/target/sv/ExUIGrid/ExUIDragPanelContents/mission/";
 
-        // G5 achievements: the awards window's achievement tab lists the server's achievements,
+        // Achievements: the awards window's achievement tab lists the server's achievements,
         // those not reached first by id; below its level an award is not taken (its button is
         // off); at level 5 the tab counts one award, which comes first and is taken: its button
         // gives way and it goes after the one still to reach.

@@ -14,7 +14,7 @@ namespace Client.Tests
             return Join(EnterWorld(account, name), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" }, Chat(line));
         }
 
-        // G4: the level rank list is made of the shard's characters, highest level first; the
+        // The level rank list is made of the shard's characters, highest level first; the
         // window marks the user's own rank.
         [Fact]
         public void LevelRankListsTheCharactersByLevel()
@@ -30,7 +30,7 @@ namespace Client.Tests
             Assert.Contains("PCh_charts/l1  label  当前排名：2", charts);
         }
 
-        // A1: the team activity from the server's Activity rows is listed with its times and shown
+        // The team activity from the server's Activity rows is listed with its times and shown
         // in detail; joining below its open level is refused by the client, a join counts a time
         // on the server (the list shows 1/1), and one more is refused by the server.
         [Fact]

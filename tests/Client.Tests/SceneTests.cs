@@ -23,7 +23,7 @@ namespace Client.Tests
             return keys;
         }
 
-        // W6 teleport: the portal a step ahead of the start takes the character to the wild
+        // Teleport: the portal a step ahead of the start takes the character to the wild
         // (map 2), whose scene is loaded: 土地公 of the city is not there to talk to. The portal of
         // the wild a step behind brings it back, and 土地公 answers again.
         [Fact]
@@ -37,7 +37,7 @@ namespace Client.Tests
             Assert.Contains("r_name/rt0  label  土地公", Harness.Window(s[1], "PNP_NPC"));
         }
 
-        // G1 joined to the world: entering 初入仙境 moves the character to its map (no 土地公
+        // Joined to the world: entering 初入仙境 moves the character to its map (no 土地公
         // there); its time out fails the run (the fail window in place of the HUD), and leaving
         // from the fail window brings it back to the city with its HUD, where 土地公 answers.
         [Fact]
@@ -85,7 +85,7 @@ namespace Client.Tests
             Assert.Contains("体力不足，是否补充体力？", Harness.Window(s[5], "PAF_Affirm"));
         }
 
-        // G3 joined to the fights: the world boss, offered as a team activity, is joined from its
+        // Joined to the fights: the world boss, offered as a team activity, is joined from its
         // details: the character goes to the boss's map, and the skill bar's blows (280 at level
         // 30) fell its 300 hit points: the result shows the user's 300 damage with the money
         // (damage / 10) and zhenqi (damage / 20) won, the user first of the top five and the lucky

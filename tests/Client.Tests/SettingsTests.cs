@@ -18,7 +18,7 @@ namespace Client.Tests
             return LoginTests.Join(new[] { "click PCh_Chat/Anchor/Window/b1" }, LoginTests.Chat("/sys shwin " + window + " on"));
         }
 
-        // S3: in the settings that `shwin` opens, a lower quality is told in the bulletin board, and
+        // In the settings that `shwin` opens, a lower quality is told in the bulletin board, and
         // so are + at the highest and - at the lowest; the options, the players seen and moving by
         // touch are kept in PlayerPrefs and shown again after a restart, where moving by touch is in
         // effect from the start: the joystick's arrow key moves no one before the settings are opened
@@ -70,7 +70,7 @@ namespace Client.Tests
             Assert.Equal(5, again.Length);
         }
 
-        // S5: from the settings' GM button, a question of the bug type goes to the GM service; the
+        // From the settings' GM button, a question of the bug type goes to the GM service; the
         // list page shows it, and a click on it shows its title and text.
         [Fact]
         public void AQuestionAskedIsInTheList()
@@ -94,7 +94,7 @@ namespace Client.Tests
             Assert.Contains("inquries/rl2/rt0  label  昨天起进不去", list);
         }
 
-        // S6: the Player runs in this process, so that the scene music's source can be read: the
+        // The Player runs in this process, so that the scene music's source can be read: the
         // login scene (map 0) plays its music, the world's map its own, faded in to the music volume.
         [Fact]
         public void EachScenePlaysItsMusic()
@@ -126,7 +126,7 @@ namespace Client.Tests
             Assert.Equal(new[] { "m_denglu 0.70", "m_xianjie 0.70" }, heard);
         }
 
-        // S3's sliders (a drag, which the Player has not): volumes are clamped to 0..1 and kept; both
+        // The settings' sliders (a drag, which the Player has not): volumes are clamped to 0..1 and kept; both
         // at 0 pause the listener; after a restart the kept volumes are the ones in effect.
         [Fact]
         public void VolumesAreClampedKeptAndReadAgain()

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Client.Tests
 {
-    /// <summary>The shops (I5): the NPC shop's buy box and the mall, through the Player against the server stand-in.</summary>
+    /// <summary>The shops: the NPC shop's buy box and the mall, through the Player against the server stand-in.</summary>
     public class ShopTests
     {
         const string Npc = "PNS_NPCShop/Anchor/Window/lv1/";
@@ -22,7 +22,7 @@ namespace Client.Tests
                 LoginTests.Join(gm.Select(LoginTests.Chat).ToArray()), then);
         }
 
-        // I5 NPC shop: with 100 money two 回春丹 at 20 are bought; they come into the bag, and the buy
+        // NPC shop: with 100 money two 回春丹 at 20 are bought; they come into the bag, and the buy
         // box then offers at most the 3 that the 60 left pay for.
         [Fact]
         public void NpcShopSellsForMoney()
@@ -40,7 +40,7 @@ namespace Client.Tests
             Assert.Contains(Bag + "it1/l_num  label  ×5\n  " + Bag + "it1/l_name/rt0  label  回春丹\n  " + Bag + "it2/b1  button  \n  " + Bag + "it2/l_num  label  ×2\n  " + Bag + "it2/l_name/rt0  label  回春丹", s[2]);
         }
 
-        // I5 mall: a 2级攻击宝石 at 30 yuanbao is bought with 100; the yuanbao shown go down to 70 and
+        // Mall: a 2级攻击宝石 at 30 yuanbao is bought with 100; the yuanbao shown go down to 70 and
         // the gem comes into the bag.
         [Fact]
         public void MallSellsForYuanbao()
@@ -56,7 +56,7 @@ namespace Client.Tests
             Assert.Contains(Bag + "it2/l_name/rt0  label  2级攻击宝石", s[2]);
         }
 
-        // I5 refused: without money the NPC buy box offers 0 and buying says 铜钱不足; in the mall, goods
+        // Refused: without money the NPC buy box offers 0 and buying says 铜钱不足; in the mall, goods
         // priced in bound yuanbao are refused with the charge question. Nothing comes into the bag.
         [Fact]
         public void PurchaseWithoutMoneyIsRefused()
@@ -74,7 +74,7 @@ namespace Client.Tests
             Assert.Contains("PEQ_Equip/Anchor/Window/lv1/pack/$l1  label  1/90", s[3]);
         }
 
-        // I5 honour shop: the mall's honour tab (its fifth shop) sells a 1级生命宝石 for 50 honour; with 80
+        // Honour shop: the mall's honour tab (its fifth shop) sells a 1级生命宝石 for 50 honour; with 80
         // the honour shown goes down to 30 and the gem comes into the bag; a second one is refused.
         [Fact]
         public void HonourShopSellsForHonour()
@@ -93,7 +93,7 @@ namespace Client.Tests
             Assert.Contains("PEQ_Equip/Anchor/Window/lv1/pack/$l1  label  2/90", s[3]);
         }
 
-        // I5 renew: the honour equipment choice (PES_EquipmentSelect) opens with no equipment to choose and closes; PER_EquipmentRenew's
+        // Renew: the honour equipment choice (PES_EquipmentSelect) opens with no equipment to choose and closes; PER_EquipmentRenew's
         // item button chooses the bag's time-limited 荣誉之剑, whose day of renewal costs 10 honour and 100
         // money (the basic config's price) and shows the day it then lasts to. Two days want 20 honour
         // of the 15 there and are refused (荣誉不足); one day is paid and the sword lasts a day longer.
@@ -120,7 +120,7 @@ namespace Client.Tests
             Assert.Equal(Lasts(s[1]).AddDays(1), Lasts(s[3]));
         }
 
-        // I5 consignment: 甲 offers two of its three attack gems (PIN_InputNum counts the stack) at 100
+        // Consignment: 甲 offers two of its three attack gems (PIN_InputNum counts the stack) at 100
         // yuanbao for the 3000 fee; 乙 finds them under the market's other goods, is refused with 60 yuanbao
         // and buys them with 50 more, and they come into its bag; 甲, back, sees them sold and collects
         // the 100 yuanbao.
@@ -155,7 +155,7 @@ namespace Client.Tests
             Assert.Contains(Mall + "lv1/rl1/rt0  label  100", collected[2]);
         }
 
-        // I5 exchange: the pet bag's exchange row (PPB_PetBag) gets the 小狐 item for its 30 fragments; with
+        // Exchange: the pet bag's exchange row (PPB_PetBag) gets the 小狐 item for its 30 fragments; with
         // 29 in the bag nothing happens; with one more they go and the item comes into the bag.
         [Fact]
         public void PetItemIsExchangedForItsFragments()
@@ -171,7 +171,7 @@ namespace Client.Tests
             Assert.DoesNotContain("小狐碎片", Harness.Window(s[2], "PEQ_Equip"));
         }
 
-        // I5 honour shop window: after the mall's honour tab was looked at, PHS_HorShop lists that shop's
+        // Honour shop window: after the mall's honour tab was looked at, PHS_HorShop lists that shop's
         // goods (the 1级生命宝石 at 50) with the user's honour; its buy (PMB_MallBuy) takes 50 of the 80.
         [Fact]
         public void HonourShopWindowListsAndSellsTheHonourGoods()

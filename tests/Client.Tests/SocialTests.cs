@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Client.Tests
 {
-    /// <summary>The social part: chat (C1) and mail (C5) through the Player against the server stand-in.</summary>
+    /// <summary>Chat and mail through the Player against the server stand-in.</summary>
     public class SocialTests
     {
         const string C = "PC2_Chat/Anchor/Window/";
@@ -17,7 +17,7 @@ namespace Client.Tests
             return LoginTests.Join(new[] { LoginTests.EnterWorld(account, "社交" + account.Substring(3)), new[] { "click PCh_Chat/Anchor/Window/b1", "wait 1" } }.Concat(then).ToArray());
         }
 
-        // C1: a world line with a face from the expression window goes to the server and comes back
+        // A world line with a face from the expression window goes to the server and comes back
         // as the user's own bubble, the face turned into an icon; the HUD strip shows it too. Voice is
         // refused on the world channel; the clear button takes the bubbles away.
         [Fact]
@@ -42,7 +42,7 @@ namespace Client.Tests
             Assert.DoesNotContain("ziji(Clone)", Harness.Window(s[2], "PC2_Chat"));
         }
 
-        // C5: the welcome mail of settings.json is listed and read; its attachment goes into the
+        // The welcome mail of settings.json is listed and read; its attachment goes into the
         // bag; the emptied mail is deleted after the confirm window.
         [Fact]
         public void WelcomeMailIsReadTakenAndDeleted()
@@ -65,7 +65,7 @@ namespace Client.Tests
             Assert.Contains("l_name/rt0  label  1级攻击宝石", Harness.Window(s[1], "PEQ_Equip"));
         }
 
-        // C1 horn: 社交04 gets two horns (GM item), opens a horn's tooltip from the bag, whose use
+        // Horn: 社交04 gets two horns (GM item), opens a horn's tooltip from the bag, whose use
         // button opens the horn window (the item-use config's event): an empty text is not sent (the
         // horns stay two); a text uses one horn and shows at the top as 社交04's line; 社交05, playing
         // beside, gets it in its chat window and HUD strip. Five faces put in the horn window and
@@ -98,7 +98,7 @@ namespace Client.Tests
             Assert.Contains(H + "Input/ss1  input  \"#01#\"", Harness.Window(s[2], "PHE_HornEnter"));
         }
 
-        // C1 item link: 社交07 shows a horn from its bag's tooltip (展示), which puts the horn's place in
+        // Item link: 社交07 shows a horn from its bag's tooltip (展示), which puts the horn's place in
         // the chat input; the line sent carries the horn as a link (event 42 with the owner and the
         // place); 社交06 clicks it in its chat window and sees the horn's tooltip, without buttons.
         [Fact]

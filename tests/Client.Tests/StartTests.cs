@@ -7,7 +7,7 @@ namespace Client.Tests
 {
     public class StartTests
     {
-        // S1: the data list check, config, language and sheet loads end in the login window with
+        // The data list check, config, language and sheet loads end in the login window with
         // the client and resource versions of the install's static config.
         [Fact]
         public void StartShowsTheLoginWindowWithTheVersions()
@@ -31,7 +31,7 @@ namespace Client.Tests
             Assert.Equal(version.ToString(), http.GetStringAsync(url).Result);
         }
 
-        // S1, the update: the service's data version has a newer string file. At the start the
+        // The update: the service's data version has a newer string file. At the start the
         // client fetches the data list, downloads that one file into local storage, reads it (the
         // refusal of two passwords shows its new text) and shows the new resource version; at the
         // next start the version is current and nothing is fetched. A later version that lists the
@@ -67,7 +67,7 @@ namespace Client.Tests
             Assert.Contains("Begin Download Diff Resouce,  count 0", h.Log);
         }
 
-        // S1, an update with nothing newer: the service's new data version lists only the files
+        // An update with nothing newer: the service's new data version lists only the files
         // that the package has; the client fetches the list, downloads nothing, keeps reading its
         // own data and takes the new version. (A service without a data list, as in the test
         // above this one, leaves the client on its local data and version.)
@@ -82,7 +82,7 @@ namespace Client.Tests
             Assert.Empty(Directory.GetFiles(Path.Combine(h.Persistent, "DataAndroid"), "*.ab"));
         }
 
-        // S2: a config file that does not parse shows the localised load error in the affirm window.
+        // A config file that does not parse shows the localised load error in the affirm window.
         [Fact]
         public void ABadConfigShowsTheLoadError()
         {
@@ -94,7 +94,7 @@ namespace Client.Tests
             Assert.Contains("加载失败：mask_config", affirm);
         }
 
-        // S4: in the world (the waiting window closed, the HUD shown), lines typed in the chat that
+        // In the world (the waiting window closed, the HUD shown), lines typed in the chat that
         // the HUD's chat strip opens are GM commands when they start with "/sys": shwin (local)
         // shows a window; level goes to the server, whose answer shows in the player head, or its
         // refusal in the bulletin board. A line without "/sys" runs nothing.

@@ -5,7 +5,7 @@ using static Client.Tests.LoginTests;
 
 namespace Client.Tests
 {
-    /// <summary>The team (C3) through the Player, other characters playing beside against the same server.</summary>
+    /// <summary>The team through the Player, other characters playing beside against the same server.</summary>
     public class TeamTests
     {
         const string F = "PFR_Frinends/Anchor/Window/";
@@ -34,7 +34,7 @@ namespace Client.Tests
 
         static readonly string[] Accept = { "click PAF_Affirm/Anchor/Window/b2", "wait 1" };
 
-        // C3 and its rules: 甲 (id 4) invites itself (refused), then 乙 and 丙, who accept the invitation;
+        // The team and its rules: 甲 (id 4) invites itself (refused), then 乙 and 丙, who accept the invitation;
         // the team window shows the three, a fourth invitation (丁) is refused as the team is full;
         // 乙 leaves: its window closes, 甲's shows 甲 and 丙.
         [Fact]
@@ -63,7 +63,7 @@ namespace Client.Tests
             c.Wait();
         }
 
-        // C3 apply and accept through a name link: 乙 (id 1) invites 甲, who declines, so 乙 leads a team
+        // Apply and accept through a name link: 乙 (id 1) invites 甲, who declines, so 乙 leads a team
         // of one; 乙's world line carries its team; 甲, then 丙, click 乙's name in the chat window, and
         // the player menu's team entry applies to that team. 乙's applicants tab lists both; accepting
         // with 甲 ticked and 丙 not puts 甲 alone in the team, 丙 stays an applicant. 甲, in it, applying

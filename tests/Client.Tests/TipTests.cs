@@ -6,7 +6,7 @@ namespace Client.Tests
     /// <summary>The HUD's notices: target complete, the state tips, the focus box, the gifts shown, the new guide.</summary>
     public class TipTests
     {
-        // U2 target complete: a level that reaches no quest's goal shows nothing; level 3 reaches
+        // Target complete: a level that reaches no quest's goal shows nothing; level 3 reaches
         // the daily quest's goal, and the server's QUESTMSG message shows PTC_TargetComplete, whose
         // tweens close it again.
         [Fact]
@@ -20,7 +20,7 @@ namespace Client.Tests
             Assert.Null(Harness.Window(s[2], "PTC_TargetComplete"));
         }
 
-        // U2 state tips with G3: on day 0 of the server's calendar the HUD's state tips
+        // State tips with the world boss: on day 0 of the server's calendar the HUD's state tips
         // (PHP_HudPromopt) show the festival, whose tip opens the festival window; joining the world
         // boss starts its fight, which the second tip shows when the tips are opened out; that tip
         // opens the boss's details. The boss felled, the fight is over and its tip is gone.
@@ -49,7 +49,7 @@ namespace Client.Tests
             Assert.NotNull(Harness.Window(s[4], "PAs_HolidayActivity"));
         }
 
-        // U2 box: the NPC window's quest (a character of level 10 or less) starts the guide
+        // Box: the NPC window's quest (a character of level 10 or less) starts the guide
         // "renwujieshou" of the guide config, whose step the focus window (PBo_Box) marks: the
         // accept button; accepting ends the guide. At 土地公 the hand-in starts it again, and the
         // focus window's skip ends it with the quest still offered.
@@ -72,7 +72,7 @@ namespace Client.Tests
             Assert.Contains(N + "qi/b_accept  button  完成任务", Harness.Window(s[3], "PNP_NPC"));
         }
 
-        // U2 gifts shown: in the mall's gift shelf the icon of 超值礼包 (a Gift) shows what the pack
+        // Gifts shown: in the mall's gift shelf the icon of 超值礼包 (a Gift) shows what the pack
         // holds (PGS_GiftsShow, from the gifts config); the icon of goods that are no gift shows
         // their tooltip instead.
         [Fact]
@@ -95,7 +95,7 @@ namespace Client.Tests
             Assert.Contains("it0/rl1/rt0  label  2级攻击宝石", Harness.Window(s[1], "PTi_Tips"));
         }
 
-        // G1 new guide: a level 1 character is on the guide's map only in 初入仙境 (map 101 of
+        // New guide: a level 1 character is on the guide's map only in 初入仙境 (map 101 of
         // DungeonGuideMapId): the world shows no guide, the dungeon's map does (PNG_NewGuide), and
         // its button closes it. Left and at level 2, the same dungeon shows none.
         [Fact]

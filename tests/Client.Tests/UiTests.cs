@@ -6,14 +6,14 @@ using Xunit;
 namespace Client.Tests
 {
     /// <summary>
-    /// The ui part: its widgets as real windows show them through the Player, and the widget rules
+    /// The client's own widgets as real windows show them through the Player, and the widget rules
     /// that the windows rest on, in-process on the engine stand-in.
     /// </summary>
     public class UiTests
     {
         const string W = "PLo_Login/Anchor_Login/Window/";
 
-        // U1 through the login path's windows: a list (the server list) whose entry's click chooses
+        // Through the login path's windows: a list (the server list) whose entry's click chooses
         // that server, a rich label (the bulletin), a checkbox that toggles and is read again after a
         // restart, tabs of which the clicked one is pressed and the others not.
         [Fact]
@@ -50,7 +50,7 @@ namespace Client.Tests
             }.Concat(commands).ToArray();
         }
 
-        // U2 through the bag and the skill window (opened by `shwin` from chat): the starting item
+        // Through the bag and the skill window (opened by `shwin` from chat): the starting item
         // that the server gives shows in the bag; a click on an empty cell opens no tooltip, a click
         // on the item opens PTi_Tips with the item's sheet and slot data; a skill of the phrase book
         // shows its name, level and what it does when chosen. Exp from the server fills the exp bar
@@ -104,7 +104,7 @@ namespace Client.Tests
             Assert.NotNull(Harness.Window(s[1], "PCP_CharCreate"));
         }
 
-        // U2, the HUD's other windows: an item that the server gives (bought in the NPC shop) shows
+        // The HUD's other windows: an item that the server gives (bought in the NPC shop) shows
         // in the drop info; the help buttons' question mark (opened by `shwin`) opens the system
         // settings; the help menu shows the versions, the server and the account's id, and its reset
         // position, confirmed, puts the character moved by the arrow key back at the start point; the

@@ -15,7 +15,7 @@ namespace Client.Tests
             return LoginTests.Screens(h.Play(LoginTests.Join(LoginTests.EnterWorld(name, name), LoginTests.Join(commands))));
         }
 
-        // A7: the offers of the charge config; buying one, the store answers unpaid, the user is
+        // The offers of the charge config; buying one, the store answers unpaid, the user is
         // told so, and the first top-up gifts are still offered; the charge window's b7 opens the awards.
         // The pay award window is made with no exception (its lists each have their row).
         [Fact]
@@ -37,7 +37,7 @@ namespace Client.Tests
             Assert.DoesNotContain("Exception", h.Log);
         }
 
-        // A6: the VIP page shows the character's VIP_EXP against the next level and each level's
+        // The VIP page shows the character's VIP_EXP against the next level and each level's
         // text (VipLimitTableSheet), page by page up to the last; at level 0 the title cannot be
         // hidden. With the mall's shops known, the favourable tab lists the time-limited shop with
         // its goods, whose button opens the mall there. The month card offers its daily reward.
@@ -67,7 +67,7 @@ namespace Client.Tests
             Assert.Contains("PVC_VipCard/lv0/r1/rt0  label  100", Harness.Window(s[4], "PVC_VipCard"));
         }
 
-        // A6, A7: joining the VIP-bonus activity is confirmed in the VIP window with the bonus now
+        // Joining the VIP-bonus activity is confirmed in the VIP window with the bonus now
         // and at the next VIP level; the VIP rewards list each level's chest from the server, not
         // reached and not taken at VIP 0; the first top-up page's button leads to the top-up, which
         // the store answers unpaid; the first top-up gifts' b1 opens the awards.

@@ -11,13 +11,13 @@ using GS = GameServer;
 
 namespace Client.Tests
 {
-    /// <summary>The world part's jobs through the Player: a new XianYi in the world, windows opened from chat.</summary>
+    /// <summary>The world through the Player: a new XianYi in the world, windows opened from chat.</summary>
     public class WorldTests
     {
         const string K = "PSi_Skill/Anchor/Window/";
         const string Sell = "PSI_Sell/Anchor/Window/lv1/sv/ExUIGrid/ExUIDragPanelContents/list/";
 
-        // W5: selling the medicines pays the 50 money, the starting zhenqi the 50 that 回春术's next
+        // Selling the medicines pays the 50 money, the starting zhenqi the 50 that 回春术's next
         // level asks, and the server raises it. The skill put on the bar goes to the server when the
         // window closes, and is on the bar when it opens again; the window opens again on 普通攻击,
         // highlighted, and a click on 回春术 chooses it.
@@ -43,7 +43,7 @@ namespace Client.Tests
             Assert.Contains("lv2/l1/rt0  label  【回春术】", Harness.Window(s[2], "PSi_Skill"));
         }
 
-        // W5 learning: a new character is taught 强身诀 (passive tab), whose sheet asks level 1;
+        // Learning: a new character is taught 强身诀 (passive tab), whose sheet asks level 1;
         // 绝技·破天 (the xp skill's tab) shows what it asks, level 10, until the character has it.
         [Fact]
         public void SkillsAreTaughtAtTheLevelTheyAsk()
@@ -65,7 +65,7 @@ namespace Client.Tests
             Assert.Contains("lv2/l2  label  已满级", taught);
         }
 
-        // W5 refused: with no money nothing can be raised (the tab counts none) and the raise button
+        // Refused: with no money nothing can be raised (the tab counts none) and the raise button
         // sends nothing: 回春术 stays at level 1.
         [Fact]
         public void NoMoneyRaisesNothing()
@@ -77,7 +77,7 @@ namespace Client.Tests
             Assert.DoesNotContain("lv1/t1/l1", skill);
         }
 
-        // W1: the joystick (its window PRo_Rocker shows in the scene; its arrow keys) runs the user
+        // The joystick (its window PRo_Rocker shows in the scene; its arrow keys) runs the user
         // right (+x) for a moment; the position goes to the server, whose character list has it at
         // the next login.
         [Fact]
@@ -90,7 +90,7 @@ namespace Client.Tests
             Assert.Equal(0, y);
         }
 
-        // W1 by touch: the camera looks at the user (at the origin) from behind and above. A touch on
+        // By touch: the camera looks at the user (at the origin) from behind and above. A touch on
         // the 山妖 (3 m to the right) selects it and the common attack hits it: its damage floats and
         // the hits in a row count it (screened within the 0.8 s the damage floats, late enough for a
         // slow server's answer). A touch on the ground 3 m nearer the camera walks the user
@@ -110,12 +110,12 @@ namespace Client.Tests
         const string Attack = "click PSB_SkillBar/Anchor/Window/dungeon/it0/b1";
         const string Medicine = "click PSB_SkillBar/Anchor_medicinal/Window/it7/b1";
 
-        // W2: the skill bar's common attack (its button opened by GM openfunc, as the new-function
+        // The skill bar's common attack (its button opened by GM openfunc, as the new-function
         // guide does) takes the 48 of a level 1 attack from the nearest 山妖 (100 hit points): the
         // damage floats over it, beside its 30 over the character, which the head's hit point bar
         // takes from its 1000 (生命), and the hits in a row count; the head shows the battle score of
         // the entry. At once again it is cooling down: refused. The third blow kills it; with no
-        // monster left in reach a cast is refused. The medicine slot (W6) uses one of the 5 回春丹 and
+        // monster left in reach a cast is refused. The medicine slot uses one of the 5 回春丹 and
         // heals. A buff put on the character shows by its head (its effect, +10%). At 0 hit points
         // the buff is gone and the respawn window offers the free respawn, which brings the character
         // back, whole. The 4 left sold, the slot at 0 buys one at the price it shows (10) and uses
@@ -163,7 +163,7 @@ namespace Client.Tests
 
         const string Pay = "click PRI_Resurrection/Window/lv1/respawn1/b_ok_1";
 
-        // W2 paid respawn: the respawn window offers it for the 5 回春丹 of a new bag (3 times). Paid
+        // Paid respawn: the respawn window offers it for the 5 回春丹 of a new bag (3 times). Paid
         // with them, the character stands up where it lay and is told so; the success window shows
         // by shwin and closes itself. Dead again without the pills nor the 10 yuanbao, it is refused;
         // with the yuanbao it is paid. Dead a third time, "become stronger" shows the advice for its
@@ -198,7 +198,7 @@ namespace Client.Tests
         const string Guaji = "PGS_GuajiSetting/Anchor/Window/lv1/";
         const string Setting = "PGJ_GuaJi/Anchor/Window/";
 
-        // W3: the auto battle switch shows on entering the map; its settings (targets in reach
+        // The auto battle switch shows on entering the map; its settings (targets in reach
         // instead of the whole map, medicine below 50%) are kept and shown again. Switched on, the
         // client's AI attacks the 山妖 by itself until it dies (three hits in a row); switched off,
         // the switch offers to start again.
@@ -224,7 +224,7 @@ namespace Client.Tests
         const string Talk = "click PSB_SkillBar/Anchor/Window/city/it0/b1";
         const string Funcs = "PNP_NPC/Anchor/Window/ql/sv/ExUIGrid/ExUIDragPanelContents/list_quest/";
 
-        // W6: entering the scene, 土地公 shouts (PNT_NpcTalk), and the shout goes after a while.
+        // Entering the scene, 土地公 shouts (PNT_NpcTalk), and the shout goes after a while.
         // Walked off (a touch on the ground behind), the skill bar's talk button walks back to the
         // nearest NPC of the scene and talks to it: 土地公, which has no quest for a new character
         // (the first main quest is 接引仙童's: QuestTests); its window welcomes at the first talk
