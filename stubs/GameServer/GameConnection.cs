@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): keeps the sessions; one connection's framing, login, pings and dispatch to the parts' handlers.
+// Stands in for the game's server (game server): keeps the sessions; one connection's framing, login, pings and dispatch to the handlers that the other server files register.
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stands in for the game's server (game server): the gem sockets of each character's equipment places (the places and the costs of the sheet gem.gem_rule, the gem types each place takes from settings gemSlotTypes): inlay, remove, open a socket, compose and transform gems; Of gives a character's sockets to other parts (another character's information).
+// Stands in for the game's server (game server): the gem sockets of each character's equipment places (the places and the costs of the sheet gem.gem_rule, the gem types each place takes from settings gemSlotTypes): inlay, remove, open a socket, compose and transform gems; Of gives a character's sockets to other server files (another character's information).
 using System;
 using System.Collections.Generic;
 using System.IO;
