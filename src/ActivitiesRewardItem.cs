@@ -35,7 +35,7 @@ public class ActivitiesRewardItem
     /// </summary>
     public void SetGameObjSheet(GameObject obj, ItemSheet sheet, bool flag, int index, int bit, GameObject getEffect = null)
     {
-        if (obj != (GameObject)null)
+        if (obj != null)
         {
             this.mObj = obj;
         }
@@ -47,7 +47,7 @@ public class ActivitiesRewardItem
         this.mGiftIndex = index;
         this.mBit = bit;
         UIEventListener ObtainButton = ObjectCommon.AddChildComponent<UIEventListener>(obj, "i_ic_b1");
-        if (ObtainButton != (UIEventListener)null)
+        if (ObtainButton != null)
         {
             ObtainButton.onClick = OnClick;
         }
@@ -57,30 +57,30 @@ public class ActivitiesRewardItem
 
         if(flag)
         {
-            if(mGetFlag != (UISlicedSprite)null)
+            if(mGetFlag != null)
             {
                 mGetFlag.gameObject.SetActive(true);
             }
-            if (mOpenIcon != (SimpleIcon)null)
+            if (mOpenIcon != null)
             {
                 mOpenIcon.gameObject.SetActive(true);
             }
-            if (mDefaultIcon != (SimpleIcon)null)
+            if (mDefaultIcon != null)
             {
                 mDefaultIcon.gameObject.SetActive(false);
             }
         }
         else
         {
-            if (mGetFlag != (UISlicedSprite)null)
+            if (mGetFlag != null)
             {
                 mGetFlag.gameObject.SetActive(false);
             }
-            if (mOpenIcon != (SimpleIcon)null)
+            if (mOpenIcon != null)
             {
                 mOpenIcon.gameObject.SetActive(false);
             }
-            if (mDefaultIcon != (SimpleIcon)null)
+            if (mDefaultIcon != null)
             {
                 mDefaultIcon.gameObject.SetActive(true);
             }
@@ -119,7 +119,7 @@ public class ActivitiesRewardItem
         {
             Singleton<DailyActivitiesManager>.GetInstance().GetRewardEx(mBit);
 
-            if(mGetEffect != (GameObject)null)
+            if(mGetEffect != null)
             {
                 mGetEffect.gameObject.SetActive(true);
             }

@@ -667,7 +667,7 @@ class ConsignMentPanel : GameUIPanelBase
             return;
         }
 
-        UInt64 removeId = (UInt64)0;
+        UInt64 removeId = 0;
         eve.GetParameterUInt64(ref removeId, 0);
         for (int i = 0; i < mSellsList.GetCount(); ++i )
         {
@@ -693,7 +693,7 @@ class ConsignMentPanel : GameUIPanelBase
             return;
         }
 
-        UInt64 removeId = (UInt64)0;
+        UInt64 removeId = 0;
         eve.GetParameterUInt64(ref removeId, 0);
         for (int i = 0; i < mBuysList.GetCount(); ++i)
         {

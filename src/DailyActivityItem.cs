@@ -22,7 +22,7 @@ class DailyActivityItem : EXUIListItemTest
     GameObject textMask = null;
     public override void Init(GameObject obj)
     {
-        if (obj == (GameObject)null)
+        if (obj == null)
         {
             return;
         }
@@ -36,7 +36,7 @@ class DailyActivityItem : EXUIListItemTest
         mLiveness = ObjectCommon.GetChildUILabel(mObj, "o_ic_1/l1");
 
         UIEventListener enType = ObjectCommon.GetChildComponent<UIEventListener>(mObj, "o_ic_1/i_ic_b1");
-        if(enType != (UIEventListener)null)
+        if(enType != null)
         {
             enType.onClick = OnClick;
         }
@@ -67,7 +67,7 @@ class DailyActivityItem : EXUIListItemTest
         }
         mDailyActivities = dailyActivities;
 
-        if (this.mObj != (GameObject)null)
+        if (this.mObj != null)
         {
             // Always true here since null returns earlier; the row stays visible whenever Fill
             // runs.
@@ -76,12 +76,12 @@ class DailyActivityItem : EXUIListItemTest
 
         if (dailyActivities != null)
         {
-            if (this.mIcon != (SimpleIcon)null)
+            if (this.mIcon != null)
             {
                 this.mIcon.SetIcon(dailyActivities.mAtlas, dailyActivities.mIcon);
             }
 
-            if (this.mActivitiesName != (ExUIRichLabel)null)
+            if (this.mActivitiesName != null)
             {
                 this.mActivitiesName.text = dailyActivities.mActivitiesName;
             }
@@ -89,7 +89,7 @@ class DailyActivityItem : EXUIListItemTest
 
             // The lock text and mask are only updated when both widgets exist and the user entity
             // is loaded.
-            if (this.mActivitiesOpenLevel != (ExUIRichLabel)null && textMask != null)
+            if (this.mActivitiesOpenLevel != null && textMask != null)
             {
                 UserEntity user = Singleton<EntityManager>.GetInstance().GetUserEntity();
                 if (user != null)
@@ -136,20 +136,20 @@ class DailyActivityItem : EXUIListItemTest
                 }
             }
 
-            if (this.mLiveness != (UILabel)null)
+            if (this.mLiveness != null)
             {
               
                 // 1 is GET_FLAG.
                 if (Singleton<DailyActivitiesManager>.GetInstance().GetActivitieStatus(dailyActivities.mId) == 1u)
                 {
-                    if (this.mCompleteFlag != (UISlicedSprite)null)
+                    if (this.mCompleteFlag != null)
                     {
                         this.mCompleteFlag.gameObject.SetActive(true);
                     }
                 }
                 else
                 {
-                    if (this.mCompleteFlag != (UISlicedSprite)null)
+                    if (this.mCompleteFlag != null)
                     {
                         this.mCompleteFlag.gameObject.SetActive(false);
                     }
@@ -163,7 +163,7 @@ class DailyActivityItem : EXUIListItemTest
 
     public override void Reset(GameObject parent)
     {
-        if (this.mIcon != (SimpleIcon)null)
+        if (this.mIcon != null)
         {
             this.mIcon.ClearIcon();
         }
@@ -172,7 +172,7 @@ class DailyActivityItem : EXUIListItemTest
 
     public override void Release()
     {
-        if (this.mIcon != (SimpleIcon)null)
+        if (this.mIcon != null)
         {
             this.mIcon.ClearIcon();
         }

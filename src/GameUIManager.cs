@@ -2342,7 +2342,7 @@ public class GameUIManager : MonoBehaviour
             args.Add(player_name);
             args.Add(vip_level);
 
-            ulong palyerID = (ulong)0;
+            ulong palyerID = 0;
             // The menu opens only for an ID that parses as a number and is not the local player.
             bool isid = ulong.TryParse(playerid, out palyerID);
             if (isid && !Singleton<FenteDex.FriendManager>.GetInstance().IsMySelf(palyerID))

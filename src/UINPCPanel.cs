@@ -525,7 +525,7 @@ class UINPCPanel : GameUIPanelBase
                     else
                     {
                         Close();
-                        T3MsgHandle.MsgBotChat.SendBotChatService((int)EBotChatServiceType.botsvcClickMenu, (byte)0);
+                        T3MsgHandle.MsgBotChat.SendBotChatService((int)EBotChatServiceType.botsvcClickMenu, 0);
                     }
                     break;
                 }

@@ -619,7 +619,7 @@ namespace FenteDex
                 }
 
                 mPlayerEntity.LoadAllAnim = true;
-                mPlayerEntity.BuildEntity((byte)255, characterSheet);
+                mPlayerEntity.BuildEntity(255, characterSheet);
                 mPlayerEntity.SetMode(MBEHAV.EMode.NORMAL);
            
                 PlayerSpawn playerSpawn = mPlayerEntity.EntitySpawn as PlayerSpawn;

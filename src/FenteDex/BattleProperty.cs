@@ -102,7 +102,7 @@ namespace FenteDex
             if (!DBRoot.CheckLeafNode(mNodeValue))
                 return ;
 
-            UserEntity mainUser = Singleton<EntityManager>.GetInstance().GetEntity((int)(0)) as UserEntity;
+            UserEntity mainUser = Singleton<EntityManager>.GetInstance().GetEntity(0) as UserEntity;
 
             value = RSingleton<DBRoot>.GetInstance().GetValue32(mNodeValue);
             

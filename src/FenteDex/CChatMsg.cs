@@ -22,7 +22,7 @@ namespace FenteDex
             Channel = 0;
             PhraseId = 0;
             Content = String.Empty;
-            VipLevel = (byte)0;
+            VipLevel = 0;
             TeamId = 0xffff;
         }
         
@@ -55,7 +55,7 @@ namespace FenteDex
             Channel = 0;
             PhraseId = 0;
             Content = String.Empty;
-            VipLevel = (byte)0;
+            VipLevel = 0;
             TeamId = 0xffff;
         }
     }

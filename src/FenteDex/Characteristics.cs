@@ -50,7 +50,7 @@ namespace FenteDex
         public void UpdateChanges()
         {
             value = RSingleton<DBRoot>.GetInstance().GetValue32(nodeVal);
-            UserEntity mainUser = Singleton<EntityManager>.GetInstance().GetEntity((int)(0)) as UserEntity;
+            UserEntity mainUser = Singleton<EntityManager>.GetInstance().GetEntity(0) as UserEntity;
             if (mainUser != null)
             {
                 int oldValue = RSingleton<DBRoot>.GetInstance().GetOldValue32(nodeVal);

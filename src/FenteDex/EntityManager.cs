@@ -612,7 +612,7 @@ namespace FenteDex
         {
             // Slot 0 always holds the local user. Null is returned if it is empty or holds some
             // other type.
-            return mEntities[(int)0] as UserEntity;
+            return mEntities[0] as UserEntity;
         }
 
         //获取手选的NPC
