@@ -816,10 +816,9 @@ public class UIAndroidCreatePlayer : GameUIPanelBase
         mCurrentPlayer = GetPlayer(mCurrentRole, mCurrentSex);
         // The model switch runs at once only when the instance already exists or the spawn is
         // READY. Otherwise OnChangedCharacter is left to the load-complete event registered in
-        // CreateNewPlayerEntity. A null mCurrentPlayer reaches the right operand of || and
-        // dereferences null.
-        if (mCurrentPlayer != null && mCurrentPlayer.GetInstance() != null && null != mCurrentPlayer.GetInstance().InstanceObject ||
-            (mCurrentPlayer.EntitySpawn != null && mCurrentPlayer.EntitySpawn.Status == SpawnData.SpawnStatus.READY))
+        // CreateNewPlayerEntity. A null mCurrentPlayer skips both.
+        if (mCurrentPlayer != null && (mCurrentPlayer.GetInstance() != null && null != mCurrentPlayer.GetInstance().InstanceObject ||
+            (mCurrentPlayer.EntitySpawn != null && mCurrentPlayer.EntitySpawn.Status == SpawnData.SpawnStatus.READY)))
         {
             OnChangedCharacter();
         }
