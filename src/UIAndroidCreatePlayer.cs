@@ -572,7 +572,10 @@ public class UIAndroidCreatePlayer : GameUIPanelBase
     {
         // Cycles through the hairstyles for the current role and sex. The modulo keeps the index
         // in range when the hair list has shrunk after a role or sex change. An empty mesh list
-        // makes it divide by zero.
+        // has no hairstyle to cycle to.
+        if (mCurHairMeshes.Count == 0)
+            return;
+
         if (mCurrentHair == mCurHairMeshes.Count - 1)
             mCurrentHair = 0;
         else
