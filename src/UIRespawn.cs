@@ -282,6 +282,8 @@ public class UIRespawn : GameUIPanelBase
         }
 
         mRemainTimes = ObjectCommon.GetChildUILabel(Window, "lv1/respawn1/l1");
+        mMoneyIcon = ObjectCommon.GetChild(Window, "lv1/respawn1/ss1", false);
+        mMoneyCost = ObjectCommon.GetChildUILabel(Window, "lv1/respawn1/l2");
 
         mLabTip = ObjectCommon.GetChildRichLabel(Window, "lv1/l1");
         if (mLabTip != null)
@@ -434,6 +436,7 @@ public class UIRespawn : GameUIPanelBase
                 }
                 if (mMoneyCost != null)
                 {
+                    mMoneyCost.gameObject.SetActive(true);
                     mMoneyCost.text = rsi.moneyCount.ToString();
                 }
             }

@@ -165,8 +165,8 @@ namespace Client.Tests
 
         // Paid respawn: the respawn window offers it for the 5 回春丹 of a new bag (3 times). Paid
         // with them, the character stands up where it lay and is told so; the success window shows
-        // by shwin and closes itself. Dead again without the pills nor the 10 yuanbao, it is refused;
-        // with the yuanbao it is paid. Dead a third time, "become stronger" shows the advice for its
+        // by shwin and closes itself. Dead again without the pills, the window shows the price of 10
+        // yuanbao instead; without them too it is refused, with the yuanbao it is paid. Dead a third time, "become stronger" shows the advice for its
         // level in PCR_CombatPrompt, whose closing brings the respawn window back.
         [Fact]
         public void PaidRespawnTakesItsCostAndTheAdviceWindowShows()
@@ -184,6 +184,8 @@ namespace Client.Tests
             Assert.Contains("铜钱不足", Harness.Window(s[2], "PBB_BulletinBoard"));
             Assert.Contains("lv1/respawn1/number  label  0/5", Harness.Window(s[2], "PRI_Resurrection"));
             Assert.Contains("lv1/respawn1/l1  label  2", Harness.Window(s[2], "PRI_Resurrection"));
+            Assert.DoesNotContain("lv1/respawn1/l2", respawn);
+            Assert.Contains("lv1/respawn1/l2  label  10", Harness.Window(s[2], "PRI_Resurrection"));
             Assert.Null(Harness.Window(s[3], "PRI_Resurrection"));
             Assert.Contains("你选择了原地复活", Harness.Window(s[3], "PBB_BulletinBoard"));
             Assert.NotNull(Harness.Window(s[4], "PRs_Resuscitate"));
