@@ -236,11 +236,9 @@ namespace FenteDex
             }
 
             GameUIManager.instance.ShowWindow("PCL_Collect", false);
-            // The sheet id is zeroed before the cancel request is built, so the request always
-            // carries 0.
+            T3MsgHandle.MsgDungeon.SendBtlCancelHarverst(mMaterialSheetId);
             mMaterialSheetId = 0;
             mHarvestStatus = THarvestStatus.enNormalStatus;
-            T3MsgHandle.MsgDungeon.SendBtlCancelHarverst(mMaterialSheetId);
         }
 
         /// <summary>
