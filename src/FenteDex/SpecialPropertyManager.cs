@@ -219,10 +219,8 @@ namespace FenteDex
                 return;
             }
 
-            // A new observer is created and registered each time this is called, and the callback
-            // is set on that new one.
-            specialPropertyDBObserver = new SpecialPropertyDBObserver();
-            ZenraLix.DBRoot.GetInstance().AddBranchObserver(specialPropertyRootBranch, specialPropertyDBObserver);
+            // The callback is set on the observer that Init registered, so each call replaces the
+            // last.
             specialPropertyDBObserver.OnUpdateChanges = OnSpecialPropertyChanged;
         }
     }
