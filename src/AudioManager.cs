@@ -832,18 +832,20 @@ public class AudioManager : Singleton<AudioManager>
 	}
 	public void SetListenerVolume( float volume)
 	{
-		// A volume of zero or less pauses the listener without changing its volume, so a later
-		// unpause restores the old level.
+		// A volume of zero or less pauses the listener without changing its volume; a later
+		// positive volume unpauses it.
 		if( volume <= 0)
 		{
 			SwitchAudio( false);
 		}
 		else if( volume > 1)
 		{
+			SwitchAudio( true);
 			AudioListener.volume = 1;
 		}
 		else
 		{
+			SwitchAudio( true);
 			AudioListener.volume = volume;
 		}
 	}
