@@ -645,7 +645,7 @@ namespace FenteDex
             for (int i = xyjClient.Setting.AutoBattleSkillList.Count, i1 = 0; i1 < i; ++i1)
             {
                 GameSetting.AutoBattleSkill abSkill = xyjClient.Setting.AutoBattleSkillList[i1];
-                if (abSkill == null || abSkill.AutoType != (int)autoType)
+                if (abSkill == null || abSkill.AutoType != (int)autoType || current > abSkill.AutoParam)
                 {
                     continue;
                 }
@@ -656,8 +656,8 @@ namespace FenteDex
                     continue;
                 }
 
-                // Every listed skill of this type that the player has is fired at once, with no HP
-                // threshold or cooldown check here.
+                // Every listed skill of this type whose AutoParam percentage the HP has fallen to
+                // is fired at once, with no cooldown check here.
                 user.AttackImpl(phrase.Slot, 0, false);
             }
         }
@@ -706,7 +706,7 @@ namespace FenteDex
                 }
 
                 // 检查非药品 及 技能
-                this.UseHpMpSkill(user, Common.AutoBattleType.HPScale, current);
+                this.UseHpMpSkill(user, Common.AutoBattleType.HPScale, current * 100 / max);
             }
         }
 
