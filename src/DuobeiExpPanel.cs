@@ -81,8 +81,12 @@ internal class DuobeiExpPanel : TempPanelBase
                 return uIActivityItem;
             }
         }
-        // With no matching item, an empty element is appended and then given only its state.
+        // With no matching item, an element is appended and given the team PvE of that sheet id.
         UIActivityItem result = this.mWeekendActivityList.AddElmToList<UIActivityItem>();
+        if (result != null)
+        {
+            result.setInfoByTeamPve(Singleton<TeamPvEManager>.GetInstance().GetActivityBySheetId(sheetId));
+        }
         return result;
     }
 

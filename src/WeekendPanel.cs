@@ -94,7 +94,12 @@ class WeekendPanel : TempPanelBase
             }
         }
 
-        return mWeekendActivityList.AddElmToList<UIActivityItem>();
+        UIActivityItem newItem = mWeekendActivityList.AddElmToList<UIActivityItem>();
+        if (newItem != null)
+        {
+            newItem.setInfoByTeamPve(Singleton<TeamPvEManager>.GetInstance().GetActivityBySheetId(sheetId));
+        }
+        return newItem;
     }
 
     public UIActivityItem getActivityItem(int activityId)

@@ -103,34 +103,43 @@ namespace Client.Tests
         }
 
         // The weekend page lists its activities from their sheets, the multiple experience one
-        // opens with its factor; the festival page shows the festivals on by the server's calendar;
-        // the experience of the days away is taken once a day, twice over only with a card.
+        // opens with its factor; the team dungeon joined and left from the dungeons' seek tab while
+        // a weekend tab is shown adds its row there once; the festival page shows the festivals on
+        // by the server's calendar; the experience of the days away is taken once a day, twice over
+        // only with a card.
         [Fact]
         public void WeekendFestivalAndOfflineExperience()
         {
-            const string W = "PAT_Activity/Anchor/Window/", O = "POF_OffLine/Anchor/Window/";
+            const string W = "PAT_Activity/Anchor/Window/", O = "POF_OffLine/Anchor/Window/", D = "PDS_DungeonInformation/Anchor/Window/";
+            string[] apply = { "click " + D + "lv4/b5", "wait 0.5", "click " + D + "lv4/b5", "wait 0.5" };
             using Harness h = new Harness().StartServer();
-            string[] s = Screens(h.Play(Join(InWorld("week01", "/sys level 12", "/sys shwin PAT_Activity on"), new[] { "click " + W + "lv1/t_zhoumo", "wait 1", "screen",
-                "click " + W + "weekend/type/sv/ExUIGrid/1item", "wait 1", "click " + W + "weekend/duobei/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/b2", "wait 1",
+            string[] s = Screens(h.Play(Join(InWorld("week01", "/sys level 12", "/sys shwin PAT_Activity on"), new[] { "click " + W + "lv1/t_zhoumo", "wait 1" }, Chat("/sys shwin PDS_DungeonInformation on"),
+                new[] { "click " + D + "lv1/t_tanbao", "wait 0.3", "click " + D + "lv2/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1", "wait 0.3", "click " + D + "lv3/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it3", "wait 0.3" },
+                apply, new[] { "screen", "click " + W + "weekend/type/sv/ExUIGrid/1item", "wait 1" }, apply, new[] { "screen", "click " + W + "weekend/duobei/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/b2", "wait 1",
                 "click PAT_Activitydetails/Anchor/Window/lv1/b3", "wait 1", "screen" }, Chat("/sys day 3"), Chat("/sys shwin POF_OffLine on"),
                 new[] { "screen", "click " + O + "lv1/b2", "wait 1", "screen", "click " + O + "lv1/b1", "wait 1", "click " + O + "lv1/b1", "wait 1", "screen", "click " + O + "lv1/b1", "wait 1", "screen" },
                 Chat("/sys shwin PAT_Activity on"), new[] { "click " + W + "lv1/t_jieri", "wait 1", "screen" }, Chat("/sys day 17"), new[] { "screen" })));
             string week = Harness.Window(s[0], "PAT_Activity");
             Assert.Contains(W + "weekend/type/sv/ExUIGrid/0item/l1/rt0  label  特色活动", week);
             Assert.Contains(W + "weekend/tese/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it1/l1  label  周末仙缘", week);
-            string exp = Harness.Window(s[1], "PME_MultyExp");
+            Assert.Contains(W + "weekend/tese/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it3/l1  label  组队副本", week);
+            Assert.DoesNotContain("list_acc/it4", week);
+            string duobei = Harness.Window(s[1], "PAT_Activity");
+            Assert.Contains(W + "weekend/duobei/sv/ExUIGrid/ExUIDragPanelContents/list_acc/it2/l1  label  组队副本", duobei);
+            Assert.DoesNotContain("list_acc/it3", duobei);
+            string exp = Harness.Window(s[2], "PME_MultyExp");
             Assert.Contains("lv1/it0/l1/rt0  label  双倍经验", exp);
             Assert.Contains("lv2/l2/rt0  label  经验倍率：200%", exp);
-            string away = Harness.Window(s[2], "POF_OffLine");
+            string away = Harness.Window(s[3], "POF_OffLine");
             Assert.Contains(O + "lv0/rl1/rt0  label  2", away);
             Assert.Contains(O + "lv1/rl1/rt0  label  1200", away);
             Assert.Contains(O + "lv1/it2/l_name/rt0  label  双倍离线卡", away);
-            Assert.Contains("label  没有对应的离线经验卡", Harness.Window(s[3], "PBB_BulletinBoard"));
-            Assert.Contains("PPH_PlayerHead/Anchor/Window/l3  label  12级", s[3]);
-            Assert.Contains("PPH_PlayerHead/Anchor/Window/l3  label  36级", s[4]);
-            Assert.Contains("label  没有可领取的离线经验", Harness.Window(s[5], "PBB_BulletinBoard"));
-            Assert.Contains(W + "jieri/type/sv/ExUIGrid/item(Clone)/rl1/rt0  label  春节\n  " + W + "jieri/r_tips/rt0  label  春节庆典", Harness.Window(s[6], "PAT_Activity"));
-            string fest = Harness.Window(s[7], "PAT_Activity");
+            Assert.Contains("label  没有对应的离线经验卡", Harness.Window(s[4], "PBB_BulletinBoard"));
+            Assert.Contains("PPH_PlayerHead/Anchor/Window/l3  label  12级", s[4]);
+            Assert.Contains("PPH_PlayerHead/Anchor/Window/l3  label  36级", s[5]);
+            Assert.Contains("label  没有可领取的离线经验", Harness.Window(s[6], "PBB_BulletinBoard"));
+            Assert.Contains(W + "jieri/type/sv/ExUIGrid/item(Clone)/rl1/rt0  label  春节\n  " + W + "jieri/r_tips/rt0  label  春节庆典", Harness.Window(s[7], "PAT_Activity"));
+            string fest = Harness.Window(s[8], "PAT_Activity");
             Assert.Contains(W + "jieri/type/sv/ExUIGrid/item(Clone)/rl1/rt0  label  中秋\n  " + W + "jieri/r_tips/rt0  label  中秋赏月", fest);
             Assert.Contains(W + "jieri/rl1/rt0  label  中秋期间完成活动可获得月饼", fest);
         }
