@@ -79,8 +79,8 @@ class TeamPlayPanel : TempPanelBase
     }
 
     /// <summary>
-    /// Finds the row for a sheet ID, or appends a new blank row; rows without an activity are never
-    /// matched.
+    /// Finds the row for a sheet ID, or appends a new row filled from its activity or team PvE; rows
+    /// without either are never matched.
     /// </summary>
     private UIActivityItem CreateIfNotExists(uint sheetId)
     {
@@ -93,7 +93,7 @@ class TeamPlayPanel : TempPanelBase
         for (byte i = 0; i < mListView.GetCount(); ++i)
         {
             UIActivityItem tmpItem = mListView.GetElmBySlot(i) as UIActivityItem;
-            if (tmpItem == null || tmpItem.GetDbActivity() == null)
+            if (tmpItem == null || (tmpItem.GetDbActivity() == null && tmpItem.GetDbTeamPve() == null))
             {
                 continue;
             }
@@ -109,6 +109,10 @@ class TeamPlayPanel : TempPanelBase
         if (newItem != null && newActivity != null)
         {
             newItem.setInfoByDbActivity(newActivity);
+        }
+        else if (newItem != null)
+        {
+            newItem.setInfoByTeamPve(Singleton<TeamPvEManager>.GetInstance().GetActivityBySheetId(sheetId));
         }
 
         return newItem;

@@ -79,8 +79,8 @@ class UIGroupActivity : TempPanelBase
 
     /// <summary>
     /// Returns the row whose sheet id matches. If none matches, a new row is appended and filled from
-    /// the activity table when the id is known, so an unknown id always adds a row. Returns null only
-    /// when there is no list view.
+    /// the activity table or the team PvEs when the id is known, so an unknown id always adds a row.
+    /// Returns null only when there is no list view.
     /// </summary>
     UIActivityItem CreateIfNotExists(UInt32 sheetId)
     {
@@ -93,9 +93,9 @@ class UIGroupActivity : TempPanelBase
         for (byte i = 0; i < mListView.GetCount(); i++)
         {
             uiItem = mListView.GetElmBySlot(i) as UIActivityItem;
-            // Rows with no activity data are skipped. They can never match, even if they are blank
-            // rows that were appended earlier.
-            if (uiItem == null || uiItem.GetDbActivity() == null)
+            // Rows with no activity or team PvE data are skipped. They can never match, even if they
+            // are blank rows that were appended earlier.
+            if (uiItem == null || (uiItem.GetDbActivity() == null && uiItem.GetDbTeamPve() == null))
                 continue;
 
             if (uiItem.GetSheetId() == sheetId)
@@ -106,6 +106,8 @@ class UIGroupActivity : TempPanelBase
         DbActivity dbActivity = Singleton<ActivityManager>.GetInstance().GetActivityBySheetId(sheetId);
         if (uiItem != null && dbActivity != null)
             uiItem.setInfoByDbActivity(dbActivity);
+        else if (uiItem != null)
+            uiItem.setInfoByTeamPve(Singleton<TeamPvEManager>.GetInstance().GetActivityBySheetId(sheetId));
         return uiItem;
     }
 

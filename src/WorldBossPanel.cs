@@ -95,8 +95,8 @@ class WorldBossPanel : TempPanelBase
     }
 
     /// <summary>
-    /// Returns the row for sheetId or appends a new one, so a sheet id never gets two rows from
-    /// these handlers. Returns null only when the list is gone.
+    /// Returns the row for sheetId or appends a new one filled from its activity or team PvE, so a
+    /// sheet id never gets two rows from these handlers. Returns null only when the list is gone.
     /// </summary>
     UIActivityItem CreateIfNotExists(uint sheetId)
     {
@@ -109,9 +109,9 @@ class WorldBossPanel : TempPanelBase
         for (byte i = 0; i < mListView.GetCount(); ++i)
         {
             UIActivityItem item = mListView.GetElmBySlot(i) as UIActivityItem;
-            // Rows with no bound activity are skipped, so a newly appended row that has not been
-            // filled yet is never matched.
-            if (item == null || item.GetDbActivity() == null)
+            // Rows with no bound activity or team PvE are skipped, so a newly appended row that has
+            // not been filled is never matched.
+            if (item == null || (item.GetDbActivity() == null && item.GetDbTeamPve() == null))
             {
                 continue;
             }
@@ -127,6 +127,10 @@ class WorldBossPanel : TempPanelBase
         if (newItem != null && activity != null)
         {
             newItem.setInfoByDbActivity(activity);
+        }
+        else if (newItem != null)
+        {
+            newItem.setInfoByTeamPve(TeamPvEManager.GetInstance().GetActivityBySheetId(sheetId));
         }
 
         return newItem;
