@@ -132,8 +132,7 @@ class RankManager : FenteDex.Singleton<RankManager> {
     }
 
     /// <summary>
-    /// The top list wins: a match there overwrites any rank taken from the peer list. The peer
-    /// offset here is +3, unlike the +1 in getMyRank.
+    /// The top list wins: a match there overwrites any rank taken from the peer list.
     /// </summary>
     public uint getMyPvPRank() {
         uint rank = 0;
@@ -141,7 +140,7 @@ class RankManager : FenteDex.Singleton<RankManager> {
             if (mPeerRankLists[(int)TRankType.RANK_PVP][i]._CharName.Equals(FenteDex.UserEntity.UserName)) {
                 rank = mPeerBeginRank[(int)TRankType.RANK_PVP] 
                         + (uint)i
-                        + 3u;                
+                        + 1u;                
             }
         }
         for (int i = 0, iCount = mRankLists[(int)TRankType.RANK_PVP].Count; i < iCount; ++i) {
