@@ -215,7 +215,9 @@ class RankManager : FenteDex.Singleton<RankManager> {
             FenteDex.RealSingleton<FenteDex.ClientEventManager>.GetInstance().AddEvent(GameEventID.GEDONTHAVERANKDATA);
             return;
         }
-        // Only the first four places are checked; mPVPRank keeps its previous value otherwise.
+        // Only the first four places are checked here; a place outside them comes from the peer
+        // list below.
+        mPVPRank = 0;
         if (mRankLists[(byte)TRankType.RANK_PVP][0]._CharName.Equals(FenteDex.UserEntity.UserName)) {
             mPVPRank = 1;
         } else if (mRankLists[(byte)TRankType.RANK_PVP].Count >= 2 && mRankLists[(byte)TRankType.RANK_PVP][1]._CharName.Equals(FenteDex.UserEntity.UserName)) {

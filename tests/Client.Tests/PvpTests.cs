@@ -46,7 +46,8 @@ namespace Client.Tests
 
         // Arena rank: with four characters made before it (two of a second account, then two of
         // its own, all at score 0, the older first), the arena shows the user's rank (5) among its
-        // rivals, the four above it, and its times of the day (0 of the VIP level's 10). Its reward is
+        // rivals, the four above it (also when its account's first character, at rank 3, opened the
+        // arena before it), and its times of the day (0 of the VIP level's 10). Its reward is
         // the rank reward of its place (荣誉 300), taken once (the button goes); closed and reopened
         // after a level up and on the next day it shows the new level and the reward to take again.
         [Fact]
@@ -56,6 +57,9 @@ namespace Client.Tests
             using Harness h = new Harness().StartServer();
             Task<string> beside = h.PlayBeside(Created("pvp012", "竞技乙", "竞技丙"));
             string[] s = Screens(h.Play(Join(new[] { "wait 5" }, Created("pvp011", "竞技丁", "竞技戊", "竞技甲"),
+                new[] { "click " + List + "it1", "click PCP_CharSelect/Anchor_right/Window/$b_ok", "wait 2", "click PCh_Chat/Anchor/Window/b1" }, Chat("/sys shwin PAl_Athletics on"),
+                new[] { "type PC2_Chat/Anchor/Window/Input/ss1 /sys shwin PAb_About on", "click PC2_Chat/Anchor/Window/lv0/b_send", "click PAb_About/Anchor/Window/about/b4_i", "wait 1",
+                "click PLo_Login/Anchor_Login/Window/choose/b2", "click PLo_Login/Anchor_Login/Window/denglu/b3", "wait 2" },
                 new[] { "click " + List + "it3", "click PCP_CharSelect/Anchor_right/Window/$b_ok", "wait 3", "click PCh_Chat/Anchor/Window/b1", "wait 1" }, Chat("/sys shwin PAl_Athletics on"),
                 new[] { "wait 1", "screen", "click " + W + "lv3/b_reward", "wait 1", "screen", "click " + W + "lv0/b1", "wait 1" },
                 Chat("/sys level 8"), Chat("/sys day 1"), Chat("/sys shwin PAl_Athletics on"), new[] { "wait 1", "screen" })));
