@@ -291,9 +291,9 @@ public class EquipeGuideManager : Singleton<EquipeGuideManager>
     }
 
     /// <summary>
-    /// Returns the first bracket, in XML order, whose upper bound the level has reached or whose
-    /// range "min-max" contains the level. With "10-19" then "20-29", level 25 matches the first
-    /// bracket because 25 &gt;= 19. Unparsable bounds are logged and skipped.
+    /// Returns the first bracket, in XML order, whose range "min-max" contains the level, or the
+    /// last bracket when the level has reached its upper bound. With "10-19" then "20-29", level 25
+    /// matches the second bracket. Unparsable bounds are logged and skipped.
     /// </summary>
     public bool GetLevelKeyFromUserLevel(EquipItemType type, int userLevel, ref int levelKey)
     {
@@ -309,7 +309,7 @@ public class EquipeGuideManager : Singleton<EquipeGuideManager>
             {
                 try
                 {
-                    if (userLevel >= Convert.ToInt32(subStr[1]))
+                    if (i == equipAndLevelInfo.Count - 1 && userLevel >= Convert.ToInt32(subStr[1]))
                     {
                         levelKey = equipAndLevelInfo[i].mLevelKey;
                         return true;
