@@ -137,7 +137,7 @@ internal class SuperTradeManager : Singleton<SuperTradeManager>
 
     public CSuperGoods GetGoods(TShopType type, int id)
     {
-        if (type < TShopType.NewShop || type > TShopType.Mystery)
+        if (type < TShopType.ShopBegin || type > TShopType.Mystery)
         {
             return null;
         }
@@ -213,9 +213,8 @@ internal class SuperTradeManager : Singleton<SuperTradeManager>
             return showGoods;
         }
 
-        // Mystery is also bounded by mShopList.Count here, so the mystery shop is only reachable
-        // once the shop list has more entries than the Mystery value.
-        if (shopType >= (TShopType)mShopList.Count)
+        // Mystery is kept apart from mShopList, so only the other types are bounded by its Count.
+        if (shopType != TShopType.Mystery && shopType >= (TShopType)mShopList.Count)
         {
             return showGoods;
         }
@@ -325,8 +324,8 @@ internal class SuperTradeManager : Singleton<SuperTradeManager>
 
     public CSuperShop GetShop(TShopType type)
     {
-        // The same Count bound applies to Mystery here as in the sub-tab overload.
-        if (type < TShopType.ShopBegin || (int)type>=mShopList.Count)
+        // As in the sub-tab overload, Mystery is not bounded by mShopList.Count.
+        if (type < TShopType.ShopBegin || (type != TShopType.Mystery && (int)type>=mShopList.Count))
         {
             return null;
         }
