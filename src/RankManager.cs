@@ -132,8 +132,7 @@ class RankManager : FenteDex.Singleton<RankManager> {
     }
 
     /// <summary>
-    /// The top list wins: a match there overwrites any rank taken from the peer list. The peer
-    /// offset here is +3, unlike the +1 in getMyRank.
+    /// The top list wins: a match there overwrites any rank taken from the peer list.
     /// </summary>
     public uint getMyPvPRank() {
         uint rank = 0;
@@ -141,7 +140,7 @@ class RankManager : FenteDex.Singleton<RankManager> {
             if (mPeerRankLists[(int)TRankType.RANK_PVP][i]._CharName.Equals(FenteDex.UserEntity.UserName)) {
                 rank = mPeerBeginRank[(int)TRankType.RANK_PVP] 
                         + (uint)i
-                        + 3u;                
+                        + 1u;                
             }
         }
         for (int i = 0, iCount = mRankLists[(int)TRankType.RANK_PVP].Count; i < iCount; ++i) {
@@ -216,7 +215,9 @@ class RankManager : FenteDex.Singleton<RankManager> {
             FenteDex.RealSingleton<FenteDex.ClientEventManager>.GetInstance().AddEvent(GameEventID.GEDONTHAVERANKDATA);
             return;
         }
-        // Only the first four places are checked; mPVPRank keeps its previous value otherwise.
+        // Only the first four places are checked here; a place outside them comes from the peer
+        // list below.
+        mPVPRank = 0;
         if (mRankLists[(byte)TRankType.RANK_PVP][0]._CharName.Equals(FenteDex.UserEntity.UserName)) {
             mPVPRank = 1;
         } else if (mRankLists[(byte)TRankType.RANK_PVP].Count >= 2 && mRankLists[(byte)TRankType.RANK_PVP][1]._CharName.Equals(FenteDex.UserEntity.UserName)) {
