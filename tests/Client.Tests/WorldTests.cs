@@ -166,8 +166,9 @@ namespace Client.Tests
         // Paid respawn: the respawn window offers it for the 5 回春丹 of a new bag (3 times). Paid
         // with them, the character stands up where it lay and is told so; the success window shows
         // by shwin and closes itself. Dead again without the pills, the window shows the price of 10
-        // yuanbao instead; without them too it is refused, with the yuanbao it is paid. Dead a third time, "become stronger" shows the advice for its
-        // level in PCR_CombatPrompt, whose closing brings the respawn window back.
+        // yuanbao instead; without them too it is refused, with the yuanbao it is paid. Dead a third
+        // time, "become stronger" shows the advice for its level in PCR_CombatPrompt, whose closing
+        // brings the respawn window back.
         [Fact]
         public void PaidRespawnTakesItsCostAndTheAdviceWindowShows()
         {
