@@ -135,6 +135,9 @@ class RankManager : FenteDex.Singleton<RankManager> {
     /// The top list wins: a match there overwrites any rank taken from the peer list.
     /// </summary>
     public uint getMyPvPRank() {
+        if (mPeerRankLists[(int)TRankType.RANK_PVP] == null || mRankLists[(int)TRankType.RANK_PVP] == null) {
+            return 0;
+        }
         uint rank = 0;
         for (int i=0, iCount=mPeerRankLists[(int)TRankType.RANK_PVP].Count; i < iCount; ++i) {
             if (mPeerRankLists[(int)TRankType.RANK_PVP][i]._CharName.Equals(FenteDex.UserEntity.UserName)) {
@@ -239,7 +242,7 @@ class RankManager : FenteDex.Singleton<RankManager> {
                 }
             }
         } else if (mRankLists[(byte)TRankType.RANK_PVP].Count >= 4
-            && mPeerRankLists[(byte)TRankType.RANK_PVP].Count >= 4) {
+            && mPeerRankLists[(byte)TRankType.RANK_PVP] != null && mPeerRankLists[(byte)TRankType.RANK_PVP].Count >= 4) {
 
             mAroundFourPlayers.Add(mPeerRankLists[(byte)TRankType.RANK_PVP][2]);
             mAroundFourPlayers.Add(mRankLists[(byte)TRankType.RANK_PVP][2]);
