@@ -894,12 +894,15 @@ public class UIAndroidCreatePlayer : GameUIPanelBase
     // 播放特效
     void PlayShowSkill(PlayerEntity player)
     {
-        Vector3 pos = new Vector3((float)xyjClient.mLoginSceneSetting.CreateScene.CamPosX,
-                                                  (float)xyjClient.mLoginSceneSetting.CreateScene.CamPosY,
-                                                  (float)xyjClient.mLoginSceneSetting.CreateScene.CamPosZ);
+        if (xyjClient.mLoginSceneSetting != null && null != xyjClient.mLoginSceneSetting.CreateScene)
+        {
+            Vector3 pos = new Vector3((float)xyjClient.mLoginSceneSetting.CreateScene.CamPosX,
+                                                      (float)xyjClient.mLoginSceneSetting.CreateScene.CamPosY,
+                                                      (float)xyjClient.mLoginSceneSetting.CreateScene.CamPosZ);
 
-        if (LoginCameraMove.Instance != null)
-            LoginCameraMove.Instance.Play(pos);
+            if (LoginCameraMove.Instance != null)
+                LoginCameraMove.Instance.Play(pos);
+        }
 
         if (mCurrentSex == Common.ESex.Male)
             mCurrentPlayer.PlayCharacterEventFx(Common.TCharacterStaticFXType.CreateBoy, 5.0f);
@@ -924,7 +927,7 @@ public class UIAndroidCreatePlayer : GameUIPanelBase
 
         VisualPropertyInfo.UnionVPC newVpc = vpc;
         newVpc.Hair = mCurrentHair;
-        vpInfo.UpdateVPC(newVpc, vpc, false);
+        vpInfo.UpdateVPC(newVpc, vpInfo.VPC, false);
     }
     #endregion
 
@@ -1182,7 +1185,7 @@ public class UIAndroidCreatePlayer : GameUIPanelBase
             for (int j = 0; j < (int)Common.ESex.nbSex; j++)
             {
                 PlayerEntity player = mEntityMap[i][j];
-                if (player != null && player.GetInstance().InstanceObject == null)
+                if (player != null && (player.GetInstance() == null || null == player.GetInstance().InstanceObject))
                 {
                     player.OnRemoveOldEntity();
                 }
