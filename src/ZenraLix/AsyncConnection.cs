@@ -411,7 +411,8 @@ namespace ZenraLix
                 if (!_Socket.ReceiveAsync(_EventArgRecv))
                 {
                     ClientCommon.Log("=== recv quick");
-                    ProcessRecv(null, _EventArgRecv);
+                    SocketAsyncEventArgs args = _EventArgRecv;
+                    ThreadPool.QueueUserWorkItem(delegate { ProcessRecv(null, args); });
                 }
             }
             catch (Exception e)
