@@ -555,7 +555,11 @@ namespace ZenraLix
                         BitMemStream msg = GetRecvMsg();
 
                         msg.LoadBytes(_RecvBuffer, 0, _BufferPos);
-                        _RecvQueue.Push(msg);
+                        // A full queue waits for the main thread to take messages while the socket lasts.
+                        while (!_RecvQueue.Push(msg) && _Socket != null)
+                        {
+                            Thread.Sleep(1);
+                        }
 
                         _IsReadingSize = true;
                         _BytesRemaining = 4;
